@@ -1,0 +1,19 @@
+namespace SyreRa.Core.Entities.Enums
+{
+    /// <summary>
+    /// No values are given, so each member's number is its position. Inserting a member shifts
+    /// every later one.
+    /// </summary>
+    public enum BuildConfigurations
+    {
+        DevGali,
+        DevNeeraj,
+        Debug,
+        DevLuc,
+        DevSankaran,
+        Release,
+        AppCenterTests,
+        Staging,
+        Production
+    }
+}

@@ -1,0 +1,11 @@
+namespace SyreRa.Core.Entities.Enums
+{
+    /// <summary>
+    /// Numbered by position, so Add is 0 and Edit is 1.
+    /// </summary>
+    public enum ChangeOrderExtraChargeState
+    {
+        Add,
+        Edit
+    }
+}

@@ -1,0 +1,20 @@
+namespace SyreRa.Core.Entities.Enums
+{
+    /// <summary>
+    /// Values are not in order and have gaps, with Selections 13 listed after Leads 19. Keep each
+    /// number as it is.
+    /// </summary>
+    public enum FeatureType
+    {
+        PurchaseOrders = 3,
+        TimeClock = 4,
+        ProjectOverview = 5,
+        Financials = 6,
+        ChangeOrders = 12,
+        Bidding = 15,
+        Leads = 19,
+        Selections = 13,
+        ClientLoginAccess = 22,
+        CeoDashboard = 30
+    }
+}

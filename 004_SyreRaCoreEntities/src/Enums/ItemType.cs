@@ -1,0 +1,78 @@
+namespace SyreRa.Core.Entities.Enums
+{
+    /// <summary>
+    /// Enum that represents the type for the CurrentItem section in the Commnunications details page.
+    /// </summary>
+    public enum ItemType
+    {
+        /// <summary>
+        /// To-do
+        /// </summary>
+        ToDoItem = 0,
+
+        /// <summary>
+        /// Task that has been published already
+        /// </summary>
+        PublishedTask = 1,
+
+        /// <summary>
+        /// Task that has not yet been published
+        /// </summary>
+        DraftTask = 2,
+
+        /// <summary>
+        /// Draft
+        /// </summary>
+        TemplateTask = 3,
+
+        /// <summary>
+        /// Draw Request
+        /// </summary>
+        ApprovalDocument = 4,
+
+        /// <summary>
+        /// General Message
+        /// </summary>
+        Message = 5,
+
+        /// <summary>
+        /// A general comment
+        /// </summary>
+        Comment = 6,
+
+        /// <summary>
+        /// Question
+        /// </summary>
+        Question = 7,
+
+        /// <summary>
+        /// Warranty Item
+        /// </summary>
+        WarrantyItem = 8,
+
+        /// <summary>
+        /// Selection  Item
+        /// </summary>
+        SelectionItem = 9,
+
+        /// <summary>
+        /// User file, placed between SelectionItem and ContactActivity.
+        /// </summary>
+        UserFile = 10,
+
+        /// <summary>
+        /// Contact Activity
+        /// </summary>
+        ContactActivity = 11,
+
+        /// <summary>
+        /// Bidder Item
+        /// </summary>
+        Bidder = 12,
+
+        /// <summary>
+        /// Purchase Order
+        /// </summary>
+        PurchaseOrder = 13
+    }
+}

@@ -1,0 +1,13 @@
+namespace SyreRa.Core.Entities.Enums
+{
+    /// <summary>
+    /// Off is 0 here, unlike ConversationVisibilityType where On is 0.
+    /// </summary>
+    public enum MediaVisibilityType
+    {
+        Off,
+        On,
+        ViewOnly,
+        NotAvailable
+    }
+}

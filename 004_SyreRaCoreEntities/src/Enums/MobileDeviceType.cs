@@ -1,0 +1,23 @@
+namespace SyreRa.Core.Entities.Enums
+{
+    /// <summary>
+    /// Os Type.
+    /// </summary>
+    public enum MobileDeviceType
+    {
+        /// <summary>
+        /// Undefined Value.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// iOS.
+        /// </summary>
+        Ios,
+
+        /// <summary>
+        /// Android.
+        /// </summary>
+        Android
+    }
+}

@@ -1,0 +1,12 @@
+namespace SyreRa.Core.Entities.Enums
+{
+    /// <summary>
+    /// NotSpecified is 0, so an unset value reads as not specified.
+    /// </summary>
+    public enum PurchaseOrderVarianceType
+    {
+        NotSpecified = 0,
+        Yes = 1,
+        No = 2
+    }
+}

@@ -1,0 +1,18 @@
+namespace SyreRa.Core.Entities.Extensions
+{
+    public static class ObjectExtensions
+    {
+        /// <summary>
+        /// The parameter is object, so == compares references and ignores overloaded operators.
+        /// </summary>
+        public static bool IsNull(this object toCheck)
+        {
+            return toCheck == null;
+        }
+
+        public static bool IsAssigned(this object toCheck)
+        {
+            return !toCheck.IsNull();
+        }
+    }
+}

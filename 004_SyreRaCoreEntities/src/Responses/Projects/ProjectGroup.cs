@@ -1,0 +1,9 @@
+namespace SyreRa.Core.Entities.Responses.Projects
+{
+    public class ProjectGroup
+    {
+        public int ContractorProjectGroupId { get; set; }
+
+        public string ProjectGroupName { get; set; }
+    }
+}

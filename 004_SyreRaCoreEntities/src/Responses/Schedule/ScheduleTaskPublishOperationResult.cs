@@ -1,0 +1,7 @@
+namespace SyreRa.Core.Entities.Responses.Schedule
+{
+    public class ScheduleTaskPublishOperationResult : OperationResult
+    {
+        public System.DateTime ScheduledTaskPublishedTime { get; set; }
+    }
+}

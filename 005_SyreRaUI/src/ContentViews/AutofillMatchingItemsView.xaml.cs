@@ -1,0 +1,17 @@
+using System.Linq;
+using SyreRa.Components.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SyreRa.UI.ContentViews
+{
+    [XamlCompilation (XamlCompilationOptions.Skip)]
+    public partial class AutofillMatchingItemsView : ContentView
+    {
+        #region Handle Event Methods
+        #endregion
+
+        #region Private Methods
+        #endregion
+    }
+}

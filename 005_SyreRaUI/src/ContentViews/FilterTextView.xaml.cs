@@ -1,0 +1,17 @@
+using SyreRa.Components.Content;
+using SyreRa.Core.Entities;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SyreRa.UI.ContentViews
+{
+    [XamlCompilation (XamlCompilationOptions.Skip)]
+    public partial class FilterTextView : ContentView
+    {
+        #region Handle Event Methods
+        #endregion
+
+        #region Private Methods
+        #endregion
+    }
+}

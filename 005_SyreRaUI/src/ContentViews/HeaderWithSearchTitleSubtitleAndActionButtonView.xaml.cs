@@ -1,0 +1,40 @@
+using SyreRa.Components.Buttons;
+using Syncfusion.XForms.TabView;
+using Xamarin.CommunityToolkit.Effects;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SyreRa.UI.ContentViews
+{
+    [XamlCompilation (XamlCompilationOptions.Skip)]
+    public partial class HeaderWithSearchTitleSubtitleAndActionButtonView : ContentView
+    {
+        #region Public Properties
+        #endregion
+
+        #region Private Properties
+        #endregion
+
+        #region Variables
+
+        #endregion
+
+        #region Constructors
+        #endregion
+
+        #region Handle Event Methods
+
+        #endregion
+
+        #region Handle Status Bar Color
+        #endregion
+
+        #region Public Methods
+
+        #endregion
+
+        #region Private Methods
+
+        #endregion
+    }
+}

@@ -1,0 +1,39 @@
+using SyreRa.UI.Converters;
+using Syncfusion.XForms.TabView;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SyreRa.UI.ContentViews
+{
+    [XamlCompilation (XamlCompilationOptions.Skip)]
+    public partial class ModalHeaderView : ContentView
+    {
+        #region Public Properties
+        #endregion
+
+        #region Private Properties
+
+        #endregion
+
+        #region Variables
+
+        #endregion
+
+        #region Constructors
+
+        #endregion
+
+        #region Public Methods
+
+        #endregion
+        
+        #region Handle Event Methods
+
+        #endregion
+        
+        #region Private Methods
+
+        #endregion
+    }
+}

@@ -1,0 +1,24 @@
+using SyreRa.Core.Entities.Enums;
+using SyreRa.UI.Entities.Interfaces;
+using SyreRa.UI.Entities.Interfaces.MainTabs.Projects;
+using SyreRa.UI.Styles;
+using Xamarin.Forms;
+
+namespace SyreRa.UI.Pages.MainTabs.Projects
+{
+    public sealed partial class ProjectsFilterPage : BaseAppPage<IProjectsFilterPageViewModel>
+    {
+        #region Constructors
+
+        /// <summary>
+        /// All list content and tap handling come from XAML bindings to the view model's
+        /// FilterGroups and AdjustFilters.
+        /// </summary>
+        public ProjectsFilterPage()
+        {
+            InitializeComponent();
+        }
+
+        #endregion
+    }
+}
