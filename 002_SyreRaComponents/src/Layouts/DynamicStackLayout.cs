@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using SyreRa.Components.Calendar;
 using SyreRa.Core.Entities.Extensions;
 using Xamarin.Forms;
 
@@ -68,7 +67,7 @@ public class DynamicStackLayout : StackLayout
     {
         // Setting the same collection again, or an empty one, does nothing, so the rows already
         // shown stay in place.
-        if (oldValue == newValue || (newValue != null && ((System.Collections.IEnumerable)newValue).Count() == 0)) return;
+        if (oldValue == newValue || (newValue != null && ((System.Collections.IEnumerable)newValue).Cast<object>().Count() == 0)) return;
 
         if (bindable is not DynamicStackLayout itemsStack) return;
         // A null source clears the rows at once, without starting a build.
@@ -129,7 +128,7 @@ public class DynamicStackLayout : StackLayout
 
             if (ItemTemplate != null && ItemsSource != null && Children != null && !_isSetItem)
             {
-                if (ItemsSource.Count() == 0)
+                if (ItemsSource.Cast<object>().Count() == 0)
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {

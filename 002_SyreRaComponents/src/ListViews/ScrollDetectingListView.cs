@@ -2,7 +2,6 @@ using System;
 
 using SyreRa.Components.EventArguments;
 
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 
 namespace SyreRa.Components.ListViews

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 
 namespace SyreRa.Components.MultiGesture

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 namespace SyreRa.Components.Resources
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Resources\\ComponentResources.xaml")]
     public partial class ComponentResources : ResourceDictionary
     {
         public ComponentResources()

@@ -5,6 +5,25 @@ namespace SyreRa.Components.RowDisplays
 {
 	public partial class DefaultTwoRowDisplay : ContentView
 	{
+		// The named elements of the row, as a XAML file's x:Name entries would declare them;
+		// InitializeComponent below creates each one.
+		private DefaultTwoRowDisplay TwoRowDisplay;
+		private StackLayout CellLayout;
+		private Grid CellGrid;
+		private Label PlaceholderTextLabel;
+		private FFImageLoading.Svg.Forms.SvgCachedImage IconImage;
+		private FFImageLoading.Svg.Forms.SvgCachedImage MainImageWithBytes;
+		private FFImageLoading.Svg.Forms.SvgCachedImage MainImage;
+		private FFImageLoading.Svg.Forms.SvgCachedImage OverlayImage;
+		private StackLayout LabelsLayout;
+		private Label PrimaryTextLabel;
+		private Label SecondaryTextLabel;
+		private Label TertiaryTextLabel;
+		private StackLayout DecorationLayout;
+		private Grid DecorationGrid;
+		private Label DecorationTextLabel;
+		private FFImageLoading.Svg.Forms.SvgCachedImage RightImage;
+
 		/// <summary>
 		/// Builds the row in code; resource keys must exist in Application resources.
 		/// </summary>
@@ -126,7 +145,7 @@ namespace SyreRa.Components.RowDisplays
             LabelsLayout.MinimumHeightRequest = 65;
             LabelsLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
             LabelsLayout.Spacing = 1;
-            LabelsLayout.SetBinding(VisualElement.VerticalOptionsProperty, new Binding { Source = TwoRowDisplay, Path = nameof(TwoRowDisplay.LabelVerticalOptions) });
+            LabelsLayout.SetBinding(View.VerticalOptionsProperty, new Binding { Source = TwoRowDisplay, Path = nameof(TwoRowDisplay.LabelVerticalOptions) });
             PrimaryTextLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
             PrimaryTextLabel.SetBinding(VisualElement.StyleProperty, new Binding { Source = TwoRowDisplay, Path = nameof(TwoRowDisplay.PrimaryTextStyle) });
             PrimaryTextLabel.SetBinding(Label.TextProperty, new Binding { Source = TwoRowDisplay, Path = nameof(TwoRowDisplay.PrimaryText) });
@@ -147,7 +166,7 @@ namespace SyreRa.Components.RowDisplays
             DecorationLayout.Margin = new Thickness(10, 0, 0, 0);
             DecorationLayout.HeightRequest = 21;
             DecorationLayout.Orientation = StackOrientation.Horizontal;
-            DecorationLayout.SetBinding(VisualElement.VerticalOptionsProperty, new Binding { Source = TwoRowDisplay, Path = nameof(TwoRowDisplay.ChevronVerticalOptions) });
+            DecorationLayout.SetBinding(View.VerticalOptionsProperty, new Binding { Source = TwoRowDisplay, Path = nameof(TwoRowDisplay.ChevronVerticalOptions) });
             Grid.SetColumn(DecorationLayout, 2);
             DecorationLayout.HorizontalOptions = LayoutOptions.EndAndExpand;
             DecorationGrid.SetBinding(VisualElement.IsVisibleProperty, new Binding { Source = TwoRowDisplay, Path = nameof(TwoRowDisplay.ShowDecorationGrid) });

@@ -1,4 +1,3 @@
-using SyreRa.Components.Helpers.ConverterFunctions;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -45,7 +45,6 @@ using SyreRa.Core.Repositories.SpecsAndSelections;
 using SyreRa.Core.Repositories.TasksService;
 using SyreRa.Core.Repositories.TimeClock;
 using SyreRa.Core.Services;
-using SyreRa.Core.Services.Platform;
 
 namespace SyreRa.Core.Initializers
 {

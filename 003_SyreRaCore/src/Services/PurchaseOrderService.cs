@@ -5,7 +5,6 @@ using SyreRa.Core.Entities.Interfaces.Http;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Requests.Projects.PurchaseOrders;
 using SyreRa.Core.Entities.Responses.Projects.PurchaseOrders;
-using SyreRa.Core.Entities.Responses.Projects.PurchaseOrders.AttachedItems;
 
 namespace SyreRa.Core.Services
 {

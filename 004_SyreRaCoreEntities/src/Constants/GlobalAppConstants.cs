@@ -15,5 +15,9 @@ namespace SyreRa.Core.Entities.Constants
 		/// This is the lowest date the SQL Server datetime type accepts.
 		/// </summary>
 		public static readonly DateTime MinDateValue = new DateTime(1753, 1, 1);
+		/// <summary>
+		/// The date pattern used when the user has none: 5 Mar 2024 formats as "Tue, Mar 05, 2024".
+		/// </summary>
+		public const string DefaultDateFormat = "ddd, MMM dd, yyyy";
     }
 }

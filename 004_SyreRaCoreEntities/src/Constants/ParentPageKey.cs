@@ -12,6 +12,22 @@ namespace SyreRa.Core.Entities.Constants
         ChangeOrderDetailWithFinancials = 3,
         ChangeOrderDetailsWithoutFinancials = 4,
         ProjectInfoPage = 5,
-        ContactsPage = 6
+        ContactsPage = 6,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Contacts = 7,
+        GanttChart = 8,
+        NEWSCHEDULETASK_PAGE = 9,
+        ProjectOverview = 10,
+        Projects = 11,
+        Schedule = 12,
+        TaskList = 13,
+        Tasks = 14,
+        ContactsList = 15,
+        MaintabPage = 16,
+        MyContacts = 17,
+        MyProjects = 18,
+        MyTasks = 19,
+        TasksListPage = 20
     }
 }

@@ -33,6 +33,9 @@ namespace SyreRa.Core.Entities.Enums
         /// <summary>
         /// Budget Line created by Selection Item Option.
         /// </summary>
-        SelectionOptionBudgetLine
+        SelectionOptionBudgetLine,
+
+        // Names the callers use, each with a value of its own after the original members.
+        ChangeOrder = 5
     }
 }

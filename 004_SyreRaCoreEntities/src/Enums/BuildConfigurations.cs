@@ -14,6 +14,9 @@ namespace SyreRa.Core.Entities.Enums
         Release,
         AppCenterTests,
         Staging,
-        Production
+        Production,
+
+        // Names the callers use, each with a value of its own after the original members.
+        UITests
     }
 }

@@ -7,6 +7,11 @@ namespace SyreRa.Core.Entities.Enums
     {
         iPhone,
         Android,
-        UnitTests
+        UnitTests,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Adhoc,
+        Ios,
+        iOS
     }
 }

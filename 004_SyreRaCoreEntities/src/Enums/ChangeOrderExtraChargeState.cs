@@ -6,6 +6,9 @@ namespace SyreRa.Core.Entities.Enums
     public enum ChangeOrderExtraChargeState
     {
         Add,
-        Edit
+        Edit,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Create
     }
 }

@@ -5,6 +5,15 @@ namespace SyreRa.Core.Entities.Enums
     /// </summary>
     public enum ChangeOrderStatusType
     {
-        None = 0, Approved, AwaitingApproval, Draft, Declined, Voided
+        None = 0, Approved, AwaitingApproval, Draft, Declined, Voided,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Accepted = 6,
+        All = 7,
+        HasBeenDeclinedOrVoid = 8,
+        Pending = 9,
+        PendingReview = 10,
+        Requested = 11,
+        Void = 12
     }
 }

@@ -20,6 +20,18 @@ namespace SyreRa.Core.Entities.Enums
         ToDo,
         Warranty,
         Bidder,
-        PurchaseOrder
+        PurchaseOrder,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Bid,
+        BidQuestion,
+        Conversation,
+        Messages,
+        PunchItem,
+        QuestionAnswerThreadEntire,
+        ScheduleTask,
+        ScheduleTaskUpdate,
+        SpecsAndSelections,
+        question
     }
 }

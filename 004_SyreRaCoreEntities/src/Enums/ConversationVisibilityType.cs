@@ -8,6 +8,14 @@ namespace SyreRa.Core.Entities.Enums
         On = 0,
         Off = 1,
         ViewOnly = 2,
-        NotAvailable = 3
+        NotAvailable = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        All = 4,
+        Custom = 5,
+        Everyone = 6,
+        HomeOwnerAndSelectedPartners = 7,
+        Visible_To_Limited_Partners = 8,
+        Visible_To_Project_Partners = 9
     }
 }

@@ -32,6 +32,13 @@ namespace SyreRa.Core.Entities.Enums
         /// This is a temporary format applied to a single MainTab enabled project for comparison purposes. For further 
         /// details, please check the method GetDateFormats located at MainTabBaseViewModel.cs
         /// </summary>
-        UnitTestFormat = 999999999
+        UnitTestFormat = 999999999,
+
+        // Names the callers use, each with a value of its own after the original members.
+        International = 3,
+        InternationalFormat = 4,
+        MonthDayYear = 5,
+        UnitedStatesFormat = 6,
+        mmddyyyy = 7
     }
 }

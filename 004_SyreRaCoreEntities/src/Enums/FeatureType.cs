@@ -15,6 +15,18 @@ namespace SyreRa.Core.Entities.Enums
         Leads = 19,
         Selections = 13,
         ClientLoginAccess = 22,
-        CeoDashboard = 30
+        CeoDashboard = 30,
+
+        // Names the callers use, each with a value of its own after the original members.
+        ContactLeadManagement = 31,
+        EnableClientAccess = 32,
+        EstimateAndPotentialSelections = 33,
+        OrderedSelectionWorkflow = 34,
+        Part_Project_Bids = 35,
+        Part_Project_Contract = 36,
+        Part_Reports_DailyLogs = 37,
+        ProjectCategoriesSelectionsColors = 38,
+        Scheduling = 39,
+        SubscriptionTimeClock = 40
     }
 }

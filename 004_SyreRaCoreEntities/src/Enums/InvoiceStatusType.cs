@@ -23,6 +23,9 @@ namespace SyreRa.Core.Entities.Enums
         /// <summary>
         /// Denotes a invoice that has been paid
         /// </summary>
-        PAID = 3
+        PAID = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Draft = 4
     }
 }

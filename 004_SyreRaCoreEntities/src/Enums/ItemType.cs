@@ -73,6 +73,35 @@ namespace SyreRa.Core.Entities.Enums
         /// <summary>
         /// Purchase Order
         /// </summary>
-        PurchaseOrder = 13
+        PurchaseOrder = 13,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Bid = 14,
+        Contact = 15,
+        Contract = 16,
+        Cost_Map = 17,
+        Current_Selections = 18,
+        DailyJournal = 19,
+        Divider = 20,
+        Drawings = 21,
+        Event = 22,
+        Follow_Up = 23,
+        Issue = 24,
+        Messages = 25,
+        ProjectConversation = 26,
+        ProjectGallery = 27,
+        Purchase_Orders = 28,
+        Quotes = 29,
+        Schedule = 30,
+        ScheduleTask = 31,
+        Scheduler = 32,
+        SelectableHomeowners = 33,
+        SelectableTradePartners = 34,
+        Task = 35,
+        ToDo = 36,
+        To_Do = 37,
+        To_Dos = 38,
+        Warranty = 39,
+        Work_Orders = 40
     }
 }

@@ -59,6 +59,11 @@ namespace SyreRa.Core.Entities.Enums
         /// <summary>
         /// Represents the Question Association.
         /// </summary>
-        Question
+        Question,
+
+        // Names the callers use, each with a value of its own after the original members.
+        ChangeOrderDetails,
+        ScheduleTask,
+        SelectionItem
     }
 }

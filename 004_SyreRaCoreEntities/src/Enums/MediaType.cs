@@ -9,6 +9,11 @@ namespace SyreRa.Core.Entities.Enums
         /// Photos is 0 and Files is 1, numbered by position.
         /// </summary>
         Photos,
-        Files
+        Files,
+
+        // Names the callers use, each with a value of its own after the original members.
+        File,
+        Image,
+        Photo
     }
 }

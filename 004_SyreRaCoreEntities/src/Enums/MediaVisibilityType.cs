@@ -8,6 +8,12 @@ namespace SyreRa.Core.Entities.Enums
         Off,
         On,
         ViewOnly,
-        NotAvailable
+        NotAvailable,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Hidden,
+        Visible,
+        VisibleFalse,
+        VisibleTrue
     }
 }

@@ -49,6 +49,18 @@ namespace SyreRa.Core.Entities.Enums
         /// <summary>
         /// Represent the Menu item for Project Overview.
         /// </summary>
-        ProjectOverview = 23
+        ProjectOverview = 23,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Budget = 24,
+        ChangeOrder = 25,
+        Info = 26,
+        Media = 27,
+        Messages = 28,
+        PurchaseOrders = 29,
+        Questions = 30,
+        Selections = 31,
+        ToDo = 32,
+        Warranty = 33
     }
 }

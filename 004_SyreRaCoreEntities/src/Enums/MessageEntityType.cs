@@ -7,6 +7,10 @@ namespace SyreRa.Core.Entities.Enums
     {
         Comment,
         Message,
-        Question
+        Question,
+
+        // Names the callers use, each with a value of its own after the original members.
+        None,
+        Nothing
     }
 }

@@ -18,6 +18,9 @@ namespace SyreRa.Core.Entities.Enums
         /// <summary>
         /// Android.
         /// </summary>
-        Android
+        Android,
+
+        // Names the callers use, each with a value of its own after the original members.
+        NotInitialized = 3
     }
 }

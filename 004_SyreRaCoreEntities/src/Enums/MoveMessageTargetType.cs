@@ -11,6 +11,9 @@ namespace SyreRa.Core.Entities.Enums
         NewQuestion,
         ToDo,
         Warranty,
-        PublishedTask
+        PublishedTask,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Conversation
     }
 }

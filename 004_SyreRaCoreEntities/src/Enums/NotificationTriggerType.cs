@@ -9,6 +9,14 @@ namespace SyreRa.Core.Entities.Enums
         All,
         Assigned,
         Contributed,
-        AtMentionsOnly
+        AtMentionsOnly,
+
+        // Names the callers use, each with a value of its own after the original members.
+        AssignedOnly = 5,
+        Comment = 6,
+        Disabled = 7,
+        Enabled = 8,
+        Off = 9,
+        WhereResponded = 10
     }
 }

@@ -42,6 +42,13 @@ namespace SyreRa.Core.Entities.Enums
         /// "Completing Site Landscaping Drawing coincided with Completing ExteriorRough Openings."
         /// </summary>
         [Description("FF")]
-        FinishToFinish = 3
+        FinishToFinish = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        FS = 4,
+        FinishFinish = 5,
+        FinishStart = 6,
+        StartFinish = 7,
+        StartStart = 8
     }
 }

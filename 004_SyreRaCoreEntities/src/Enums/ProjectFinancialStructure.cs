@@ -6,6 +6,15 @@ namespace SyreRa.Core.Entities.Enums
     public enum ProjectFinancialStructure
     {
         FixedPrice,
-        OpenBook
+        OpenBook,
+
+        // Names the callers use, each with a value of its own after the original members.
+        ContingencyAndAllowance,
+        Cost,
+        CostPlus,
+        EstimatedProfit,
+        InternalContractorEstimates,
+        Nested,
+        Unit
     }
 }

@@ -11,6 +11,23 @@ namespace SyreRa.Core.Entities.Enums
 
         Warranty = 1,
 
-        Archived = 2
+        Archived = 2,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Accepted = 3,
+        All = 4,
+        Bid = 5,
+        Closed = 6,
+        CompletedProportionally = 7,
+        Construction = 8,
+        Estimate = 9,
+        FilterPending = 10,
+        Lead = 11,
+        Lost = 12,
+        Other = 13,
+        PreConstruction = 14,
+        Prospective = 15,
+        Template = 16,
+        Unknown = 17
     }
 }

@@ -14,6 +14,19 @@ namespace SyreRa.Core.Entities.Enums
         Voided,
         ReadyToPay,
         Declined,
-        CreditUsed
+        CreditUsed,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Any = 9,
+        ChangesRequested = 10,
+        Completed = 11,
+        ManuallyClosed = 12,
+        None = 13,
+        OpenCordialCommerceIssueNotReceived = 14,
+        OpenDelivered = 15,
+        OpenMailed = 16,
+        OpenNotMailedConsideredSent = 17,
+        PartiallyClosed = 18,
+        Rejected = 19
     }
 }

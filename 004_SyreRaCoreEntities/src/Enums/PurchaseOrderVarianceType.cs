@@ -7,6 +7,10 @@ namespace SyreRa.Core.Entities.Enums
     {
         NotSpecified = 0,
         Yes = 1,
-        No = 2
+        No = 2,
+
+        // Names the callers use, each with a value of its own after the original members.
+        NA = 3,
+        VariancesOnly = 4
     }
 }

@@ -32,6 +32,11 @@ namespace SyreRa.Core.Entities.Enums
         /// send our time clock entry to the web API, the web API will simply discard our queue message) and the user will receive a notification.
         /// Dead queue messages will not be retried.
         /// </summary>
-        Dead = 3
+        Dead = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        FailedRetryable = 4,
+        Retrying = 5,
+        Successful = 6
     }
 }

@@ -9,6 +9,12 @@ namespace SyreRa.Core.Entities.Enums
 
         UnConfirmed = 1,
 
-        Confirmed = 2
+        Confirmed = 2,
+
+        // Names the callers use, each with a value of its own after the original members.
+        None = 3,
+        NotApplicable = 4,
+        NotConfirmed = 5,
+        Unconfirmed = 6
     }
 }

@@ -6,6 +6,15 @@ namespace SyreRa.Core.Entities.Enums
     public enum SpecialFileType
     {
         None = 0,
-        ThreeSixtyPhoto
+        ThreeSixtyPhoto,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Default = 2,
+        IsProvisional360Panorama = 3,
+        PDF = 4,
+        Pano = 5,
+        PhotoSphere = 6,
+        Progress360 = 7,
+        ThreeSixty = 8
     }
 }

@@ -13,6 +13,13 @@ namespace SyreRa.Core.Entities.Enums
 
         StringEdited = 3,
 
-        MoreThanOneCharacterChanged = 4
+        MoreThanOneCharacterChanged = 4,
+
+        // The names the callers use, each the same value as its original member.
+        NoChange = Same,
+        Add = StringAdded,
+        Remove = StringRemoved,
+        Replace = StringEdited,
+        ManyChanges = MoreThanOneCharacterChanged
     }
 }

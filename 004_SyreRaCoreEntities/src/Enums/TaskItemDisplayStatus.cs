@@ -14,6 +14,11 @@ namespace SyreRa.Core.Entities.Enums
 
         Upcoming = 2,
 
-        Complete = 3
+        Complete = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Completed = 4,
+        OverdueActive = 5,
+        OverdueCompleted = 6
     }
 }

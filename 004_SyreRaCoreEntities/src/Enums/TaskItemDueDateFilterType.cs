@@ -33,6 +33,20 @@ namespace SyreRa.Core.Entities.Enums
 
         Next90Days = 11,
 
-        Next90DaysOverdue = 12
+        Next90DaysOverdue = 12,
+
+        // Names the callers use, each with a value of its own after the original members.
+        ALL = 13,
+        All = 14,
+        Completed_Tasks_Only = 15,
+        Default = 16,
+        Next7Days_Overdue_Tasks_Only = 17,
+        NextNinetyDays = 18,
+        NextSevenDays = 19,
+        Open_Tasks_Only = 20,
+        OverdueAndNext90Days = 21,
+        OverdueAndNextNinetyDays = 22,
+        OverdueAndNextSevenDays = 23,
+        OverdueAndToday = 24
     }
 }

@@ -5,6 +5,12 @@ namespace SyreRa.Core.Entities.Enums
         /// <summary>
         /// Numbered by position from 0.
         /// </summary>
-        Overdue, Upcoming, AllOpen, AllCompleted
+        Overdue, Upcoming, AllOpen, AllCompleted,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Complete,
+        DueToday,
+        None,
+        Scheduled
     }
 }

@@ -11,6 +11,10 @@ namespace SyreRa.Core.Entities.Enums
 
         CompleteEntry = 2,
 
-        Switch = 3
+        Switch = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        SwitchTimeEntry = 4,
+        UpdateTimeEntry = 5
     }
 }

@@ -11,6 +11,10 @@ namespace SyreRa.Core.Entities.Enums
         /// </summary>
         ContractorAdmin = 2,
 
-        AccessFinancials = 3
+        AccessFinancials = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Owner = 4,
+        ProjectManager = 5
     }
 }

@@ -13,6 +13,35 @@ namespace SyreRa.Core.Entities.Enums
 
         Partner = 2,
 
-        Admin = 3
+        Admin = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Administrator = 4,
+        AppUser = 5,
+        Builder = 6,
+        ClientContact = 7,
+        ClientPortalUser = 8,
+        ClientTeam = 9,
+        ClientViewer = 10,
+        Company = 11,
+        Contact = 12,
+        Cotractor = 13,
+        Field = 14,
+        HomeOwner = 15,
+        Homeowner = 16,
+        Individual = 17,
+        InvitedClient = 18,
+        MetropolitanTeam = 19,
+        OneTimeClient = 20,
+        Owner = 21,
+        PMO = 22,
+        Pro = 23,
+        ProjectClient = 24,
+        ProjectTeamMember = 25,
+        Subcontractor = 26,
+        SuperAdmin = 27,
+        TeamMember = 28,
+        TradePartner = 29,
+        TradePartnerPortalUser = 30
     }
 }

@@ -10,6 +10,14 @@ namespace SyreRa.Core.Entities.Extensions
             return toCheck == null;
         }
 
+        /// <summary>
+        /// The opposite of <see cref="IsNull"/>.
+        /// </summary>
+        public static bool IsNotNull(this object toCheck)
+        {
+            return !toCheck.IsNull();
+        }
+
         public static bool IsAssigned(this object toCheck)
         {
             return !toCheck.IsNull();

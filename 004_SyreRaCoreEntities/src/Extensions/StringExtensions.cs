@@ -12,7 +12,7 @@ namespace SyreRa.Core.Entities.Extensions
         /// Replaces lengthToRemoveAtPosition characters at the position with the insert; ("abcdef",
         /// 2, "XY", 1) gives "abXYdef". Removal past the end keeps nothing after the insert.
         /// </summary>
-        public static string GetReplacedString(string originalString, int replaceStartingPosition, string stringToInsertAtPosition, int lengthToRemoveAtPosition)
+        public static string GetReplacedString(this string originalString, int replaceStartingPosition, string stringToInsertAtPosition, int lengthToRemoveAtPosition)
         {
             var newString = originalString.Substring(0, replaceStartingPosition) + stringToInsertAtPosition;
             newString += originalString.Length > replaceStartingPosition + lengthToRemoveAtPosition ? originalString.Substring(replaceStartingPosition + lengthToRemoveAtPosition) : "";
@@ -23,7 +23,7 @@ namespace SyreRa.Core.Entities.Extensions
         /// StringEdited with no position, and larger length gaps report
         /// MoreThanOneCharacterChanged.
         /// </summary>
-        public static StringCompareResult GetTextChangedDetails(string oldText, string newText)
+        public static StringCompareResult GetTextChangedDetails(this string oldText, string newText)
         {
             var stringCompareResult = new StringCompareResult();
             if (oldText == newText)
@@ -89,6 +89,14 @@ namespace SyreRa.Core.Entities.Extensions
         public static bool IsBlank(this string toCheck)
         {
             return string.IsNullOrWhiteSpace(toCheck) || string.IsNullOrEmpty(toCheck);
+        }
+
+        /// <summary>
+        /// True for any string that is not null, empty or whitespace-only.
+        /// </summary>
+        public static bool IsNotBlank(this string toCheck)
+        {
+            return !toCheck.IsBlank();
         }
 
         public static bool IsPopulated(this string toCheck)

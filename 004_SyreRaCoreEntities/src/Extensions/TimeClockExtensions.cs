@@ -43,7 +43,8 @@ namespace SyreRa.Core.Entities.Extensions
                 UserId = entry.UserId,
                 UserLastName = entry.UserLastName,
                 UserLocalStartTime = entry.UserLocalStartTime,
-                UserLocalEndTime = entry.UserLocalEndTime
+                UserLocalEndTime = entry.UserLocalEndTime,
+                EntryGUID = entry.EntryGUID
             };
         }
     }

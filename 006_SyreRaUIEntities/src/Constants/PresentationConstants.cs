@@ -6,6 +6,11 @@ namespace SyreRa.UI.Entities.Constants
     public static partial class PresentationConstants
     {
         /// <summary>
+        /// Most images one message may carry.
+        /// </summary>
+        public const int MessaegeImageLimitCount = 5;
+
+        /// <summary>
         /// Pins ready event description.
         /// </summary>
         public const string PinsReady = nameof(PinsReady);

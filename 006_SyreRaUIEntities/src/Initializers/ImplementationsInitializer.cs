@@ -1,7 +1,7 @@
 using Autofac;
 using AutoMapper;
 using SyreRa.Core.BackgroundServices.TimeClock;
-using Constants = SyreRa.Core.Entities.Constants;
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Interfaces.BackgroundServices.TimeClock;
 using SyreRa.Core.Entities.Interfaces.Initializers;
 using SyreRa.Core.Entities.Mapping;
@@ -184,8 +184,8 @@ namespace SyreRa.UI.Entities.Initializers
             // the own-contacts entry point therefore each keep separate page state. Resolving
             // IContactDetailsPageViewModel without a key finds no registration, because only keyed
             // ones exist.
-            builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(Constants.ParentPageKey.MyContacts).SingleInstance();
-            builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(Constants.ParentPageKey.ContactsList).SingleInstance();
+            builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(ParentPageKey.MyContacts).SingleInstance();
+            builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(ParentPageKey.ContactsList).SingleInstance();
         }
 
         private static void RegisterProjectsModels(ContainerBuilder builder)
@@ -233,13 +233,13 @@ namespace SyreRa.UI.Entities.Initializers
             // Tasks flow each hold their own singleton. Editing a task in one tab does not
             // overwrite the view model state of the other. A new parent key needs its own matching
             // block, or resolving with that key fails.
-            builder.RegisterType<TaskDetailsPageViewModel>().Keyed<ITaskDetailsPageViewModel>(Constants.ParentPageKey.MyProjects).SingleInstance();
-            builder.RegisterType<AddEditScheduleTaskPageViewModel>().Keyed<IAddEditScheduleTaskPageViewModel>(Constants.ParentPageKey.MyProjects).SingleInstance();
-            builder.RegisterType<EditScheduleTaskAssigneesPageViewModel>().Keyed<IEditScheduleTaskAssigneesPageViewModel>(Constants.ParentPageKey.MyProjects).SingleInstance();
-            builder.RegisterType<MoveScheduleTaskSequencePageViewModel>().Keyed<IMoveScheduleTaskSequencePageViewModel>(Constants.ParentPageKey.MyProjects).SingleInstance();
-            builder.RegisterType<NewAddScheduleTaskPredecessorPageViewModel>().Keyed<INewAddScheduleTaskPredecessorPageViewModel>(Constants.ParentPageKey.MyProjects).SingleInstance();
-            builder.RegisterType<NewEditScheduleTaskPredecessorPageViewModel>().Keyed<INewEditScheduleTaskPredecessorPageViewModel>(Constants.ParentPageKey.MyProjects).SingleInstance();
-            builder.RegisterType<NewScheduleTaskDetailsPageViewModel>().Keyed<INewScheduleTaskDetailsPageViewModel>(Constants.ParentPageKey.MyProjects).SingleInstance();
+            builder.RegisterType<TaskDetailsPageViewModel>().Keyed<ITaskDetailsPageViewModel>(ParentPageKey.MyProjects).SingleInstance();
+            builder.RegisterType<AddEditScheduleTaskPageViewModel>().Keyed<IAddEditScheduleTaskPageViewModel>(ParentPageKey.MyProjects).SingleInstance();
+            builder.RegisterType<EditScheduleTaskAssigneesPageViewModel>().Keyed<IEditScheduleTaskAssigneesPageViewModel>(ParentPageKey.MyProjects).SingleInstance();
+            builder.RegisterType<MoveScheduleTaskSequencePageViewModel>().Keyed<IMoveScheduleTaskSequencePageViewModel>(ParentPageKey.MyProjects).SingleInstance();
+            builder.RegisterType<NewAddScheduleTaskPredecessorPageViewModel>().Keyed<INewAddScheduleTaskPredecessorPageViewModel>(ParentPageKey.MyProjects).SingleInstance();
+            builder.RegisterType<NewEditScheduleTaskPredecessorPageViewModel>().Keyed<INewEditScheduleTaskPredecessorPageViewModel>(ParentPageKey.MyProjects).SingleInstance();
+            builder.RegisterType<NewScheduleTaskDetailsPageViewModel>().Keyed<INewScheduleTaskDetailsPageViewModel>(ParentPageKey.MyProjects).SingleInstance();
             // The new schedule tasks list is unkeyed, unlike the task detail and edit pages above.
             // Both tabs share this single instance.
             builder.RegisterType<NewScheduleTasksPageViewModel>().As<INewScheduleTasksPageViewModel>().SingleInstance();
@@ -287,8 +287,8 @@ namespace SyreRa.UI.Entities.Initializers
             // There are two keyed singletons of the same uploader view model, one for the Projects
             // flow and one for the Tasks flow. An upload started from one flow does not share
             // state with the other. No unkeyed registration exists for this interface.
-            builder.RegisterType<PhotoUploaderWebViewPageViewModel>().Keyed<IPhotoUploaderWebViewPageViewModel>(Constants.ParentPageKey.MyProjects).SingleInstance();
-            builder.RegisterType<PhotoUploaderWebViewPageViewModel>().Keyed<IPhotoUploaderWebViewPageViewModel>(Constants.ParentPageKey.MyTasks).SingleInstance();
+            builder.RegisterType<PhotoUploaderWebViewPageViewModel>().Keyed<IPhotoUploaderWebViewPageViewModel>(ParentPageKey.MyProjects).SingleInstance();
+            builder.RegisterType<PhotoUploaderWebViewPageViewModel>().Keyed<IPhotoUploaderWebViewPageViewModel>(ParentPageKey.MyTasks).SingleInstance();
             builder.RegisterType<MediaUploaderPageViewModel>().As<IMediaUploaderPageViewModel>().SingleInstance();
             builder.RegisterType<MediaLabelsPageViewModel>().As<IMediaLabelsPageViewModel>().SingleInstance();
             builder.RegisterType<DefaultOneRowDisplayListPageViewModel>().As<IDefaultOneRowDisplayListPageViewModel>().SingleInstance();
@@ -304,13 +304,13 @@ namespace SyreRa.UI.Entities.Initializers
             // These keys mirror the MyProjects registrations in RegisterProjectsModels. The two
             // lists must keep the same set of interfaces, or a task screen reached from the Tasks
             // tab cannot resolve its view model.
-            builder.RegisterType<TaskDetailsPageViewModel>().Keyed<ITaskDetailsPageViewModel>(Constants.ParentPageKey.MyTasks).SingleInstance();
-            builder.RegisterType<AddEditScheduleTaskPageViewModel>().Keyed<IAddEditScheduleTaskPageViewModel>(Constants.ParentPageKey.MyTasks).SingleInstance();
-            builder.RegisterType<EditScheduleTaskAssigneesPageViewModel>().Keyed<IEditScheduleTaskAssigneesPageViewModel>(Constants.ParentPageKey.MyTasks).SingleInstance();
-            builder.RegisterType<MoveScheduleTaskSequencePageViewModel>().Keyed<IMoveScheduleTaskSequencePageViewModel>(Constants.ParentPageKey.MyTasks).SingleInstance();
-            builder.RegisterType<NewAddScheduleTaskPredecessorPageViewModel>().Keyed<INewAddScheduleTaskPredecessorPageViewModel>(Constants.ParentPageKey.MyTasks).SingleInstance();
-            builder.RegisterType<NewEditScheduleTaskPredecessorPageViewModel>().Keyed<INewEditScheduleTaskPredecessorPageViewModel>(Constants.ParentPageKey.MyTasks).SingleInstance();
-            builder.RegisterType<NewScheduleTaskDetailsPageViewModel>().Keyed<INewScheduleTaskDetailsPageViewModel>(Constants.ParentPageKey.MyTasks).SingleInstance();
+            builder.RegisterType<TaskDetailsPageViewModel>().Keyed<ITaskDetailsPageViewModel>(ParentPageKey.MyTasks).SingleInstance();
+            builder.RegisterType<AddEditScheduleTaskPageViewModel>().Keyed<IAddEditScheduleTaskPageViewModel>(ParentPageKey.MyTasks).SingleInstance();
+            builder.RegisterType<EditScheduleTaskAssigneesPageViewModel>().Keyed<IEditScheduleTaskAssigneesPageViewModel>(ParentPageKey.MyTasks).SingleInstance();
+            builder.RegisterType<MoveScheduleTaskSequencePageViewModel>().Keyed<IMoveScheduleTaskSequencePageViewModel>(ParentPageKey.MyTasks).SingleInstance();
+            builder.RegisterType<NewAddScheduleTaskPredecessorPageViewModel>().Keyed<INewAddScheduleTaskPredecessorPageViewModel>(ParentPageKey.MyTasks).SingleInstance();
+            builder.RegisterType<NewEditScheduleTaskPredecessorPageViewModel>().Keyed<INewEditScheduleTaskPredecessorPageViewModel>(ParentPageKey.MyTasks).SingleInstance();
+            builder.RegisterType<NewScheduleTaskDetailsPageViewModel>().Keyed<INewScheduleTaskDetailsPageViewModel>(ParentPageKey.MyTasks).SingleInstance();
         }
 
         private static void RegisterTimeClockModels(ContainerBuilder builder)

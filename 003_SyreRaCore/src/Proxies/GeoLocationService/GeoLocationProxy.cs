@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using SyreRa.Core.Entities.Interfaces.Proxies.GeoLocationService;
 using SyreRa.Core.Entities.Responses.GeoLocationService;
-using SyreRa.Core.Entities.Utilities.Logging;
+using NLog;
 using Xamarin.Essentials;
 
 namespace SyreRa.Core.Proxies.GeoLocationService
@@ -122,7 +122,7 @@ namespace SyreRa.Core.Proxies.GeoLocationService
                 {
                     // Only the logging runs in finally; the status is returned after it, and a
                     // failure in logging would propagate.
-                    Logger.LogException(exception);
+                    LogManager.GetCurrentClassLogger().Error(exception);
                 }
             }
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Data;
-using SyreRa.Core.Entities.Interfaces.Mapper;
-using SyreRa.Core.Entities.Interfaces.Proxies.HTTP;
 using SyreRa.Core.Entities.Interfaces.Repositories.Auth;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Repository;

@@ -6,9 +6,7 @@ using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.ContractorListServices;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Repository;
-using SyreRa.Core.Entities.Responses.ContractorListService;
 using SyreRa.Core.Entities.Responses.Projects;
-using SyreRa.Core.Entities.Responses.TradePartners;
 using SyreRa.Core.Entities.Extensions;
 
 namespace SyreRa.Core.Repositories.ContractorListServices

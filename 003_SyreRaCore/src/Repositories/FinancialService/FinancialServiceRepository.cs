@@ -3,10 +3,8 @@ using System.Threading.Tasks;
 using SyreRa.Core.Entities.Interfaces.Repositories.FinancialServices;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Repository;
-using SyreRa.Core.Entities.Responses.Clients;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.Financials;
-using SyreRa.Core.Entities.Responses.TradePartners;
 using SyreRa.Core.Entities.Extensions;
 
 namespace SyreRa.Core.Repositories.FinancialService

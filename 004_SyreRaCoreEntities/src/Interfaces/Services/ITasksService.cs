@@ -1,7 +1,6 @@
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.Core.Entities.Responses.Tasks;
-using SyreRa.Core.Entities.Responses.Users;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

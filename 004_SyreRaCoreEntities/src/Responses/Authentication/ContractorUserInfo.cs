@@ -3,7 +3,6 @@ using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Repository;
 using SyreRa.Core.Entities.Responses.Authorization;
-using SyreRa.Core.Entities.ViewModel;
 using Newtonsoft.Json;
 
 namespace SyreRa.Core.Entities.Responses.Authentication

@@ -1,7 +1,6 @@
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses.Projects;
-using SyreRa.Core.Entities.Responses.Users;
-using SyreRa.Core.Entities.ViewModel;
+using Newtonsoft.Json;
 
 namespace SyreRa.Core.Entities.Responses.Authentication
 {
@@ -48,6 +47,13 @@ namespace SyreRa.Core.Entities.Responses.Authentication
         public string LastName { get; set; }
 
         public UserType CoConUserType { get; set; }
+
+        /// <summary>
+        /// The same user type as <see cref="CoConUserType"/>, under the name some callers use; not
+        /// sent or read as JSON.
+        /// </summary>
+        [JsonIgnore]
+        public UserType BelroVikUserType => CoConUserType;
 
         public string AvatarText { get; set; }
 

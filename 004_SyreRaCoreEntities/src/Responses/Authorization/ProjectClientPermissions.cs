@@ -1,6 +1,4 @@
 using SyreRa.Core.Entities.Repository;
-using SyreRa.Core.Entities.Repository.Interfaces;
-using SyreRa.Core.Entities.ViewModel;
 
 namespace SyreRa.Core.Entities.Responses.Authorization
 {

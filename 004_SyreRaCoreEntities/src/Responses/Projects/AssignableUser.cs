@@ -1,4 +1,5 @@
 using SyreRa.Core.Entities.Enums;
+using Newtonsoft.Json;
 
 namespace SyreRa.Core.Entities.Responses.Projects
 {
@@ -9,6 +10,13 @@ namespace SyreRa.Core.Entities.Responses.Projects
         public string AvatarText { get; set; }
 
         public UserType CoConUserType { get; set; }
+
+        /// <summary>
+        /// The same user type as <see cref="CoConUserType"/>, under the name some callers use; not
+        /// sent or read as JSON.
+        /// </summary>
+        [JsonIgnore]
+        public UserType BelroVikUserType => CoConUserType;
 
         public string DisplayName { get; set; }
 

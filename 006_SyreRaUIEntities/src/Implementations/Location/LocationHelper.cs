@@ -14,6 +14,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Position = SyreRa.Core.Entities.Responses.Position;
 using XEPosition = Xamarin.Forms.Maps.Position;
+using SyreRa.UI.Entities.Constants;
 
 namespace SyreRa.UI.Entities.Implementations.Location
 {

@@ -11,6 +11,7 @@ using Xamarin.Essentials;
 using PositionStruct = SyreRa.Core.Entities.Responses.Position;
 using Position = Xamarin.Forms.Maps.Position;
 using Xamarin.Forms.Maps;
+using SyreRa.UI.Entities.Constants;
 
 namespace SyreRa.UI.Entities.Implementations.Location
 {

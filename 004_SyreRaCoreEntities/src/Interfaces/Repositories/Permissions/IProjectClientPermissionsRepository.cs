@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using SyreRa.Core.Entities.Enums;
-using SyreRa.Core.Entities.Models;
 using SyreRa.Core.Entities.Responses.Authorization;
 
 namespace SyreRa.Core.Entities.Interfaces.Repositories.Permissions

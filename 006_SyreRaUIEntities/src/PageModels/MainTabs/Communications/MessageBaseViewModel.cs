@@ -71,7 +71,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
         #region Commons
 
         private string _maxImageCountReachedErrorTitle = GetTranslation("MaxReachedErrorTitle");
-        private string _maxImageCountReachedErrorDescription = string.Format(GetTranslation("MaxReachedErrorDescription"), Constants.MessaegeImageLimitCount); // Max 5 images allowed
+        private string _maxImageCountReachedErrorDescription = string.Format(GetTranslation("MaxReachedErrorDescription"), Constants.PresentationConstants.MessaegeImageLimitCount); // Max 5 images allowed
 
         #endregion //Commons
 
@@ -367,7 +367,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
         {
             // Equality is enough here because every path that adds images keeps the count at or
             // below the limit.
-            if (Images.Count == Constants.MessaegeImageLimitCount)
+            if (Images.Count == Constants.PresentationConstants.MessaegeImageLimitCount)
             {
                 await DisplayMessage(_maxImageCountReachedErrorTitle, _maxImageCountReachedErrorDescription);
                 return;
@@ -410,7 +410,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
 
                 // Asks the gallery only for the free slots. For example, with 2 of 5 images
                 // attached, at most 3 can be picked.
-                await _mediaServiceHelper.OpenGalleryAsync(Constants.MessaegeImageLimitCount - list.Count);
+                await _mediaServiceHelper.OpenGalleryAsync(Constants.PresentationConstants.MessaegeImageLimitCount - list.Count);
             }
         }
 
@@ -431,7 +431,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
                 {
                     if (list.Count > 5)
                     {
-                        var excess = list.Count - Constants.MessaegeImageLimitCount;
+                        var excess = list.Count - Constants.PresentationConstants.MessaegeImageLimitCount;
                         if (list.Count > 5)
                         {
                             list.RemoveRange(4, excess);
@@ -606,11 +606,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
             // send refresh to both
             NavigationHelper.SendDataToModel<IMessageBaseViewModel, INewScheduleTaskDetailsPageViewModel>(
                 true,
-                Constants.ParentPageKey.TasksListPage);
+                ParentPageKey.TasksListPage);
 
             NavigationHelper.SendDataToModel<IMessageBaseViewModel, INewScheduleTaskDetailsPageViewModel>(
                 true,
-                Constants.ParentPageKey.MaintabPage);
+                ParentPageKey.MaintabPage);
         }
 
         protected void SendRefreshSignalToPurchaseOrderDetails()

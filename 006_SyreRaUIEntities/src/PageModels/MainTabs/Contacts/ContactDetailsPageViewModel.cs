@@ -31,6 +31,7 @@ using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
 using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.Constants;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
 {

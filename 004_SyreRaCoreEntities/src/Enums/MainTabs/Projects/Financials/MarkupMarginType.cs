@@ -13,6 +13,16 @@ namespace SyreRa.Core.Entities.Enums.MainTabs.Projects.Financials
 
         FixedAmount = 3,
 
-        SalesTax = 4
+        SalesTax = 4,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Fixed = 5,
+        FlatFee = 6,
+        MarginPercentage = 7,
+        MarkupPercentage = 8,
+        MarkupPercentageInReverse = 9,
+        None = 10,
+        Percentage = 11,
+        TaxPercentage = 12
     }
 }

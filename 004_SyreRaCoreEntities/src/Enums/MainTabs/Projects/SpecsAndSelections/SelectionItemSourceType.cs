@@ -7,6 +7,9 @@ namespace SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections
         /// </summary>
         NotAssigned = 0,
 
-        ChangeOrders = 1
+        ChangeOrders = 1,
+
+        // Names the callers use, each with a value of its own after the original members.
+        SpecsAndSelections = 2
     }
 }

@@ -9,6 +9,12 @@ namespace SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections
 
         FreeForm = 2,
 
-        PreDefined = 3
+        PreDefined = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        BasicSelection = 4,
+        FreeFormSelection = 5,
+        FreeformChoice = 6,
+        OpenEndedChoice = 7
     }
 }

@@ -19,6 +19,9 @@ namespace SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections
         /// <summary>
         /// Indicates that a current line item will be deleted based on user input.
         /// </summary>
-        Delete = 3
+        Delete = 3,
+
+        // Names the callers use, each with a value of its own after the original members.
+        New = 4
     }
 }

@@ -27,6 +27,7 @@ using SyreRa.Core.Entities.Extensions;
 using SyreRa.UI.Entities.Extensions.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
 using SyreRa.Core.Entities.Enums.MainTabs.Projects.Financials;
+using SyreRa.UI.Entities.Enums.MainTabs.Projects.ChangeOrders;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
 {

@@ -32,6 +32,7 @@ using SyreRa.UI.Entities.DataTransfer.MainTabs.DeadEnds;
 using SyreRa.UI.Entities.DataTransfer.Shared;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.UI.Entities.Extensions.MainTabs.Projects.PurchaseOrders;
+using SyreRa.UI.Entities.Constants;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
 {

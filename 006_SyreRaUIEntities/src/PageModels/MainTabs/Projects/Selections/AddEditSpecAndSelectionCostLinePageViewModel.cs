@@ -34,6 +34,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using SyreRa.UI.Entities.Enums.MainTabs.Projects.SpecsAndSelections;
 
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections

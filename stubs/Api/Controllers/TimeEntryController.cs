@@ -1,0 +1,271 @@
+// Stand-in for the back-end server's TimeEntry controller: the GPS time clock (clock in, out and
+// switch), time entries by day, their edits and change history.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
+using SyreRa.Core.Entities.Requests;
+using SyreRa.Core.Entities.Requests.TimeClock;
+using SyreRa.Core.Entities.Responses;
+using SyreRa.Core.Entities.Responses.TimeClock;
+
+namespace SyreRa.Api.Controllers
+{
+    /// <summary>
+    /// Routes of TimeEntry/. Entries are kept in "timeEntries" (TimeClockEntry), changes in
+    /// "timeEntryHistory" (EntryChangeHistory); the activities and entry types are the
+    /// contractor's "TimeClockActivities" and "TimeEntryTypes" (MappedType).
+    /// </summary>
+    public static class TimeEntryController
+    {
+        const string T = "TimeEntry/";
+
+        /// <summary>
+        /// Maps the controller's routes.
+        /// </summary>
+        public static void Map(WebApplication app)
+        {
+            app.Post<TimeClockEntryRequest>(T + "ClockIn", (r, c) =>
+            {
+                OperationResult result = Totals(c, ClockIn(c, r.CurrentEntry, out bool ok));
+                return ok ? result : Replies.Failed();
+            });
+
+            app.Post<TimeClockEntryRequest>(T + "ClockOut", (r, c) =>
+            {
+                JObject entry = ClockOut(c, r.CurrentEntry);
+                if (entry == null) return new ClockOutOperationResult { ValidationError = true, ValidationErrorList = new int[0] };
+                OperationResult totals = Totals(c, Store.Int(entry, "TimeEntryId"));
+                return new ClockOutOperationResult
+                {
+                    ItemId = totals.ItemId, ValidationErrorList = totals.ValidationErrorList, LoggedTimeForTheDay = totals.LoggedTimeForTheDay,
+                    LoggedTimeForTheWeek = totals.LoggedTimeForTheWeek, ActualGMTOffSetMilliSeconds = totals.ActualGMTOffSetMilliSeconds,
+                    WillClockOutResultInMultipleEntries = ((DateTime?)entry["StartTime"])?.Date != ((DateTime?)entry["EndTime"])?.Date
+                };
+            });
+
+            app.Post<SwitchTimeEntryRequest>(T + "SwitchTimeEntry", (r, c) =>
+            {
+                JObject ended = ClockOut(c, r.TimeEntryToClockOut);
+                if (ended == null) return new SwitchTimeEntryResponse { ValidationError = true, ValidationErrorList = new int[0] };
+                int id = ClockIn(c, r.TimeEntryToSwitch, out bool ok);
+                if (!ok) return new SwitchTimeEntryResponse { ValidationError = true, ValidationErrorList = new int[0] };
+                OperationResult totals = Totals(c, id);
+                return new SwitchTimeEntryResponse
+                {
+                    ItemId = id, ValidationErrorList = totals.ValidationErrorList, LoggedTimeForTheDay = totals.LoggedTimeForTheDay,
+                    LoggedTimeForTheWeek = totals.LoggedTimeForTheWeek, ActualGMTOffSetMilliSeconds = totals.ActualGMTOffSetMilliSeconds,
+                    WillCreateMultipleTimeEntries = ((DateTime?)ended["StartTime"])?.Date != ((DateTime?)ended["EndTime"])?.Date
+                };
+            });
+
+            app.Post<BaseRequest>(T + "GetActiveTimeClockUsers", (r, c) =>
+                c.Users(u => ((bool?)u["IsActive"] ?? true) && (bool?)u["UsesTimeClock"] != false && !Caller.TypeOf(u).Equals(SyreRa.Core.Entities.Enums.UserType.Partner)
+                        && Caller.TypeOf(u) is SyreRa.Core.Entities.Enums.UserType.Contractor or SyreRa.Core.Entities.Enums.UserType.Admin
+                        && (c.Permissions.CanManageTimeClock || Store.Int(u, "UserOId") == c.UserId))
+                    .Select((u, i) => new TimeClockUser
+                    {
+                        ItemId = Store.Int(u, "UserOId"), ItemText = Caller.NameOf(u), DisplayOrder = i, IsDefault = Store.Int(u, "UserOId") == c.UserId,
+                        GMTOffset = Store.Int(u, "GMTOffset"), ObservesDST = (bool?)u["ObservesDST"] ?? false
+                    }).ToList());
+
+            app.Post<BaseRequest>(T + "GetTimeClockData", (r, c) =>
+            {
+                OperationResult totals = Totals(c, 0);
+                return new TimeClockData
+                {
+                    Activities = (c.Contractor["TimeClockActivities"] as JArray)?.ToObject<List<MappedType>>() ?? new List<MappedType>(),
+                    EntryTypes = (c.Contractor["TimeEntryTypes"] as JArray)?.ToObject<List<MappedType>>() ?? new List<MappedType>(),
+                    CurrentEntry = Open(c, c.UserId)?.ToObject<TimeClockEntry>(),
+                    Projects = c.Projects().Where(p => ProjectsController.Status(p) != SyreRa.Core.Entities.Enums.ProjectStatus.Archived).Select(p => ProjectsController.BasicInfo(c, p)).ToList(),
+                    LoggedTimeForTheDay = totals.LoggedTimeForTheDay,
+                    LoggedTimeForTheWeek = totals.LoggedTimeForTheWeek,
+                    ActualGMTOffSetMilliSeconds = totals.ActualGMTOffSetMilliSeconds
+                };
+            });
+
+            app.Post<TimeClockEntryHistoryRequest>(T + "GetTimeClockEntryDetails", (r, c) => Entry(c, r.TimeEntryId).ToObject<TimeClockEntry>());
+
+            app.Post<TimeClockEntryHistoryRequest>(T + "GetTimeEntryChangeHistory", (r, c) =>
+            {
+                JObject entry = Entry(c, r.TimeEntryId);
+                return new EntryHistoryList
+                {
+                    IsManualEntry = (bool?)entry["IsManualEntry"] ?? false,
+                    HistoryList = c.Store.Where("timeEntryHistory", h => Store.Int(h, "TimeEntryId") == r.TimeEntryId).Select(h => h.ToObject<EntryChangeHistory>())
+                        .OrderByDescending(h => h.ChangeDate).ToList()
+                };
+            });
+
+            app.Post<TimeClockDayEntriesRequest>(T + "GetTimeEntries", (r, c) =>
+            {
+                List<int> employees = r.EmployeeIdList != null && r.EmployeeIdList.Any() ? r.EmployeeIdList : new List<int> { c.UserId };
+                if (!c.Permissions.CanManageTimeClock && employees.Any(e => e != c.UserId)) throw new ApiException(403);
+                List<TimeClockEntry> entries = c.Store.Where("timeEntries", e => employees.Contains(Store.Int(e, "UserId")) && Store.Int(e, "ContractorId") is var id && (id == 0 || id == c.ContractorId))
+                    .Where(e => Day(e) >= r.StartDate.Date && Day(e) <= r.EndDate.Date).OrderBy(e => (DateTime?)e["StartTime"] ?? Day(e))
+                    .Select(e => { TimeClockEntry entry = e.ToObject<TimeClockEntry>(); entry.LoggedTime = (int)LoggedMilliseconds(e); return entry; }).ToList();
+                return new TimeClockDayEntries
+                {
+                    EntryDayList = entries.GroupBy(e => (e.EntryDate ?? e.StartTime ?? DateTime.Today).Date).OrderByDescending(g => g.Key).Select(g => new TimeClockDayEntry
+                    {
+                        EntryDate = g.Key,
+                        EntryList = g.ToList(),
+                        TimeTotalInMilliseconds = g.Sum(e => (long)(e.LoggedTime ?? 0))
+                    }).ToList()
+                };
+            });
+
+            app.Post<UdpateTimeClockEntryRequest>(T + "UpdateTimeClockEntry", (r, c) =>
+            {
+                TimeClockEntry entry = r.CurrentEntry;
+                if (entry == null) return Replies.Failed();
+                JObject stored = entry.TimeEntryId > 0 ? Entry(c, entry.TimeEntryId.Value) : null;
+                int userId = entry.UserId ?? Store.Int(stored, "UserId");
+                if (userId == 0) userId = c.UserId;
+                if (userId != c.UserId && !c.Permissions.CanManageTimeClock) return Replies.Failed();
+                if (entry.StartTime.HasValue && entry.EndTime.HasValue && entry.EndTime < entry.StartTime) return Replies.Failed();
+                if (!entry.StartTime.HasValue && (entry.LoggedTime ?? 0) <= 0) return Replies.Failed();
+                if (entry.ProjectId > 0) entry.ProjectName = (string)c.Project(entry.ProjectId.Value)["Name"];
+
+                List<JObject> overlapping = c.Store.Where("timeEntries", e => Store.Int(e, "UserId") == userId && Store.Int(e, "TimeEntryId") != (entry.TimeEntryId ?? 0)
+                    && entry.StartTime.HasValue && (DateTime?)e["StartTime"] is DateTime start
+                    && start < (entry.EndTime ?? DateTime.MaxValue) && ((DateTime?)e["EndTime"] ?? DateTime.MaxValue) > entry.StartTime.Value);
+                if (overlapping.Any() && !r.AdjustOverlappingEntry) return Replies.Failed();
+                foreach (JObject other in overlapping)
+                {
+                    // The other entry is cut back to end where this one starts.
+                    other["EndTime"] = entry.StartTime.Value;
+                    other["LoggedTime"] = (int)LoggedMilliseconds(other);
+                }
+
+                List<string> changes = Changes(stored, entry);
+                entry.UserId = userId;
+                entry.ContractorId = c.ContractorId;
+                entry.EntryDate = (entry.EntryDate ?? entry.StartTime ?? DateTime.Today).Date;
+                entry.UpdatedById = c.UserId;
+                entry.UpdatedDate = DateTime.Now;
+                if (stored == null) entry.EnteredById = c.UserId;
+                JObject user = c.Store.Find("users", "UserOId", userId);
+                entry.UserFirstName = (string)user?["FirstName"] ?? string.Empty;
+                entry.UserLastName = (string)user?["LastName"] ?? string.Empty;
+                JObject saved = c.Store.Save("timeEntries", "TimeEntryId", entry, stored == null ? new { IsManualEntry = true } : null);
+                if (entry.StartTime.HasValue && entry.EndTime.HasValue) saved["LoggedTime"] = (int)LoggedMilliseconds(saved);
+                int id = Store.Int(saved, "TimeEntryId");
+                c.Store.Items("timeEntryHistory").Add(JObject.FromObject(new EntryChangeHistory
+                {
+                    TimeEntryId = id, ChangeDate = DateTime.Now, ChangeMadeByUserDisplayName = c.DisplayName,
+                    ReasonForChange = r.ReasonForChange, ChangeList = stored == null ? new List<string> { "Entry added" } : changes
+                }));
+                return Totals(c, id);
+            });
+        }
+
+        #region Helpers
+
+        /// <summary>
+        /// The milliseconds an entry covers: end (or now while it is open) minus start, else its
+        /// logged time.
+        /// </summary>
+        public static long LoggedMilliseconds(JObject entry)
+        {
+            DateTime? start = (DateTime?)entry["StartTime"], end = (DateTime?)entry["EndTime"];
+            if (start.HasValue) return (long)((end ?? DateTime.Now) - start.Value).TotalMilliseconds;
+            return Store.Int(entry, "LoggedTime");
+        }
+
+        static DateTime Day(JObject entry) => ((DateTime?)entry["EntryDate"] ?? (DateTime?)entry["StartTime"] ?? DateTime.MinValue).Date;
+
+        static JObject Open(Caller c, int userId) =>
+            c.Store.Where("timeEntries", e => Store.Int(e, "UserId") == userId && e["StartTime"]?.Type == JTokenType.Date && (e["EndTime"] == null || e["EndTime"].Type == JTokenType.Null)).LastOrDefault();
+
+        static JObject Entry(Caller c, int timeEntryId)
+        {
+            JObject entry = c.Store.Find("timeEntries", "TimeEntryId", timeEntryId) ?? throw new ApiException(404);
+            if (Store.Int(entry, "UserId") != c.UserId && !c.Permissions.CanManageTimeClock) throw new ApiException(404);
+            return entry;
+        }
+
+        /// <summary>
+        /// Starts a new entry for the caller; an entry already stored with the same guid (an
+        /// offline clock-in sent again) is answered with its id.
+        /// </summary>
+        static int ClockIn(Caller c, TimeClockEntry entry, out bool ok)
+        {
+            ok = false;
+            if (entry == null) return 0;
+            JObject known = entry.EntryGUID != Guid.Empty ? c.Store.Where("timeEntries", e => (Guid?)e["EntryGUID"] == entry.EntryGUID).FirstOrDefault() : null;
+            ok = true;
+            if (known != null) return Store.Int(known, "TimeEntryId");
+            if (Open(c, c.UserId) != null || (entry.ProjectId > 0 && !c.CanSee(c.Store.Find("projects", "ProjectId", entry.ProjectId.Value)))) { ok = false; return 0; }
+            entry.TimeEntryId = 0;
+            entry.UserId = c.UserId;
+            entry.ContractorId = c.ContractorId;
+            entry.StartTime ??= DateTime.Now;
+            entry.EndTime = null;
+            entry.EntryDate = entry.StartTime.Value.Date;
+            entry.EnteredById = c.UserId;
+            entry.ProjectName = entry.ProjectId > 0 ? (string)c.Store.Find("projects", "ProjectId", entry.ProjectId.Value)["Name"] : entry.ProjectName;
+            entry.UserFirstName = (string)c.User["FirstName"] ?? string.Empty;
+            entry.UserLastName = (string)c.User["LastName"] ?? string.Empty;
+            return Store.Int(c.Store.Save("timeEntries", "TimeEntryId", entry), "TimeEntryId");
+        }
+
+        /// <summary>
+        /// Ends the caller's open entry (or the one named); null when there is none or the end is
+        /// before the start.
+        /// </summary>
+        static JObject ClockOut(Caller c, TimeClockEntry entry)
+        {
+            JObject open = entry?.TimeEntryId > 0 ? c.Store.Find("timeEntries", "TimeEntryId", entry.TimeEntryId.Value) : Open(c, c.UserId);
+            if (open == null || Store.Int(open, "UserId") != c.UserId || (open["EndTime"] != null && open["EndTime"].Type != JTokenType.Null)) return null;
+            DateTime end = entry?.EndTime ?? DateTime.Now;
+            if (end < ((DateTime?)open["StartTime"] ?? DateTime.MinValue)) return null;
+            open["EndTime"] = end;
+            if (entry != null)
+            {
+                if (!string.IsNullOrEmpty(entry.Note)) open["Note"] = entry.Note;
+                if (entry.ClockOutPosition != null) open["ClockOutPosition"] = JObject.FromObject(entry.ClockOutPosition);
+                if (entry.CostCodeId.HasValue) { open["CostCodeId"] = entry.CostCodeId; open["CostCodeName"] = entry.CostCodeName; }
+            }
+
+            open["LoggedTime"] = (int)LoggedMilliseconds(open);
+            return open;
+        }
+
+        /// <summary>
+        /// A result for the entry with the caller's logged time today and this week (from Monday)
+        /// and the caller's offset from GMT.
+        /// </summary>
+        static OperationResult Totals(Caller c, int itemId)
+        {
+            DateTime today = DateTime.Today, monday = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
+            List<JObject> mine = c.Store.Where("timeEntries", e => Store.Int(e, "UserId") == c.UserId);
+            OperationResult result = Replies.Ok(itemId);
+            result.LoggedTimeForTheDay = mine.Where(e => Day(e) == today).Sum(LoggedMilliseconds);
+            result.LoggedTimeForTheWeek = mine.Where(e => Day(e) >= monday && Day(e) <= today).Sum(LoggedMilliseconds);
+            result.ActualGMTOffSetMilliSeconds = Store.Int(c.User, "GMTOffset") * 3600000L;
+            return result;
+        }
+
+        static List<string> Changes(JObject stored, TimeClockEntry entry)
+        {
+            var changes = new List<string>();
+            if (stored == null) return changes;
+            void Compare(string name, object before, object after)
+            {
+                if (!Equals(before?.ToString(), after?.ToString())) changes.Add($"{name} changed from {before ?? "-"} to {after ?? "-"}");
+            }
+
+            Compare("Start time", (DateTime?)stored["StartTime"], entry.StartTime);
+            Compare("End time", (DateTime?)stored["EndTime"], entry.EndTime);
+            Compare("Project", (string)stored["ProjectName"], entry.ProjectName);
+            Compare("Cost code", (string)stored["CostCodeName"], entry.CostCodeName);
+            Compare("Entry type", (string)stored["ContractorTimeEntryTypeName"], entry.ContractorTimeEntryTypeName);
+            Compare("Note", (string)stored["Note"], entry.Note);
+            return changes;
+        }
+
+        #endregion
+    }
+}

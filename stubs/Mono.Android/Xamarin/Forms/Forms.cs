@@ -1,0 +1,33 @@
+// Stand-in for Xamarin.Forms.Forms (Xamarin.Forms.Platform.Android): starts Xamarin.Forms on Android.
+using Android.Content;
+using Android.OS;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+
+namespace Xamarin.Forms
+{
+    /// <summary>
+    /// Installs the Android platform under Xamarin.Forms.
+    /// </summary>
+    public static class Forms
+    {
+        /// <summary>
+        /// Whether <see cref="Init"/> has run.
+        /// </summary>
+        public static bool IsInitialized { get; private set; }
+
+        /// <summary>
+        /// Installs the platform services (main thread, timers, font sizes, hashing, streams, native
+        /// sizes …), the device's screen and idiom, and the system styles, so that Application,
+        /// pages and XAML run. Called from the activity's OnCreate.
+        /// </summary>
+        public static void Init(Context activity, Bundle bundle)
+        {
+            Device.PlatformServices = new AndroidPlatformServices(activity);
+            Device.Info = new AndroidDeviceInfo(activity.Resources.DisplayMetrics);
+            Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+            IsInitialized = true;
+        }
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for Xamarin.Forms.Platform.Android.AppCompat.TabbedPageRenderer (Xamarin.Forms.Platform.Android):
+// the native view of a TabbedPage.
+using Android.Content;
+using Android.Views;
+using Google.Android.Material.BottomNavigation;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+
+namespace Xamarin.Forms.Platform.Android.AppCompat
+{
+    /// <summary>
+    /// Renders a <see cref="TabbedPage"/>. With the toolbar placed at the bottom, its view group
+    /// holds a <see cref="BottomNavigationView"/> with one tab per child page; tapping a tab makes
+    /// that page current. A host creates it, calls <see cref="SetElement"/> and lays it out.
+    /// </summary>
+    public class TabbedPageRenderer : ViewGroup, BottomNavigationView.IOnNavigationItemSelectedListener
+    {
+        private BottomNavigationView _bottomNavigationView;
+
+        /// <summary>
+        /// A renderer in <paramref name="context"/>.
+        /// </summary>
+        public TabbedPageRenderer(Context context) : base(context)
+        {
+        }
+
+        /// <summary>
+        /// The page rendered.
+        /// </summary>
+        public TabbedPage Element { get; private set; }
+
+        /// <summary>
+        /// The native view: the renderer itself.
+        /// </summary>
+        public ViewGroup ViewGroup => this;
+
+        /// <summary>
+        /// Renders <paramref name="element"/> (a TabbedPage).
+        /// </summary>
+        public void SetElement(VisualElement element)
+        {
+            if (Element != null)
+            {
+                Element.CurrentPageChanged -= OnCurrentPageChanged;
+            }
+
+            Element = (TabbedPage)element;
+            Element.CurrentPageChanged += OnCurrentPageChanged;
+            if (_bottomNavigationView == null &&
+                PlatformConfiguration.AndroidSpecific.TabbedPage.GetToolbarPlacement(Element) == ToolbarPlacement.Bottom)
+            {
+                _bottomNavigationView = new BottomNavigationView(Context);
+                _bottomNavigationView.SetOnNavigationItemSelectedListener(this);
+                AddView(_bottomNavigationView);
+            }
+
+            UpdateTabs();
+        }
+
+        bool BottomNavigationView.IOnNavigationItemSelectedListener.OnNavigationItemSelected(IMenuItem item)
+        {
+            Element.CurrentPage = Element.Children[item.ItemId];
+            return true;
+        }
+
+        private void OnCurrentPageChanged(object sender, System.EventArgs e)
+        {
+            UpdateTabs();
+        }
+
+        private void UpdateTabs()
+        {
+            _bottomNavigationView?.SetItems(Element.Children.Count, Element.Children.IndexOf(Element.CurrentPage));
+        }
+    }
+}
