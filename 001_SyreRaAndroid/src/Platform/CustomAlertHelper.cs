@@ -4,8 +4,6 @@ using Android.Graphics.Drawables;
 using Xamarin.Essentials;
 using Application = Android.App.Application;
 using Java.Net;
-using static Plugin.Media.Abstractions.CameraDevice;
-using Google.Android.Material.BottomSheet;
 using Android.Webkit;
 using Android.Content;
 using SyreRa.Core.Entities.Extensions;

@@ -16,7 +16,6 @@ using Application = Android.App.Application;
 using Environment = Android.OS.Environment;
 using Uri = Android.Net.Uri;
 using Plugin.Media.Abstractions;
-using static Plugin.Media.Abstractions.CameraDevice;
 using SyreRa.Core.Initializers;
 using Autofac;
 using SyreRa.Core.Entities.Extensions;

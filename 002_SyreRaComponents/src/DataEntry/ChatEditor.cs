@@ -155,20 +155,20 @@ namespace SyreRa.Components.DataEntry
             var oldValue = eventArgs.OldTextValue ?? string.Empty;
             var newValue = eventArgs.NewTextValue ?? string.Empty;
 
-            var compareResult = StringExtensions.GetTextChangedDetails(oldValue, newValue);
+            var compareResult = oldValue.GetTextChangedDetails(newValue);
 
             // **** When Not Searching ***** //
             if (!IsMentioningInProgress)
             {
                 // Outside a mention, a deletion can leave the text just after an earlier mention,
                 // which may restart it.
-                if (compareResult.StringCompareChangeType == StringCompareChangeType.StringRemoved)
+                if (compareResult.StringCompareChangeType == StringCompareChangeType.Remove)
                 {
                     CheckAtMentionsTextRemoved(compareResult, oldValue, newValue);
                 }
 
                 // Did we just start searching
-                if (compareResult.StringCompareChangeType == StringCompareChangeType.StringAdded &&
+                if (compareResult.StringCompareChangeType == StringCompareChangeType.Add &&
                     compareResult.ChangedCharacter == '@')
                 {
                     // Typing @ starts a new mention at that index.
@@ -181,11 +181,11 @@ namespace SyreRa.Components.DataEntry
             // **** When Searching ***** //
             switch (compareResult.StringCompareChangeType)
             {
-                case StringCompareChangeType.Same:
+                case StringCompareChangeType.NoChange:
                     // Do Nothing
                     break;
 
-                case StringCompareChangeType.StringAdded:
+                case StringCompareChangeType.Add:
                     // Is it an extended at ??
                     if (compareResult.StartingPosition == _mentionLastCharPosition + 1)
                     {
@@ -204,7 +204,7 @@ namespace SyreRa.Components.DataEntry
 
                     break;
 
-                case StringCompareChangeType.StringRemoved:
+                case StringCompareChangeType.Remove:
                     // Did we just delete a character inside the at range?
                     if (compareResult.StartingPosition == _mentionLastCharPosition)
                     {
@@ -233,8 +233,8 @@ namespace SyreRa.Components.DataEntry
                     break;
 
                 // Replacements and multi-character edits end the mention instead of resyncing it.
-                case StringCompareChangeType.StringEdited:
-                case StringCompareChangeType.MoreThanOneCharacterChanged:
+                case StringCompareChangeType.Replace:
+                case StringCompareChangeType.ManyChanges:
                     IsMentioningInProgress = false;
                     break;
                 default:

@@ -40,7 +40,7 @@ namespace SyreRa.Components.DataEntry
             InitializeComponent();
 
             TextEntry.TextChanged += OnEntryTextChanged;
-            TextEntry.Unfocused += (o, e) => TextEntry.Text = FormatValue(TextEntryText, DecimalFormat);
+            TextEntry.Unfocused += (o, e) => TextEntry.Text = FormatValue(TextEntryText, DecimalFormat, CultureInfo.CurrentCulture);
 
             // If the whole cell is tapped, we want to focus on the text area
             var tapListener = new TapGestureRecognizer();
@@ -172,9 +172,9 @@ namespace SyreRa.Components.DataEntry
         /// Text shown for a value: empty for null, otherwise the value in the given format
         /// ("0.##" when none is given).
         /// </summary>
-        public static string FormatValue(decimal? value, string decimalFormat)
+        public static string FormatValue(decimal? value, string decimalFormat, CultureInfo culture)
         {
-            return value?.ToString(string.IsNullOrEmpty(decimalFormat) ? DefaultDecimalFormat : decimalFormat, CultureInfo.CurrentCulture) ?? string.Empty;
+            return value?.ToString(string.IsNullOrEmpty(decimalFormat) ? DefaultDecimalFormat : decimalFormat, culture) ?? string.Empty;
         }
 
         private bool TryParseEntry(string text, out decimal? value)
@@ -203,7 +203,7 @@ namespace SyreRa.Components.DataEntry
             if (cell.TryParseEntry(cell.TextEntry.Text, out var shown) && shown == (decimal?)newValue)
                 return;
 
-            cell.TextEntry.Text = FormatValue((decimal?)newValue, cell.DecimalFormat);
+            cell.TextEntry.Text = FormatValue((decimal?)newValue, cell.DecimalFormat, CultureInfo.CurrentCulture);
         }
     }
 }

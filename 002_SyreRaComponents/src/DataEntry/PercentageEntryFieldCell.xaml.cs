@@ -109,7 +109,7 @@ namespace SyreRa.Components.DataEntry
             if (cell.TryParseEntry(cell.TextEntry.Text, out var shown) && shown == (decimal?)newValue)
                 return;
 
-            cell.TextEntry.Text = NumericEntryFieldCell.FormatValue((decimal?)newValue, "0");
+            cell.TextEntry.Text = NumericEntryFieldCell.FormatValue((decimal?)newValue, "0", CultureInfo.CurrentCulture);
         }
     }
 }

@@ -87,19 +87,19 @@ namespace SyreRa.Components.DataEntry
         /// Text shown for a time: empty for null, otherwise the time of day in the given format
         /// ("h:mm tt" when none is given), e.g. 13:05 as "1:05 PM" or, with "HH:mm", "13:05".
         /// </summary>
-        public static string FormatTime(TimeSpan? time, string timeFormat)
+        public static string FormatTime(TimeSpan? time, string timeFormat, CultureInfo culture)
         {
             if (time == null)
                 return string.Empty;
 
-            return DateTime.MinValue.Add(time.Value).ToString(string.IsNullOrEmpty(timeFormat) ? DefaultTimeFormat : timeFormat, CultureInfo.CurrentCulture);
+            return DateTime.MinValue.Add(time.Value).ToString(string.IsNullOrEmpty(timeFormat) ? DefaultTimeFormat : timeFormat, culture);
         }
 
         private static void OnDisplayChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var cell = (TimePickerFieldCell)bindable;
 
-            cell.DisplayValueText.Text = FormatTime(cell.DisplayValue, cell.TimeFormat);
+            cell.DisplayValueText.Text = FormatTime(cell.DisplayValue, cell.TimeFormat, CultureInfo.CurrentCulture);
 
             if (cell.DisplayValue == null)
                 return;

@@ -135,6 +135,13 @@ namespace SyreRa.Core.Entities.Constants
                     XReplyAddress = "x@reply.app.example";
                     IsProductionOrStaging = true;
                     break;
+                // The back-end on this machine: both addresses come from settings, the web address
+                // falling back to the API address.
+                case BuildConfigurations.Local:
+                    _newAddress = (Environment.GetEnvironmentVariable("SYRERA_API_URL") ?? "http://127.0.0.1:5080").TrimEnd('/') + "/";
+                    _oldAddress = (Environment.GetEnvironmentVariable("SYRERA_WEB_URL") ?? _newAddress).TrimEnd('/') + "/";
+                    XReplyAddress = "";
+                    break;
                 // Unknown configurations fall back to the test host, with debug and production
                 // flags off.
                 default:

@@ -17,6 +17,10 @@ namespace SyreRa.Core.Entities.Enums
         Production,
 
         // Names the callers use, each with a value of its own after the original members.
-        UITests
+        UITests,
+
+        // This machine: the API and web-view addresses come from the SYRERA_API_URL and
+        // SYRERA_WEB_URL settings (see ClientConstants.Init).
+        Local
     }
 }

@@ -66,7 +66,7 @@ namespace SyreRa.Core.Entities.Extensions
         /// Divides by 1024; for example 2048 with "0.00" gives "2.00". With two decimals, 5 / 1024
         /// would show "0.00", so values of 5 or less show "&lt;0.01".
         /// </summary>
-        public static string ToMegaBytes(this int value, string format)
+        public static string ToMegaBytes(this int value, string format = "0.00")
         {
             return value <= 5
                     ? "<0.01"

@@ -134,7 +134,7 @@ namespace SyreRa.UI.Entities.Commands
         /// <inheritdoc />
         public void RaiseCanExecuteChanged()
         {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            CanExecuteChanged?.Invoke(this, System.EventArgs.Empty);
         }
 
         #endregion

@@ -25,7 +25,7 @@ namespace SyreRa.UI.Entities.Extensions
             clonedContact.PhoneNumbers.ReplaceRange(contactToClone.PhoneNumbers);
             clonedContact.PrimaryEmail = contactToClone.PrimaryEmail;
             clonedContact.SecondaryEmail = contactToClone.SecondaryEmail;
-            clonedContact.IsCoConUser = contactToClone.IsCoConUser;
+            clonedContact.IsBelroVikUser = contactToClone.IsBelroVikUser;
             clonedContact.ContactId = contactToClone.ContactId;
         }
     }

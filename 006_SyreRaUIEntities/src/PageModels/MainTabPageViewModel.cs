@@ -16,7 +16,6 @@ using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Initializers;
 using SyreRa.UI.Entities.Commands;
-using SyreRa.UI.Entities.CustomEvents;
 using SyreRa.UI.Entities.Interfaces.Auth;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.DeadEnds;

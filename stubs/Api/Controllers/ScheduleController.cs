@@ -14,6 +14,7 @@ using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.Core.Entities.Responses.Schedule;
+using SyreRa.Core.Entities.Shared.TaskAssignments;
 
 namespace SyreRa.Api.Controllers
 {
@@ -65,7 +66,7 @@ namespace SyreRa.Api.Controllers
                 UserPermissions permissions = c.Permissions;
                 detail.CanUpdateSchedulePermission = c.IsContractorUser && permissions.CanEditSchedules;
                 detail.CanMarkScheduleTasksCompletePermission = c.IsContractorUser && (permissions.CanEditSchedules || permissions.CanMarkScheduleTasksComplete)
-                    || (c.IsPartner && (detail.TaskAssignmentList ?? new List<SyreRa.Core.Entities.Shared.TaskAssignments.TaskAssignment>()).Any(a => a.AssigneeUserId == c.UserId || a.AssigneeOId == c.UserId));
+                    || (c.IsPartner && (detail.TaskAssignmentList ?? new List<TaskAssignment>()).Any(a => a.AssigneeUserId == c.UserId || a.AssigneeOId == c.UserId));
                 List<JObject> thread = CoConMobileAppController.Thread(c, r.TaskId, CommentType.PublishedTask);
                 detail.CommentCount = thread.Count;
                 detail.LatestComment = thread.Any() ? new Comment(CoConMobileAppController.ToComment(c, thread.Last())) : null;
@@ -116,10 +117,12 @@ namespace SyreRa.Api.Controllers
                         tasks.Where(t => Store.Int(t, "SequenceNumber") >= task.SequenceNumber).ToList()
                             .ForEach(t => t["SequenceNumber"] = Store.Int(t, "SequenceNumber") + 1);
                         task.TaskId = 0;
+                        task.PublishedDate = DateTime.Now;
                     }
                     else
                     {
                         task.SequenceNumber = Store.Int(stored, "SequenceNumber");
+                        task.PublishedDate = (DateTime?)stored["PublishedDate"] ?? default;
                     }
 
                     JObject fields = JObject.FromObject(task);
@@ -227,8 +230,9 @@ namespace SyreRa.Api.Controllers
             foreach (JObject next in Tasks(c, Store.Int(project, "ProjectId")).Where(t => (t["PredecessorList"] as JArray ?? new JArray()).Any(p =>
                 Store.Int((JObject)p, "FromTaskOId") == Store.Int(task, "TaskOID") && (p["PredecessorType"]?.ToObject<PredecessorType>() ?? PredecessorType.FinishToStart) == PredecessorType.FinishToStart)))
             {
-                if (((DateTime?)next["StartDate"] ?? default).Date > finish.Date) continue;
-                DateTime start = AddWorkDays(c, project, finish.Date.AddDays(1), 1);
+                DateTime oldStart = (DateTime?)next["StartDate"] ?? default;
+                if (oldStart.Date > finish.Date) continue;
+                DateTime start = AddWorkDays(c, project, finish.Date.AddDays(1) + oldStart.TimeOfDay, 1);
                 next["StartDate"] = start;
                 next["FinishDate"] = AddWorkDays(c, project, start, Math.Max(1, Store.Int(next, "WorkDays")));
                 MoveSuccessors(c, project, next);

@@ -130,22 +130,26 @@ namespace SyreRa.Api.Controllers
             JObject stored = item.SelectionId > 0 ? Items(c, r.ProjectId).FirstOrDefault(s => Store.Int(s, "SelectionId") == item.SelectionId) : null;
             if (item.SelectionId > 0 && stored == null) return failed;
 
-            if (c.IsContractorUser && c.Permissions.CanEditFinancials)
+            bool edit = c.IsContractorUser && c.Permissions.CanEditFinancials;
+            if (!edit && (!r.UpdateChoice || stored == null)) return failed;
+            if (edit && string.IsNullOrWhiteSpace(item.Name)) return failed;
+            List<int> optionIds = edit ? item.SelectionOptionList.Select(o => o.OptionId).ToList()
+                : (stored["SelectionOptionList"] as JArray ?? new JArray()).Select(o => Store.Int((JObject)o, "OptionId")).ToList();
+            if (r.UpdateChoice && !optionIds.Contains(r.ChoosenOptionId)) return failed;
+
+            if (edit)
             {
-                if (string.IsNullOrWhiteSpace(item.Name)) return failed;
+                int nextOptionId = c.Store.Where("selections").SelectMany(s => s["SelectionOptionList"] as JArray ?? new JArray()).Select(o => Store.Int((JObject)o, "OptionId")).DefaultIfEmpty(0).Max() + 1;
+                item.SelectionOptionList.Where(o => o.OptionId <= 0).ToList().ForEach(o => o.OptionId = nextOptionId++);
                 List<FileAttachment> files = item.FileAttachmentList;
                 item.FileAttachmentList = new List<FileAttachment>();
                 stored = c.Store.Save("selections", "SelectionId", item, new { r.ProjectId });
                 FilesServiceController.Attach(c, files.Concat(r.NewFilesForSelection ?? new List<FileAttachment>()), r.ProjectId, MediaAssociationType.Selection, Store.Int(stored, "SelectionId"));
             }
-            else if (!r.UpdateChoice || stored == null)
-                return failed;
 
             if (r.UpdateChoice)
             {
-                JArray options = stored["SelectionOptionList"] as JArray ?? new JArray();
-                if (!options.Any(o => Store.Int((JObject)o, "OptionId") == r.ChoosenOptionId)) return failed;
-                foreach (JToken option in options) option["IsSelected"] = Store.Int((JObject)option, "OptionId") == r.ChoosenOptionId;
+                foreach (JToken option in stored["SelectionOptionList"] as JArray ?? new JArray()) option["IsSelected"] = Store.Int((JObject)option, "OptionId") == r.ChoosenOptionId;
                 FilesServiceController.Attach(c, r.NewFilesForOption, r.ProjectId, MediaAssociationType.Selection, Store.Int(stored, "SelectionId"));
             }
 

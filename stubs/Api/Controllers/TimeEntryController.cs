@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
+using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Requests.TimeClock;
 using SyreRa.Core.Entities.Responses;
@@ -61,8 +62,7 @@ namespace SyreRa.Api.Controllers
             });
 
             app.Post<BaseRequest>(T + "GetActiveTimeClockUsers", (r, c) =>
-                c.Users(u => ((bool?)u["IsActive"] ?? true) && (bool?)u["UsesTimeClock"] != false && !Caller.TypeOf(u).Equals(SyreRa.Core.Entities.Enums.UserType.Partner)
-                        && Caller.TypeOf(u) is SyreRa.Core.Entities.Enums.UserType.Contractor or SyreRa.Core.Entities.Enums.UserType.Admin
+                c.Users(u => ((bool?)u["IsActive"] ?? true) && (bool?)u["UsesTimeClock"] != false && Caller.TypeOf(u) is UserType.Contractor or UserType.Admin
                         && (c.Permissions.CanManageTimeClock || Store.Int(u, "UserOId") == c.UserId))
                     .Select((u, i) => new TimeClockUser
                     {
@@ -78,7 +78,7 @@ namespace SyreRa.Api.Controllers
                     Activities = (c.Contractor["TimeClockActivities"] as JArray)?.ToObject<List<MappedType>>() ?? new List<MappedType>(),
                     EntryTypes = (c.Contractor["TimeEntryTypes"] as JArray)?.ToObject<List<MappedType>>() ?? new List<MappedType>(),
                     CurrentEntry = Open(c, c.UserId)?.ToObject<TimeClockEntry>(),
-                    Projects = c.Projects().Where(p => ProjectsController.Status(p) != SyreRa.Core.Entities.Enums.ProjectStatus.Archived).Select(p => ProjectsController.BasicInfo(c, p)).ToList(),
+                    Projects = c.Projects().Where(p => ProjectsController.Status(p) != ProjectStatus.Archived).Select(p => ProjectsController.BasicInfo(c, p)).ToList(),
                     LoggedTimeForTheDay = totals.LoggedTimeForTheDay,
                     LoggedTimeForTheWeek = totals.LoggedTimeForTheWeek,
                     ActualGMTOffSetMilliSeconds = totals.ActualGMTOffSetMilliSeconds
@@ -102,7 +102,7 @@ namespace SyreRa.Api.Controllers
             {
                 List<int> employees = r.EmployeeIdList != null && r.EmployeeIdList.Any() ? r.EmployeeIdList : new List<int> { c.UserId };
                 if (!c.Permissions.CanManageTimeClock && employees.Any(e => e != c.UserId)) throw new ApiException(403);
-                List<TimeClockEntry> entries = c.Store.Where("timeEntries", e => employees.Contains(Store.Int(e, "UserId")) && Store.Int(e, "ContractorId") is var id && (id == 0 || id == c.ContractorId))
+                List<TimeClockEntry> entries = c.Store.Where("timeEntries", e => employees.Contains(Store.Int(e, "UserId")) && c.Users(u => Store.Int(u, "UserOId") == Store.Int(e, "UserId")).Any())
                     .Where(e => Day(e) >= r.StartDate.Date && Day(e) <= r.EndDate.Date).OrderBy(e => (DateTime?)e["StartTime"] ?? Day(e))
                     .Select(e => { TimeClockEntry entry = e.ToObject<TimeClockEntry>(); entry.LoggedTime = (int)LoggedMilliseconds(e); return entry; }).ToList();
                 return new TimeClockDayEntries

@@ -28,7 +28,7 @@ namespace SyreRa.Core.Entities.Interfaces.Data
         /// <summary>
         /// Returns defaultValue when no value is stored under the key.
         /// </summary>
-        T GetObject<T>(string key, T defaultValue);
+        T GetObject<T>(string key, T defaultValue = default);
 
         int GetValueOrDefault(string key, int defaultValue);
 

@@ -61,6 +61,6 @@ namespace SyreRa.Core.Entities.Interfaces.Services
         /// isNewComment and shouldGetMentionsUserList shape what the settings response includes.
         /// </summary>
         Task<ConversationVisibilitySettingsResponse> GetConversationVisibilitySettings(
-            int associationId, int existingCommentId, CommentType commentType, int projectId, bool isNewComment, bool shouldGetMentionsUserList);
+            int associationId, int existingCommentId, CommentType commentType, int projectId, bool isNewComment = false, bool shouldGetMentionsUserList = false);
     }
 }

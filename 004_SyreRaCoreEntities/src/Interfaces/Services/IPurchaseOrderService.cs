@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Responses.Projects.PurchaseOrders;
 
@@ -12,7 +13,7 @@ namespace SyreRa.Core.Entities.Interfaces.Services
     public interface IPurchaseOrderService
     {
         Task<PurchaseOrderListResponse> GetPurchaseOrderListAsync(int projectId, PurchaseOrderStatusType purchaseOrderStatus,
-            PurchaseOrderVarianceType varianceType, int contractorPartnerID);
+            PurchaseOrderVarianceType varianceType = PurchaseOrderVarianceType.NotSpecified, int contractorPartnerID = GlobalAppConstants.DefaultNoIdValue);
         Task<PurchaseOrderDetailsResponse> GetPurchaseOrderDetailsAsync(int purchaseOrderId);
         /// <summary>
         /// lastUpdatedDate is sent with the status change so the backend can compare it with its

@@ -1,4 +1,4 @@
-using SyreRa.Components.Calendar;
+using SyreRa.UI.ContentViews;
 using SyreRa.UI.Entities.ViewModels;
 using System;
 using System.Threading.Tasks;

@@ -7,32 +7,23 @@ using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces;
 using SyreRa.Core.Entities.Interfaces.Platform;
-using SyreRa.Core.Entities.Util;
 using SyreRa.UI.Entities.Commands;
-using SyreRa.UI.Entities.Enums.ActionTypes;
 using SyreRa.UI.Entities.Extensions;
 using SyreRa.UI.Entities.Interfaces.Auth;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.DeadEnds;
 using SyreRa.UI.Entities.Interfaces.Platform;
-using SyreRa.UI.Entities.Interfaces.Routes;
-using SyreRa.UI.Entities.Messages.TemplatedUI;
 using SyreRa.UI.Entities.PageModels.Base;
 using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
 using SyreRa.Core.Entities.Responses;
-using SyreRa.UI.Entities.Messages.Timer;
-using SyreRa.UI.Entities.Views.ModalPages.DebugPages;
 using Xamarin.Forms;
 using System.Collections.Generic;
 using SyreRa.Core.Entities.Enums;
-using SyreRa.UI.Entities.Interfaces.Chat;
 using SyreRa.UI.Entities.Interfaces.Navigation;
-using SyreRa.UI.Entities.Interfaces.Profile;
 
 namespace SyreRa.UI.Entities.PageModels.Auth
 {
     using Core.Entities.Interfaces.Data;
-    using Core.Entities.Repositories;
     using Core.Entities.Interfaces.Repositories;
     using Core.Entities.Interfaces.Http;
     using Core.Entities.Interfaces.Services;

@@ -122,7 +122,7 @@ namespace SyreRa.UI.Entities.PageModels.DeadEnds
 
 			// On Android the "Close" text is pascal-cased; other platforms use the plain
 			// translation.
-			CloseButtonText = ClientConstants.BuildConfiguration.Platform == BuildPlatforms.Android ? TranslateExtension.GetValue("Close", pascalCase: true) : TranslateExtension.GetValue("Close");
+			CloseButtonText = ClientConstants.BuildConfiguration.Platform == BuildPlatforms.Android ? System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(TranslateExtension.GetValue("Close")) : TranslateExtension.GetValue("Close");
 
 			// With a blank token, LastRefreshTime is left unchanged, so the next Load reloads
 			// without waiting out the interval.

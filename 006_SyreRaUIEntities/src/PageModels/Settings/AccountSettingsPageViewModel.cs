@@ -6,7 +6,6 @@ using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Services;
-using SyreRa.Core.Entities.Requests.Settings.Accounting;
 using SyreRa.Core.Entities.Responses.Settings;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.Constants;

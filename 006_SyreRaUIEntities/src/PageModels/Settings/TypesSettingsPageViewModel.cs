@@ -4,7 +4,6 @@ using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Responses.SettingsNotification;
-using SyreRa.Core.Entities.Utilities;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.Settings;
 using SyreRa.UI.Entities.Interfaces;

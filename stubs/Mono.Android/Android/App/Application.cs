@@ -1,6 +1,8 @@
 // Stand-in for Android.App.Application (Mono.Android): the app's process-wide context.
 using System;
+using System.IO;
 using System.Reflection;
+using System.Xml.Linq;
 using Android.Content.PM;
 
 namespace Android.App
@@ -10,6 +12,8 @@ namespace Android.App
     /// </summary>
     public class Application : Android.Content.Context
     {
+        private const string ManifestFile = "AndroidManifest.xml";
+        private static readonly XNamespace AndroidNamespace = "http://schemas.android.com/apk/res/android";
         private static Application _context;
         private static PackageInfo _manifest;
 
@@ -19,13 +23,15 @@ namespace Android.App
         public static Android.Content.Context Context => _context ??= new Application();
 
         /// <summary>
-        /// The app's manifest data (package name, versions, icon). A host sets it; until then it
-        /// comes from the entry assembly: its name in lower case, its version as the version name,
-        /// and major * 10000 + minor * 100 + build as the version code.
+        /// The app's package name and versions, as its manifest gives them: a run may set them;
+        /// else they are read from AndroidManifest.xml in the app's base directory (package,
+        /// android:versionCode, android:versionName); without that file the entry assembly's name
+        /// in lower case is the package, its version the version name, and
+        /// major * 10000 + minor * 100 + build the version code.
         /// </summary>
         public static PackageInfo Manifest
         {
-            get => _manifest ??= FromEntryAssembly();
+            get => _manifest ??= ReadManifest();
             set => _manifest = value;
         }
 
@@ -37,8 +43,20 @@ namespace Android.App
 
         internal PackageManager Packages { get; } = new PackageManager();
 
-        private static PackageInfo FromEntryAssembly()
+        private static PackageInfo ReadManifest()
         {
+            string path = Path.Combine(AppContext.BaseDirectory, ManifestFile);
+            if (File.Exists(path))
+            {
+                XElement manifest = XDocument.Load(path).Root;
+                return new PackageInfo
+                {
+                    PackageName = (string)manifest.Attribute("package"),
+                    VersionCode = (int?)manifest.Attribute(AndroidNamespace + "versionCode") ?? 0,
+                    VersionName = (string)manifest.Attribute(AndroidNamespace + "versionName")
+                };
+            }
+
             AssemblyName name = (Assembly.GetEntryAssembly() ?? typeof(Application).Assembly).GetName();
             Version version = name.Version ?? new Version(1, 0, 0);
             return new PackageInfo

@@ -28,6 +28,9 @@ namespace Android.Content
         /// <summary>The user may pick several items.</summary>
         public const string ExtraAllowMultiple = "android.intent.extra.ALLOW_MULTIPLE";
 
+        /// <summary>The MIME types a picker may offer (a text array).</summary>
+        public const string ExtraMimeTypes = "android.intent.extra.MIME_TYPES";
+
         /// <summary>The intent a chooser starts.</summary>
         public const string ExtraIntent = "android.intent.extra.INTENT";
 
@@ -197,6 +200,11 @@ namespace Android.Content
         /// there is none of that kind.
         /// </summary>
         public long GetLongExtra(string name, long defaultValue) => Extras.Get(name) is long value ? value : defaultValue;
+
+        /// <summary>
+        /// The text array extra <paramref name="name"/>, or null.
+        /// </summary>
+        public string[] GetStringArrayExtra(string name) => Extras.Get(name) as string[];
 
         /// <summary>
         /// The text list extra <paramref name="name"/>, or null.

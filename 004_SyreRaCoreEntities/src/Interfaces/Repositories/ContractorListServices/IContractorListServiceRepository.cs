@@ -16,7 +16,7 @@ namespace SyreRa.Core.Entities.Interfaces.Repositories.ContractorListServices
         /// <param name="secondsToRefresh">The number of seconds to refresh.</param>
         /// <param name="excludeInactiveUsers">exclude user users as well</param>
         /// <returns>A list of assignable users.</returns>
-        Task<List<AssignableUser>> GetAssignableUsersList(int secondsToRefresh, bool excludeInactiveUsers);
+        Task<List<AssignableUser>> GetAssignableUsersList(int secondsToRefresh, bool excludeInactiveUsers = true);
 
         /// <summary>
         /// Gets the assignable users.
@@ -26,7 +26,7 @@ namespace SyreRa.Core.Entities.Interfaces.Repositories.ContractorListServices
         /// <param name="excludeInActiveUsers">Boolean to exclude inactive users</param>
         /// <param name="projectId">Project id.</param>
         /// <returns>A list of users that are active and can be assigned.</returns>
-        Task<List<AssignableUser>> GetProjectContractorAndClientAssignableUsers(int secondsToRefresh, int projectId, bool excludeInActiveUsers);
+        Task<List<AssignableUser>> GetProjectContractorAndClientAssignableUsers(int secondsToRefresh, int projectId, bool excludeInActiveUsers = true);
 
         /// <summary>
         /// Gets the assignable project contractor users with particular user roles.

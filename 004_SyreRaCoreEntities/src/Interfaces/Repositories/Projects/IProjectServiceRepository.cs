@@ -27,7 +27,7 @@ namespace SyreRa.Core.Entities.Interfaces.Repositories.Projects
             bool shouldReturnLocalDataFirst);
 
         Task<List<ProjectBasicInfo>> GetProjectsWithContractor(List<ProjectStatus> projectStatusFilters,
-            bool shouldFetchFromService, bool shouldReturnLocalDataFirst);
+            bool shouldFetchFromService, bool shouldReturnLocalDataFirst = false);
 
         Task<ProjectClientPermissions> GetClientPermissionsForProjectAsync(int projectId,
             bool shouldFetchFromService, bool shouldReturnLocalDataFirst);

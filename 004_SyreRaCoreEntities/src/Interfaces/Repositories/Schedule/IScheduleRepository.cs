@@ -12,13 +12,13 @@ namespace SyreRa.Core.Entities.Interfaces.Repositories.Schedule
     /// </summary>
     public interface IScheduleRepository
     {
-        Task<PublishedScheduleTaskBasicInfo> GetLastPublishedTaskInfo(int projectId, bool shouldFetchFromService, bool shouldReturnLocalDataFirst);
-        Task<ScheduleTaskDetailItem> GetScheduleTaskDetails(int taskId, int projectId, bool shouldFetchFromService, bool shouldReturnLocalDataFirst);
+        Task<PublishedScheduleTaskBasicInfo> GetLastPublishedTaskInfo(int projectId, bool shouldFetchFromService, bool shouldReturnLocalDataFirst = false);
+        Task<ScheduleTaskDetailItem> GetScheduleTaskDetails(int taskId, int projectId, bool shouldFetchFromService, bool shouldReturnLocalDataFirst = false);
         /// <summary>
         /// Looks up a published task by its position in the schedule, given by sequenceNumber.
         /// </summary>
         Task<PublishedScheduleTaskBasicInfo> GetClosestScheduleTask(
-            int projectId, int sequenceNumber, bool shouldFetchFromService, bool shouldReturnLocalDataFirst);
+            int projectId, int sequenceNumber, bool shouldFetchFromService, bool shouldReturnLocalDataFirst = false);
         Task<ProjectWorkDayScheduleResponse> GetProjectWorkDaySchedule(
             int projectId, bool shouldFetchFromService, bool shouldReturnLocalDataFirst);
     }

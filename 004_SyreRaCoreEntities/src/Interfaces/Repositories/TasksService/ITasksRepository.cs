@@ -16,6 +16,6 @@ namespace SyreRa.Core.Entities.Interfaces.Repositories.TasksService
         Task<ScheduleTaskItemsListResponse> GetScheduleTaskItemsList(
             int projectId, TaskItemDueDateFilterType dueDateFilter, bool shouldFetchFromService, bool shouldReturnLocalDataFirst);
 
-        Task<bool> GetCanUpdateSchedulePermission(int projectId, bool shouldFetchFromService, bool shouldReturnLocalDataFirst);
+        Task<bool> GetCanUpdateSchedulePermission(int projectId, bool shouldFetchFromService, bool shouldReturnLocalDataFirst = false);
     }
 }

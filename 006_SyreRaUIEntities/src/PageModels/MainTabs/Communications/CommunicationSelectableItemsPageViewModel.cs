@@ -4,7 +4,6 @@ using SyreRa.Core.Entities.Interfaces.Http;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Services;
-using SyreRa.Core.Entities.Requests.Communications;
 using SyreRa.Core.Entities.Requests.Conversations;
 using SyreRa.Core.Entities.Responses.Comments;
 using SyreRa.Core.Entities.Responses.Projects;

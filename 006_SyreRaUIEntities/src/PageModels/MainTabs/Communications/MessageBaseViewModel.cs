@@ -29,12 +29,9 @@ using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.Visibility;
-using SyreRa.UI.Entities.Interfaces.MainTabs.Messages.UsersList;
-using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.PunchLists.New;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
-using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
 
 using MvvmHelpers;

@@ -201,7 +201,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
                 PhoneNumbers.ReplaceRange(numbers);
                 // This throws if ReceiveData has not supplied a contact first. The exception is
                 // routed to ErrorHappened and LoadCompleted stays false.
-                IsEditingPrimaryEmailAllowed = !_originalContact.IsCoConUser;
+                IsEditingPrimaryEmailAllowed = !_originalContact.IsBelroVikUser;
                 ShowErrorScreen = false;
                 LoadCompleted = true;
             }
@@ -306,7 +306,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
 
 	        // CoCon users must have bother first and last name and a primary email;
 	        // NonCoCon users must have at least first or last name; both types can have a secondary email;
-	        if (_originalContact.IsCoConUser)
+	        if (_originalContact.IsBelroVikUser)
 	        {
 
                 if (PrimaryEmail.IsBlank())

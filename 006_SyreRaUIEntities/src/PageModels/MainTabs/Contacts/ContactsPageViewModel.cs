@@ -21,6 +21,7 @@ using MvvmHelpers;
 using System.Windows.Input;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.UI.Entities.Commands;
+using SyreRa.UI.Entities.PageModels.Base;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
 {

@@ -1,7 +1,6 @@
 using AutoMapper;
 using MvvmHelpers;
 using System;
-using Xamarin.CommunityToolkit.ObjectModel;
 using SyreRa.Components.DisplayModels;
 using SyreRa.Core.Entities;
 using SyreRa.Core.Entities.Constants;

@@ -1,6 +1,5 @@
 using SyreRa.Components.DisplayModels;
 using SyreRa.Core.Entities.Constants.Platform;
-using SyreRa.Core.Entities.Enums.TimeClock;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;

@@ -1,7 +1,6 @@
 using AutoMapper;
 using SyreRa.UI.Entities.Enums;
 using SyreRa.UI.Entities.Interfaces.Location;
-using SyreRa.UI.Entities.Svg;
 using MvvmHelpers;
 using System;
 using System.Collections.Generic;
@@ -34,8 +33,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Device = Xamarin.Forms.Device;
-using MessageDialogResult = SyreRa.UI.Entities.Enums.MessageDialogResult;
 using RecentSelectedItemDisplayModel = SyreRa.UI.Entities.DisplayModels.Defaults.RecentSelectedItemDisplayModel;
+using Position = SyreRa.Core.Entities.Responses.Position;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 {

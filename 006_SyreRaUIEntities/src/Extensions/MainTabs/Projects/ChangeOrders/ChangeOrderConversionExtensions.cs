@@ -82,15 +82,15 @@ namespace SyreRa.UI.Entities.Extensions.MainTabs.Projects.ChangeOrders
             switch (statusType)
             {
                 case ChangeOrderStatusType.Approved:
-                    return "Approved".GetValue();
+                    return TranslateExtension.GetValue("Approved");
                 case ChangeOrderStatusType.Declined:
-                    return "Declined".GetValue();
+                    return TranslateExtension.GetValue("Declined");
                 case ChangeOrderStatusType.AwaitingApproval:
-                    return "Awaiting_Approval".GetValue();
+                    return TranslateExtension.GetValue("Awaiting_Approval");
                 case ChangeOrderStatusType.Draft:
-                    return "Draft".GetValue();
+                    return TranslateExtension.GetValue("Draft");
                 case ChangeOrderStatusType.Voided:
-                    return "Voided".GetValue();
+                    return TranslateExtension.GetValue("Voided");
                 
                 default:
                     return string.Empty;

@@ -25,13 +25,13 @@ namespace SyreRa.UI.Entities.Extensions.MainTabs.Projects.PurchaseOrders
             {
                 FirstLabelText = purchaseOrderBasicInfo.DisplayName,
                 SecondLabelText = purchaseOrderBasicInfo.IssuedTo,
-                ThirdLabelText = purchaseOrderBasicInfo.PurchaseOrderStatusType.ToString().GetValue(),
+                ThirdLabelText = TranslateExtension.GetValue(purchaseOrderBasicInfo.PurchaseOrderStatusType.ToString()),
                 ShowChevron = true,
                 PurchaseOrderTotal = purchaseOrderBasicInfo.Total,
                 ItemType = purchaseOrderBasicInfo.PurchaseOrderStatusType != PurchaseOrderStatusType.Declined
                            && purchaseOrderBasicInfo.PurchaseOrderStatusType != PurchaseOrderStatusType.Voided
                     ? string.Empty
-                    : $"{"Declined".GetValue(smallCaps: true)}" + $" & {"Voided".GetValue(smallCaps: true)}",
+                    : $"{TranslateExtension.GetValue("Declined", allCaps: true)}" + $" & {TranslateExtension.GetValue("Voided", allCaps: true)}",
                 PurchaseOrderStatusType = purchaseOrderBasicInfo.PurchaseOrderStatusType,
                 ItemId = purchaseOrderBasicInfo.PurchaseOrderId,
                 IssuedTo = purchaseOrderBasicInfo.ContractorPartnerID,

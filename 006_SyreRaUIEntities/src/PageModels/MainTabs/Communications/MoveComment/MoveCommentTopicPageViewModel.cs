@@ -19,6 +19,7 @@ using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
 using System.Collections.Generic;
 using SyreRa.Core.Entities.Interfaces.Http;
+using SyreRa.Core.Entities.Interfaces.Repositories;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment
 {

@@ -7,7 +7,6 @@ using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.ContractorListServices;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.UI.Entities.Commands;
-using SyreRa.UI.Entities.Common;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Communications;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Communications.Visibility;
 using SyreRa.UI.Entities.Interfaces;

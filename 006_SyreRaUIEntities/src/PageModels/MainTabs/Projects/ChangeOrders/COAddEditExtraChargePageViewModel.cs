@@ -17,7 +17,6 @@ using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.UI.Entities.Interfaces.Settings;
-using SyreRa.UI.Entities.MessagingCenterMessages.MainTabs.Projects.ChangeOrders;
 using SyreRa.Core.Entities.Interfaces.Repositories.FinancialServices;
 using SyreRa.Core.Entities.Responses.Projects.Financials;
 using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;

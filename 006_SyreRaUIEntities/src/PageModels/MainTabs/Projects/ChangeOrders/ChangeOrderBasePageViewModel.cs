@@ -25,7 +25,6 @@ using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.PageModels.Shared;
 using MvvmHelpers;
-using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static SyreRa.Components.MarkupExtensions.TranslateExtension;

@@ -21,14 +21,12 @@ using SyreRa.UI.Entities.DisplayModels.Projects.ChangeOrders;
 using SyreRa.UI.Entities.Extensions;
 using SyreRa.UI.Entities.Extensions.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.Interfaces.Common;
-using SyreRa.UI.Entities.Interfaces.MainTabs.Files;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.Interfaces.Platform;
 using SyreRa.UI.Entities.Interfaces.Shared;
 using SyreRa.UI.Entities.PageModels.Base;
-using SyreRa.UI.Entities.PageModels.MainTabs.Files;
 using MvvmHelpers;
 using Newtonsoft.Json;
 

@@ -1,10 +1,5 @@
-using SyreRa.Core.Entities.Helpers;
-using SyreRa.Core.Entities.Interfaces.API.Models.MainTabs.Projects.ActiveProject.Financials;
-using SyreRa.Core.Entities.Interfaces.API.Services;
-using SyreRa.Core.Entities.Interfaces.API.Services.MainTabs.Projects.ActiveProject.Financials;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
-using SyreRa.Core.Entities.Models.API.MainTabs.Projects.ActiveProject.Financials;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.DisplayModels.Projects.ChangeOrders;

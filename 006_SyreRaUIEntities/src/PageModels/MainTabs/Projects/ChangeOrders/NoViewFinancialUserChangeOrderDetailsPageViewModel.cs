@@ -2,9 +2,7 @@ using System;
 using System.Threading.Tasks;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.DataTransfer;
-using SyreRa.Core.Entities.DataTransfer.Projects.ChangeOrders;
 using SyreRa.Core.Entities.Enums;
-using SyreRa.Core.Entities.Enums.Logs;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.ChangeOrderServices;
@@ -16,8 +14,6 @@ using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.Interfaces.Platform;
-using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders.Plugins;
-using SyreRa.UI.Entities.PageModels.MainTabs.Shared;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
 {

@@ -1,7 +1,6 @@
 using AutoMapper;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
-using SyreRa.Core.Entities.Enums.Analytics;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;

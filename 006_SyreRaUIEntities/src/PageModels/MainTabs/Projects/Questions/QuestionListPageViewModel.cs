@@ -11,7 +11,6 @@ using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Questions;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
-using SyreRa.UI.Entities.View;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Questions
 {

@@ -12,7 +12,6 @@ using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Services;
 using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Requests.Projects.Schedule;
-using SyreRa.Core.Entities.Requests.Schedule;
 using SyreRa.Core.Entities.Responses.Projects.Schedule;
 using SyreRa.Core.Entities.Responses.Schedule;
 using SyreRa.Core.Entities.Shared.TaskAssignments;

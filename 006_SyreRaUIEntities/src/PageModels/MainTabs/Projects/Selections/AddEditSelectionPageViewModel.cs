@@ -2,7 +2,6 @@ using AutoMapper;
 using SyreRa.Components.DisplayModels;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
-using SyreRa.Core.Entities.Enums.Analytics;
 using SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;

@@ -7,7 +7,6 @@ using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Constants.Repository;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections;
-using SyreRa.Core.Entities.Interfaces.Configuration;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.SpecsAndSelections;

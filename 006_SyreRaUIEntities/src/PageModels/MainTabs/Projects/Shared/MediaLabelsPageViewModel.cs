@@ -1,16 +1,13 @@
-using SyreRa.Components.Constants;
 using SyreRa.Components.DisplayModels;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.Constants;
-using SyreRa.UI.Entities.Converters.Tables;
 using SyreRa.UI.Entities.Enums;
 using SyreRa.UI.Entities.Interfaces.Common;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Shared;
 using SyreRa.UI.Entities.Interfaces.Navigation;
-using SyreRa.UI.Entities.Statics;
 using MvvmHelpers;
 using System;
 using System.Collections.Generic;
