@@ -8,6 +8,16 @@ namespace SyreRa.UI.Entities.Extensions
     /// </summary>
     public static class CloningExtensions
     {
+        /// <summary>
+        /// A new contact with the values of the given one, for editing without touching it.
+        /// </summary>
+        public static FullContactDisplayModel Clone(this FullContactDisplayModel contactToClone)
+        {
+            var clonedContact = new FullContactDisplayModel();
+            clonedContact.CopyValuesFrom(contactToClone);
+            return clonedContact;
+        }
+
         public static void CopyValuesFrom(this FullContactDisplayModel clonedContact, FullContactDisplayModel contactToClone)
         {
             clonedContact.Activities = contactToClone.Activities;

@@ -12,6 +12,7 @@ using SyreRa.Core.Entities.Responses.Projects.PurchaseOrders;
 using SyreRa.Core.Entities.Shared;
 using SyreRa.UI.Entities.DisplayModels.Contacts;
 using SyreRa.UI.Entities.DisplayModels.Projects.Financials;
+using SyreRa.UI.Entities.Extensions;
 
 namespace SyreRa.UI.Entities.Mapping
 {

@@ -373,7 +373,7 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
         /// The navigation argument is not used for pushing. The page always goes onto
         /// _mainPageNavigation.
         /// </summary>
-        public async Task NavigateModalAsync<T>(INavigation navigation, object commandParameter, bool useActualModal, object loadParameter = null)
+        public async Task NavigateModalAsync<T>(INavigation navigation, object commandParameter = null, bool useActualModal = false, object loadParameter = null)
             where T : class, INavigatingViewModel
         {
             var view = SetupModelAndGetView<T>(commandParameter, loadParameter);
@@ -486,7 +486,7 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
             CurrentPage = navigation.NavigationStack.LastOrDefault();
         }
 
-        public async Task PopToAsync<T>(INavigation navigation, bool isAnimated, bool useMainPageNavigation = false) where T : class, INavigatingViewModel
+        public async Task PopToAsync<T>(INavigation navigation, bool isAnimated = true, bool useMainPageNavigation = false) where T : class, INavigatingViewModel
         {
             if (useMainPageNavigation)
             {
@@ -628,7 +628,7 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
         /// transfer data, the parent key and the status flags on it, then builds a new page. Pages
         /// are created on every call, while view models are reused.
         /// </summary>
-        public IBaseAppView<T> SetupModelAndGetView<T>(object commandParameter, object loadParameter = null, bool preload = false,
+        public IBaseAppView<T> SetupModelAndGetView<T>(object commandParameter = null, object loadParameter = null, bool preload = false,
             ParentPageKey pageKey = ParentPageKey.None) where T : class, INavigatingViewModel
         {
             bool usesReusablePage = pageKey != ParentPageKey.None;

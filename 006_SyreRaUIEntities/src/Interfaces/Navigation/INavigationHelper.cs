@@ -37,7 +37,7 @@ namespace SyreRa.UI.Entities.Interfaces.Navigation
         /// <summary>
         /// useActualModal picks a true modal push over a regular push of a modal-styled page.
         /// </summary>
-        Task NavigateModalAsync<T>(Xamarin.Forms.INavigation navigation, object commandParameter, bool useActualModal, object loadParameter = null) where T : class, INavigatingViewModel;
+        Task NavigateModalAsync<T>(Xamarin.Forms.INavigation navigation, object commandParameter = null, bool useActualModal = false, object loadParameter = null) where T : class, INavigatingViewModel;
         Task NavigateModalAsync<T>(Xamarin.Forms.INavigation navigation, object commandParameter, bool useActualModal, ParentPageKey key, object loadParameter = null) where T : class, INavigatingViewModel;
         /// <summary>
         /// Read-only pages are keyed by the ObservableObject type registered through
@@ -47,7 +47,7 @@ namespace SyreRa.UI.Entities.Interfaces.Navigation
         Task PopAsync<T>(Xamarin.Forms.INavigation navigation) where T : INavigatingViewModel;
         Task PopAsync(Xamarin.Forms.INavigation navigation, bool isModal = false);
         Task PopModalAsync();
-        Task PopToAsync<T>(Xamarin.Forms.INavigation navigation, bool isAnimated, bool useMainPageNavigation = false) where T : class, INavigatingViewModel;
+        Task PopToAsync<T>(Xamarin.Forms.INavigation navigation, bool isAnimated = true, bool useMainPageNavigation = false) where T : class, INavigatingViewModel;
         Task PopToAsync<T>(Xamarin.Forms.INavigation navigation, bool isAnimated, ParentPageKey parentPage, bool useMainPageNavigation = false) where T : class, INavigatingViewModel;
         Task PopToRootAndNavigateAsync<T>(Xamarin.Forms.INavigation navigation, object commandParameter = null, bool isAnalyticsTracked = false, object loadParameter = null) where T : class, INavigatingViewModel;
         /// <summary>
@@ -71,6 +71,6 @@ namespace SyreRa.UI.Entities.Interfaces.Navigation
         /// <summary>
         /// Creates or fetches the view model and returns its view without navigating.
         /// </summary>
-        IBaseAppView<T> SetupModelAndGetView<T>(object commandParameter, object loadParameter = null, bool preload = false, ParentPageKey pageKey = default(ParentPageKey)) where T : class, INavigatingViewModel;
+        IBaseAppView<T> SetupModelAndGetView<T>(object commandParameter = null, object loadParameter = null, bool preload = false, ParentPageKey pageKey = default(ParentPageKey)) where T : class, INavigatingViewModel;
     }
 }

@@ -248,7 +248,7 @@ namespace SyreRa.UI.Entities.PageModels.Shared
             // Runs after the defaults are set, so an override can replace them.
             dataTransfer = SetDataTransferPropertiesForFileUploads(dataTransfer);
 
-            await NavigationHelper.NavigateAsync<IMediaUploaderPageViewModel>(Navigation, dataTransfer, modal: false);
+            await NavigationHelper.NavigateAsync<IMediaUploaderPageViewModel>(Navigation, dataTransfer);
         }
 
         private async Task AddNewlyUploadedMediaAttachments(List<FileAttachment> newlyUploadedFiles, MediaType mediaType)

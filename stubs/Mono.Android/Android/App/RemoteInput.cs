@@ -48,6 +48,6 @@ namespace Android.App
         /// <summary>
         /// What the user typed, by result key, or null when the intent carries no typed text.
         /// </summary>
-        public static Bundle GetResultsFromIntent(Intent intent) => intent.Extras.Get(ResultsExtra) as Bundle;
+        public static Bundle GetResultsFromIntent(Intent intent) => intent.Extras?.Get(ResultsExtra) as Bundle;
     }
 }

@@ -112,9 +112,9 @@ namespace Android.Content
         public ComponentName Component { get; set; }
 
         /// <summary>
-        /// The extras.
+        /// The extras, or null when none was ever added.
         /// </summary>
-        public Bundle Extras { get; } = new Bundle();
+        public Bundle Extras { get; private set; }
 
         /// <summary>
         /// A chooser intent that lets the user pick the app for <paramref name="target"/>.
@@ -187,32 +187,33 @@ namespace Android.Content
         /// <summary>
         /// The text extra <paramref name="name"/>, or null.
         /// </summary>
-        public string GetStringExtra(string name) => Extras.GetString(name);
+        public string GetStringExtra(string name) => Extras?.GetString(name);
 
         /// <summary>
         /// The number extra <paramref name="name"/>, or <paramref name="defaultValue"/> when there is
         /// none of that kind.
         /// </summary>
-        public int GetIntExtra(string name, int defaultValue) => Extras.Get(name) is int value ? value : defaultValue;
+        public int GetIntExtra(string name, int defaultValue) => Extras?.Get(name) is int value ? value : defaultValue;
 
         /// <summary>
         /// The long number extra <paramref name="name"/>, or <paramref name="defaultValue"/> when
         /// there is none of that kind.
         /// </summary>
-        public long GetLongExtra(string name, long defaultValue) => Extras.Get(name) is long value ? value : defaultValue;
+        public long GetLongExtra(string name, long defaultValue) => Extras?.Get(name) is long value ? value : defaultValue;
 
         /// <summary>
         /// The text array extra <paramref name="name"/>, or null.
         /// </summary>
-        public string[] GetStringArrayExtra(string name) => Extras.Get(name) as string[];
+        public string[] GetStringArrayExtra(string name) => Extras?.Get(name) as string[];
 
         /// <summary>
         /// The text list extra <paramref name="name"/>, or null.
         /// </summary>
-        public IList<string> GetStringArrayListExtra(string name) => Extras.Get(name) as IList<string>;
+        public IList<string> GetStringArrayListExtra(string name) => Extras?.Get(name) as IList<string>;
 
         private Intent Put(string name, object value)
         {
+            Extras ??= new Bundle();
             Extras.Put(name, value);
             return this;
         }

@@ -23,7 +23,8 @@ namespace Java.Util
 
         /// <summary>
         /// The device's locale: the one set with <see cref="SetDefault"/>, else the language and
-        /// region of this process's UI culture when first asked.
+        /// region of this process's UI culture when first asked (en_US, Android's default, when
+        /// that culture is the invariant one).
         /// </summary>
         public static Locale Default => _default ??= FromCulture(CultureInfo.CurrentUICulture);
 
@@ -52,8 +53,12 @@ namespace Java.Util
 
         private static Locale FromCulture(CultureInfo culture)
         {
-            // "en-US" gives language "en" and country "US"; a neutral or invariant culture has no
-            // country.
+            if (culture.Name.Length == 0)
+            {
+                return new Locale("en", "US");
+            }
+
+            // "en-US" gives language "en" and country "US"; a neutral culture has no country.
             string[] parts = culture.Name.Split('-');
             string country = parts.Length > 1 && parts[parts.Length - 1].Length == 2 ? parts[parts.Length - 1] : string.Empty;
             return new Locale(parts[0], country);

@@ -1,4 +1,5 @@
 // Stand-in for Xamarin.Forms.Forms (Xamarin.Forms.Platform.Android): starts Xamarin.Forms on Android.
+using System.Threading;
 using Android.Content;
 using Android.OS;
 using Xamarin.Forms.Internals;
@@ -19,10 +20,16 @@ namespace Xamarin.Forms
         /// <summary>
         /// Installs the platform services (main thread, timers, font sizes, hashing, streams, native
         /// sizes …), the device's screen and idiom, and the system styles, so that Application,
-        /// pages and XAML run. Called from the activity's OnCreate.
+        /// pages and XAML run. Called from the activity's OnCreate; the calling thread becomes the
+        /// main thread (it gets the main looper's synchronization context unless it has one).
         /// </summary>
         public static void Init(Context activity, Bundle bundle)
         {
+            if (SynchronizationContext.Current == null)
+            {
+                SynchronizationContext.SetSynchronizationContext(Looper.MainLooper.SynchronizationContext);
+            }
+
             Device.PlatformServices = new AndroidPlatformServices(activity);
             Device.Info = new AndroidDeviceInfo(activity.Resources.DisplayMetrics);
             Device.SetIdiom(TargetIdiom.Phone);

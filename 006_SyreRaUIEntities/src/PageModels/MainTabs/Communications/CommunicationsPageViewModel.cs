@@ -489,7 +489,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
         {
             // this is sent from the message page after someone has sent a message for overall comms list refresh
             // or for the sync button on the receiving side
-            if (dataToReceive is string receivedValue && receivedValue == nameof(ValueKeys.UpdateCommunications))
+            if (dataToReceive is string receivedValue && receivedValue == Constants.PresentationConstants.UpdateCommunications)
             {
                 // Setting LastRefreshTime to DateTime.MinValue makes the last refresh look as old
                 // as possible, so the next load check treats the list as stale.

@@ -292,7 +292,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
 
             // Bid request id 0 is passed because these settings are loaded per thread and comment
             // type, not per bid.
-            var response = await _communicationService.GetConversationVisibilitySettings(ThreadId, BidRequestId: 0, CType, ProjectId, true, true);
+            var response = await _communicationService.GetConversationVisibilitySettings(ThreadId, 0, CType, ProjectId, true, true);
 
             InitialMentionUsers = response.ConversationMentionsList ?? new List<AssignableUser>();
             // Mention candidates are grouped by user type and then sorted by name. The search

@@ -21,6 +21,7 @@ using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Contacts;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Settings;
+using SyreRa.Core.Entities.Shared;
 
 using SyreRa.UI.Entities.Commands;
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Contacts;
@@ -597,6 +598,35 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
         {
             ContactWithDetails contactDetails = await _contactsService.GetContactWithDetails(_clientId);
             SetContactDetails(contactDetails);
+        }
+
+        /// <summary>
+        /// Fills in what the contact lists do not carry: address, e-mails and phone numbers. No
+        /// details leave the contact as it is.
+        /// </summary>
+        private void SetContactDetails(ContactDetails details)
+        {
+            if (details == null)
+                return;
+
+            CurrentContact.Address = _mapper.Map<AddressDisplayModel>(details.Address);
+            CurrentContact.PrimaryEmail = details.Email1;
+            CurrentContact.SecondaryEmail = details.Email2;
+            CurrentContact.PhoneNumbers.ReplaceRange(_mapper.Map<List<PhoneNumberDisplayModel>>(details.PhoneNumberList ?? new List<ContactPhoneNumber>()));
+            CurrentContact.DetailsHaveBeenSet = true;
+        }
+
+        /// <summary>
+        /// The project-info path: the contact comes with its details and replaces the empty
+        /// placeholder. No contact leaves the placeholder, which the load then reports as invalid.
+        /// </summary>
+        private void SetContactDetails(ContactWithDetails contactWithDetails)
+        {
+            if (contactWithDetails == null)
+                return;
+
+            CurrentContact = _mapper.Map<FullContactDisplayModel>(contactWithDetails);
+            SetContactDetails((ContactDetails)contactWithDetails);
         }
 
         private async Task LoadContactOpportunitiesAsync()

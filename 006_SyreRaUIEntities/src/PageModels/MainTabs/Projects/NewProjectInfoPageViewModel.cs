@@ -233,7 +233,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
 						Label = _currentProjectHelper.ProjectName,
 						ImageSource = "MapClockOut.png",
 						Position = new SyreRa.Core.Entities.Responses.Position(Convert.ToDouble(_projectInfo.Latitude), Convert.ToDouble(_projectInfo.Longitude)),
-						Type = PinType.Place
+						Type = (int)PinType.Place
 					}
 				};
 

@@ -240,13 +240,13 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                         break;
                     case MenuItemType.ToDo:
                         await NavigationHelper.NavigateAsync<IToDoListPageViewModel>(Navigation,
-                            transferredData: ProjectBasicInfo.ProjectId);
+                            commandParameter: ProjectBasicInfo.ProjectId);
                         break;
                     case MenuItemType.Schedule:
                         if (ClientConstants.IsDalravexUser)
                         {
                             await NavigationHelper.NavigateAsync<INewScheduleTasksPageViewModel>(Navigation,
-                                transferredData: ProjectBasicInfo.ProjectId, isRootPage: true);
+                                commandParameter: ProjectBasicInfo.ProjectId);
                         }
                         else
                         {
@@ -254,7 +254,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                             if (persistedScheduleView == nameof(INewScheduleTasksPageViewModel))
                             {
                                 await NavigationHelper.NavigateAsync<INewScheduleTasksPageViewModel>(Navigation,
-                                    transferredData: ProjectBasicInfo.ProjectId, isRootPage: true);
+                                    commandParameter: ProjectBasicInfo.ProjectId);
                             }
                             else
                             {
@@ -267,14 +267,14 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                                     ProjectId = _currentProjectHelper.ProjectId
                                 };
                                 await NavigationHelper.NavigateAsync<IScheduleCalendarPageViewModel>(Navigation,
-                                    transferredData: projectInfo);
+                                    commandParameter: projectInfo);
                             }
                         }
 
                         break;
                     case MenuItemType.ChangeOrder:
                         await NavigationHelper.NavigateAsync<IChangeOrderListPageViewModel>(Navigation,
-                            transferredData: ProjectBasicInfo.ProjectId);
+                            commandParameter: ProjectBasicInfo.ProjectId);
                         break;
                     case MenuItemType.Messages:
                         // A single-project flag of false is always passed from this screen.
@@ -286,11 +286,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                             ProjectStatus = ProjectBasicInfo.Status
                         };
                         await NavigationHelper.NavigateModalAsync<IConversationsPageViewModel>(Navigation,
-                            transferredData: selected);
+                            commandParameter: selected);
                         break;
                     case MenuItemType.Questions:
                         await NavigationHelper.NavigateAsync<IQuestionListPageViewModel>(Navigation,
-                            transferredData: ProjectBasicInfo.ProjectId);
+                            commandParameter: ProjectBasicInfo.ProjectId);
                         break;
                     case MenuItemType.Warranty:
                         // Warranty is not offered for projects that are still estimates. An error
@@ -304,13 +304,13 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                         {
                             await
                                 NavigationHelper.NavigateAsync<IWarrantyListPageViewModel>(Navigation,
-                                    transferredData: ProjectBasicInfo.ProjectId);
+                                    commandParameter: ProjectBasicInfo.ProjectId);
                         }
 
                         break;
                     case MenuItemType.Selections:
                         await NavigationHelper.NavigateAsync<ISpecAndSelectionsPageViewModel>(Navigation,
-                            transferredData: ProjectBasicInfo.ProjectId);
+                            commandParameter: ProjectBasicInfo.ProjectId);
                         break;
                     case MenuItemType.JobLog:
                         // Job logs are likewise unavailable for estimate projects.
@@ -323,20 +323,20 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                         {
                             await
                                 NavigationHelper.NavigateAsync<IJobLogListPageViewModel>(Navigation,
-                                    transferredData: ProjectBasicInfo.ProjectId);
+                                    commandParameter: ProjectBasicInfo.ProjectId);
                         }
 
                         break;
                     case MenuItemType.Files:
                         await
                             NavigationHelper.NavigateAsync<IFilesListPageViewModel>(Navigation,
-                                transferredData: ProjectBasicInfo.ProjectId);
+                                commandParameter: ProjectBasicInfo.ProjectId);
                         break;
                     case MenuItemType.Media:
                         var transferData = new Tuple<int, string>(ProjectBasicInfo.ProjectId, ProjectBasicInfo.Name);
                         await
                             NavigationHelper.NavigateAsync<INewMediaLabelsPageViewModel>(Navigation,
-                                transferredData: transferData);
+                                commandParameter: transferData);
                         break;
                     case MenuItemType.Budget:
                         _financialsHelper.CurrentContractorId = ProjectBasicInfo.ContractorId;
@@ -349,18 +349,17 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                         NavigationHelper
                             .SendDataToModel<IProjectOverviewPageViewModel, IProjectFinancialsLandingPageViewModel>
                                 (ProjectBasicInfo);
-                        await NavigationHelper.NavigateAsync<IProjectFinancialsLandingPageViewModel>(Navigation,
-                            isRootPage: true);
+                        await NavigationHelper.NavigateAsync<IProjectFinancialsLandingPageViewModel>(Navigation);
                         break;
                     case MenuItemType.PartnerMyTasks:
                         await NavigationHelper.NavigateAsync<IPartnerMyTasksPageViewModel>(Navigation,
-                            transferredData: ProjectBasicInfo.ProjectId);
+                            commandParameter: ProjectBasicInfo.ProjectId);
                         break;
                     case MenuItemType.PurchaseOrders:
                         await NavigationHelper.NavigateAsync<IPurchaseOrdersPageViewModel>(Navigation);
                         break;
                     case MenuItemType.BudgetedHours:
-                        await NavigationHelper.NavigateAsync<IBudgetedHoursPageViewModel>(Navigation, isRootPage: true);
+                        await NavigationHelper.NavigateAsync<IBudgetedHoursPageViewModel>(Navigation);
                         break;
                 }
             }
@@ -591,7 +590,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
             LogEvent("Project Info Selected", "ProjectId", ProjectBasicInfo.ProjectId.ToString());
             await
                 NavigationHelper.NavigateAsync<INewProjectInfoPageViewModel>(Navigation,
-                    transferredData: ProjectBasicInfo.ProjectId);
+                    commandParameter: ProjectBasicInfo.ProjectId);
         }
 
         #region INavigatingViewModel implementation

@@ -144,7 +144,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects {
                 }
 
                 // Refresh data if needed.
-                if (UserInfo.BelroVikUserType != default(BelroVikUserTypes)) {
+                if (UserInfo.BelroVikUserType != default(UserType)) {
                     await SetupScreenDisplayValues();
                 }
                 else if (NeedsToRefresh(TimeSpan.FromMinutes(5))) {

@@ -219,10 +219,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Tasks
                     taskDetailsDataTransfer.FinishDate = selectedTask.FinishDate;
                 }
 
-                _ = await NavigationHelper.NavigateModalAsync<INewScheduleTaskDetailsPageViewModel>(Navigation, taskDetailsDataTransfer, true, ParentPageKey.None);
+                await NavigationHelper.NavigateModalAsync<INewScheduleTaskDetailsPageViewModel>(Navigation, taskDetailsDataTransfer, true, ParentPageKey.None);
             }
             else
-                _ = await NavigationHelper.NavigateAsync<ITaskDetailsPageViewModel>(Navigation, ParentPageKey.None, true, taskDetailsDataTransfer);
+                await NavigationHelper.NavigateAsync<ITaskDetailsPageViewModel>(Navigation, ParentPageKey.None, true, taskDetailsDataTransfer);
         }
 
         private async Task NavigateToTasksFilterPageAsync()
@@ -232,7 +232,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Tasks
                 AssigneeFilter = _persistedAssigneeFilterItem,
                 DueDateFilterType = (TaskItemDueDateFilterType)_persisteDueDateFilterItem.TypeId
             };
-            _ = await NavigationHelper.NavigateAsync<ITasksFilterPageViewModel>(Navigation, transferData);
+            await NavigationHelper.NavigateAsync<ITasksFilterPageViewModel>(Navigation, transferData);
         }
 
         /// <summary>

@@ -1025,7 +1025,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                     typeof(TimeClockSelectableItemType),
                     obj.ToString());
 
-            var dataTransfer = new TimeClockSelectableItemDataTransfer(hasNoProjectItem: false)
+            var dataTransfer = new TimeClockSelectableItemDataTransfer()
             {
                 TimeClockSelectableItemType = pickerType
             };

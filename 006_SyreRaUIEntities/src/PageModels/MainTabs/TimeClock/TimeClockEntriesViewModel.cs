@@ -53,7 +53,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                                          IAnalyticsService analyticsService,
                                          IUserDataHelper userDataHelper,
                                          INavigationHelper navigationHelper) : base(analyticsService: analyticsService,
-                                                                                    storageDocumentsService: null,
+                                                                                    dialogService: null,
                                                                                     userDataHelper: userDataHelper,
                                                                                     navigationHelper: navigationHelper)
         {

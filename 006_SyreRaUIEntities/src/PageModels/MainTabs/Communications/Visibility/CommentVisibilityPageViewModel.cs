@@ -371,7 +371,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility
                 // Only the differences from the current ConversationPartners are sent. Both diff
                 // lists must be built before ConversationPartners is replaced below.
                 UpdateCommentPartnersResult response = await _communicationService.UpdateCommentPartners(
-                    IsProject: false,
+                    false,
                     _trasferredData.IsBid ? _trasferredData.BidderId : SelectedComment.CommentFK,
                     string.Empty,
                     GetPartnerIdsToAdd(),

@@ -254,7 +254,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
             // so the first display uses the same order that ReceiveData keeps when items are
             // added.
             _changeOrderDetailsResponse.ChangeOrderDetails.ChangeOrderLineItemList = _changeOrderDetailsResponse.ChangeOrderDetails.ChangeOrderLineItemList.OrderBy(x => x.Category).ThenBy(x => x.Name).ToList();
-            SetChangeOrderDetailUIElements(_changeOrderDetailsResponse);
+            SetChangeOrderDetailUIElements(_changeOrderDetailsResponse, false);
             // The object to save is built from the display model after the UI elements are set, so
             // SetChangeOrderDetailUIElements must run first; the lists below are then copied onto
             // it from the response.
@@ -311,7 +311,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
                 FileAttachmentList = new List<FileAttachment>()
             };
 
-            SetChangeOrderDetailUIElements(_changeOrderDetailsResponse);
+            SetChangeOrderDetailUIElements(_changeOrderDetailsResponse, false);
             SetupFileAndPhotoDisplayList(_changeOrderDetailsResponse.FileAttachmentList);
 
             // _changeOrderDetailsToSave is not rebuilt here; it must already exist from an earlier

@@ -185,6 +185,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
 			}
 		}
 
+		/// <summary>
+		/// Every approval request of the change order as loaded, voided ones included.
+		/// </summary>
+		public List<ChangeOrderApproval> ApprovalList { get; private set; }
+
         #endregion Properties
     
 		#region Methods
@@ -264,7 +269,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
 				IsVoidedChangeOrderVisible = false;
 			}
 			// Setting UIElements that are common between Change Order List Page and Change Order ApprovalDetails Page
-			SetChangeOrderDetailUIElements(_changeOrderDetailsResponse);
+			SetChangeOrderDetailUIElements(_changeOrderDetailsResponse, true);
 			
 			// setting up the Approval List and ignoring voided change order with a status of 5
 			Approvals =

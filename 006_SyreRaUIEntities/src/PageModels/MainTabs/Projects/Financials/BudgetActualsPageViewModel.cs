@@ -17,6 +17,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using SyreRa.Core.Entities.Extensions;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
 {

@@ -414,7 +414,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
                 return;
             }
 
-            await NavigationHelper.NavigateAsync<IBudgetMoreDetailsPageViewModel>(Navigation, _selectedBudget, skipNavigationStack: false);
+            await NavigationHelper.NavigateAsync<IBudgetMoreDetailsPageViewModel>(Navigation, _selectedBudget);
         }
 
         /// <summary>
@@ -424,7 +424,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
         private async Task PopOutWhenViewFinancialsPermissionDeniedAsync ()
         {
             NavigationHelper.SendDataToModel<IBudgetDetailsPageViewModel, IProjectOverviewPageViewModel>(true);
-            await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation, skipNavigationStack: false);
+            await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation);
         }
 
         /// <summary>
@@ -536,7 +536,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
                 // Tells the financials landing page that a line changed, then leaves this page
                 // after a successful save.
                 NavigationHelper.SendDataToModel<IBudgetDetailsPageViewModel, IProjectFinancialsLandingPageViewModel>(true);
-                await NavigationHelper.PopAsync(Navigation, skipNavigationStack: false);
+                await NavigationHelper.PopAsync(Navigation);
             }
             catch (Exception e)
             {

@@ -139,7 +139,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
                     ChangeOrderId = lineItem.AssociationId
                 };
 
-                await NavigationHelper.NavigateAsync<IChangeOrderDetailsPageViewModel>(Navigation, changeOrderDetailsDataTransfer, skipNavigationStack: false);
+                await NavigationHelper.NavigateAsync<IChangeOrderDetailsPageViewModel>(Navigation, changeOrderDetailsDataTransfer);
             }
 
             await Task.CompletedTask;
@@ -149,7 +149,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
         {
             // The true sent to the overview page signals that financials access was denied.
             NavigationHelper.SendDataToModel<IBudgetMoreDetailsPageViewModel, IProjectOverviewPageViewModel>(true);
-            await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation, skipNavigationStack: false);
+            await NavigationHelper.PopToAsync<IProjectOverviewPageViewModel>(Navigation);
         }
 
         private async Task ResetUIAsync ()

@@ -107,7 +107,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
         purchaseOrdersResponse.PurchaseOrderList.RemoveAll(c => c.PurchaseOrderStatusType == PurchaseOrderStatusType.SecurityRestricted);
 
         // remove voided POs
-        purchaseOrdersResponse.PurchaseOrderList.RemoveAll(c => c.PurchaseOrderStatusType == PurchaseOrderStatusType.Void);
+        purchaseOrdersResponse.PurchaseOrderList.RemoveAll(c => c.PurchaseOrderStatusType == PurchaseOrderStatusType.Voided);
         
         // remove POs that are not Issued
         purchaseOrdersResponse.PurchaseOrderList.RemoveAll(c => c.PurchaseOrderStatusType == PurchaseOrderStatusType.SourceOnly);

@@ -142,7 +142,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
         private void BuildScheduleTasks(List<ScheduleTaskItem> scheduleTasks)
         {
             ScheduleTasksList.ReplaceRange(
-                scheduleTasks.Select(x => x.GetScheduleTaskDetailListItemDisplayModel(isFocused: _selectedTaskId == x.Id, dateFormat: UserInfo.DateFormat)));
+                scheduleTasks.Select(x => x.GetScheduleTaskDetailListItemDisplayModel(isSelected: _selectedTaskId == x.Id, dateFormat: UserInfo.DateFormat)));
         }
 
         protected override async Task CancelSearchAsync()

@@ -373,7 +373,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
             TotalBudgetPrice = _estimateSelectionItem.BudgetLineList.Sum(x => x.SellPrice);
 
             BuildSelectionOptionDisplayList(selectionItemInfo.ShowOptionPrice);
-            SetupFileAndPhotoDisplayList(_estimateSelectionItem.FileAttachmentList, hideHeader: true);
+            SetupFileAndPhotoDisplayList(_estimateSelectionItem.FileAttachmentList);
             BuildOriginalBudgetEstimateUserColumnDisplayList(selectionItemInfo.ShowOriginalBudgetLineItemPrice);
         }
 
@@ -418,7 +418,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
                 // The updated item may be absent, in which case a null attachment list is passed
                 // on; the cached _estimateSelectionItem is not replaced with the server's updated
                 // item.
-                SetupFileAndPhotoDisplayList(response.UpdatedSelectionItem?.FileAttachmentList, hideHeader: true);
+                SetupFileAndPhotoDisplayList(response.UpdatedSelectionItem?.FileAttachmentList);
             }
             catch (Exception e)
             {

@@ -11,7 +11,9 @@ namespace Xamarin.Forms.Platform.Android
     /// Tracks the page on screen: the top modal page, else the main page, and down from it the
     /// current page of each navigation or tabbed page. When that chain changes, the first page that
     /// left it gets Disappearing and the first page that joined it gets Appearing (Xamarin.Forms
-    /// passes both on to the current pages below).
+    /// passes both on to the current pages below). As the renderers do, every element of the app
+    /// is marked as having its native view (so it is measured through the platform services) and
+    /// the page on screen is laid out at the screen's size.
     /// </summary>
     internal sealed class PagePresenter
     {
@@ -99,6 +101,25 @@ namespace Xamarin.Forms.Platform.Android
             {
                 ((IPageController)chain[common]).SendAppearing();
             }
+
+            if (chain.Count > 0)
+            {
+                Size screen = Device.Info.ScaledScreenSize;
+                chain[0].Layout(new Rectangle(0, 0, screen.Width, screen.Height));
+            }
+        }
+
+        private static void EnablePlatform(Element element)
+        {
+            if (element is VisualElement visual)
+            {
+                visual.IsPlatformEnabled = true;
+            }
+
+            foreach (Element child in ((IElementController)element).LogicalChildren)
+            {
+                EnablePlatform(child);
+            }
         }
 
         private void Hook(Element element)
@@ -108,6 +129,7 @@ namespace Xamarin.Forms.Platform.Android
                 return;
             }
 
+            EnablePlatform(page);
             _hooked.Add(page, null);
             if (page is IPageContainer<Page>)
             {
@@ -141,6 +163,7 @@ namespace Xamarin.Forms.Platform.Android
 
         private void OnDescendantAdded(object sender, ElementEventArgs e)
         {
+            EnablePlatform(e.Element);
             Hook(e.Element);
         }
 
