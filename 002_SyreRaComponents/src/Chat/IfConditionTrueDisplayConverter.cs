@@ -6,6 +6,8 @@ namespace SyreRa.Components.Chat
 {
     /// <summary>
     /// Shows <see cref="TrueValue"/> for a true condition and <see cref="FalseValue"/> otherwise.
+    /// A ConverterParameter, when given, is shown for a true condition instead, and nothing for a
+    /// false one, so one converter can serve a colour and a piece of text.
     /// </summary>
     public class IfConditionTrueDisplayConverter : IValueConverter
     {
@@ -21,7 +23,12 @@ namespace SyreRa.Components.Chat
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is bool condition && condition ? TrueValue : FalseValue;
+            var isTrue = value is bool condition && condition;
+
+            if (parameter != null)
+                return isTrue ? parameter : null;
+
+            return isTrue ? TrueValue : FalseValue;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -27,9 +27,24 @@ namespace SyreRa.Components.DataEntry
         /// </summary>
         public static readonly BindableProperty IsEditorDisabledProperty = BindableProperty.Create(nameof(IsEditorDisabled), typeof(bool), typeof(NotesEditorFieldCell), false, BindingMode.OneWay, propertyChanged: OnIsEditorDisabledChanged);
 
+        private bool _hasInitialFocus;
+
         public NotesEditorFieldCell()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Setting true puts the focus in the notes editor; setting false leaves focus where it is.
+        /// </summary>
+        public bool HasInitialFocus
+        {
+            get => _hasInitialFocus;
+            set
+            {
+                _hasInitialFocus = value;
+                if (value) NotesEditor.Focus();
+            }
         }
 
         public string EditorText

@@ -36,6 +36,92 @@ namespace SyreRa.Components.Enums
         /// a decoration color that will light enough so it
         /// is overpowered by the primary color.
         /// </summary>
-        BalancedDecorationAuto = 0x6
+        BalancedDecorationAuto = 0x6,
+
+        // The names the pages use for the balances above.
+        /// <summary>
+        /// Same as <see cref="Primary"/>: the primary text gets most of the row.
+        /// </summary>
+        FavorPrimary = Primary,
+        /// <summary>
+        /// Same as <see cref="Primary"/>: the primary text gets most of the row.
+        /// </summary>
+        LeftLarger = Primary,
+        /// <summary>
+        /// Same as <see cref="Primary"/>: the primary text gets most of the row.
+        /// </summary>
+        PrimaryWeighting = Primary,
+        /// <summary>
+        /// Same as <see cref="Primary"/>: the primary text gets most of the row.
+        /// </summary>
+        FundamentalPrimaryTextOverDecorationText = Primary,
+        /// <summary>
+        /// Same as <see cref="Primary"/>: the primary text gets most of the row.
+        /// </summary>
+        ThirtyOneToSixtyNine = Primary,
+        /// <summary>
+        /// Same as <see cref="Primary"/>: the primary text gets most of the row.
+        /// </summary>
+        DesignMatch = Primary,
+        /// <summary>
+        /// Same as <see cref="Balanced"/>: both texts share the row evenly.
+        /// </summary>
+        Equal = Balanced,
+        /// <summary>
+        /// Same as <see cref="Balanced"/>: both texts share the row evenly.
+        /// </summary>
+        Even = Balanced,
+        /// <summary>
+        /// Same as <see cref="Balanced"/>: both texts share the row evenly.
+        /// </summary>
+        EvenlyBalanced = Balanced,
+        /// <summary>
+        /// Same as <see cref="Balanced"/>: both texts share the row evenly.
+        /// </summary>
+        BalanceFromText = Balanced,
+        /// <summary>
+        /// Same as <see cref="BalancedDecorationAuto"/>: the primary text takes the row.
+        /// </summary>
+        PrimaryOnly = BalancedDecorationAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedDecorationAuto"/>: the primary text takes the row.
+        /// </summary>
+        PrimaryFull = BalancedDecorationAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedDecorationAuto"/>: the primary text takes the row.
+        /// </summary>
+        OneColumn = BalancedDecorationAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedDecorationAuto"/>: the primary text takes the row.
+        /// </summary>
+        NinetyOneToOneHundred = BalancedDecorationAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedDecorationAuto"/>: the primary text takes the row.
+        /// </summary>
+        ImageRight = BalancedDecorationAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedDecorationAuto"/>: the primary text takes the row.
+        /// </summary>
+        Start = BalancedDecorationAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedDecorationAuto"/>: the primary text takes the row.
+        /// </summary>
+        Asymmetric = BalancedDecorationAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedPrimaryAuto"/>: the decoration text takes the row.
+        /// </summary>
+        FavorDecoration = BalancedPrimaryAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedPrimaryAuto"/>: the decoration text takes the row.
+        /// </summary>
+        DecorationHeavy = BalancedPrimaryAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedPrimaryAuto"/>: the decoration text takes the row.
+        /// </summary>
+        FixedPrimaryWidth = BalancedPrimaryAuto,
+        /// <summary>
+        /// Same as <see cref="BalancedPrimaryAuto"/>: the decoration text takes the row.
+        /// </summary>
+        Right = BalancedPrimaryAuto
     }
 }

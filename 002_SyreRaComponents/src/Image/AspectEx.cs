@@ -30,6 +30,10 @@ namespace SyreRa.Components.Image
         /// <summary>
         /// No aspect is applied at all.
         /// </summary>
-        None
+        None,
+        /// <summary>
+        /// The image takes the full width it is given and the height that keeps its aspect ratio.
+        /// </summary>
+        FitWidth
     }
 }

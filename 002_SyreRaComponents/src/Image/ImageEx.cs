@@ -79,6 +79,14 @@ namespace SyreRa.Components.Image
                         request = new SizeRequest(new Size(widthConstraint, heightConstraint));
                         break;
 
+                    // FitWidth takes the width given and the height of the natural ratio, so a
+                    // 400x300 image given 200 across measures 200x150; with no width to fill it
+                    // keeps its natural size.
+                    case AspectEx.FitWidth:
+                        if (!double.IsInfinity(widthConstraint) && request.Request.Width > 0)
+                            request = new SizeRequest(new Size(widthConstraint, widthConstraint * request.Request.Height / request.Request.Width));
+                        break;
+
                     // None reports half the natural size, so 400x300 measures as 200x150.
                     case AspectEx.None:
                         request = new SizeRequest(new Size(request.Request.Width / 2, request.Request.Height / 2));

@@ -64,6 +64,27 @@ namespace SyreRa.Components.RowDisplays
         /// uses. The default is 8.
         /// </summary>
         public static readonly BindableProperty RightImageWidthRequestProperty = BindableProperty.Create("RightImageWidth", typeof(double), typeof(DefaultOneRowDisplay), 8.0, propertyChanged:OnRightImageWidthChanged);
+        /// <summary>
+        /// Vertical place of the right-hand group (decoration and right image, the row's chevron);
+        /// CenterAndExpand by default, as the markup lays it out.
+        /// </summary>
+        public static readonly BindableProperty ChevronVerticalOptionsProperty = BindableProperty.Create("ChevronVerticalOptions", typeof(LayoutOptions), typeof(DefaultOneRowDisplay), LayoutOptions.CenterAndExpand, propertyChanged: OnChevronVerticalOptionsChanged);
+        public static readonly BindableProperty MainImageMarginProperty = BindableProperty.Create("MainImageMargin", typeof(Thickness), typeof(DefaultOneRowDisplay), new Thickness(0), propertyChanged: OnMainImageMarginChanged);
+        /// <summary>
+        /// RowLayout by default: the row's inner layout takes the taps and runs Command.
+        /// FullContent lets taps anywhere in the row through to the row view itself, for pages that
+        /// put their own tap recognizer on the row.
+        /// </summary>
+        public static readonly BindableProperty MotionAreaProperty = BindableProperty.Create("MotionArea", typeof(MotionArea), typeof(DefaultOneRowDisplay), MotionArea.RowLayout, propertyChanged: OnMotionAreaChanged);
+        /// <summary>
+        /// Pulls the row's layout this far into the space above and below it, so rows stacked with
+        /// spacing sit closer together. 0 by default.
+        /// </summary>
+        public static readonly BindableProperty NegativeSpacingYProperty = BindableProperty.Create("NegativeSpacingY", typeof(double), typeof(DefaultOneRowDisplay), 0.0, propertyChanged: OnNegativeSpacingYChanged);
+        /// <summary>
+        /// Colour of the placeholder text; until set, the label keeps its style's colour.
+        /// </summary>
+        public static readonly BindableProperty PlaceholderTextColorProperty = BindableProperty.Create("PlaceholderTextColor", typeof(Color), typeof(DefaultOneRowDisplay), Color.Default, propertyChanged: OnPlaceholderTextColorChanged);
 
         private bool _showDecorationText;
         private bool _showImageGrid;
@@ -105,6 +126,11 @@ namespace SyreRa.Components.RowDisplays
         {
             get => (double)GetValue(RightImageWidthRequestProperty);
             set => SetValue(RightImageWidthRequestProperty, value);
+        }
+        public LayoutOptions ChevronVerticalOptions
+        {
+            get => (LayoutOptions)GetValue(ChevronVerticalOptionsProperty);
+            set => SetValue(ChevronVerticalOptionsProperty, value);
         }
         public ICommand Command
         {
@@ -182,6 +208,21 @@ namespace SyreRa.Components.RowDisplays
             get => (Rectangle)GetValue(MainImageLayoutBoundsProperty);
             set => SetValue(MainImageLayoutBoundsProperty, value);
         }
+        public Thickness MainImageMargin
+        {
+            get => (Thickness)GetValue(MainImageMarginProperty);
+            set => SetValue(MainImageMarginProperty, value);
+        }
+        public MotionArea MotionArea
+        {
+            get => (MotionArea)GetValue(MotionAreaProperty);
+            set => SetValue(MotionAreaProperty, value);
+        }
+        public double NegativeSpacingY
+        {
+            get => (double)GetValue(NegativeSpacingYProperty);
+            set => SetValue(NegativeSpacingYProperty, value);
+        }
         public Color PlaceholderBackgroundColor
         {
             get => (Color)GetValue(PlaceholderBackgroundColorProperty);
@@ -191,6 +232,11 @@ namespace SyreRa.Components.RowDisplays
         {
             get => (string) GetValue(PlaceholderTextProperty);
             set => SetValue(PlaceholderTextProperty, value);
+        }
+        public Color PlaceholderTextColor
+        {
+            get => (Color)GetValue(PlaceholderTextColorProperty);
+            set => SetValue(PlaceholderTextColorProperty, value);
         }
         public string PlaceholderTextAutomationId
         {
@@ -378,6 +424,32 @@ namespace SyreRa.Components.RowDisplays
             {
                 System.Console.WriteLine(ex);
             }
+        }
+        private static void OnChevronVerticalOptionsChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            ((DefaultOneRowDisplay)bindable).DecorationLayout.VerticalOptions = (LayoutOptions)newValue;
+        }
+        private static void OnMainImageMarginChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            ((DefaultOneRowDisplay)bindable).MainImage.Margin = (Thickness)newValue;
+        }
+        private static void OnMotionAreaChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            // An input-transparent layout passes every tap, its children's included, to the row
+            // view; the layout's own tap recognizer, which runs Command, then no longer fires.
+            ((DefaultOneRowDisplay)bindable).CellLayout.InputTransparent = (MotionArea)newValue == MotionArea.FullContent;
+        }
+        private static void OnNegativeSpacingYChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            // Only the change is applied, so the margins set in markup are kept underneath it.
+            var layout = ((DefaultOneRowDisplay)bindable).CellLayout;
+            var change = (double)newValue - (double)oldValue;
+            var margin = layout.Margin;
+            layout.Margin = new Thickness(margin.Left, margin.Top - change, margin.Right, margin.Bottom - change);
+        }
+        private static void OnPlaceholderTextColorChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            ((DefaultOneRowDisplay)bindable).PlaceholderTextLabel.TextColor = (Color)newValue;
         }
         private static void OnDecorationTextChanged(BindableObject bindable, object oldValue, object newValue)
         {

@@ -42,6 +42,15 @@ namespace SyreRa.Components.RowDisplays
         public static readonly BindableProperty FirstLabelTextDecorationsProperty = BindableProperty.Create("FirstLabelTextDecorations", typeof(TextDecorations), typeof(DefaultThreeRowDisplay), default(TextDecorations), BindingMode.OneWay);
         public static readonly BindableProperty SecondLabelTextDecorationsProperty = BindableProperty.Create("SecondLabelTextDecorations", typeof(TextDecorations), typeof(DefaultThreeRowDisplay), default(TextDecorations), BindingMode.OneWay);
         public static readonly BindableProperty ThirdLabelTextDecorationsProperty = BindableProperty.Create("ThirdLabelTextDecorations", typeof(TextDecorations), typeof(DefaultThreeRowDisplay), default(TextDecorations), BindingMode.OneWay);
+        /// <summary>
+        /// Colour of the second line; until set, the line keeps its style's colour.
+        /// </summary>
+        public static readonly BindableProperty SecondLabelColorProperty = BindableProperty.Create("SecondLabelColor", typeof(Color), typeof(DefaultThreeRowDisplay), Color.Default, BindingMode.OneWay, propertyChanged: OnSecondLabelColorChanged);
+        /// <summary>
+        /// Font of the second line (face, size and attributes); until set, the line keeps its
+        /// style's font.
+        /// </summary>
+        public static readonly BindableProperty SecondLabelFontProperty = BindableProperty.Create("SecondLabelFont", typeof(Font), typeof(DefaultThreeRowDisplay), default(Font), BindingMode.OneWay, propertyChanged: OnSecondLabelFontChanged);
         public DefaultThreeRowDisplay()
         {
             try
@@ -236,6 +245,28 @@ namespace SyreRa.Components.RowDisplays
         {
             get { return (TextDecorations)GetValue(ThirdLabelTextDecorationsProperty); }
             set { SetValue(ThirdLabelTextDecorationsProperty, value); }
+        }
+        public Color SecondLabelColor
+        {
+            get { return (Color)GetValue(SecondLabelColorProperty); }
+            set { SetValue(SecondLabelColorProperty, value); }
+        }
+        public Font SecondLabelFont
+        {
+            get { return (Font)GetValue(SecondLabelFontProperty); }
+            set { SetValue(SecondLabelFontProperty, value); }
+        }
+        private static void OnSecondLabelColorChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            ((DefaultThreeRowDisplay)bindable).SecondLabel.TextColor = (Color)newValue;
+        }
+        private static void OnSecondLabelFontChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var label = ((DefaultThreeRowDisplay)bindable).SecondLabel;
+            var font = (Font)newValue;
+            label.FontFamily = font.FontFamily;
+            label.FontSize = font.FontSize;
+            label.FontAttributes = font.FontAttributes;
         }
     }
 }

@@ -27,6 +27,8 @@ namespace SyreRa.Core.Entities.Enums
         OpenMailed = 16,
         OpenNotMailedConsideredSent = 17,
         PartiallyClosed = 18,
-        Rejected = 19
+        Rejected = 19,
+        SecurityRestricted = 20,
+        SourceOnly = 21
     }
 }

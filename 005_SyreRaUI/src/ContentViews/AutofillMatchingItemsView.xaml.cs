@@ -1,5 +1,4 @@
 using System.Linq;
-using SyreRa.Components.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,8 +1,5 @@
 using SyreRa.Components.Buttons;
-using SyreRa.Components.Content;
-using SyreRa.Components.Popups;
 using Xamarin.Forms;
-using SyreRa.Components.ViewModels;
 using SyreRa.Core.Entities;
 using Xamarin.Forms.Xaml;
 

@@ -1,12 +1,8 @@
 using SyreRa.Components.Buttons;
-using SyreRa.Components.Content;
-using SyreRa.Components.Popups;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SyreRa.Components.ViewModels;
 using SyreRa.Core.Entities;
 using FFImageLoading.Forms;
-using Syncfusion.XForms.BadgeView;
 
 namespace SyreRa.UI.ContentViews
 {

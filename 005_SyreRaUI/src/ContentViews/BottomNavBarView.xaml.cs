@@ -1,4 +1,3 @@
-using SyreRa.UI.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

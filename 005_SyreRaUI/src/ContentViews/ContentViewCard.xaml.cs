@@ -1,5 +1,4 @@
 using System.Linq;
-using SyreRa.UI.ContentViews.Cards;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using SyreRa.Components.Content;
 using SyreRa.Core.Entities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using SyreRa.Components.Buttons;
 using Syncfusion.XForms.TabView;
-using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -9,6 +9,31 @@ namespace SyreRa.UI.Pages.Settings
 {
 	public partial class AppSettingsPage : BaseAppPage<IAppSettingsPageViewModel>
 	{
+		#region Named elements
+
+		// The elements InitializeComponent builds.
+		private AppSettingsPage AppSettingsContentPage;
+		private StackLayout contactsLayout;
+		private StackLayout performanceLayout;
+		private StackLayout addToHomeScreenLayout;
+		private StackLayout notificationsLayout;
+		private StackLayout contactSupportLayout;
+		private StackLayout communityLayout;
+		private StackLayout helpCenterLayout;
+		private StackLayout privacyPolicyLayout;
+		private StackLayout termsOfUseLayout;
+		private StackLayout SignOutLayout;
+
+		#endregion
+
+		/// <summary>
+		/// Builds the settings list.
+		/// </summary>
+		public AppSettingsPage()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Binds page BindingContext to its own Model, so later relative bindings resolve against
 		/// the view model.
@@ -40,7 +65,7 @@ namespace SyreRa.UI.Pages.Settings
 			templatedContentView.SetBinding(TemplatedContentView.RetryCommandProperty, new Binding("Load"));
 
 			scrollView.BackgroundColor = (Color)Resource("PrimaryWhite");
-			scrollView.SetValue(Layout.PaddingProperty, new Thickness(0, 0, 0, 100));
+			scrollView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 0, 0, 100));
 			mainLayout.VerticalOptions = LayoutOptions.StartAndExpand;
 
 			// Current workspace

@@ -1,6 +1,4 @@
-using SyreRa.Core.Extensions.XamarinForms;
 using SyreRa.UI.Entities.Constants;
-using SyreRa.UI.Entities.Constants.Resources;
 using SyreRa.UI.Entities.Interfaces.Settings;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -373,12 +373,10 @@ namespace SyreRa.UI.Entities.PageModels.Base
             if (authService == null)
                 return false;
 
+            UserData user;
             try
             {
-                if (await authService.RefreshToken() != null)
-                    return true;
-
-                NavigationHelper?.SetMainPage<ISignInPageViewModel>(Application.Current, ClientConstants.IsEnvironmentSelectorVisible, null, true);
+                user = await authService.RefreshToken();
             }
             catch (Exception e)
             {
@@ -386,8 +384,14 @@ namespace SyreRa.UI.Entities.PageModels.Base
 
                 if (!isCalledFromRetryPage)
                     NavigationHelper?.SetMainPage<IRetrySignInPageViewModel>(Application.Current, false, null, true);
+
+                return false;
             }
 
+            if (user != null)
+                return true;
+
+            NavigationHelper?.SetMainPage<ISignInPageViewModel>(Application.Current, ClientConstants.IsEnvironmentSelectorVisible, null, true);
             return false;
         }
 

@@ -1,5 +1,4 @@
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI.Pages.MainTabs.Communications
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConversationThreadPage : ScrollableListContentPage<IConversationThreadPageViewModel>
     {
 

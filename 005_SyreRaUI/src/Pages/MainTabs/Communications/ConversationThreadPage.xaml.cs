@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.CodeDom.Compiler;
 using System.Collections.Specialized;
 using System.ComponentModel;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Grouping = MvvmHelpers.Grouping<System.DateTime, SyreRa.Core.Entities.Responses.Comments.Comment>;

@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 namespace SyreRa.UI.Pages.MainTabs.Contacts
 {
     [DesignTimeVisible(false)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public sealed partial class AddEditContactPage : BaseAppPage<IAddEditContactPageViewModel>
     {
         private void InitializeComponent()

@@ -1,8 +1,8 @@
+using Xamarin.Forms;
 using SyreRa.Components.DataEntry;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.UI.Entities.DisplayModels.Contacts;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
-using SyreRa.UI.ViewModels.Shared;
 using MvvmHelpers;
 using System.Linq;
 using Xamarin.Forms.Xaml;
@@ -12,6 +12,35 @@ namespace SyreRa.UI.Pages.MainTabs.Contacts
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public sealed partial class AddEditContactPage : BaseAppPage<IAddEditContactPageViewModel>
     {
+        #region Named elements
+
+        // The elements AddEditContactPage.2.xaml.cs builds in InitializeComponent.
+        private AddEditContactPage AddEditContactsContentPage;
+        private StackLayout MainLayout;
+        private PickerFieldCell ContactTypePicker;
+        private TextFieldCell phone1Entry;
+        private TextFieldCell phone2Entry;
+        private TextFieldCell phone3Entry;
+        private TextFieldCell phone4Entry;
+        private TextFieldCell phone5Entry;
+        private TextFieldCell phone6Entry;
+        private TextFieldCell phone7Entry;
+        private TextFieldCell phone8Entry;
+        private TextFieldCell phone9Entry;
+        private TextFieldCell phone10Entry;
+        private TextFieldCell phone11Entry;
+        private TextFieldCell phone12Entry;
+        private TextFieldCell phone13Entry;
+        private TextFieldCell phone14Entry;
+        private TextFieldCell phone15Entry;
+        private TextFieldCell phone16Entry;
+        private TextFieldCell phone17Entry;
+        private TextFieldCell phone18Entry;
+        private TextFieldCell phone19Entry;
+        private TextFieldCell phone20Entry;
+
+        #endregion
+
         /// <summary>
         /// Upper bound of phone entry fields the layout is searched for; numbers beyond this count
         /// get no field.

@@ -13,24 +13,10 @@ namespace SyreRa.UI.Pages.MainTabs.Contacts
 	using Xamarin.Forms.Xaml;
 
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Pages\\MainTabs\\Contacts\\AddEditOpportunityPage.xaml")]
 	public sealed partial class AddEditOpportunityPage : BaseAppPage<IAddEditOpportunityPageViewModel>
 	{
 		IPermissionsHelper _permissionsHelper;
 
-		private global::SyreRa.UI.Pages.BaseAppPage<global::SyreRa.UI.Entities.Interfaces.MainTabs.Contacts.IAddEditOpportunityPageViewModel> AddEditOpportunityContentPage;
-		private global::Xamarin.Forms.StackLayout AddEditOpportunityStackLayout;
-		private global::SyreRa.Components.DataEntry.PickerFieldCell OwnerPicker;
-		private global::SyreRa.Components.DataEntry.PickerFieldCell LeadStagePicker;
-		private global::SyreRa.Components.DataEntry.DateTimePickerFieldCell EstSaleDatePicker;
-		private global::SyreRa.Components.DataEntry.PickerFieldCell LeadRatingPicker;
-		private global::SyreRa.Components.DataEntry.PickerFieldCell ProjectTypePicker;
-		private global::SyreRa.Components.DataEntry.PickerFieldCell LeadSourcePicker;
-		private global::SyreRa.Components.DataEntry.DateTimePickerFieldCell OpenedDatePicker;
-		private global::SyreRa.Components.DataEntry.DateTimePickerFieldCell ContractDatePicker;
-		private global::SyreRa.Components.DataEntry.DateTimePickerFieldCell ClosedDatePicker;
-		private global::Xamarin.Forms.StackLayout NotesEditorStackLayout;
-		private global::SyreRa.Components.DataEntry.NotesEditorFieldCell NotesEditor;
 
 		public AddEditOpportunityPage()
 		{

@@ -25,13 +25,11 @@ using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
 
 namespace SyreRa.UI.Pages.MainTabs.Contacts
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContactDetailsPage : BaseAppPage<IContactDetailsPageViewModel>
     {
         private bool _isFirstTimeLoading = true;
         private IPermissionsHelper _permissionsHelper;
 
-        public ContactDetailsPage() => InitializeComponent();
 
         public ContactDetailsPage(ParentPageKey key)
         {

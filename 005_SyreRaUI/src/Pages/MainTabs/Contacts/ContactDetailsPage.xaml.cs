@@ -1,6 +1,5 @@
 using System.Linq;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
-using SyreRa.UI.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

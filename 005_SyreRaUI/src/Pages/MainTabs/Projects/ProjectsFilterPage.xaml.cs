@@ -1,7 +1,6 @@
 using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects;
-using SyreRa.UI.Styles;
 using Xamarin.Forms;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects

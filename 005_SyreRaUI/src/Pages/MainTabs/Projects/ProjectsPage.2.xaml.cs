@@ -20,16 +20,6 @@ namespace SyreRa.UI.Pages.MainTabs.Projects
     public sealed partial class ProjectsPage : BaseAppPage<IProjectsPageViewModel>
     {
         /// <summary>
-        /// Initializes a new instance of the <see cref="ProjectsPage"/> class.
-        /// </summary>
-        public ProjectsPage()
-        {
-            // The layout is built in code here instead of from XAML, so every binding below uses
-            // this page as its source and resolves through Model.
-            InitializeComponent();
-        }
-
-        /// <summary>
         /// Gets a value representing the item destroyed.
         /// </summary>
         public object ItemDestroyed { get; private set; }
@@ -46,35 +36,12 @@ namespace SyreRa.UI.Pages.MainTabs.Projects
         }
 
         /// <summary>
-        /// Called when [Search list view scrolled].
+        /// Cleans the page up as DisposePage does.
         /// </summary>
-        /// <param name="sender">The sender.</param>
-        /// <param name="e">The <see cref="ScrollEventArgs"/> instance containing the event data.</param>
-        private void OnListViewScrolled(object sender, ScrollEventArgs e)
-        {
-            // 5 is an arbritrary number which is high enough to account for the
-            // bounce scroll effect on iOS
-            if (e.ScrollY < 5)
-            {
-                // The user is pulling down to pull to refresh
-                return;
-            }
-
-            // Only a non-empty search counts as scrolling results; with no search text or a null
-            // one the keyboard is left alone, so plain browsing of the list never closes it.
-            if (Model.SearchText?.Length > 0)
-            {
-                // The user is actually scrolling the search results
-                // Hide the keyboard so that the user can see more of the results
-                s_searchView?.HideKeyboard();
-            }
-        }
-
-        /// <inheritdoc/>
-        public override void Cleanup()
+        public void Cleanup()
         {
             // Kept as an override point; it adds nothing to the base cleanup yet.
-            base.Cleanup();
+            PageCleanUp();
         }
 
         /// <summary>
@@ -93,8 +60,8 @@ namespace SyreRa.UI.Pages.MainTabs.Projects
                 PopulatedTextValue = "1",
                 EmptyTextValue = "2",
             });
-            resources.Add("ProjectsItemTemplate", new DataTemplate(LoadProjectsItemTemplate));
-            resources.Add("ProjectsGroupHeaderTemplate", new DataTemplate(LoadProjectsGroupHeaderTemplate));
+            resources.Add("ProjectsItemTemplate", LoadDataTemplate());
+            resources.Add("ProjectsGroupHeaderTemplate", new DataTemplate(new GroupHeaderTemplate { root = this }.LoadDataTemplate));
             Resources = resources;
 
             Title = Translate("Projects");

@@ -1,18 +1,9 @@
 using Autofac;
 using FFImageLoading;
-using SyreRa.UI.Pages.MainTabs.Projects.Details;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects;
-using SyreRa.Core.Entities.Enums.Common;
-using SyreRa.Core.Entities.Enums.Projects;
-using SyreRa.Core.Entities.Types.Projects;
-using SyreRa.UI.Toast;
 using SyreRa.Components.EventArguments;
-using Syncfusion.SfRangeSlider.XForms;
 using Syncfusion.SfSchedule.XForms;
-using Syncfusion.SfTabView.XForms;
 using Xamarin.Forms;
-using SyreRa.UI.Views.Fields;
-using SyreRa.UI.Common.Translations;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects
 {

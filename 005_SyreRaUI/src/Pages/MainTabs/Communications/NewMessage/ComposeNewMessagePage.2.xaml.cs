@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI.Pages.MainTabs.Communications.NewMessage;
 
-[XamlCompilation (XamlCompilationOptions.Compile)]
 public partial class ComposeNewMessagePage : ScrollableListContentPage<IComposeNewMessagePageViewModel>
 {
     /// <summary>
@@ -24,8 +23,8 @@ public partial class ComposeNewMessagePage : ScrollableListContentPage<IComposeN
         ComposeNewMessageContentPage = this;
         StyleId = "ComposeNewMessageContentPage";
 
-        var sendMessageImageTemplate = new DataTemplate(LoadSendMessageImageTemplate);
-        var mentionUserTemplate = new DataTemplate(LoadMentionUserTemplate);
+        var sendMessageImageTemplate = CreateAttachedImageTemplate();
+        var mentionUserTemplate = CreateMentionUserItemTemplate();
         Resources = new ResourceDictionary
         {
             { "SendMessageImageTemplate", sendMessageImageTemplate },

@@ -1,8 +1,6 @@
 using System;
-using SyreRa.Components;
 using SyreRa.Components.Enums;
 using SyreRa.Components.RowDisplays;
-using SyreRa.UI.Entities.Extensions;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.NewMessage;
 using Xamarin.Forms;
 
@@ -10,34 +8,6 @@ namespace SyreRa.UI.Pages.MainTabs.Communications.NewMessage
 {
     public partial class ComposeNewMessagePage : ScrollableListContentPage<IComposeNewMessagePageViewModel>
     {
-        public ComposeNewMessagePage()
-        {
-            InitializeComponent();
-
-            // Identity converters: the values pass through unchanged.
-            this.Bind(SelectorTypeProperty,
-                x => x.ViewModel,
-                null,
-                vm => vm.TypeOfSelectorToShow,
-                new FuncValueConverter<SyreRa.UI.ContentViews.SelectorTypeEnum, SyreRa.UI.ContentViews.SelectorTypeEnum>(t => t));
-
-            this.Bind(NewMessageTypeProperty,
-                x => x.ViewModel,
-                null,
-                vm => vm.MessageVehicleType,
-                new FuncValueConverter<SyreRa.UI.Entities.Enums.MessageVehicleTypeEnum, SyreRa.UI.Entities.Enums.MessageVehicleTypeEnum>(t => t));
-
-            this.Bind(TitleProperty,
-                x => x.ViewModel,
-                null,
-                vm => vm.MessageTitle,
-                new FuncValueConverter<string, string>(t => t));
-
-            // Read once at construction, so the delete button reflects the view model's type at
-            // that moment and does not follow later changes to MessageVehicleType.
-            ShowDeleteItemButton = ViewModel.MessageVehicleType == SyreRa.UI.Entities.Enums.MessageVehicleTypeEnum.Post;
-        }
-
         public void RowDisplay_Loaded(object sender, EventArgs e)
         {
             // Height is set on the main thread after load; the cast yields null for any sender

@@ -1,3 +1,4 @@
+using SyreRa.Components.DataEntry;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.NewMessage;
 using System;
@@ -11,6 +12,23 @@ namespace SyreRa.UI.Pages.MainTabs.Communications.NewMessage
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ComposeNewMessagePage : ScrollableListContentPage<IComposeNewMessagePageViewModel>
     {
+        #region Named elements
+
+        // The elements ComposeNewMessagePage.2 builds in InitializeComponent and this page uses.
+        private ComposeNewMessagePage ComposeNewMessageContentPage;
+        private StackLayout InputZone;
+        private ListView MentionUserListView;
+        private Frame MentionUsersFrame;
+        private StackLayout BottomStackLayout;
+        private Button CameraButton;
+        private ChatEditor MessageEditor;
+        private Button SendButton;
+        private Grid SendButtonGrid;
+        private Frame InnerEditorFrame;
+        private Frame OuterEditorFrame;
+
+        #endregion
+
         /// <summary>
         /// Constructor for the <see cref="ComposeNewMessagePage"/> class.
         /// </summary>

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI.Pages.MainTabs.Communications.Visibility
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CommentVisibilityPage : BaseAppPage<ICommentVisibilityPageViewModel>
     {
         /// <summary>
@@ -20,7 +19,7 @@ namespace SyreRa.UI.Pages.MainTabs.Communications.Visibility
         private void InitializeComponent()
         {
             var resources = new ResourceDictionary();
-            resources.Add("ClientPartnerListItemTemplate", new DataTemplate(LoadClientPartnerListItemTemplate));
+            resources.Add("ClientPartnerListItemTemplate", new DataTemplate(new VisibilityCellTemplate().LoadDataTemplate));
             Resources = resources;
 
             SetBinding(BindingContextProperty, new Binding("Model", source: this));

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI.Pages.MainTabs.Communications.Visibility
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CommentVisibilityPage : BaseAppPage<ICommentVisibilityPageViewModel>
     {
         private sealed partial class VisibilityCellTemplate

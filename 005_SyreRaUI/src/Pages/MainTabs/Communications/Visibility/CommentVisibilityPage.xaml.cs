@@ -1,3 +1,5 @@
+using SyreRa.Components.Layouts;
+using SyreRa.Components.Chat;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.Visibility;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -7,6 +9,15 @@ namespace SyreRa.UI.Pages.MainTabs.Communications.Visibility
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CommentVisibilityPage : BaseAppPage<ICommentVisibilityPageViewModel>
     {
+        #region Named elements
+
+        // The elements CommentVisibilityPage.2.xaml.cs builds in InitializeComponent.
+        private CommentVisibilityPage CommentVisibilityContentPage;
+        private CommentDisplay ChatDisplay;
+        private ItemsStack PartnerItemStack;
+
+        #endregion
+
         public CommentVisibilityPage()
         {
             InitializeComponent();

@@ -5,14 +5,11 @@ using SyreRa.Components.MarkupExtensions;
 using SyreRa.UI.ContentViews;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Communications.Visibility;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using Expander = SyreRa.Components.Layouts.Expander;
 
 namespace SyreRa.UI.Pages.MainTabs.Communications.Visibility
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VisibilityPage : BaseAppPage<IVisibilityPageViewModel>
     {
         /// <summary>

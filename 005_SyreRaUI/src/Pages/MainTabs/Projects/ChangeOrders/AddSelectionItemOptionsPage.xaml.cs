@@ -1,8 +1,5 @@
-using SyreRa.Components.CollectionViews;
-using SyreRa.Components.EventArgs;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ChangeOrders;
 using Xamarin.Forms;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders

@@ -213,7 +213,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders
                 converter: (IValueConverter)FindResource("CurrencyConverter"), converterParameter: currencyLabel, source: this));
             totalRow.PrimaryTextStyle = (Style)FindResource("DefaultRowTitleBoldStyle");
             totalRow.SetValue(DefaultOneRowDisplay.RowBalanceProperty, RowDisplayTextBalance.PrimaryWeighting);
-            totalRow.SetValue(Layout.PaddingProperty, new Thickness(0, 15, 0, 15));
+            totalRow.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 15, 0, 15));
             totalRow.PrimaryTextLabelMargin = new Thickness(3, 0, 0, 0);
             totalRow.AutomationId = "extraChargeTotalLabelDisplay";
             mainLayout.Children.Add(totalRow);

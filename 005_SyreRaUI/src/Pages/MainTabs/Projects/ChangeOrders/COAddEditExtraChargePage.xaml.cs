@@ -1,3 +1,4 @@
+using SyreRa.Components.DataEntry;
 using System;
 using System.Collections.ObjectModel;
 using SyreRa.Components.DisplayModels;
@@ -15,6 +16,16 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class COAddEditExtraChargePage : BaseAppPage<ICOAddEditExtraChargePageViewModel>
     {
+        #region Named elements
+
+        // The elements COAddEditExtraChargePage.2.xaml.cs builds in InitializeComponent.
+        private COAddEditExtraChargePage COAddEditExtraChargeContentPage;
+        private Label CurrencyLabel;
+        private PickerFieldCell taxCalculationsPicker;
+        private PickerFieldCell chargeTypePicker;
+
+        #endregion
+
 
         public COAddEditExtraChargePage()
         {

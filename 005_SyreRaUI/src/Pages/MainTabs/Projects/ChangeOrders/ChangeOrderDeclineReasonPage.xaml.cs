@@ -2,7 +2,6 @@ using System.CodeDom.Compiler;
 using System.Threading.Tasks;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,7 +4,6 @@ using SyreRa.UI.Entities.EventArgs;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.PurchaseOrders;
 using SyreRa.UI.Entities.PageModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

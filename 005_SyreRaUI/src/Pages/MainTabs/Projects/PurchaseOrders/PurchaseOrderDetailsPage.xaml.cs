@@ -1,4 +1,3 @@
-using SyreRa.UI.Configuration.Autofac;
 using SyreRa.UI.Entities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

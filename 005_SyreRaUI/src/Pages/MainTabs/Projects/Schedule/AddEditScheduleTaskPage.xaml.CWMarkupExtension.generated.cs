@@ -5,7 +5,6 @@ using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects.Schedule
 {
-    [XamlFilePath("Pages\\MainTabs\\Projects\\Schedule\\AddEditScheduleTaskPage.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddEditScheduleTaskPage : BaseAppPage<IAddEditScheduleTaskPageViewModel>
     {

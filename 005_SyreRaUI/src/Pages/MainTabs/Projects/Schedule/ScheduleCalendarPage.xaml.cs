@@ -1,6 +1,5 @@
 using Autofac;
 using SyreRa.Components.Toolbar;
-using SyreRa.UI.Entities.Base;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

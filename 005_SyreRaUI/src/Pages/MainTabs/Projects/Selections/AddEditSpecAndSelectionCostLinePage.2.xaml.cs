@@ -4,7 +4,6 @@ using SyreRa.Components.MarkupExtensions;
 using SyreRa.Components.RowDisplays;
 using SyreRa.UI.ContentViews;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Selections;
-using SyreRa.UI.Utilities;
 
 
 using Xamarin.Forms;
@@ -12,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects.Selections
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AddEditSpecAndSelectionCostLinePage : BaseAppPage<IAddEditSpecAndSelectionCostLinePageViewModel>
 	{
 		/// <summary>

@@ -1,26 +1,20 @@
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Selections;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
 using SyreRa.Components;
-using SyreRa.Components.DataEntry.Converters;
 using SyreRa.Components.DataEntry;
 using SyreRa.Components.DisplayModels;
 using SyreRa.Components.Enums;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums.MainTabs.Projects.Financials;
 using SyreRa.UI.Entities.DisplayModels.Projects.Financials;
-using SyreRa.UI.Entities.FormLabels.MainTabs.Projects.Selections;
 using System;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Autofac;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SyreRa.UI.Entities.Methods.Foreman.Projects.FieldValidation;
-using SyreRa.UI.Entities.Enums.Foreman.Projects;
 using SyreRa.UI.Entities.Enums;
-using static SyreRa.UI.Entities.Methods.Foreman.Projects.Projects;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects.Selections
 {
@@ -28,6 +22,17 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Selections
 
     public partial class AddEditSpecAndSelectionCostLinePage : BaseAppPage<IAddEditSpecAndSelectionCostLinePageViewModel>
     {
+        #region Named elements
+
+        // The elements AddEditSpecAndSelectionCostLinePage.2.xaml.cs builds in InitializeComponent.
+        private AddEditSpecAndSelectionCostLinePage AddEditSpecAndSelectionCostLineContentPage;
+        private Label currencySymbol;
+        private PickerFieldCell unitTypePicker;
+        private PickerFieldCell costTypePicker;
+        private StackLayout estimateUserColumnEditorStack;
+
+        #endregion
+
         public AddEditSpecAndSelectionCostLinePage()
         {
             InitializeComponent();

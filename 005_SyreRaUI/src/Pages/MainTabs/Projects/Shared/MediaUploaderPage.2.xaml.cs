@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects.Shared
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MediaUploaderPage : BaseAppPage<IMediaUploaderPageViewModel>
     {
         /// <summary>

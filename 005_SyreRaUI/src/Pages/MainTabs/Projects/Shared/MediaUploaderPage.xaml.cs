@@ -13,6 +13,15 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Shared
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MediaUploaderPage : BaseAppPage<IMediaUploaderPageViewModel>
     {
+        #region Named elements
+
+        // The elements MediaUploaderPage.2.xaml.cs builds in InitializeComponent.
+        private MediaUploaderPage MediaUploaderContentPage;
+        private Button DoneButton;
+        private StackLayout labelsSection;
+
+        #endregion
+
         public MediaUploaderPage()
         {
             InitializeComponent();

@@ -6,7 +6,6 @@ using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Extensions;
 using SyreRa.Core.Initializers;
 using SyreRa.UI.ContentViews;
-using SyreRa.UI.Entities.Extensions.DependencyServices;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock;
 using System;

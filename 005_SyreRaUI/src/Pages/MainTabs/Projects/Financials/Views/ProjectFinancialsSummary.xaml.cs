@@ -5,7 +5,6 @@ using SyreRa.Core.Initializers;
 using SyreRa.UI.ContentViews;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Financials;
-using SyreRa.UI.Pages.MainTabs.Projects.Financials.ViewModels;
 using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects.Financials.Views

@@ -1,6 +1,5 @@
 using Autofac;
 using SyreRa.Core.Entities.Constants;
-using SyreRa.UI.Entities.Interfaces.Data;
 using SyreRa.UI.Entities.Interfaces.MainTabs;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Schedule.NewScheduleTasks;
 using Xamarin.Forms;
