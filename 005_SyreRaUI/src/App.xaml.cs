@@ -16,9 +16,11 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Syncfusion.Licensing;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : Application
     {
         /// <summary>

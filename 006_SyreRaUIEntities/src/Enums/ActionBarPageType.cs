@@ -18,6 +18,9 @@ namespace SyreRa.UI.Entities.Enums
         /// <summary>
         /// Add Time from Project Overview.
         /// </summary>
-        ProjectOverview
+        ProjectOverview,
+
+        // Names the callers use, each with a value of its own after the original members.
+        AddItems = 3
     }
 }

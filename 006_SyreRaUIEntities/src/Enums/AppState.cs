@@ -15,6 +15,20 @@ namespace SyreRa.UI.Entities.Enums
         /// <summary>
         /// returns from the background of the entity.
         /// </summary>
-        OnResume
+        OnResume,
+
+        // Names the callers use, each with a value of its own after the original members.
+        Active = 2,
+        Awake = 3,
+        Background = 4,
+        BackgroundApp = 5,
+        Backgrounded = 6,
+        Custom = 7,
+        DataSaved = 8,
+        Foreground = 9,
+        Resume = 10,
+        ReturningToForeground = 11,
+        Sleep = 12,
+        StartEditing = 13
     }
 }

@@ -23,6 +23,10 @@ namespace SyreRa.UI.Entities.Enums.Shared
         /// <summary>
         /// PUrchaseOrderNotificationRecipiensPage
         /// </summary>
-        PurchaseOrderNotificationRecipients
+        PurchaseOrderNotificationRecipients,
+
+        // Names the callers use, each with a value of its own after the original members.
+        AssignableContractors = 4,
+        AssignablePartners = 5
     }
 }

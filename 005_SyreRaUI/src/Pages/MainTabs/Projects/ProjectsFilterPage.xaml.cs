@@ -2,9 +2,11 @@ using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.Interfaces.MainTabs.Projects;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace SyreRa.UI.Pages.MainTabs.Projects
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public sealed partial class ProjectsFilterPage : BaseAppPage<IProjectsFilterPageViewModel>
     {
         #region Constructors

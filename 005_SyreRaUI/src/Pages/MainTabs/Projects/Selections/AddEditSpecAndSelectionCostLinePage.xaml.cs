@@ -2,6 +2,7 @@ using SyreRa.UI.Entities.Interfaces.MainTabs.Projects.Selections;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
 using SyreRa.Components;
 using SyreRa.Components.DataEntry;
+using SyreRa.Components.DataEntry.Converters;
 using SyreRa.Components.DisplayModels;
 using SyreRa.Components.Enums;
 using SyreRa.Components.RowDisplays;

@@ -38,6 +38,13 @@ namespace SyreRa.UI.Entities.Enums.MainTabs.Projects.PurchaseOrders
         /// <summary>
         /// Represents a single file
         /// </summary>
-        NewMediaItem
+        NewMediaItem,
+
+        // Names the callers use, each with a value of its own after the original members.
+        OneRowDisplay = 7,
+        TwoRowDisplay = 8,
+        Media = 9,
+        EmptyMedia = 10,
+        AddLineItemButton = 11
     }
 }
