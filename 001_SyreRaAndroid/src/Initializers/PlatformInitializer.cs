@@ -33,9 +33,9 @@ namespace SyreRa.Android.Initializers
             // No lifetime is given, so each resolve gets a new LauncherShortcut.
             builder.RegisterType<LauncherShortcut>().As<ILauncherShortcut>();
 
-            // Registered per resolve and only under the base interface, so resolving
-            // ISpeechRecognitionService from the container fails.
-            builder.RegisterType<SpeechRecognitionService>().As<ISpeechRecognitionServiceBase>();
+            // One instance under both interfaces, so the activity result reaches the caller that
+            // started the recording.
+            builder.RegisterType<SpeechRecognitionService>().As<ISpeechRecognitionServiceBase>().As<ISpeechRecognitionService>().SingleInstance();
             builder.RegisterType<ToastHelper>().As<IToastHelper>().SingleInstance();
             builder.RegisterType<WebViewPickerControl>().As<IWebViewPickerControl>().SingleInstance();
 

@@ -11,9 +11,9 @@ namespace SyreRa.Core.Entities.Enums
         Photos,
         Files,
 
-        // Names the callers use, each with a value of its own after the original members.
-        File,
-        Image,
-        Photo
+        // Other names the callers use for the same two kinds.
+        File = Files,
+        Image = Photos,
+        Photo = Photos
     }
 }

@@ -2,19 +2,33 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Android.App;
+using System.Threading.Tasks;
 using Autofac;
+using Autofac.Core;
+using SyreRa.Components.DisplayModels;
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Core.Entities.Responses.Authentication;
+using SyreRa.Core.Entities.Responses.TimeClock;
 using SyreRa.Core.Entities.Shared;
 using SyreRa.Core.Initializers;
 using SyreRa.UI;
 using SyreRa.UI.ContentViews;
+using SyreRa.UI.Entities.DataTransfer.MainTabs.TimeClock;
+using SyreRa.UI.Entities.DataTransfer.Shared;
+using SyreRa.UI.Entities.DisplayModels.Contacts;
 using SyreRa.UI.Entities.Interfaces;
+using SyreRa.UI.Entities.Interfaces.MainTabs.Contacts;
+using SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock;
 using SyreRa.UI.Entities.Interfaces.Navigation;
+using SyreRa.UI.Entities.Interfaces.Shared;
 using SyreRa.UI.Initializers;
 using SyreRa.UI.Pages;
 using Xamarin.Forms;
 using Xunit;
+using Activity = Android.App.Activity;
+using TimeClockSelectableItemType = SyreRa.UI.Entities.Enums.TimeClockSelectableItemType;
 
 namespace SyreRa.Tests.UI
 {
@@ -39,6 +53,7 @@ namespace SyreRa.Tests.UI
 
             CoreInitializer.Init(new TestPlatformInitializer(), new UIInitializer(),
                 new MSBuildConfiguration { Configuration = BuildConfigurations.Debug, Platform = BuildPlatforms.Android });
+            SignIn(CoreInitializer.Container.Resolve<IUserDataHelper>());
             Forms.Init(new Activity(), null);
             var app = new App();
             Application.Current = app;
@@ -56,12 +71,42 @@ namespace SyreRa.Tests.UI
                 }
                 catch (Exception exception)
                 {
-                    var inner = exception is TargetInvocationException { InnerException: { } e } ? e : exception;
-                    failures.Add($"{pageType.Name}: {inner.GetType().Name}: {inner.Message}");
+                    while (exception is TargetInvocationException { InnerException: { } inner })
+                        exception = inner;
+                    failures.Add($"{pageType.Name}: {exception.GetType().Name}: {exception.Message}");
                 }
             }
 
             Assert.True(failures.Count == 0, string.Join(Environment.NewLine, failures));
+        }
+
+        /// <summary>
+        /// Puts a signed-in contractor in memory, as sign-in does before any of these screens is
+        /// reached.
+        /// </summary>
+        private static void SignIn(IUserDataHelper userDataHelper)
+        {
+            userDataHelper.UpdateUserData(new UserData(null)
+            {
+                UserId = 7,
+                ContractorId = 3,
+                CurrentUserType = UserType.Contractor,
+                UserIsValid = true,
+                ValidationToken = "token-1",
+                LastRefreshTime = DateTime.UtcNow
+            });
+            userDataHelper.UpdateUserInfo(new UserInfo
+            {
+                UserOId = 7,
+                FirstName = "Ada",
+                LastName = "Builder",
+                DisplayName = "Ada Builder",
+                Email = "ada@example.com",
+                CoConUserType = UserType.Contractor,
+                ContractorUserCurrencySymbol = "$",
+                DateFormat = DateFormat.MonthDayYear
+            });
+            userDataHelper.UpdateContractorUserInfo(new ContractorUserInfo { ContractorName = "Builders", DateFormat = DateFormat.MonthDayYear });
         }
 
         /// <summary>
@@ -83,9 +128,22 @@ namespace SyreRa.Tests.UI
         /// </summary>
         private static void OpenPage(INavigationHelper navigationHelper, Type viewModelInterface, Type pageType, Type viewModelType)
         {
+            // A screen whose view model is registered only under parent-page keys is opened under
+            // its first key, as the pages that lead to it do.
+            var key = CoreInitializer.Container.IsRegistered(viewModelInterface)
+                ? ParentPageKey.None
+                : CoreInitializer.Container.ComponentRegistry.Registrations
+                    .SelectMany(r => r.Services)
+                    .OfType<KeyedService>()
+                    .Where(s => s.ServiceType == viewModelInterface)
+                    .Select(s => (ParentPageKey)s.ServiceKey)
+                    .First();
+
+            HandOver(navigationHelper, viewModelInterface, key);
+
             var view = (IBaseAppView)typeof(INavigationHelper).GetMethod(nameof(INavigationHelper.SetupModelAndGetView))
                 .MakeGenericMethod(viewModelInterface)
-                .Invoke(navigationHelper, new object[] { null, null, false, default(SyreRa.Core.Entities.Constants.ParentPageKey) });
+                .Invoke(navigationHelper, new object[] { TransferredDataFor(viewModelInterface), null, false, key });
 
             Assert.IsType(pageType, view);
             Assert.IsAssignableFrom(viewModelType, view.Model);
@@ -102,6 +160,58 @@ namespace SyreRa.Tests.UI
             {
                 Assert.IsAssignableFrom<TemplatedContentView>(view);
             }
+        }
+
+        /// <summary>
+        /// What the screen leading to a page passes with the navigation, for the pages that are
+        /// only reached with it: a time entry (with the can-manage and synced flags), an opportunity,
+        /// the kind of time clock item to pick and the list of items to choose from.
+        /// </summary>
+        private static object TransferredDataFor(Type viewModelInterface)
+        {
+            if (viewModelInterface == typeof(ITimeEntryDetailsPageViewModel) || viewModelInterface == typeof(IAddEditTimeEntryPageViewModel))
+                return Tuple.Create(new TimeClockEntry(), true, false);
+
+            if (viewModelInterface == typeof(IAddEditOpportunityPageViewModel))
+                return new ContactOpportunityDisplayModel();
+
+            if (viewModelInterface == typeof(ITimeClockSelectableItemsPageViewModel))
+                return new TimeClockSelectableItemDataTransfer { TimeClockSelectableItemType = TimeClockSelectableItemType.Project };
+
+            if (viewModelInterface == typeof(IDefaultOneRowMultiSelectableItemsListPageViewModel))
+                return new DefaultOneRowMultiSelectableItemsListPageDataTransfer
+                {
+                    PageTitle = "Recipients",
+                    SelectedItems = new List<int>(),
+                    ServiceCallMethod = id => Task.FromResult<object>(new List<SelectableItemDisplayModel>()),
+                    DisplayModelConversionMethod = (items, selected) => (IEnumerable<SelectableItemDisplayModel>)items ?? new List<SelectableItemDisplayModel>(),
+                    GetUpdatedSelectedItemsMethod = (selected, items) => { },
+                    SearchMethod = (items, text) => items
+                };
+
+            if (viewModelInterface == typeof(IDefaultOneRowDisplayListPageViewModel))
+                return new DefaultOneRowDisplayListPageDataTransfer
+                {
+                    PageTitle = "Items",
+                    ServiceCallMethod = id => Task.FromResult<object>(new List<SelectableItemDisplayModel>()),
+                    DisplayModelConversionMethod = items => (IEnumerable<SelectableItemDisplayModel>)items ?? new List<SelectableItemDisplayModel>(),
+                    GetSelectedItemMethod = (id, item) => { },
+                    SearchMethod = (items, text) => items
+                };
+
+            return null;
+        }
+
+        /// <summary>
+        /// What the screen leading to a page sends its view model before navigating: the contact
+        /// shown or edited.
+        /// </summary>
+        private static void HandOver(INavigationHelper navigationHelper, Type viewModelInterface, ParentPageKey key)
+        {
+            if (viewModelInterface == typeof(IContactDetailsPageViewModel))
+                navigationHelper.SendDataToModel<IContactsPageViewModel, IContactDetailsPageViewModel>(new FullContactDisplayModel(), key);
+            else if (viewModelInterface == typeof(IAddEditContactPageViewModel))
+                navigationHelper.SendDataToModel<IContactDetailsPageViewModel, IAddEditContactPageViewModel>(new FullContactDisplayModel());
         }
 
         /// <summary>

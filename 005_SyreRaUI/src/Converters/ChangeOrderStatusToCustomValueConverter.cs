@@ -1,0 +1,53 @@
+namespace SyreRa.UI.Converters
+{
+	using System;
+	using System.Globalization;
+	using SyreRa.Core.Entities.Enums;
+	using Xamarin.Forms;
+
+	/// <summary>
+	/// Picks a value set from XAML by change order status: ApprovedValue for approved or accepted,
+	/// DeclinedValue for declined or voided, PendingValue for one awaiting an answer, and
+	/// OtherValue for any other status or a value that is not a status.
+	/// </summary>
+	public class ChangeOrderStatusToCustomValueConverter : IValueConverter
+	{
+		public object ApprovedValue { get; set; }
+
+		public object DeclinedValue { get; set; }
+
+		public object PendingValue { get; set; }
+
+		public object OtherValue { get; set; }
+
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			if (!(value is ChangeOrderStatusType status))
+				return OtherValue;
+
+			switch (status)
+			{
+				case ChangeOrderStatusType.Approved:
+				case ChangeOrderStatusType.Accepted:
+					return ApprovedValue;
+				case ChangeOrderStatusType.Declined:
+				case ChangeOrderStatusType.Voided:
+				case ChangeOrderStatusType.Void:
+				case ChangeOrderStatusType.HasBeenDeclinedOrVoid:
+					return DeclinedValue;
+				case ChangeOrderStatusType.AwaitingApproval:
+				case ChangeOrderStatusType.Pending:
+				case ChangeOrderStatusType.PendingReview:
+				case ChangeOrderStatusType.Requested:
+					return PendingValue;
+				default:
+					return OtherValue;
+			}
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			throw new NotSupportedException();
+		}
+	}
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Android.Content;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
+using SyreRa.Android;
+using SyreRa.Api;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SyreRa.Tests.Jobs
+{
+    /// <summary>
+    /// Jobs share the app's singletons (the container, Application.Current), so they run one at a
+    /// time.
+    /// </summary>
+    [CollectionDefinition("Jobs", DisableParallelization = true)]
+    public class JobsCollection
+    {
+    }
+
+    /// <summary>
+    /// One run of the program as a user meets it: the back-end stand-in started on 127.0.0.1 with
+    /// data the test writes, then the app started through MainActivity as host/ does.
+    /// </summary>
+    public sealed class AppRun : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "syrera-job-" + Guid.NewGuid().ToString("N"));
+        private readonly string _previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+
+        public WebApplication Server { get; }
+
+        public MainActivity Activity { get; private set; }
+
+        /// <summary>
+        /// Starts the server with the sample data, as changed by <paramref name="editData"/>, and the
+        /// app on a device with no stored user.
+        /// </summary>
+        public AppRun(Action<JObject> editData = null)
+        {
+            Directory.CreateDirectory(_folder);
+            JObject data = JObject.Parse(File.ReadAllText(Path.Combine(RepositoryRoot(), "stubs", "Api", "sample-data.json")));
+            editData?.Invoke(data);
+            string dataFile = Path.Combine(_folder, "data.json");
+            File.WriteAllText(dataFile, data.ToString());
+
+            Server = ApiServer.Start(new[] { "--urls", "http://127.0.0.1:0", "--data", dataFile });
+            Environment.SetEnvironmentVariable("SYRERA_API_URL", Server.Urls.First());
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
+            Connectivity.NetworkAccess = NetworkAccess.Internet;
+            global::Android.App.Application.Manifest = new global::Android.Content.PM.PackageInfo { PackageName = "com.syrera.app", VersionName = "1.0.0", VersionCode = 1 };
+
+            Launch();
+        }
+
+        /// <summary>
+        /// Closes the app and starts it again from the launcher, keeping what it stored.
+        /// </summary>
+        public void Relaunch()
+        {
+            Close();
+            Launch();
+        }
+
+        /// <summary>
+        /// The page on screen: the top modal page or the main page, down through navigation and
+        /// tabbed pages.
+        /// </summary>
+        public Page CurrentPage => PagesOnScreen().LastOrDefault();
+
+        /// <summary>
+        /// The top modal page or the main page, then each container's current page.
+        /// </summary>
+        public IEnumerable<Page> PagesOnScreen()
+        {
+            Page page = Xamarin.Forms.Application.Current?.MainPage;
+            if (page?.Navigation.ModalStack.Count > 0)
+                page = page.Navigation.ModalStack.Last();
+            for (; page != null; page = (page as IPageContainer<Page>)?.CurrentPage)
+                yield return page;
+        }
+
+        /// <summary>
+        /// Waits until a <typeparamref name="T"/> is on screen and has loaded.
+        /// </summary>
+        public async Task<T> WaitForPageAsync<T>(int seconds = 20) where T : Page
+        {
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < seconds)
+            {
+                T page = PagesOnScreen().OfType<T>().FirstOrDefault();
+                if (page != null && !(page.BindingContext is MvvmHelpers.BaseViewModel { IsBusy: true }))
+                    return page;
+                await Task.Delay(100);
+            }
+
+            throw new TimeoutException($"{typeof(T).Name} did not show; on screen: {CurrentPage?.GetType().Name}");
+        }
+
+        /// <summary>
+        /// The element the user sees under <paramref name="automationId"/> on the current page.
+        /// </summary>
+        public Element Find(string automationId) => Find(CurrentPage, automationId)
+            ?? throw new InvalidOperationException($"No '{automationId}' on {CurrentPage?.GetType().Name}");
+
+        /// <summary>
+        /// Types into the field, then taps the button, as a user would.
+        /// </summary>
+        public void Type(string automationId, string text) => ((InputView)Find(automationId)).Text = text;
+
+        public void Tap(string automationId) => ((IButtonController)Find(automationId)).SendClicked();
+
+        /// <summary>
+        /// Signs in on the sign-in page and waits for the main tabs.
+        /// </summary>
+        public async Task<Page> SignInAsync<TLanding>(string email, string password) where TLanding : Page
+        {
+            await WaitForPageAsync<SyreRa.UI.Pages.Auth.SignInPage>();
+            Type("emailEntry", email);
+            Type("passwordEntry", password);
+            Tap("signInAction");
+            return await WaitForPageAsync<TLanding>();
+        }
+
+        public void Dispose()
+        {
+            Close();
+            Server.StopAsync().GetAwaiter().GetResult();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _previousDataHome);
+            try
+            {
+                Directory.Delete(_folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        private void Launch()
+        {
+            Activity = new MainActivity { Intent = new Intent(Intent.ActionMain) };
+            Activity.PerformCreate(null);
+            Activity.PerformStart();
+            Activity.PerformResume();
+        }
+
+        private void Close()
+        {
+            Activity.PerformPause();
+            Activity.PerformStop();
+            Activity.PerformDestroy();
+        }
+
+        private static Element Find(Element root, string automationId)
+        {
+            if (root == null)
+                return null;
+            if (root.AutomationId == automationId)
+                return root;
+
+            IEnumerable<Element> children = ((IElementController)root).LogicalChildren;
+            return children.Select(child => Find(child, automationId)).FirstOrDefault(found => found != null);
+        }
+
+        private static string RepositoryRoot([CallerFilePath] string sourceFile = "")
+        {
+            string folder = Path.GetDirectoryName(sourceFile);
+            while (!File.Exists(Path.Combine(folder, "SyreRa.sln")))
+                folder = Path.GetDirectoryName(folder);
+            return folder;
+        }
+    }
+}
