@@ -77,9 +77,9 @@ public class DynamicStackLayout : StackLayout
             return;
         }
 
-        // A Task can be started only once, so a finished one is replaced with a fresh task before
-        // Start.
-        if (itemsStack._itemsBuilderTask.IsCompleted) itemsStack._itemsBuilderTask = new Task(async () => await itemsStack.SetItems());
+        // A Task can be started only once, so one already started (finished or still running) is
+        // replaced with a fresh task before Start.
+        if (itemsStack._itemsBuilderTask.Status != TaskStatus.Created) itemsStack._itemsBuilderTask = new Task(async () => await itemsStack.SetItems());
         itemsStack._itemsBuilderTask.Start();
     }
 

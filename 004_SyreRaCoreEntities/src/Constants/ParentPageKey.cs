@@ -26,8 +26,10 @@ namespace SyreRa.Core.Entities.Constants
         ContactsList = 15,
         MaintabPage = 16,
         MyContacts = 17,
-        MyProjects = 18,
-        MyTasks = 19,
+        // The keys the task and schedule-task view models are registered under are the ones
+        // their callers navigate with.
+        MyProjects = Projects,
+        MyTasks = Tasks,
         TasksListPage = 20
     }
 }

@@ -8,9 +8,9 @@ namespace SyreRa.Core.Entities.Enums
         AccountingCode = 0,
         VarianceCode = 1,
 
-        // Names the callers use, each with a value of its own after the original members.
-        Accounting = 2,
-        AccountingCodes = 3,
-        Contractor = 4
+        // Names the callers use for the members above.
+        Accounting = AccountingCode,
+        AccountingCodes = AccountingCode,
+        Contractor = VarianceCode
     }
 }

@@ -8,7 +8,7 @@ namespace SyreRa.Core.Entities.Enums
         Add,
         Edit,
 
-        // Names the callers use, each with a value of its own after the original members.
-        Create
+        // The name the extra-charge page reads for a new charge, which the change-order page sends as Add.
+        Create = Add
     }
 }

@@ -8,9 +8,6 @@ namespace SyreRa.Core.Entities.Enums
         /// <summary>
         /// Only value 2 is defined, so 0 and 1 do not name a member.
         /// </summary>
-        PurchaseOrders = 2,
-
-        // Names the callers use, each with a value of its own after the original members.
-        PurchaseOrder = 3
+        PurchaseOrders = 2
     }
 }

@@ -11,9 +11,9 @@ namespace SyreRa.Core.Entities.Enums
         ProjectGroup,
         InvalidValueForTests = 999999999, //Done because we still have none assigned on the server and that is a valid value.
 
-        // Names the callers use, each with a value of its own after the original members.
-        NoSelection = 3,
-        SubcategoryGroup = 4,
-        SubscribeAll = 5
+        // Names the callers use for the members above.
+        NoSelection = None,
+        SubcategoryGroup = ProjectGroup,
+        SubscribeAll = All
     }
 }

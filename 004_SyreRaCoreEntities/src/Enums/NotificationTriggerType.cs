@@ -11,12 +11,15 @@ namespace SyreRa.Core.Entities.Enums
         Contributed,
         AtMentionsOnly,
 
-        // Names the callers use, each with a value of its own after the original members.
-        AssignedOnly = 5,
+        // Names the settings page uses for the members above.
+        Off = None,
+        AssignedOnly = Assigned,
+        WhereResponded = Contributed,
+
+        // Names the conversation toggles use, each with a value of its own after the original
+        // members.
         Comment = 6,
         Disabled = 7,
-        Enabled = 8,
-        Off = 9,
-        WhereResponded = 10
+        Enabled = 8
     }
 }

@@ -26,9 +26,9 @@ namespace SyreRa.Core.Entities.Enums
         /// </summary>
         Delete = 3,
 
-        // Names the callers use, each with a value of its own after the original members.
-        New = 4,
-        Remove = 5,
-        ViewOnly = 6
+        // Names the callers use for the members above.
+        New = Add,
+        Remove = Delete,
+        ViewOnly = View
     }
 }

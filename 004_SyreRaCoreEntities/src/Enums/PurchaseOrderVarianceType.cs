@@ -9,8 +9,10 @@ namespace SyreRa.Core.Entities.Enums
         Yes = 1,
         No = 2,
 
+        // The purchase-order list's name for no variance filter, which the filter page sends as 0.
+        NA = NotSpecified,
+
         // Names the callers use, each with a value of its own after the original members.
-        NA = 3,
         VariancesOnly = 4
     }
 }

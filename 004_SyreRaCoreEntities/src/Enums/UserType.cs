@@ -18,12 +18,12 @@ namespace SyreRa.Core.Entities.Enums
         // Names the callers use, each with a value of its own after the original members.
         Administrator = 4,
         AppUser = 5,
-        Builder = 6,
+        Builder = Contractor, // the contractor's staff, as the change-order and overview code name them
         ClientContact = 7,
         ClientPortalUser = 8,
         ClientTeam = 9,
         ClientViewer = 10,
-        Company = 11,
+        Company = TradePartner, // a trade partner's company, as the purchase-order code names it
         Contact = 12,
         Cotractor = 13,
         Field = 14,

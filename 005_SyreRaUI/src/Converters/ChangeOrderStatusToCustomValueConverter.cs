@@ -45,9 +45,12 @@ namespace SyreRa.UI.Converters
 			}
 		}
 
+		/// <summary>
+		/// Gives nothing back: the row displays bind their styles two-way, and a style maps to no status.
+		/// </summary>
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			throw new NotSupportedException();
+			return Binding.DoNothing;
 		}
 	}
 }

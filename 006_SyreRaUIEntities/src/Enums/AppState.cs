@@ -17,18 +17,19 @@ namespace SyreRa.UI.Entities.Enums
         /// </summary>
         OnResume,
 
-        // Names the callers use, each with a value of its own after the original members.
-        Active = 2,
-        Awake = 3,
-        Background = 4,
-        BackgroundApp = 5,
-        Backgrounded = 6,
+        // Names the callers use. MainTabPage sends Sleep and Awake; the pages read the same two
+        // states under the other names, so each of those is the value it stands for.
+        Active = OnResume,
+        Awake = OnResume,
+        Background = OnSleep,
+        BackgroundApp = OnSleep,
+        Backgrounded = OnSleep,
         Custom = 7,
         DataSaved = 8,
-        Foreground = 9,
-        Resume = 10,
-        ReturningToForeground = 11,
-        Sleep = 12,
+        Foreground = OnResume,
+        Resume = OnResume,
+        ReturningToForeground = OnResume,
+        Sleep = OnSleep,
         StartEditing = 13
     }
 }

@@ -1,3 +1,4 @@
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Entities.Responses;
@@ -33,9 +34,9 @@ namespace SyreRa.UI.Entities.Implementations
 
         public List<ProjectStatus> ProjectStatusFilters
         {
-            // With nothing stored, the filter holds pre-construction, construction and closed, so
-            // a first run shows those statuses rather than an empty list.
-            get => _persistedData.GetObject("ProjectStatusFilters", new List<ProjectStatus>() { ProjectStatus.PreConstruction, ProjectStatus.Construction, ProjectStatus.Closed });
+            // With nothing stored, the filter holds every phase the filter page offers, so a first
+            // run shows all of them rather than an empty list.
+            get => _persistedData.GetObject("ProjectStatusFilters", new List<ProjectStatus>(PhaseConstants.PhasesList));
             set => _persistedData.PersistObject("ProjectStatusFilters", value);
         }
 

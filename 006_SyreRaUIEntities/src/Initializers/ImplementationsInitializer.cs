@@ -185,7 +185,7 @@ namespace SyreRa.UI.Entities.Initializers
             // IContactDetailsPageViewModel without a key finds no registration, because only keyed
             // ones exist.
             builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(ParentPageKey.MyContacts).SingleInstance();
-            builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(ParentPageKey.ContactsList).SingleInstance();
+            builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(ParentPageKey.Contacts).SingleInstance();
         }
 
         private static void RegisterProjectsModels(ContainerBuilder builder)

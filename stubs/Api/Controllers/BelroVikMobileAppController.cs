@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Requests.Projects;
+using SyreRa.Core.Entities.Responses.Projects;
 
 namespace SyreRa.Api.Controllers
 {
@@ -22,7 +23,13 @@ namespace SyreRa.Api.Controllers
         /// </summary>
         public static void Map(WebApplication app)
         {
-            app.Post<BaseRequest>(B + "GetAssignableUsers", (r, c) => Staff(c).Select(Caller.AssignableOf).ToList());
+            app.Post<BaseRequest>(B + "GetAssignableUsers", (r, c) => Staff(c).Select(Caller.AssignableOf).Concat(
+                c.Users(u => Caller.TypeOf(u) == UserType.Partner && ((bool?)u["IsActive"] ?? true)).Select(u =>
+                {
+                    AssignableUser partner = Caller.AssignableOf(u);
+                    partner.CoConUserType = UserType.TradePartner;
+                    return partner;
+                })).ToList());
 
             app.Post<BaseRequest>(B + "GetAssignableTradePartnerUsers", (r, c) =>
                 c.Users(u => Caller.TypeOf(u) == UserType.Partner && ((bool?)u["IsActive"] ?? true)).Select(Caller.AssignableOf).ToList());

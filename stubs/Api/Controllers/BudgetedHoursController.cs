@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
+using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Requests.Projects.Hours;
 using SyreRa.Core.Entities.Responses.Projects.Hours;
@@ -50,11 +51,12 @@ namespace SyreRa.Api.Controllers
 
             app.Post<UpdateBudgetHourRequest>(H + "UpdateBudgetHour", (r, c) =>
             {
-                c.Project(r.ProjectId);
+                // The app knows -3201 (the project is archived) and -2001 (any other refusal).
+                if (ProjectsController.Status(c.Project(r.ProjectId)) == ProjectStatus.Archived) return Replies.Failed(-3201);
                 BudgetHourDetails hour = r.BudgetHour;
-                if (hour == null || !c.IsContractorUser || !c.Permissions.CanEditFinancials || hour.RevisedHours < 0 || hour.OriginalHours < 0) return Replies.Failed();
+                if (hour == null || !c.IsContractorUser || !c.Permissions.CanEditFinancials || hour.RevisedHours < 0 || hour.OriginalHours < 0) return Replies.Failed(-2001);
                 JObject stored = hour.BudgetHourId > 0 ? c.Store.Find("budgetHours", "BudgetHourId", hour.BudgetHourId) : null;
-                if (hour.BudgetHourId > 0 && (stored == null || Store.Int(stored, "ProjectId") != r.ProjectId)) return Replies.Failed();
+                if (hour.BudgetHourId > 0 && (stored == null || Store.Int(stored, "ProjectId") != r.ProjectId)) return Replies.Failed(-2001);
                 if (stored == null)
                 {
                     hour.CreatedDate = DateTime.Now;

@@ -9,6 +9,7 @@ using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Requests.Projects.ChangeOrders;
 using SyreRa.Core.Entities.Responses.Authorization;
+using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Entities.Responses.Projects.ChangeOrders;
 
 namespace SyreRa.Api.Controllers
@@ -76,7 +77,13 @@ namespace SyreRa.Api.Controllers
             });
 
             app.Post<AssignableUsersForChangeOrderApprovalsRequest>(O + "GetAssignableUsersForChangeOrderApprovals", (r, c) =>
-                c.ProjectUsers(c.Project(r.ProjectId), "ClientIds").Where(u => (bool?)u["IsActive"] ?? true).Select(Caller.AssignableOf).ToList());
+                c.Users(u => Caller.TypeOf(u) is UserType.Contractor or UserType.Admin).Concat(c.ProjectUsers(c.Project(r.ProjectId), "ClientIds"))
+                    .Where(u => (bool?)u["IsActive"] ?? true).Select(u =>
+                    {
+                        AssignableUser user = Caller.AssignableOf(u);
+                        user.CoConUserType = ApproverType(u);
+                        return user;
+                    }).ToList());
 
             app.Post<UpdateChangeOrderRequest>(O + "UpdateChangeOrder", (r, c) =>
             {
@@ -88,7 +95,11 @@ namespace SyreRa.Api.Controllers
                 if (string.IsNullOrWhiteSpace(details.Name)) return Replies.Failed();
                 if (stored == null) details.CreatedDate = DateTime.Now;
                 details.Status = r.ShouldReleaseChangeOrder ? ChangeOrderStatusType.AwaitingApproval : stored == null ? ChangeOrderStatusType.Draft : details.Status;
-                details.ApprovalList = stored?["ApprovalList"]?.ToObject<List<ChangeOrderApproval>>() ?? new List<ChangeOrderApproval>();
+                details.ApprovalList = (details.ApprovalList ?? new List<ChangeOrderApproval>()).Select(a =>
+                {
+                    JObject user = c.Store.Find("users", "UserOId", a.UserOId);
+                    return new ChangeOrderApproval { UserOId = a.UserOId, UserDisplayName = Caller.NameOf(user), ApprovalUserType = ApproverType(user), Status = r.ShouldReleaseChangeOrder ? ChangeOrderStatusType.Requested : a.Status };
+                }).ToList();
                 JObject saved = c.Store.Save("changeOrders", "ChangeOrderOId", details, new { r.ProjectId });
                 int id = Store.Int(saved, "ChangeOrderOId");
                 FilesServiceController.Attach(c, r.FileAttachmentList, r.ProjectId, MediaAssociationType.ChangeOrder, id);
@@ -155,6 +166,12 @@ namespace SyreRa.Api.Controllers
             return details;
         }
 
+        /// <summary>
+        /// How an approver is grouped: the contractor's staff as project team members, others as
+        /// clients.
+        /// </summary>
+        static UserType ApproverType(JObject user) => Caller.TypeOf(user) is UserType.Contractor or UserType.Admin ? UserType.ProjectTeamMember : UserType.Client;
+
         static JObject Find(Caller c, int changeOrderId)
         {
             JObject order = c.Store.Find("changeOrders", "ChangeOrderOId", changeOrderId) ?? throw new ApiException(404);
@@ -204,6 +221,7 @@ namespace SyreRa.Api.Controllers
             order["ChangeOrderStatus"] = (int)decision;
             if (signature != null) order["SignatureFileContent"] = signature;
             var approvals = order["ApprovalList"] as JArray ?? new JArray();
+            approvals.Where(a => Store.Int((JObject)a, "UserOId") == c.UserId && a["Status"]?.ToObject<ChangeOrderStatusType>() == ChangeOrderStatusType.Requested).ToList().ForEach(a => a.Remove());
             approvals.Add(JObject.FromObject(new ChangeOrderApproval
             {
                 ActionDate = DateTime.Now,

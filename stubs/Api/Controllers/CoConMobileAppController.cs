@@ -187,7 +187,7 @@ namespace SyreRa.Api.Controllers
                             CommentFK = Store.Int(m, "CommentFK"),
                             CommentOrQuestionId = Type(m) == CommentType.Question ? Store.Int(m, "CommentFK") : Store.Int(m, "CommentOId"),
                             CommentText = (string)m["CommentText"],
-                            CommentType = Type(m),
+                            CommentType = Type(m) == CommentType.Bidder ? CommentType.Bid : Type(m),
                             IsQuestion = Type(m) == CommentType.Question,
                             UserFirstName = (string)author?["FirstName"],
                             UserLastName = (string)author?["LastName"]
@@ -216,10 +216,10 @@ namespace SyreRa.Api.Controllers
             });
 
             app.Post<ConversationThreadRequest>(C + "GetConversationPartnerList", (r, c) =>
-                Partners(c, r.AssociationId, r.CommentType).Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList());
+                Partners(c, r.AssociationId, Kind(r.CommentType)).Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList());
 
             app.Post<ConversationThreadRequest>(C + "GetConversationThread", (r, c) =>
-                Thread(c, r.AssociationId, r.CommentType)
+                Thread(c, r.AssociationId, Kind(r.CommentType))
                     .Where(m => !r.ExcludeSystemGeneratedComments || !((bool?)m["IsSystemGenerated"] ?? false))
                     .Select(m => ToComment(c, m)).ToList());
 
@@ -257,7 +257,7 @@ namespace SyreRa.Api.Controllers
                         : new List<AssignableUser>(),
                     ClientConversationVisibilityType = Visibility(clients, "IsVisibleToClient"),
                     PartnerConversationVisibilityType = Visibility(partners, "IsVisibleToPartner"),
-                    ConversationPartnerList = Partners(c, r.AssociationId, r.CommentType).Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList()
+                    ConversationPartnerList = Partners(c, r.AssociationId, Kind(r.CommentType)).Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList()
                 };
             });
 
@@ -276,7 +276,7 @@ namespace SyreRa.Api.Controllers
                         ItemName = ItemName(c.Store, Type(m), Store.Int(m, "CommentFK")),
                         ItemType = SearchType(Type(m)),
                         RelatedItemDate = (DateTime?)m["CommentDateTime"] ?? default,
-                        RelatedItemId = Store.Int(m, "CommentOId"),
+                        RelatedItemId = Store.Int(m, "CommentFK"),
                         RelatedItemName = Caller.NameOf(c.Store.Find("users", "UserOId", Store.Int(m, "UserOId"))),
                         RelatedItemType = SearchItemType.Comment
                     }).ToList();
@@ -288,6 +288,8 @@ namespace SyreRa.Api.Controllers
                 if (string.IsNullOrWhiteSpace(r.CommentText) && (r.FileAttachmentList == null || !r.FileAttachmentList.Any()))
                     return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = new List<int>() };
                 bool toClient = c.IsClient || r.IsVisibleToClient, toPartner = c.IsPartner || r.IsVisibleToPartner;
+                r.CommentType = Kind(r.CommentType);
+                if (r.AssociationId < 0 && r.CommentType == CommentType.Message) r.AssociationId = r.ProjectId;
                 int commentId = AddComment(c, r.ProjectId, r.AssociationId, r.CommentType, r.CommentText,
                     r.CommentDateTime == default ? DateTime.Now : r.CommentDateTime, toClient, toPartner, r.FileAttachmentList?.Select(f => f.FileName), r.AtMentionedUserList);
                 foreach (int partnerId in r.CommentContractorPartnerIdList ?? new int[0])
@@ -305,6 +307,7 @@ namespace SyreRa.Api.Controllers
             {
                 c.Project(r.ProjectId);
                 if (!c.IsContractorUser) return new UpdateCommentPartnersResult { ValidationError = true, ValidationErrorList = new List<int>() };
+                r.CommentType = Kind(r.CommentType);
                 foreach (int partnerId in r.CommentContractorPartnerIdToAddList ?? new List<int>())
                     AddPartner(c, r.AssociationId, r.CommentType, partnerId);
                 c.Store.Items("threadPartners").OfType<JObject>().Where(p => Store.Int(p, "AssociationId") == r.AssociationId && Type(p) == r.CommentType
@@ -326,10 +329,10 @@ namespace SyreRa.Api.Controllers
                     MoveMessageTargetType.ToDo => CommentType.ToDo,
                     MoveMessageTargetType.Warranty => CommentType.Warranty,
                     MoveMessageTargetType.PublishedTask => CommentType.PublishedTask,
-                    MoveMessageTargetType.NewMessage => CommentType.Message,
+                    MoveMessageTargetType.NewMessage or MoveMessageTargetType.Conversation => CommentType.Message,
                     _ => CommentType.Question
                 };
-                if (r.TargetItemType == MoveMessageTargetType.NewMessage) targetId = r.ProjectId;
+                if (targetType == CommentType.Message) targetId = r.ProjectId;
                 if (r.TargetItemType == MoveMessageTargetType.NewQuestion)
                     targetId = Store.Int(c.Store.Save("questions", "QuestionId", new JObject
                     {
@@ -356,6 +359,12 @@ namespace SyreRa.Api.Controllers
         /// The comment type of a stored comment.
         /// </summary>
         public static CommentType Type(JObject comment) => comment["CommentTypeId"]?.ToObject<CommentType>() ?? comment["CommentType"]?.ToObject<CommentType>() ?? default;
+
+        /// <summary>
+        /// The stored type of a thread the app names otherwise: Messages and Conversation are the
+        /// project's Message thread (a new one, id -1, is that thread), Bid a bidder's thread.
+        /// </summary>
+        static CommentType Kind(CommentType type) => type is CommentType.Messages or CommentType.Conversation ? CommentType.Message : type == CommentType.Bid ? CommentType.Bidder : type;
 
         /// <summary>
         /// The comments of one item (thread) that the caller may see, oldest first.

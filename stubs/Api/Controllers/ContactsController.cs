@@ -27,7 +27,7 @@ namespace SyreRa.Api.Controllers
             app.Post<ContactsRequest>(K + "GetContacts", (r, c) =>
                 Contacts(c).Select(k => WithType(c, k.ToObject<ContactWithDetails>())).Select(k => new Contact
                 {
-                    ContactId = k.ContactId, FirstName = k.FirstName, LastName = k.LastName, CompanyName = k.CompanyName, BelroVikUserOId = k.BelroVikUserOId,
+                    ContactId = k.ContactId, FirstName = k.FirstName, LastName = k.LastName, CompanyName = k.CompanyName, BelroVikUserOId = k.BelroVikUserOId > 0 ? k.BelroVikUserOId : -1,
                     ContractorContactTypeId = k.ContractorContactTypeId, ContractorContactTypeName = k.ContractorContactTypeName, ImageUrl = k.ImageUrl
                 }).OrderBy(k => k.LastName).ThenBy(k => k.FirstName).ToList());
 

@@ -127,7 +127,7 @@ namespace SyreRa.Api.Controllers
                 List<PurchaseOrderDetails> orders = Orders(c, r.ProjectId).Select(Details).ToList();
                 return new PurchaseOrderListResponse
                 {
-                    PurchaseOrderList = orders.Where(o => ((int)r.PurchaseOrderStatusType == -1 || o.PurchaseOrderStatusType == r.PurchaseOrderStatusType)
+                    PurchaseOrderList = orders.Where(o => (r.PurchaseOrderStatusType is PurchaseOrderStatusType.All or PurchaseOrderStatusType.Any || o.PurchaseOrderStatusType == r.PurchaseOrderStatusType)
                             && (r.PurchaseOrderVariance == PurchaseOrderVarianceType.NotSpecified || o.IsVariance == (r.PurchaseOrderVariance == PurchaseOrderVarianceType.Yes))
                             && (r.ContractorPartnerID <= 0 || o.ContractorPartnerId == r.ContractorPartnerID)
                             && (r.CanViewDraftPurchaseOrdersWithNegativeLineItemAmounts || o.PurchaseOrderStatusType != PurchaseOrderStatusType.Draft || o.PurchaseOrderLineItemsList.All(l => l.Total >= 0)))

@@ -115,7 +115,15 @@ namespace SyreRa.Api.Controllers
                 }));
                 entities.AddRange(c.Store.Where("changeOrders", Of).Select(o => new ProjectEntity { ItemId = Store.Int(o, "ChangeOrderOId"), ItemName = (string)o["Name"], ItemType = ItemType.ApprovalDocument }));
                 entities.AddRange(c.Store.Where("purchaseOrders", p => Store.Int(p, "ProjectOId") == r.ProjectId).Select(o => new ProjectEntity { ItemId = Store.Int(o, "PurchaseOrderId"), ItemName = (string)o["Title"], ItemType = ItemType.PurchaseOrder }));
-                return entities.Where(e => r.ItemTypeList == null || !r.ItemTypeList.Any() || r.ItemTypeList.Contains(e.ItemType)).ToList();
+                // The compose and move-comment menus ask for these kinds under names of their own.
+                List<ItemType> kinds = r.ItemTypeList?.Select(t => t switch
+                {
+                    ItemType.To_Dos => ItemType.ToDoItem,
+                    ItemType.Current_Selections => ItemType.SelectionItem,
+                    ItemType.Purchase_Orders => ItemType.PurchaseOrder,
+                    _ => t
+                }).ToList();
+                return entities.Where(e => kinds == null || !kinds.Any() || kinds.Contains(e.ItemType)).ToList();
             });
 
             app.Post<PublishedScheduleTaskBasicInfoListRequest>(C + "GetPublishedScheduleTaskBasicInfoList", (r, c) =>
@@ -216,7 +224,8 @@ namespace SyreRa.Api.Controllers
                 {
                     ProjectId = r.ProjectId,
                     MediaAssociationType = r.UserFileAssociationType,
-                    SupportedMediaExtensions = (c.Contractor["SupportedFileExtensions"] as JArray)?.ToObject<List<string>>() ?? new List<string>(),
+                    // Served as the app compares them: ".pdf".
+                    SupportedMediaExtensions = ((c.Contractor["SupportedFileExtensions"] as JArray)?.ToObject<List<string>>() ?? new List<string>()).Select(e => "." + e.TrimStart('.')).ToList(),
                     MediaVisibilityUserSettings = visibility,
                     MediaLabelsList = FilesServiceController.Labels(c),
                     HasPhotosWithLabels = FilesServiceController.Photos(c, r.ProjectId).Any(p => (p["MobileLabelDtoList"] as JArray)?.Count > 0)
@@ -244,13 +253,28 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// The caller's projects with one of the statuses (all when none given) and in the group.
+        /// The caller's projects in the phase of one of the statuses (all when none given or All is
+        /// among them) and in the group.
         /// </summary>
         static List<JObject> Filter(Caller c, List<ProjectStatus> statuses, bool filterGroup, int groupId)
         {
-            return c.Projects().Where(p => (statuses == null || !statuses.Any() || statuses.Contains(Status(p)))
+            bool all = statuses == null || !statuses.Any() || statuses.Contains(ProjectStatus.All);
+            return c.Projects().Where(p => (all || statuses.Select(Phase).Contains(Phase(Status(p))))
                 && (!filterGroup || Store.Int(p, "ProjectGroupId") == groupId)).ToList();
         }
+
+        /// <summary>
+        /// The phase (Prospect, Active, Warranty or Archived) a status belongs to: the app's
+        /// filters name the phases by other names too (e.g. PreConstruction, Construction, Closed).
+        /// </summary>
+        static ProjectStatus Phase(ProjectStatus status) => status switch
+        {
+            ProjectStatus.PreConstruction or ProjectStatus.Prospective or ProjectStatus.Lead or ProjectStatus.Bid or ProjectStatus.Estimate or ProjectStatus.FilterPending => ProjectStatus.Prospect,
+            ProjectStatus.Construction or ProjectStatus.Accepted => ProjectStatus.Active,
+            ProjectStatus.Closed or ProjectStatus.Other or ProjectStatus.CompletedProportionally => ProjectStatus.Warranty,
+            ProjectStatus.Lost or ProjectStatus.Template => ProjectStatus.Archived,
+            _ => status
+        };
 
         /// <summary>
         /// The project's counters: updates are items by other users since the caller's previous

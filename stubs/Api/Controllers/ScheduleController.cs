@@ -63,6 +63,8 @@ namespace SyreRa.Api.Controllers
                 JObject project = c.Project(r.ProjectId);
                 JObject task = Tasks(c, r.ProjectId).FirstOrDefault(t => Store.Int(t, "TaskOID") == r.TaskId) ?? throw new ApiException(404);
                 ScheduleTaskDetailItem detail = task.ToObject<ScheduleTaskDetailItem>();
+                detail.PublicNote ??= string.Empty;
+                detail.PrivateNote ??= string.Empty;
                 UserPermissions permissions = c.Permissions;
                 detail.CanUpdateSchedulePermission = c.IsContractorUser && permissions.CanEditSchedules;
                 detail.CanMarkScheduleTasksCompletePermission = c.IsContractorUser && (permissions.CanEditSchedules || permissions.CanMarkScheduleTasksComplete)

@@ -130,7 +130,11 @@ namespace SyreRa.Api.Controllers
                 AssociationId = r.AssociationId,
                 NotificationAssociationType = r.NotificationAssociationType,
                 NotificationSettingId = r.NotificationSettingId,
-                NotificationTriggerTypeList = Triggers(c, r.NotificationSettingId, "Conversation", r.AssociationId, r.NotificationAssociationType)
+                // A thread has only its own on/off setting, which the app reads as on when there is
+                // none yet or when it holds Comment; the app turns it on by saving Enabled.
+                NotificationTriggerTypeList = (Custom(c, r.NotificationSettingId, "Conversation", r.AssociationId, r.NotificationAssociationType)?["NotificationTriggerTypeList"]
+                    ?.ToObject<List<NotificationTriggerType>>() ?? new List<NotificationTriggerType>())
+                    .Select(t => t == NotificationTriggerType.Enabled ? NotificationTriggerType.Comment : t).ToList()
             });
 
             app.Post<UpdateConversationNotificationRequest>(C + "UpdateConversationPushNotificationCustomSettings", (r, c) =>
@@ -178,7 +182,7 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// The custom triggers for a project or conversation, else the device's own.
+        /// The custom triggers for a project, else the device's own.
         /// </summary>
         static List<NotificationTriggerType> Triggers(Caller c, int settingId, string kind, int associationId, NotificationAssociationType type)
         {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Requests;
 using SyreRa.Core.Entities.Requests.TimeClock;
@@ -30,13 +31,13 @@ namespace SyreRa.Api.Controllers
             app.Post<TimeClockEntryRequest>(T + "ClockIn", (r, c) =>
             {
                 OperationResult result = Totals(c, ClockIn(c, r.CurrentEntry, out bool ok));
-                return ok ? result : Replies.Failed();
+                return ok ? result : Open(c, c.UserId) != null ? Replies.Failed(ValidationSupport.TIMESHEETS_USER_ALREADY_CLOCKED_IN) : Replies.Failed();
             });
 
             app.Post<TimeClockEntryRequest>(T + "ClockOut", (r, c) =>
             {
                 JObject entry = ClockOut(c, r.CurrentEntry);
-                if (entry == null) return new ClockOutOperationResult { ValidationError = true, ValidationErrorList = new int[0] };
+                if (entry == null) return new ClockOutOperationResult { ValidationError = true, ValidationErrorList = Open(c, c.UserId) == null ? new[] { ValidationSupport.TIMESHEETS_USER_NOT_CLOCKED_IN } : new int[0] };
                 OperationResult totals = Totals(c, Store.Int(entry, "TimeEntryId"));
                 return new ClockOutOperationResult
                 {
@@ -100,7 +101,9 @@ namespace SyreRa.Api.Controllers
 
             app.Post<TimeClockDayEntriesRequest>(T + "GetTimeEntries", (r, c) =>
             {
-                List<int> employees = r.EmployeeIdList != null && r.EmployeeIdList.Any() ? r.EmployeeIdList : new List<int> { c.UserId };
+                // The app asks with an empty list: a time-clock manager then gets every team member's entries.
+                List<int> employees = r.EmployeeIdList != null && r.EmployeeIdList.Any() ? r.EmployeeIdList
+                    : c.Permissions.CanManageTimeClock ? c.Users(u => true).Select(u => Store.Int(u, "UserOId")).ToList() : new List<int> { c.UserId };
                 if (!c.Permissions.CanManageTimeClock && employees.Any(e => e != c.UserId)) throw new ApiException(403);
                 List<TimeClockEntry> entries = c.Store.Where("timeEntries", e => employees.Contains(Store.Int(e, "UserId")) && c.Users(u => Store.Int(u, "UserOId") == Store.Int(e, "UserId")).Any())
                     .Where(e => Day(e) >= r.StartDate.Date && Day(e) <= r.EndDate.Date).OrderBy(e => (DateTime?)e["StartTime"] ?? Day(e))

@@ -57,7 +57,7 @@ namespace SyreRa.Api.Controllers
                         {
                             ItemId = item.Id, ItemName = item.Name, ProjectId = projectId, ProjectName = (string)project["Name"],
                             StartDate = item.StartDate, FinishDate = item.FinishDate, PercentComplete = item.PercentComplete,
-                            TaskItemType = ItemType.PublishedTask, TaskItemStateType = item.TaskState,
+                            TaskItemType = ItemType.Schedule, TaskItemStateType = item.TaskState,
                             ElapsedDaysFromTaskCreatedDay = (DateTime.Today - ((DateTime?)task["PublishedDate"] ?? DateTime.Today).Date).Days
                         });
                     }
@@ -70,7 +70,7 @@ namespace SyreRa.Api.Controllers
                         {
                             ItemId = Store.Int(todo, "ToDoItemId"), ItemName = (string)todo["Name"], ProjectId = projectId, ProjectName = (string)project["Name"],
                             StartDate = created, FinishDate = due, PercentComplete = done ? 100 : 0,
-                            TaskItemType = todo["ToDoItemType"]?.ToObject<ToDoItemType>() == ToDoItemType.Warranty ? ItemType.WarrantyItem : ItemType.ToDoItem,
+                            TaskItemType = todo["ToDoItemType"]?.ToObject<ToDoItemType>() == ToDoItemType.Warranty ? ItemType.Issue : ItemType.ToDo,
                             TaskItemStateType = done ? TaskItemState.AllCompleted : due.Date < DateTime.Today ? TaskItemState.Overdue : TaskItemState.AllOpen,
                             ElapsedDaysFromTaskCreatedDay = (DateTime.Today - created.Date).Days
                         });
@@ -93,6 +93,21 @@ namespace SyreRa.Api.Controllers
             DateTime today = DateTime.Today, day = due.Date;
             bool overdue = !complete && day < today;
             bool Within(int days) => !complete && day >= today && day <= today.AddDays(days);
+            // The app also sends the filters under the names its pages use.
+            switch (filter)
+            {
+                case TaskItemDueDateFilterType.Completed_Tasks_Only: filter = TaskItemDueDateFilterType.AllDatesCompleted; break;
+                case TaskItemDueDateFilterType.Default: filter = TaskItemDueDateFilterType.Next30DaysOverdue; break;
+                case TaskItemDueDateFilterType.Next7Days_Overdue_Tasks_Only:
+                case TaskItemDueDateFilterType.OverdueAndNextSevenDays: filter = TaskItemDueDateFilterType.Next7DaysOverdue; break;
+                case TaskItemDueDateFilterType.NextNinetyDays: filter = TaskItemDueDateFilterType.Next90Days; break;
+                case TaskItemDueDateFilterType.NextSevenDays: filter = TaskItemDueDateFilterType.Next7Days; break;
+                case TaskItemDueDateFilterType.Open_Tasks_Only: filter = TaskItemDueDateFilterType.AllDatesOpen; break;
+                case TaskItemDueDateFilterType.OverdueAndNext90Days:
+                case TaskItemDueDateFilterType.OverdueAndNextNinetyDays: filter = TaskItemDueDateFilterType.Next90DaysOverdue; break;
+                case TaskItemDueDateFilterType.OverdueAndToday: filter = TaskItemDueDateFilterType.OverdueToday; break;
+            }
+
             switch ((int)filter)
             {
                 case 0: return overdue;

@@ -50,6 +50,8 @@ namespace SyreRa.Tests.Jobs
             string dataFile = Path.Combine(_folder, "data.json");
             File.WriteAllText(dataFile, data.ToString());
 
+            // Polling instead of one inotify instance per server start, which the machine caps.
+            Environment.SetEnvironmentVariable("DOTNET_USE_POLLING_FILE_WATCHER", "1");
             Server = ApiServer.Start(new[] { "--urls", "http://127.0.0.1:0", "--data", dataFile });
             Environment.SetEnvironmentVariable("SYRERA_API_URL", Server.Urls.First());
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
@@ -132,6 +134,7 @@ namespace SyreRa.Tests.Jobs
         {
             Close();
             Server.StopAsync().GetAwaiter().GetResult();
+            Server.DisposeAsync().AsTask().GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _previousDataHome);
             try
             {

@@ -127,10 +127,8 @@ namespace SyreRa.UI.Entities.PageModels.Settings
                 if (group.IsNull()) return;
 
                 await _settingsService.UpdatePushNotificationProjectGroup(group);
-                // The group is sent to the app settings model, and
-                // NotificationSettingsPageViewModel receives ProjectGroup through its ReceiveData;
-                // the type given here decides which one gets it.
-                NavigationHelper.SendDataToModel<IProjectSettingsPageViewModel, IAppSettingsPageViewModel>(group);
+                // NotificationSettingsPageViewModel receives ProjectGroup through its ReceiveData.
+                NavigationHelper.SendDataToModel<IProjectSettingsPageViewModel, INotificationSettingsPageViewModel>(group);
                 await NavigationHelper.PopAsync(Navigation, false);
             }
             catch (System.Exception ex)

@@ -69,9 +69,10 @@ namespace SyreRa.UI.Entities.PageModels.Settings
             // Cleared before refilling so that a second ReceiveData does not duplicate rows.
             NotificationTriggerTypes.Clear();
 
-            _allNotificationTriggerTypesForUserType = Enum.GetValues(typeof(NotificationTriggerType)).Cast<NotificationTriggerType>().ToList();
+            // The trigger types this page describes; the enum also holds the conversation toggles.
+            _allNotificationTriggerTypesForUserType = new List<NotificationTriggerType> { NotificationTriggerType.Off, NotificationTriggerType.All, NotificationTriggerType.AssignedOnly, NotificationTriggerType.WhereResponded, NotificationTriggerType.AtMentionsOnly };
             // Orders by the enum's numeric value, so the on-screen order follows the enum
-            // declaration values, not the order GetValues returned.
+            // declaration values, not the order listed above.
             _allNotificationTriggerTypesForUserType = _allNotificationTriggerTypesForUserType.OrderBy(SortNotificationTypes).ToList();
             // Field users never see AssignedOnly. Because it is also removed from this list,
             // UpdateTypesAsync can never save it for them.

@@ -72,33 +72,33 @@ namespace Android.App
         }
 
         /// <summary>Creates the activity, as the OS does when it launches it.</summary>
-        public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+        public void PerformCreate(Bundle savedInstanceState) => Looper.MainLooper.Run(() => OnCreate(savedInstanceState));
 
         /// <summary>Makes the activity visible.</summary>
-        public void PerformStart() => OnStart();
+        public void PerformStart() => Looper.MainLooper.Run(OnStart);
 
         /// <summary>Brings the activity to the front, where the user interacts with it.</summary>
         public void PerformResume()
         {
             Interlocked.Increment(ref _resumedCount);
-            OnResume();
+            Looper.MainLooper.Run(OnResume);
         }
 
         /// <summary>Takes the activity out of the front.</summary>
         public void PerformPause()
         {
-            OnPause();
+            Looper.MainLooper.Run(OnPause);
             Interlocked.Decrement(ref _resumedCount);
         }
 
         /// <summary>Hides the activity.</summary>
-        public void PerformStop() => OnStop();
+        public void PerformStop() => Looper.MainLooper.Run(OnStop);
 
         /// <summary>Destroys the activity.</summary>
-        public void PerformDestroy() => OnDestroy();
+        public void PerformDestroy() => Looper.MainLooper.Run(OnDestroy);
 
         /// <summary>Delivers a new intent to the running activity.</summary>
-        public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
+        public void PerformNewIntent(Intent intent) => Looper.MainLooper.Run(() => OnNewIntent(intent));
 
         /// <summary>
         /// Delivers the result of an activity started with <see cref="StartActivityForResult"/>.
@@ -106,7 +106,7 @@ namespace Android.App
         public void PerformActivityResult(int requestCode, Result resultCode, Intent data)
         {
             PendingResults.Remove(requestCode);
-            OnActivityResult(requestCode, resultCode, data);
+            Looper.MainLooper.Run(() => OnActivityResult(requestCode, resultCode, data));
         }
 
         /// <summary>The activity is being created.</summary>

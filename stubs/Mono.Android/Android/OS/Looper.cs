@@ -11,6 +11,8 @@ namespace Android.OS
     /// </summary>
     public sealed class Looper : Java.Lang.Object
     {
+        private readonly object _gate = new object();
+
         private Looper()
         {
             SynchronizationContext = new MainThreadContext(this);
@@ -25,15 +27,19 @@ namespace Android.OS
 
         internal void Run(Action action)
         {
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(SynchronizationContext);
-            try
+            // One piece of main-thread work at a time, as on the device's single main thread.
+            lock (_gate)
             {
-                action();
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(previous);
+                SynchronizationContext previous = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(SynchronizationContext);
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(previous);
+                }
             }
         }
 

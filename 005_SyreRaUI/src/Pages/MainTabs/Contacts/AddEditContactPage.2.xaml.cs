@@ -55,9 +55,9 @@ namespace SyreRa.UI.Pages.MainTabs.Contacts
                 PickerTitle = Translate("SelectContactType")
             };
             ContactTypePicker.SetValue(PickerFieldCell.PromptLabelTextProperty, "Contact Type");
+            ContactTypePicker.SetValue(PickerFieldCell.PickerItemDisplayPropertyNameProperty, "Description");
             ContactTypePicker.SetBinding(PickerFieldCell.PickerSourceProperty, new Binding("Model.ContactTypes", source: this));
             ContactTypePicker.SetBinding(PickerFieldCell.SelectedItemProperty, new Binding("Model.SelectedContactType", source: this));
-            ContactTypePicker.SetValue(PickerFieldCell.PickerItemDisplayPropertyNameProperty, "Description");
             MainLayout.Children.Add(ContactTypePicker);
 
             MainLayout.Children.Add(CreateHeader("ContactInformation", "contactInformationHeader"));

@@ -288,7 +288,7 @@ namespace SyreRa.UI.Entities.DisplayModels.Projects.SpecsAndSelections
 
             foreach (var currEstimateUserColumn in MarkupMarginAndTaxDisplayList)
             {
-                var defaultUserColumnMultipliers = currEstimateUserColumn.DefaultUserColumnMultipliers?.FirstOrDefault(x => x.ContractorEstimateCostTypeId == SelectedCostType.TypeId);
+                var defaultUserColumnMultipliers = currEstimateUserColumn.DefaultUserColumnMultipliers?.FirstOrDefault(x => x.ContractorEstimateCostTypeId == SelectedCostType?.TypeId);
                 // A stored multiplier of 0.15 becomes a PercentageRate of 15; a cost type with no
                 // default gets 0.
                 currEstimateUserColumn.PercentageRate = defaultUserColumnMultipliers.IsNull() ? decimal.Zero : defaultUserColumnMultipliers.Multiplier * 100;

@@ -457,12 +457,15 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
             switch (UserInfo.BelroVikUserType)
             {
                 case UserType.PMO:
+                case UserType.Contractor:
                     return new List<ItemType> { ItemType.ProjectConversation, ItemType.SelectableHomeowners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Contract };
 
                 case UserType.Homeowner:
+                case UserType.OneTimeClient:
                     return new List<ItemType> { ItemType.SelectableHomeowners, ItemType.SelectableTradePartners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Quotes, ItemType.DailyJournal };
 
                 case UserType.TradePartner:
+                case UserType.Partner:
                     var items = new List<ItemType>
                     {
                         ItemType.ProjectConversation,

@@ -431,7 +431,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
                         var excess = list.Count - Constants.PresentationConstants.MessaegeImageLimitCount;
                         if (list.Count > 5)
                         {
-                            list.RemoveRange(4, excess);
+                            list.RemoveRange(5, excess);
                             DisplayMessage(_maxImageCountReachedErrorTitle, _maxImageCountReachedErrorDescription).ConfigureAwait(false);
                         }
                     }

@@ -271,7 +271,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
 	            // details page it came from.
 	            if (_isNewContact)
 		            await NavigationHelper.NavigateAndRemovePreviousAsync<IContactDetailsPageViewModel>(Navigation,
-			            ParentPageKey.Contacts);
+			            ParentPageKey.Contacts, null);
 	            else
 		            await NavigationHelper.PopAsync(Navigation);
             }

@@ -204,18 +204,18 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Tasks
             // return flags are loaded.
             switch (_taskItemType)
             {
-                case ItemType.To_Do:
+                case ItemType.ToDo:
                     taskDetailUrl = "contractor/addtodo.aspx?id={1}&projectOID={0}";
                     break;
-                case ItemType.Event:
+                case ItemType.Task:
                     taskDetailUrl = UserInfo.CoConUserType == UserType.Partner
                         ? "partner/PartnerSchDetail.aspx?returnUrl=schlist&id={1}&projectOID={0}"
                         : "contractor/SchDetail.aspx?id={1}&projectOID={0}";
                     break;
-                case ItemType.Follow_Up:
+                case ItemType.Contact:
                     taskDetailUrl = "contractor/contactactivity.aspx?contactid={0}&activityid={1}";
                     break;
-                case ItemType.Warranty:
+                case ItemType.Issue:
                     taskDetailUrl = "shared/addwarranty.aspx?id={1}&projectOID={0}";
                     break;
             }

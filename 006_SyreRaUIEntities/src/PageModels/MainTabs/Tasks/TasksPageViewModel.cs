@@ -174,7 +174,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Tasks
         {
             IsRefreshing = true;
             await LoadDataInternalAsync(1);
-            NavigationHelper.SendDataToModel<INewScheduleTasksPageViewModel, INewScheduleTaskDetailsPageViewModel>(true, ParentPageKey.None);
+            NavigationHelper.SendDataToModel<INewScheduleTasksPageViewModel, INewScheduleTaskDetailsPageViewModel>(true, ParentPageKey.Tasks);
             IsRefreshing = false;
 
             await Task.CompletedTask;
@@ -219,10 +219,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Tasks
                     taskDetailsDataTransfer.FinishDate = selectedTask.FinishDate;
                 }
 
-                await NavigationHelper.NavigateModalAsync<INewScheduleTaskDetailsPageViewModel>(Navigation, taskDetailsDataTransfer, true, ParentPageKey.None);
+                await NavigationHelper.NavigateModalAsync<INewScheduleTaskDetailsPageViewModel>(Navigation, taskDetailsDataTransfer, true, ParentPageKey.Tasks);
             }
             else
-                await NavigationHelper.NavigateAsync<ITaskDetailsPageViewModel>(Navigation, ParentPageKey.None, true, taskDetailsDataTransfer);
+                await NavigationHelper.NavigateAsync<ITaskDetailsPageViewModel>(Navigation, ParentPageKey.Tasks, true, taskDetailsDataTransfer);
         }
 
         private async Task NavigateToTasksFilterPageAsync()

@@ -470,9 +470,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility
 
         private async Task UpdateUIAsync()
         {
-            // Only app users can move a comment. To-do comments and comments that already carry
-            // moved text cannot be moved.
-            IsMoveCommentButtonVisible = UserData.CurrentUserType == UserType.AppUser &&
+            // Only app (contractor) users can move a comment. To-do comments and comments that
+            // already carry moved text cannot be moved.
+            IsMoveCommentButtonVisible = (UserData.CurrentUserType is UserType.AppUser or UserType.Contractor) &&
                                          SelectedComment.CommentTypeId != CommentType.ToDo &&
                                          !SelectedComment.CommentMovedTextExists;
 
@@ -481,11 +481,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility
             ClientMessageVisibility = _trasferredData.Comment.IsVisibleToClient;
             PartnerMessageVisibility = _trasferredData.Comment.IsVisibleToPartner;
 
-            IsPageHeaderVisible = UserData.CurrentUserType == UserType.AppUser;
+            IsPageHeaderVisible = UserData.CurrentUserType is UserType.AppUser or UserType.Contractor;
 
-            // Partner editing is offered only to app users, and only when partner visibility is
-            // limited or project-wide.
-            IsUpdatePartnerVisible = UserData.CurrentUserType == UserType.AppUser &&
+            // Partner editing is offered only to app (contractor) users, and only when partner
+            // visibility is limited or project-wide.
+            IsUpdatePartnerVisible = (UserData.CurrentUserType is UserType.AppUser or UserType.Contractor) &&
                                      (VisibilitySettings.PartnerConversationVisibilityType == ConversationVisibilityType.Visible_To_Limited_Partners ||
                                       VisibilitySettings.PartnerConversationVisibilityType == ConversationVisibilityType.Visible_To_Project_Partners);
 

@@ -182,20 +182,20 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
                 TemplatedView = NavigationHelper.SetupModelAndGetView<IProjectFinancialsSummaryViewModel>(null, response, false)
             });
 
-            // The budget tab needs cost codes. Administrators always see it; clients see it only
-            // when the budget is shared with them; any other user type never does.
+            // The budget tab needs cost codes. The contractor's users always see it; clients see it
+            // only when the budget is shared with them; any other user type never does.
             if (response.FinancialData.UsesCostCodes)
                 switch (UserData.CurrentUserType)
                 {
-                    /* NOTE In here we only display the Budget tab to either Admins or Clients.
+                    /* NOTE In here we only display the Budget tab to either the contractor's users or Clients.
                    * If any other type of user, we don't display the Budget tab at all. */
-                    case Core.Entities.Enums.UserType.Administrator:
+                    case Core.Entities.Enums.UserType.Contractor:
                         shouldAddBudgetTab = true;
                         break;
 
-                    case Core.Entities.Enums.UserType.Client when response.FinancialData.IsBudgetVisibleToClients:
-                        // Falls through to the administrator case to set the same flag.
-                        goto case Core.Entities.Enums.UserType.Administrator;
+                    case Core.Entities.Enums.UserType.OneTimeClient when response.FinancialData.IsBudgetVisibleToClients:
+                        // Falls through to the contractor case to set the same flag.
+                        goto case Core.Entities.Enums.UserType.Contractor;
                 }
 
             if (shouldAddBudgetTab)

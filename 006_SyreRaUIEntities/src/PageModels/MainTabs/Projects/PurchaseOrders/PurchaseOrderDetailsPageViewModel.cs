@@ -533,7 +533,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
             var dataTransfer = new EventHistoryDataTransfer
             {
                 AssociationId = _purchaseOrderId,
-                AssociationType = EventAssociationType.PurchaseOrder,
+                AssociationType = EventAssociationType.PurchaseOrders,
                 PageTitle = _purchaseOrderDetails.DisplayName + " " + GetTranslation("History")
             };
 

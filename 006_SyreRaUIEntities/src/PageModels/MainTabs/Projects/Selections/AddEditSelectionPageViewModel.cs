@@ -247,7 +247,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
         {
             var dataTransfer = new AddEditSpecAndSelectionCostLineDataTransfer
             {
-                LineItemState = SpecAndSelectionLineItemState.New
+                LineItemState = SpecAndSelectionLineItemState.Add
             };
             await NavigationHelper.NavigateAsync<IAddEditSpecAndSelectionCostLinePageViewModel>(Navigation, dataTransfer);
         }
@@ -303,7 +303,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
         {
             switch (dataTransfer.LineItemState)
             {
-                case SpecAndSelectionLineItemState.New:
+                case SpecAndSelectionLineItemState.Add:
                     // New lines get a GUID here so later edit and delete messages can find them in
                     // CostLines.
                     dataTransfer.CostLineToSave.TemporaryGuid = Guid.NewGuid();

@@ -175,7 +175,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
                 IsFileUploadToolbarVisible = _currentProjectHelper.ProjectStatus != ProjectStatus.Template;
 
                 _selectionListBasicInfo = await _specsAndSelectionsRepository.GetSelectionItemBasicInfosAsync(projectId, loadFromServer);
-                _selectionItem = await _specsAndSelectionsRepository.GetSelectionItemDetails(_dataTransfer.SelectionId, projectId, loadFromServer);
+                // Without a stored copy (offline storage off) the selection is read from the server.
+                _selectionItem = await _specsAndSelectionsRepository.GetSelectionItemDetails(_dataTransfer.SelectionId, projectId, loadFromServer)
+                    ?? await _specsAndSelectionsRepository.GetSelectionItemDetails(_dataTransfer.SelectionId, projectId, true);
 
                 ShowOption();
                 ShowErrorScreen = false;

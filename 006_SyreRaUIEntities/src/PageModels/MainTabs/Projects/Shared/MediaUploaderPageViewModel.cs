@@ -536,7 +536,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
 
                     if (displayList.Count > 5)
                     {
-                        displayList.RemoveRange(4, filesToRemove);
+                        displayList.RemoveRange(5, filesToRemove);
                         await DisplayMessage(_maxMediaCountReachedErrorTitle, _maxFileCountReachedErrorDescription);
                     }
                 }
@@ -586,7 +586,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
 
                         if (existing.Count > 5)
                         {
-                            existing.RemoveRange(4, filesToRemove);
+                            existing.RemoveRange(5, filesToRemove);
                             // The event handler is synchronous, so the message task is started
                             // without being awaited and the handler carries on straight away.
                             DisplayMessage(_maxMediaCountReachedErrorTitle, _maxImageCountReachedErrorDescription).ConfigureAwait(false);

@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using SyreRa.Core.Entities.Resources;
+
+namespace SyreRa.Tests.Jobs.Auth
+{
+    /// <summary>
+    /// Waiting for what a job shows, and the texts it shows.
+    /// </summary>
+    internal static class Poll
+    {
+        /// <summary>
+        /// The dialogs shown so far, as "title: message".
+        /// </summary>
+        public static System.Collections.Generic.List<string> Dialogs => ((UserDialogs)UserDialogs.Instance).Shown;
+
+        /// <summary>
+        /// The view model a page shows (its content's binding context).
+        /// </summary>
+        public static T Vm<T>(Xamarin.Forms.Page page) => (T)((SyreRa.UI.Entities.Interfaces.IBaseAppView)page).Model;
+
+        /// <summary>
+        /// The app's text for a key.
+        /// </summary>
+        public static string T(string key) => TranslateHelper.GetValue(CultureInfo.CurrentUICulture, key);
+
+        /// <summary>
+        /// Waits until the condition holds; fails after the given seconds.
+        /// </summary>
+        public static async Task Until(Func<bool> condition, string what, int seconds = 20)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds)
+                    throw new TimeoutException("Not seen: " + what);
+                await Task.Delay(100);
+            }
+        }
+
+        /// <summary>
+        /// Waits until the dialog with the title and message keys was shown.
+        /// </summary>
+        public static Task UntilDialog(string titleKey, string messageKey) =>
+            Until(() => Dialogs.ToList().Contains(T(titleKey) + ": " + T(messageKey)), titleKey + ": " + messageKey + " (shown: " + string.Join(" / ", Dialogs) + ")");
+    }
+}

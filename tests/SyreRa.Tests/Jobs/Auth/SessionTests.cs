@@ -1,0 +1,87 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Autofac;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using SyreRa.Android.GoogleServices;
+using SyreRa.Api;
+using SyreRa.Core.Entities.Interfaces.Data;
+using SyreRa.Core.Initializers;
+using SyreRa.UI.Entities.Interfaces;
+using SyreRa.UI.Entities.PageModels;
+using SyreRa.UI.Entities.PageModels.DeadEnds;
+using SyreRa.UI.Entities.PageModels.Settings;
+using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.Auth;
+using SyreRa.UI.Pages.DeadEnds;
+using SyreRa.UI.Pages.Settings;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+using static SyreRa.Tests.Jobs.Auth.Poll;
+
+namespace SyreRa.Tests.Jobs.Auth
+{
+    [Collection("Jobs")]
+    public class SessionTests
+    {
+        [Fact]
+        public async Task TheMaintenanceFlagShowsTheMaintenancePageUntilItIsLifted()
+        {
+            using var run = new AppRun(data => data["maintenance"] = true);
+            var page = await run.WaitForPageAsync<MaintenancePage>();
+            var model = Vm<MaintenancePageViewModel>(page);
+            Assert.Equal(T("MaintenanceText"), model.Message);
+
+            run.Server.Services.GetRequiredService<Store>().SetValue("maintenance", false);
+            model.Retry.Execute(null);
+
+            await run.WaitForPageAsync<SignInPage>();
+        }
+
+        [Fact]
+        public async Task ANewerBreakingVersionSendsTheStoredUserToTheForcedUpdate()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            run.Server.Services.GetRequiredService<Store>().Items("versions")
+                .Add(new JObject { ["AppTypeId"] = 1, ["OSTypeId"] = 2, ["VersionCode"] = 2, ["BreaksPrevious"] = true });
+
+            run.Relaunch();
+            var page = await run.WaitForPageAsync<ForceAppUpdatePage>();
+            Launcher.Opened.Clear();
+            Vm<ForceAppUpdatePageViewModel>(page).OpenStore.Execute(null);
+
+            Assert.Contains(Launcher.Opened, uri => uri.Host == "play.google.com");
+        }
+
+        [Fact]
+        public async Task SignOutUnregistersTheDeviceWipesTheSessionAndKeepsTheEmail()
+        {
+            using var run = new AppRun();
+            await run.WaitForPageAsync<SignInPage>();
+            new FcmListenerService().OnNewToken("push-token-9");
+            var tabs = (MainTabPage)await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            var persisted = CoreInitializer.Container.Resolve<IPersistedDataWrapper>();
+            persisted.PersistValue("ProjectGroupFilter", 2);
+            Store store = run.Server.Services.GetRequiredService<Store>();
+            await Until(() => store.Where("devices", d => (int)d["UserId"] == 1).Any(), "device registered");
+
+            await Until(() => tabs.Children.Count == tabs.Model.TabPageNames.Count, "tabs");
+            tabs.CurrentPage = tabs.Children.Last();
+            var settings = await run.WaitForPageAsync<AppSettingsPage>();
+            Vm<AppSettingsPageViewModel>(settings).SignOut.Execute(null);
+
+            var signIn = await run.WaitForPageAsync<SignInPage>();
+            Assert.Empty(store.Where("devices", d => (int)d["UserId"] == 1));
+            Assert.Null(persisted.GetAuthData());
+            Assert.Equal(0, persisted.GetValueOrDefault("ProjectGroupFilter", 0));
+            Assert.Equal("dana@harborline.example", persisted.GetValueOrDefault("LoginEmail", string.Empty));
+            string localStore = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "AppDBHolder");
+            Assert.False(Directory.Exists(localStore) && Directory.EnumerateFileSystemEntries(localStore).Any());
+            run.Relaunch();
+            await run.WaitForPageAsync<SignInPage>();
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using SignaturePad.Forms;
+using SkiaSharp;
+using SyreRa.Api;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
+using Xamarin.Forms;
+using Xunit;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace SyreRa.Tests.Jobs.ChangeOrders
+{
+    [Collection("Jobs")]
+    public class ChangeOrderApprovalTests
+    {
+        /// <summary>
+        /// Dana is asked to approve change order 1, which has one file to approve.
+        /// </summary>
+        static void DanaIsAskedToApprove(JObject data)
+        {
+            data["changeOrders"][0]["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 1, Status = "Requested", UserDisplayName = "Dana Reyes" } });
+            ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = 90, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, FileAttachmentName = "skylight.pdf", FileAttachmentUrl = "files/90/skylight.pdf", UploadDate = "2026-12-09T09:00:00" }));
+        }
+
+        static async Task<ChangeOrderDetailsPageViewModel> OpenChangeOrderAsync(AppRun run, int id)
+        {
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            var list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
+            return Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == id)));
+        }
+
+        static JObject Stored(AppRun run, int id) => run.Server.Services.GetRequiredService<Store>().Find("changeOrders", "ChangeOrderOId", id);
+
+        [Fact]
+        public async Task TheSignatureDrawnOnThePadIsSentAsTheImageAndABlankPadApprovesNothing()
+        {
+            using var run = new AppRun(DanaIsAskedToApprove);
+            var details = await OpenChangeOrderAsync(run, 1);
+            Assert.True(details.CanUserApproveOrDeclineChangeOrder);
+
+            var files = Open.Vm<ChangeOrderApprovalFilesPageViewModel>(await Open.TapAsync<ChangeOrderApprovalFilesPage>(run, details.NavigateToChangeOrderApprovalsPage));
+            files.ToggleFileSelectionForApproval.Execute(files.ApprovalsMediaDisplayList.Single());
+            var signaturePage = await Open.TapAsync<ChangeOrderApprovalSignaturePage>(run, files.NavigateToApprovalSignaturePage);
+            var signature = Open.Vm<ChangeOrderApprovalSignaturePageViewModel>(signaturePage);
+
+            signature.ApproveChangeOrder.Execute(null);
+            await Task.Delay(500);
+            Assert.Equal("AwaitingApproval", (string)Stored(run, 1)["ChangeOrderStatus"]);
+
+            var pad = signaturePage.Descendants().OfType<SignaturePadView>().Distinct().Single();
+            pad.AddStroke(new[] { new Point(10, 10), new Point(60, 40), new Point(110, 10) });
+            Assert.True(await Open.WaitAsync(() => signature.ApproveToolbarText != string.Empty));
+            signature.ApproveChangeOrder.Execute(null);
+
+            details = Open.Vm<ChangeOrderDetailsPageViewModel>(await run.WaitForPageAsync<ChangeOrderDetailsPage>());
+            Assert.True(await Open.WaitAsync(() => (int)Stored(run, 1)["ChangeOrderStatus"] == 1));
+            using var image = SKBitmap.Decode(Convert.FromBase64String((string)Stored(run, 1)["SignatureFileContent"]));
+            Assert.InRange(image.Width, 100, 106);
+            Assert.InRange(image.Height, 30, 36);
+            Assert.False(await Open.WaitAsync(() => !details.CanUserApproveOrDeclineChangeOrder) == false);
+        }
+
+        [Fact]
+        public async Task ADeclineNeedsAReason()
+        {
+            using var run = new AppRun(DanaIsAskedToApprove);
+            var details = await OpenChangeOrderAsync(run, 1);
+            var decline = Open.Vm<ChangeOrderDeclineReasonPageViewModel>(await Open.TapAsync<ChangeOrderDeclineReasonPage>(run, details.DeclineChangeOrder));
+
+            decline.DeclineChangeOrder.Execute(null);
+            Assert.True(await Open.WaitAsync(() => Open.Shown.Any(s => s.EndsWith("Decline reason empty message body"))));
+            Assert.Equal("AwaitingApproval", (string)Stored(run, 1)["ChangeOrderStatus"]);
+
+            decline.DeclineReason = "Too costly";
+            decline.DeclineChangeOrder.Execute(null);
+
+            await run.WaitForPageAsync<ChangeOrderDetailsPage>();
+            Assert.True(await Open.WaitAsync(() => (int?)Stored(run, 1)["ChangeOrderStatus"] == 4));
+            Assert.Equal("Too costly", (string)Stored(run, 1)["ApprovalList"].Last()["Reason"]);
+        }
+    }
+}

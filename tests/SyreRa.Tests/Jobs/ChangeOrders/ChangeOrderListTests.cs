@@ -1,0 +1,50 @@
+using System.Linq;
+using System.Threading.Tasks;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
+using Xunit;
+
+namespace SyreRa.Tests.Jobs.ChangeOrders
+{
+    [Collection("Jobs")]
+    public class ChangeOrderListTests
+    {
+        [Fact]
+        public async Task TheListOpensEachChangeOrdersDetailsAndItsLineItems()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            var list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
+            var rows = list.ChangeOrderList.SelectMany(g => g).ToList();
+            Assert.Equal(3, rows.Count);
+
+            var details = Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, rows.First(r => r.ItemId == 1)));
+            Assert.Equal("Change Order #1 - Skylight", details.DisplayModel.Name);
+            Assert.Equal(2750m, details.DisplayModel.ChangeOrderTotalAmount);
+            var line = details.DisplayModel.ChangeOrderLineItemList.First(l => l.FirstLabelText == "Install labor");
+            var lineItem = Open.Vm<ChangeOrderLineItemDetailsPageViewModel>(await Open.TapAsync<ChangeOrderLineItemDetailsPage>(run, details.NavigateToChangeOrderLineItemDetailsPage, line));
+            Assert.Equal(900m, lineItem.ClientPriceOrRevisedBudget);
+
+            run.Activity.OnBackPressed();
+            run.Activity.OnBackPressed();
+            list = Open.Vm<ChangeOrderListPageViewModel>(await run.WaitForPageAsync<ChangeOrderListPage>());
+            details = Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 2)));
+            Assert.Equal("Change Order #2 - Outlets", details.DisplayModel.Name);
+        }
+
+        [Fact]
+        public async Task AUserWhoCannotSeeFinancialsGetsTheDetailsWithoutPrices()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("sam@harborline.example", "field-day");
+            var list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
+
+            var details = Open.Vm<NoViewFinancialUserChangeOrderDetailsPageViewModel>(await Open.TapAsync<NoViewFinancialUserChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 1)));
+
+            Assert.True(await Open.WaitAsync(() => details.DisplayModel.Name != null));
+            Assert.Equal("Change Order #1 - Skylight", details.DisplayModel.Name);
+            Assert.Equal(0m, details.DisplayModel.ChangeOrderTotalAmount);
+        }
+    }
+}

@@ -1,0 +1,381 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Newtonsoft.Json.Linq;
+using SyreRa.Android.GoogleServices;
+using SyreRa.Api;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
+using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
+using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
+using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
+using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Communications;
+using SyreRa.UI.Pages.MainTabs.Communications.MoveComment;
+using SyreRa.UI.Pages.MainTabs.Communications.NewMessage;
+using SyreRa.UI.Pages.MainTabs.Communications.Visibility;
+using SyreRa.UI.Pages.MainTabs.Projects;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SyreRa.Tests.Jobs.Communications
+{
+    /// <summary>
+    /// The communications jobs, from the inbox tab down to threads, bids, visibility and moves.
+    /// </summary>
+    [Collection("Jobs")]
+    public class CommunicationsJobsTests
+    {
+        #region Inbox and conversations
+
+        [Fact]
+        public async Task TheInboxShowsEachProjectsLatestConversationAndFollowsTheProjectGroupFilter()
+        {
+            using var run = new AppRun(data => Comments(data).Add(Comment(20, 11, 11, "Message", "Cabinet doors are on order.", "2026-12-14T08:00:00", 1)));
+            var inbox = await OpenInboxAsync(run);
+            Assert.Equal(new[] { "Cedar St Kitchen", "Park Residence" }, inbox.LatestProjectConversations.Select(c => c.ProjectName));
+            Assert.Equal("You", inbox.LatestProjectConversations[0].UserDisplayName);
+
+            inbox.NavigateToFilterProjects.Execute(null);
+            var filter = Model<ProjectsFilterPageViewModel>(await SettleAsync<ProjectsFilterPage>(run));
+            filter.AdjustFilters.Execute(filter.FilterGroups.SelectMany(g => g.Items).Single(i => i.Description == "Residential"));
+            await run.CurrentPage.Navigation.PopAsync();
+            await SettleAsync<CommunicationsPage>(run);
+
+            Assert.Equal(new[] { "Park Residence" }, inbox.LatestProjectConversations.Select(c => c.ProjectName));
+        }
+
+        [Theory]
+        [InlineData("kitchen", new[] { "Cedar St Kitchen" }, false)]
+        [InlineData("no such words", new string[0], true)]
+        public async Task SearchingTheInboxMatchesProjectNamesAndShowsNoResultsWhenNothingMatches(string text, string[] projects, bool noResults)
+        {
+            using var run = new AppRun(data => Comments(data).Add(Comment(20, 11, 11, "Message", "Cabinet doors are on order.", "2026-12-14T08:00:00", 1)));
+            var inbox = await OpenInboxAsync(run);
+
+            inbox.SearchCommunications.Execute(text);
+
+            Assert.Equal(projects, inbox.LatestProjectConversations.Select(c => c.ProjectName));
+            Assert.Equal(noResults, inbox.IsNoResultsScreenVisible);
+        }
+
+        [Fact]
+        public async Task AProjectsConversationsAreListedNewestFirstAndSearchKeepsTheMatchingThreads()
+        {
+            using var run = new AppRun();
+            var conversations = await OpenConversationsAsync(run);
+            Assert.False(conversations.ShowErrorScreen);
+            Assert.Equal(new[] { CommentType.Question, CommentType.PublishedTask, CommentType.Message }, conversations.ProjectConversations.Select(c => c.CType));
+
+            conversations.SearchConversations.Execute("inspection");
+            await WaitAsync(() => !conversations.IsRefreshing);
+
+            Assert.Equal("Messages", Assert.Single(conversations.ProjectConversations).DisplayedItemName);
+        }
+
+        [Fact]
+        public async Task TheProjectConversationOfTheMenuOpensTheProjectsMessages()
+        {
+            using var run = new AppRun();
+            var conversations = await OpenConversationsAsync(run);
+
+            conversations.NavigateToMoreConversations.Execute(ItemType.ProjectConversation);
+            var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
+
+            Assert.Equal("Park Residence", thread.PageTitle);
+            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(thread));
+        }
+
+        [Theory]
+        [InlineData("lee.client@mail.example", "our-house", CommentType.Message, CommentType.PublishedTask)]
+        [InlineData("ace@acepower.example", "wire-up", CommentType.PublishedTask, CommentType.Message)]
+        public async Task ClientsAndPartnersSeeTheConversationsSharedWithThem(string email, string password, CommentType shared, CommentType notShared)
+        {
+            using var run = new AppRun();
+            var inbox = await OpenInboxAsync(run, null, email, password);
+            inbox.NavigateToProjectConversations.Execute(inbox.LatestProjectConversations.Single());
+            var conversations = Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
+
+            Assert.False(conversations.ShowErrorScreen);
+            Assert.Contains(shared, conversations.ProjectConversations.Select(c => c.CType));
+            Assert.DoesNotContain(notShared, conversations.ProjectConversations.Select(c => c.CType));
+        }
+
+        [Theory]
+        [InlineData("in", 3, false)]
+        [InlineData("no such words", 0, true)]
+        public async Task ConversationSearchSkipsTheServerBelowThreeLettersAndShowsNoResultsWhenNothingMatches(string text, int count, bool noResults)
+        {
+            using var run = new AppRun();
+            var conversations = await OpenConversationsAsync(run);
+
+            conversations.SearchConversations.Execute(text);
+            await WaitAsync(() => !conversations.IsRefreshing);
+
+            Assert.Equal(count, conversations.ProjectConversations.Count);
+            Assert.Equal(noResults, conversations.IsNoResultsScreenVisible);
+        }
+
+        #endregion
+
+        #region Thread, posting and notifications
+
+        [Fact]
+        public async Task ACommentWithTextAndAPhotoIsPostedAndShowsInTheThread()
+        {
+            using var run = new AppRun();
+            var thread = await OpenMessagesThreadAsync(run);
+            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(thread));
+
+            TakePhoto(thread);
+            thread.MessageText = "Drywall starts Monday.";
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(thread).Length == 3);
+
+            var posted = thread.Comments.SelectMany(g => g).Last();
+            Assert.Equal("Drywall starts Monday.", posted.CommentText);
+            Assert.Single(posted.FileAttachmentList);
+            Assert.True(string.IsNullOrEmpty(thread.MessageText));
+            Assert.Empty(thread.Images);
+        }
+
+        [Theory]
+        [InlineData("", false, false)]
+        [InlineData("   ", false, false)]
+        [InlineData("", true, true)]
+        [InlineData("Noted.", false, true)]
+        public async Task PostIsOfferedOnlyWithTextOrAPhoto(string text, bool photo, bool offered)
+        {
+            using var run = new AppRun();
+            var thread = await OpenMessagesThreadAsync(run);
+
+            if (photo)
+                TakePhoto(thread);
+            thread.MessageText = text;
+
+            Assert.Equal(offered, thread.IsMessageValid);
+        }
+
+        [Fact]
+        public async Task ThreadNotificationsTurnOffAndStayOffWhenTheThreadIsOpenedAgain()
+        {
+            using var run = new AppRun();
+            var thread = await OpenMessagesThreadAsync(run, "device-token-1");
+            var page = run.CurrentPage;
+            Assert.True(thread.IsNotificationToolbarItemVisible);
+            Assert.True(thread.IsNotificationToolbarItemEnabled);
+            Assert.Contains(page.ToolbarItems, t => t.AutomationId == "notificationsSettingsToolbarItem");
+
+            thread.ToggleNotification.Execute(null);
+            await Task.Delay(500);
+            thread.Load.Execute(null);
+            await WaitAsync(() => !thread.IsBusy);
+
+            Assert.False(thread.IsNotificationToolbarItemEnabled);
+            Assert.Equal("NotificationsOff.png", ((FileImageSource)page.ToolbarItems.Single().IconImageSource).File);
+        }
+
+        [Fact]
+        public async Task WithoutAPushTokenTheThreadOffersNoNotificationToggle()
+        {
+            using var run = new AppRun();
+            var thread = await OpenMessagesThreadAsync(run);
+
+            Assert.False(thread.IsNotificationToolbarItemVisible);
+            Assert.Empty(run.CurrentPage.ToolbarItems);
+        }
+
+        #endregion
+
+        #region Compose, bids, visibility and moves
+
+        [Fact]
+        public async Task ANewMessageIsComposedForAPickedProjectAndTopic()
+        {
+            using var run = new AppRun();
+            var inbox = await OpenInboxAsync(run);
+
+            inbox.NavigateToSelectProject.Execute(null);
+            var projects = Model<SelectProjectPageViewModel>(await SettleAsync<SelectProjectPage>(run));
+            Assert.Equal(new[] { "Park Residence", "Cedar St Kitchen" }, projects.Projects.Select(p => p.Name));
+            projects.NavigateToComposeNewMessage.Execute(projects.Projects[1]);
+            var compose = Model<ComposeNewMessagePageViewModel>(await SettleAsync<ComposeNewMessagePage>(run));
+            compose.NavigateToMoreConversations.Execute(ItemType.To_Dos);
+            var topics = Model<CommunicationSelectableItemsPageViewModel>(await SettleAsync<CommunicationSelectableItemsPage>(run));
+            Assert.Equal(new[] { "Measure cabinets" }, topics.CommunicationItems.Select(i => i.ItemName));
+            topics.NavigateToConversation.Execute(topics.CommunicationItems[0]);
+            var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
+            thread.MessageText = "Measured on Tuesday.";
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(thread).Length == 1);
+
+            Assert.Equal("Measure cabinets", thread.PageTitle);
+            Assert.Equal(new[] { "Measured on Tuesday." }, Texts(thread));
+        }
+
+        [Fact]
+        public async Task AProjectSearchThatMatchesNothingShowsNoResults()
+        {
+            using var run = new AppRun();
+            var inbox = await OpenInboxAsync(run);
+            inbox.NavigateToSelectProject.Execute(null);
+            var projects = Model<SelectProjectPageViewModel>(await SettleAsync<SelectProjectPage>(run));
+
+            projects.SearchItems.Execute("warehouse");
+
+            Assert.Empty(projects.Projects);
+            Assert.True(projects.IsNoResultsScreenVisible);
+        }
+
+        [Fact]
+        public async Task ABiddersConversationOpensFromTheProjectAndTakesAReply()
+        {
+            using var run = new AppRun(data => Comments(data).Add(Comment(20, 10, 1, "Bidder", "Can you start in March?", "2026-12-13T09:00:00", 1)));
+            var conversations = await OpenConversationsAsync(run);
+
+            conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.Bid));
+            var bids = Model<BidConversationsPageViewModel>(await SettleAsync<BidConversationsPage>(run));
+            var bidder = bids.BidConversations.SelectMany(g => g).Single();
+            Assert.Equal("Ace Electric", bidder.BidderDisplayName);
+            Assert.Equal("Can you start in March?", bidder.ConversationDescription);
+            bids.NavigateToConversation.Execute(bidder);
+            var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
+            thread.MessageText = "March works for us.";
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(thread).Length == 2);
+
+            Assert.Equal(new[] { "Can you start in March?", "March works for us." }, Texts(thread));
+        }
+
+        [Fact]
+        public async Task ACommentIsHiddenFromTheClientAndItsThreadIsSharedWithAPartner()
+        {
+            using var run = new AppRun();
+            var thread = await OpenMessagesThreadAsync(run);
+            thread.NavigateToCommentVisibility.Execute(thread.Comments.SelectMany(g => g).First());
+            var visibility = Model<CommentVisibilityPageViewModel>(await SettleAsync<CommentVisibilityPage>(run));
+            Assert.True(visibility.ClientMessageVisibility);
+
+            visibility.ClientMessageVisibility = false;
+            visibility.ToggleClientVisibility.Execute(null);
+            await WaitAsync(() => !(bool)Stored(run, "comments", "CommentOId", 1)["IsVisibleToClient"]);
+            visibility.NavigateToUpdatePartners.Execute(null);
+            var partners = Model<SelectPartnersPageViewModel>(await SettleAsync<SelectPartnersPage>(run));
+            partners.TogglePartnerSelection.Execute(partners.Partners.Single());
+            await run.CurrentPage.Navigation.PopAsync();
+            await SettleAsync<CommentVisibilityPage>(run);
+
+            await WaitAsync(() => run.Server.Services.GetService(typeof(Store)) is Store store && store.Where("threadPartners", p => Store.Int(p, "ContractorPartnerOId") == 4).Any());
+            Assert.Equal(4, Assert.Single(visibility.SelectedPartners).UserOId);
+        }
+
+        [Fact]
+        public async Task ACommentIsMovedToATodoAndTheThreadShowsItThere()
+        {
+            using var run = new AppRun();
+            var thread = await OpenMessagesThreadAsync(run);
+            thread.NavigateToCommentVisibility.Execute(thread.Comments.SelectMany(g => g).First());
+            var visibility = Model<CommentVisibilityPageViewModel>(await SettleAsync<CommentVisibilityPage>(run));
+            Assert.True(visibility.IsMoveCommentButtonVisible);
+
+            visibility.NavigateToMoveComment.Execute(null);
+            var move = Model<MoveCommentTopicPageViewModel>(await SettleAsync<MoveCommentTopicPage>(run));
+            move.NavigateToMoreConversations.Execute(ItemType.To_Dos);
+            var topics = Model<CommunicationSelectableItemsPageViewModel>(await SettleAsync<CommunicationSelectableItemsPage>(run));
+            topics.NavigateToConversation.Execute(topics.CommunicationItems.Single(i => i.ItemName == "Order window trim"));
+            await SettleAsync<ConversationThreadPage>(run);
+            await WaitAsync(() => thread.PageTitle == "Order window trim" && Texts(thread).Length == 1);
+
+            Assert.Equal(new[] { "Framing inspection passed this morning." }, Texts(thread));
+            Assert.Equal((int)CommentType.ToDo, (int)Stored(run, "comments", "CommentOId", 1)["CommentTypeId"]);
+        }
+
+        #endregion
+
+        #region Helpers
+
+        private static JArray Comments(JObject data) => (JArray)data["comments"];
+
+        private static JObject Comment(int id, int projectId, int threadId, string type, string text, string date, int userId) => new JObject
+        {
+            ["CommentOId"] = id,
+            ["ProjectId"] = projectId,
+            ["CommentFK"] = threadId,
+            ["CommentTypeId"] = type,
+            ["CommentText"] = text,
+            ["CommentDateTime"] = date,
+            ["UserOId"] = userId,
+            ["IsVisibleToClient"] = true
+        };
+
+        private static JObject Stored(AppRun run, string collection, string key, int id) =>
+            ((Store)run.Server.Services.GetService(typeof(Store))).Find(collection, key, id);
+
+        private static T Model<T>(Page page) => (T)page.BindingContext;
+
+        private static string[] Texts(ConversationThreadPageViewModel thread) => thread.Comments.SelectMany(g => g).Select(c => c.CommentText).ToArray();
+
+        /// <summary>
+        /// Takes a photo with the camera (a small file) through the thread's picture action sheet.
+        /// </summary>
+        private static void TakePhoto(ConversationThreadPageViewModel thread)
+        {
+            string photo = Path.GetTempFileName();
+            File.WriteAllBytes(photo, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            Plugin.Media.CrossMedia.PhotoPath = photo;
+            ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Take picture");
+            thread.AddImage.Execute(null);
+        }
+
+        private static async Task WaitAsync(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+                await Task.Delay(100);
+            Assert.True(condition());
+        }
+
+        /// <summary>
+        /// Waits for the page and for the load its appearing starts.
+        /// </summary>
+        private static async Task<T> SettleAsync<T>(AppRun run) where T : Page
+        {
+            await run.WaitForPageAsync<T>();
+            await Task.Delay(300);
+            return await run.WaitForPageAsync<T>();
+        }
+
+        /// <summary>
+        /// Signs in (by default as the contractor admin), hands the device a push token if given, and
+        /// opens the inbox tab.
+        /// </summary>
+        private static async Task<CommunicationsPageViewModel> OpenInboxAsync(AppRun run, string pushToken = null,
+            string email = "dana@harborline.example", string password = "build-it")
+        {
+            var tabs = (MainTabPage)await run.SignInAsync<MainTabPage>(email, password);
+            if (pushToken != null)
+                new FcmListenerService().OnNewToken(pushToken);
+            await WaitAsync(() => tabs.Children.Any(c => (c as NavigationPage)?.RootPage is CommunicationsPage));
+            tabs.CurrentPage = tabs.Children.First(c => (c as NavigationPage)?.RootPage is CommunicationsPage);
+            return Model<CommunicationsPageViewModel>(await SettleAsync<CommunicationsPage>(run));
+        }
+
+        private static async Task<ConversationsPageViewModel> OpenConversationsAsync(AppRun run, string pushToken = null)
+        {
+            var inbox = await OpenInboxAsync(run, pushToken);
+            inbox.NavigateToProjectConversations.Execute(inbox.LatestProjectConversations.Single(c => c.ProjectName == "Park Residence"));
+            return Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
+        }
+
+        private static async Task<ConversationThreadPageViewModel> OpenMessagesThreadAsync(AppRun run, string pushToken = null)
+        {
+            var conversations = await OpenConversationsAsync(run, pushToken);
+            conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.Message));
+            return Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
+using SyreRa.UI.Pages.MainTabs.Contacts;
+using SyreRa.Tests.Jobs.Settings;
+using Xunit;
+
+namespace SyreRa.Tests.Jobs.Contacts
+{
+    [Collection("Jobs")]
+    public class AddEditOpportunityTests
+    {
+        [Fact]
+        public async Task AnAddedAndAnEditedOpportunityShowOnTheContact()
+        {
+            using var run = new AppRun(OpenContacts.WithLeads);
+            var details = await OpenContacts.DetailsAsync(run, "Hale");
+
+            details.NavigateToAddOpportunity.Execute(null);
+            var add = await run.PageAsync<AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
+            add.SelectedOpportunity.Title = "Kitchen";
+            add.UpdateOpportunity.Execute(null);
+            await run.WaitForPageAsync<ContactDetailsPage>();
+            await OpenSettings.UntilAsync(() => !details.IsBusy && details.DisplayList[1].Count() == 3);
+
+            details.DisplayItemSelected.Execute(details.DisplayList[1].First(o => o.PrimaryText == "Deck"));
+            var edit = await run.PageAsync<AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
+            edit.SelectedOpportunity.Title = "Deck and porch";
+            edit.UpdateOpportunity.Execute(null);
+            await run.WaitForPageAsync<ContactDetailsPage>();
+
+            await OpenSettings.UntilAsync(() => !details.IsBusy && details.DisplayList[1].Any(o => o.PrimaryText == "Deck and porch"));
+            Assert.Equal(new[] { "Kitchen", "Deck and porch", "Hillside ADU" }, details.DisplayList[1].Select(o => o.PrimaryText));
+        }
+
+        [Fact]
+        public async Task ABlankTitleShowsItsMessageAndIsNotSaved()
+        {
+            using var run = new AppRun(OpenContacts.WithLeads);
+            var details = await OpenContacts.DetailsAsync(run, "Hale");
+            details.NavigateToAddOpportunity.Execute(null);
+            var add = await run.PageAsync<AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
+            var dialogs = (UserDialogs)UserDialogs.Instance;
+            int shown = dialogs.Shown.Count;
+
+            add.SelectedOpportunity.Title = " ";
+            add.UpdateOpportunity.Execute(null);
+
+            Assert.Equal("Default error title: Opportunity title required error", dialogs.Shown.Skip(shown).Single());
+            Assert.IsType<AddEditOpportunityPage>(run.CurrentPage);
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using SyreRa.Api;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.UI.Entities.DisplayModels.Projects.Financials;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials;
+using SyreRa.UI.Pages.MainTabs.Projects.Financials.Pages;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SyreRa.Tests.Jobs.Financials
+{
+    [Collection("Jobs")]
+    public class BudgetDetailsTests
+    {
+        [Fact]
+        public async Task ALinesDetailsSubLinesAndActualsShowAndMarkingItCompleteRecomputesTheBudget()
+        {
+            using var run = new AppRun(AddSubLines);
+            ProjectFinancialsBudgetViewModel budget = await OpenBudgetAsync(run);
+
+            var details = await OpenLineAsync(run, budget, "Framing");
+            Assert.Equal((60000m, 39450.5m, 59450.5m, 549.5m), (details.OriginalBudget, details.ActualAmount, details.ProjectedTotalAmount, details.DifferenceAmount));
+            details.NavigateToMoreDetailsPage.Execute(null);
+            var more = await run.ModelAsync<BudgetMoreDetailsPage, BudgetMoreDetailsPageViewModel>();
+            Assert.Equal(new[] { "Base contract", "CO #2" }, more.BudgetLineItemsList.Select(l => l.DisplayName));
+            await run.CurrentPage.Navigation.PopAsync();
+            details.NavigateToBudgetActuals.Execute(null);
+            var actuals = await run.ModelAsync<BudgetActualsPage, BudgetActualsPageViewModel>();
+            Assert.Equal(38250.5m + 1200m, actuals.TotalAmount);
+            Assert.Equal(new[] { "Lumber top-up", "Framing crew, weeks 1-4" }, actuals.Actuals.Select(a => a.Description));
+            actuals.NavigateToBudgetActualDetails.Execute(actuals.Actuals[1]);
+            var actual = (BudgetActualDisplayModel)(await run.WaitForPageAsync<BudgetActualDetailPage>()).BindingContext;
+            Assert.Equal(38250.5m, actual.Amount);
+            await run.CurrentPage.Navigation.PopAsync();
+            await run.CurrentPage.Navigation.PopAsync();
+            await run.CurrentPage.Navigation.PopAsync();
+
+            details = await OpenLineAsync(run, budget, "Electrical");
+            details.IsComplete = true;
+            details.ToggleBudgetCompleteness.Execute(null);
+            await FinancialsRun.Until(() => budget.BudgetLineItemsList.SelectMany(g => g).Any(l => l.FirstColumnText == "Electrical" && l.ThirdColumnPrimaryValue == 2000m));
+        }
+
+        [Fact]
+        public async Task ASaveTheServerRefusesShowsItsMessageAndPutsTheSwitchBack()
+        {
+            using var run = new AppRun();
+            ProjectFinancialsBudgetViewModel budget = await OpenBudgetAsync(run);
+            var details = await OpenLineAsync(run, budget, "Electrical");
+            run.Server.Services.GetRequiredService<Store>().Find("users", "UserOId", 1)["Permissions"]["CanEditFinancials"] = false;
+
+            details.IsComplete = true;
+            details.ToggleBudgetCompleteness.Execute(null);
+
+            await FinancialsRun.Until(() => ((UserDialogs)UserDialogs.Instance).Shown.LastOrDefault() == "Oops error title: Error saving budget");
+            Assert.False(details.IsComplete);
+            Assert.IsType<BudgetDetailsPage>(run.CurrentPage);
+        }
+
+        static void AddSubLines(JObject data)
+        {
+            data["budgetLines"][0]["BudgetLineList"] = JArray.FromObject(new[]
+            {
+                new { DisplayName = "CO #2", BudgetLineType = "ChangeOrder", RevisedBudgetAmount = 640 },
+                new { DisplayName = "Base contract", BudgetLineType = "OtherBudgetLine", RevisedBudgetAmount = 59360 }
+            });
+            ((JArray)data["budgetActuals"]).Add(JObject.FromObject(new { ProjectCostId = 3, ProjectOId = 10, AccountingCodeId = 100, Amount = 1200, Description = "Lumber top-up", TransactionDate = "2026-12-05" }));
+        }
+
+        static async Task<ProjectFinancialsBudgetViewModel> OpenBudgetAsync(AppRun run)
+        {
+            await run.OpenFeatureAsync("dana@harborline.example", "build-it", "Park Residence", MenuItemType.Budget);
+            var landing = await run.ModelAsync<ProjectFinancialsLandingPage, ProjectFinancialsLandingPageViewModel>();
+            await FinancialsRun.Until(() => landing.TabsList.Count == 2);
+            run.TapTab("Budget");
+            var budget = (ProjectFinancialsBudgetViewModel)((BindableObject)landing.TabsList[1].TemplatedView).BindingContext;
+            await FinancialsRun.Until(() => budget.BudgetLineItemsList.Count == 2);
+            return budget;
+        }
+
+        static async Task<BudgetDetailsPageViewModel> OpenLineAsync(AppRun run, ProjectFinancialsBudgetViewModel budget, string line)
+        {
+            budget.NavigateToBudgetDetails.Execute(budget.BudgetLineItemsList.SelectMany(g => g).First(l => l.FirstColumnText == line));
+            return await run.ModelAsync<BudgetDetailsPage, BudgetDetailsPageViewModel>();
+        }
+    }
+}

@@ -1,0 +1,122 @@
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Android.App;
+using Android.Content;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
+using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Pages.MainTabs.Projects.Shared;
+using SyreRa.Android.Platform;
+using SyreRa.UI.Entities.DisplayModels.Communications;
+using SyreRa.UI.Pages.DeadEnds;
+using Plugin.Media;
+using Xunit;
+using Uri = Android.Net.Uri;
+
+namespace SyreRa.Tests.Jobs.Media
+{
+    [Collection("Jobs")]
+    public class UploadTests
+    {
+        [Fact]
+        public async Task PhotosFromTheGalleryUploadAndListOnTheChangeOrder()
+        {
+            using var run = new AppRun();
+            var editor = await OpenUploaderAsync(run, co => co.NavigateToPhotoUploaderPage);
+            var uploader = (await run.WaitForPageAsync<MediaUploaderPage>()).Model<MediaUploaderPageViewModel>();
+
+            ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Choose picture");
+            uploader.AddMedia.Execute(null);
+            await MediaSteps.Until(() => run.Activity.PendingResults.ContainsKey(4));
+            var picked = new Intent();
+            picked.ClipData = ClipData.NewRawUri("", Uri.Parse("file://" + Photo(run, "a.jpg")));
+            picked.ClipData.AddItem(new ClipData.Item(Uri.Parse("file://" + Photo(run, "b.jpg"))));
+            run.Activity.PerformActivityResult(4, Result.Ok, picked);
+            Assert.Equal(2, uploader.MediaDisplayList.Count);
+
+            uploader.UploadMedia.Execute(null);
+
+            await run.WaitForPageAsync<AddEditChangeOrderPage>();
+            await MediaSteps.Until(() => editor.PhotoAttachmentDisplayList.Count == 2);
+
+            editor.HandleMediaAttachmentSelected.Execute(editor.PhotoAttachmentDisplayList[1]);
+            var carousel = (ImageCarouselDisplayModel)(await run.WaitForPageAsync<ImagesCarouselPage>()).BindingContext;
+            Assert.Equal(2, carousel.Images.Count);
+            Assert.Equal(1, carousel.SelectedImageIndex);
+        }
+
+        [Theory]
+        [InlineData("plan.pdf", new[] { "plan.pdf" }, null)]
+        [InlineData("plan.exe", new string[0], "File type not supported error")]
+        public async Task APickedFileIsAddedWhenTheUploadSettingsAllowItsExtension(string name, string[] listed, string message)
+        {
+            using var run = new AppRun();
+            await OpenUploaderAsync(run, co => co.NavigateToFileUploaderPage);
+            var uploader = (await run.WaitForPageAsync<MediaUploaderPage>()).Model<MediaUploaderPageViewModel>();
+            var dialogs = (UserDialogs)UserDialogs.Instance;
+            dialogs.Shown.Clear();
+            Context.StartedActivities.Clear();
+
+            uploader.AddMedia.Execute(null);
+            await MediaSteps.Until(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true));
+            var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
+            picker.PerformCreate(null);
+            picker.PerformActivityResult(1, Result.Ok, new Intent(Intent.ActionView, Uri.Parse("file://" + Photo(run, name))));
+
+            await MediaSteps.Until(() => uploader.MediaDisplayList.Count == listed.Length && (message == null || dialogs.Shown.Any()));
+            Assert.Equal(listed, uploader.MediaDisplayList.Select(f => f.FileAttachmentName));
+            if (message != null)
+                Assert.Contains(message, dialogs.Shown.Single());
+        }
+
+        [Fact]
+        public async Task TheCameraAddsPhotosUpToFive()
+        {
+            using var run = new AppRun();
+            await OpenUploaderAsync(run, co => co.NavigateToPhotoUploaderPage);
+            var uploader = (await run.WaitForPageAsync<MediaUploaderPage>()).Model<MediaUploaderPageViewModel>();
+            var dialogs = (UserDialogs)UserDialogs.Instance;
+            CrossMedia.PhotoPath = Photo(run, "site.jpg");
+            try
+            {
+                for (int count = 1; count <= 5; count++)
+                {
+                    dialogs.Answers.Enqueue("Take picture");
+                    uploader.AddMedia.Execute(null);
+                    await MediaSteps.Until(() => uploader.MediaDisplayList.Count == count);
+                }
+
+                dialogs.Shown.Clear();
+                uploader.AddMedia.Execute(null);
+                await MediaSteps.Until(() => dialogs.Shown.Any());
+                Assert.Equal("Max reached error title: Max photo upload limit reached PO", dialogs.Shown.Single());
+                Assert.Equal(5, uploader.MediaDisplayList.Count);
+            }
+            finally
+            {
+                CrossMedia.PhotoPath = null;
+            }
+        }
+
+        private static async Task<AddEditChangeOrderPageViewModel> OpenUploaderAsync(AppRun run, System.Func<AddEditChangeOrderPageViewModel, System.Windows.Input.ICommand> command)
+        {
+            await run.OpenProjectFeatureAsync("dana@harborline.example", "build-it", 10, MenuItemType.ChangeOrder);
+            var list = (await run.WaitForPageAsync<ChangeOrderListPage>()).Model<ChangeOrderListPageViewModel>();
+            list.AddChangeOrder.Execute(null);
+            var editor = (await run.WaitForPageAsync<AddEditChangeOrderPage>()).Model<AddEditChangeOrderPageViewModel>();
+            command(editor).Execute(null);
+            return editor;
+        }
+
+        private static string Photo(AppRun run, string name)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "jmedia", name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
+            return path;
+        }
+    }
+}

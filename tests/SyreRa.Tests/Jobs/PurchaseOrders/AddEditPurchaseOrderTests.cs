@@ -1,0 +1,76 @@
+using System.Linq;
+using System.Threading.Tasks;
+using SyreRa.Tests.Jobs.ChangeOrders;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
+using SyreRa.UI.Pages.MainTabs.Projects.PurchaseOrders;
+using Xunit;
+
+namespace SyreRa.Tests.Jobs.PurchaseOrders
+{
+    [Collection("Jobs")]
+    public class AddEditPurchaseOrderTests
+    {
+        static SyreRa.Api.Store Store(AppRun run) => Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetRequiredService<SyreRa.Api.Store>(run.Server.Services);
+
+        [Fact]
+        public async Task ANewOrderWithALineIsReleasedToATradePartnerAndADraftIsDeleted()
+        {
+            using var run = new AppRun();
+            var list = await PurchaseOrderDetailsTests.ListAsync(run, 2);
+            var editor = Open.Vm<AddEditPurchaseOrderPageViewModel>(await Open.TapAsync<AddEditPurchaseOrdersPage>(run, list.NavigateToAddPurchaseOrder));
+            editor.PurchaseOrderTitle = "Drywall";
+
+            var line = Open.Vm<ViewAddEditPurchaseOrderLineItemPageViewModel>(await Open.TapAsync<ViewAddEditPurchaseOrderLineItemPage>(run, editor.NavigateToAddPurchaseOrderLineItem));
+            line.LineItemDescription = "Hang and tape";
+            line.Quantity = 3;
+            line.UnitPrice = 400;
+            line.SelectedUnitType = line.AvailableUnitTypes.First(u => u.Description == "ea");
+            var codes = Open.Vm<SyreRa.UI.Entities.PageModels.Settings.AccountSettingsPageViewModel>(await Open.TapAsync<SyreRa.UI.Pages.Settings.AccountingSettingsPage>(run, line.NavigateToAccountingCodeSettingsPage));
+            Assert.True(await Open.WaitAsync(() => codes.SelectableItems.Any()));
+            codes.UpdateSelectedAccountingSetting.Execute(codes.SelectableItems.First(i => i.Description == "Framing"));
+            await run.WaitForPageAsync<ViewAddEditPurchaseOrderLineItemPage>();
+            line.PopoutToAddEditPurchaseOrder.Execute(null);
+            await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
+
+            var partners = Open.Vm<PurchaseOrdersAssigneeFilterPageViewModel>(await Open.TapAsync<PurchaseOrdersAssigneeFilterPage>(run, editor.NavigateToAssigneeFilterPage));
+            Assert.True(await Open.WaitAsync(() => partners.AssignableUsersDisplayList.Any(u => u.AssigneeId == 4)));
+            partners.PopoutToPurchaseOrdersFilterPage.Execute(partners.AssignableUsersDisplayList.First(u => u.AssigneeId == 4));
+            await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
+            editor.ReleasePurchaseOrder.Execute(null);
+
+            await run.WaitForPageAsync<PurchaseOrdersPage>();
+            Assert.True(await Open.WaitAsync(() => Store(run).Find("purchaseOrders", "PurchaseOrderId", 3) != null), string.Join("|", Open.Shown));
+            var saved = Store(run).Find("purchaseOrders", "PurchaseOrderId", 3);
+            Assert.Equal(4, (int)saved["ContractorPartnerOId"]);
+            Assert.Equal(SyreRa.Core.Entities.Enums.PurchaseOrderStatusType.Released, saved["PurchaseOrderStatusType"].ToObject<SyreRa.Core.Entities.Enums.PurchaseOrderStatusType>());
+            Assert.Equal(100, (int)saved["PurchaseOrderLineItemsList"].Single()["CostCodeOId"]);
+
+            Assert.True(await Open.WaitAsync(() => list.PurchaseOrdersDisplayList.SelectMany(g => g).Count() == 3));
+            editor = Open.Vm<AddEditPurchaseOrderPageViewModel>(await Open.TapAsync<AddEditPurchaseOrdersPage>(run, list.NavigateToPurchaseOrderDetails, list.PurchaseOrdersDisplayList.SelectMany(g => g).First(p => p.ItemId == 2)));
+            Assert.True(await Open.WaitAsync(() => editor.PurchaseOrderTitle == "Framing lumber"));
+            ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Answers.Enqueue(true);
+            editor.DeleteDraftPurchaseOrder.Execute(null);
+            Assert.True(await Open.WaitAsync(() => Store(run).Find("purchaseOrders", "PurchaseOrderId", 2) == null), string.Join("|", Open.Shown));
+        }
+
+        [Theory]
+        [InlineData("", 5, false, "The purchase order needs a title.")]
+        [InlineData("Drywall", 0, false, "The purchase order needs a number.")]
+        [InlineData("Drywall", 5, true, "Assign a trade partner before releasing the purchase order.")]
+        [InlineData("Drywall", 6, true, "Each cost line needs a cost code.")]
+        [InlineData("Drywall", 1234567890123456, true, "The prefix and number together must be shorter than 15 characters.")]
+        public async Task ANewOrderThatBreaksARuleShowsItsMessageAndIsNotSaved(string title, long number, bool release, string message)
+        {
+            using var run = new AppRun();
+            var list = await PurchaseOrderDetailsTests.ListAsync(run, 2);
+            var editor = Open.Vm<AddEditPurchaseOrderPageViewModel>(await Open.TapAsync<AddEditPurchaseOrdersPage>(run, list.NavigateToAddPurchaseOrder));
+
+            editor.PurchaseOrderTitle = title;
+            editor.PurchaseOrderNumber = number;
+            (release ? editor.ReleasePurchaseOrder : editor.SaveDraft).Execute(null);
+
+            Assert.True(await Open.WaitAsync(() => Open.Shown.Any(s => s.Contains(message))), string.Join("|", Open.Shown));
+            Assert.Equal(2, Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetRequiredService<SyreRa.Api.Store>(run.Server.Services).Items("purchaseOrders").Count);
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using SyreRa.Api;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Tests.Jobs.ChangeOrders;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
+using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Projects.PurchaseOrders;
+using Xunit;
+
+namespace SyreRa.Tests.Jobs.PurchaseOrders
+{
+    [Collection("Jobs")]
+    public class PurchaseOrderDetailsTests
+    {
+        /// <summary>
+        /// A third, released order with a payment.
+        /// </summary>
+        static void WithAPaidOrder(JObject data)
+        {
+            var order = (JObject)data["purchaseOrders"][0].DeepClone();
+            order["PurchaseOrderId"] = 3;
+            order["Number"] = 3;
+            order["Title"] = "Panel upgrade";
+            order["PurchaseOrderPaymentList"] = JArray.FromObject(new[] { new { PurchaseOrderPaymentId = 1, PurchaseOrderId = 3, Amount = 1500, PaymentDate = "2026-12-05T00:00:00" } });
+            ((JArray)data["purchaseOrders"]).Add(order);
+        }
+
+        internal static async Task<PurchaseOrdersPageViewModel> ListAsync(AppRun run, int count)
+        {
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            await Open.FeatureAsync(run, 10, MenuItemType.PurchaseOrders);
+            var list = Open.Vm<PurchaseOrdersPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersPage>());
+            Assert.True(await Open.WaitAsync(() => list.PurchaseOrdersDisplayList.SelectMany(g => g).Count() == count));
+            return list;
+        }
+
+        static async Task<PurchaseOrderDetailsPageViewModel> DetailsAsync(AppRun run, PurchaseOrdersPageViewModel list, int id)
+        {
+            var details = Open.Vm<PurchaseOrderDetailsPageViewModel>(await Open.TapAsync<PurchaseOrderDetailsPage>(run, list.NavigateToPurchaseOrderDetails, list.PurchaseOrdersDisplayList.SelectMany(g => g).First(p => p.ItemId == id)));
+            Assert.True(await Open.WaitAsync(() => !string.IsNullOrEmpty(details.PurchaseOrderTitle)));
+            return details;
+        }
+
+        [Fact]
+        public async Task DetailsOfEachOrderShowItsBillsAndPayments()
+        {
+            using var run = new AppRun(WithAPaidOrder);
+            var list = await ListAsync(run, 3);
+
+            var details = await DetailsAsync(run, list, 1);
+            Assert.Contains("Electrical rough-in", details.PurchaseOrderTitle);
+            var bills = Open.Vm<PurchaseOrderBillsPageViewModel>(await Open.TapAsync<PurchaseOrderBillsPage>(run, details.NavigateToPurchaseOrderBills));
+            Assert.True(await Open.WaitAsync(() => bills.BillsDisplayList.Count == 1));
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<PurchaseOrderDetailsPage>();
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<PurchaseOrdersPage>();
+
+            details = await DetailsAsync(run, list, 3);
+            Assert.Contains("Panel upgrade", details.PurchaseOrderTitle);
+            var payments = Open.Vm<PurchaseOrderPaymentsAndCreditsPageViewModel>(await Open.TapAsync<PurchaseOrderPaymentsAndCreditsPage>(run, details.NavigateToPurchaseOrderPayments));
+            Assert.True(await Open.WaitAsync(() => payments.PaymentsOrCreditsDisplayList.Count == 1));
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<PurchaseOrderDetailsPage>();
+
+        }
+    }
+}

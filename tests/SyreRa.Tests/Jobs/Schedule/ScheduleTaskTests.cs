@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Newtonsoft.Json.Linq;
+using SyreRa.Api;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
+using SyreRa.UI.Entities.PageModels.MainTabs.Tasks;
+using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
+using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
+using SyreRa.UI.Pages.MainTabs.Tasks;
+using Microsoft.Extensions.DependencyInjection;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SyreRa.Tests.Jobs.Schedule
+{
+    [Collection("Jobs")]
+    public class ScheduleTaskTests
+    {
+        /// <summary>
+        /// The drywall and electrical tasks, assigned to the user, fall in the next days.
+        /// </summary>
+        internal static void Dated(JObject data)
+        {
+            foreach (JObject task in data["scheduleTasks"].Where(t => (int)t["TaskOID"] != 100))
+            {
+                task["StartDate"] = DateTime.Today.AddDays(2);
+                task["FinishDate"] = DateTime.Today.AddDays(5);
+                ((JArray)task["TaskAssignmentList"]).Add(JObject.FromObject(new { AssigneeUserId = 2, AssigneeOId = 2, AssigneeType = "Contractor", DisplayName = "Sam Okafor" }));
+                ((JArray)task["TaskAssignmentList"]).Add(JObject.FromObject(new { AssigneeUserId = 1, AssigneeOId = 1, AssigneeType = "Contractor", DisplayName = "Dana Reyes" }));
+            }
+        }
+
+        /// <summary>
+        /// Signs in, and from the tasks tab opens the details of a schedule task.
+        /// </summary>
+        internal static async Task<NewScheduleTaskDetailsPageViewModel> DetailsAsync(AppRun run, string name, string email = "dana@harborline.example", string password = "build-it")
+        {
+            var tabs = (MainTabPage)await run.SignInAsync<MainTabPage>(email, password);
+            await ScheduleOpen.Until(() => tabs.Children.Any(p => p is NavigationPage { RootPage: TasksPage }));
+            tabs.CurrentPage = tabs.Children.First(p => p is NavigationPage { RootPage: TasksPage });
+            var tasks = await run.ModelAsync<TasksPage, TasksPageViewModel>();
+            await ScheduleOpen.Until(() => tasks.TasksDisplayList.Any(t => t.FirstLabelText == name));
+            tasks.NavigateToTaskDetails.Execute(tasks.TasksDisplayList.First(t => t.FirstLabelText == name));
+            var details = await run.ModelAsync<NewScheduleTaskDetailsPage, NewScheduleTaskDetailsPageViewModel>();
+            await ScheduleOpen.Until(() => details.IsScheduleTaskDetailsVisible && !details.IsBusy);
+            return details;
+        }
+
+        internal static JObject Stored(AppRun run, int taskId) => run.Server.Services.GetRequiredService<Store>().Find("scheduleTasks", "TaskOID", taskId);
+
+        [Fact]
+        public async Task TheDetailsShowTheTaskAndMarkingItCompleteSavesIt()
+        {
+            using var run = new AppRun(Dated);
+            var details = await DetailsAsync(run, "Electrical rough-in");
+            Assert.Equal("2 Electrical rough-in", details.TaskName);
+            Assert.Equal(new[] { "1 - Foundation" }, details.ScheduleTaskPredecessorDisplayList.Select(p => p.FirstLabelText));
+            Assert.True(details.CanEditScheduleTask);
+
+            details.MarkTaskComplete.Execute(null);
+            await ScheduleOpen.Until(() => (int)Stored(run, 101)["PercentComplete"] == 100);
+            Assert.Equal(100, details.PercentComplete);
+        }
+
+        [Theory]
+        [InlineData("dana@harborline.example", "build-it", true)]
+        [InlineData("sam@harborline.example", "field-day", false)]
+        public async Task OnlyTheUpdatePermissionLetsTheTaskBeEditedButBothMayMarkIt(string email, string password, bool canEdit)
+        {
+            using var run = new AppRun(Dated);
+            var details = await DetailsAsync(run, "Drywall", email, password);
+            Assert.Equal(canEdit, details.CanEditScheduleTask);
+            Assert.True(details.CanMarkScheduleTasksComplete);
+        }
+
+        [Fact]
+        public async Task EditingSavesTheNameAndTheWorkDaysAndABlankNameIsRefused()
+        {
+            using var run = new AppRun(Dated);
+            var details = await DetailsAsync(run, "Drywall");
+            details.NavigateToAddEditScheduleTask.Execute(null);
+            var edit = await run.ModelAsync<AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
+            Assert.Equal("Drywall", edit.TaskName);
+
+            edit.TaskName = " ";
+            edit.SaveScheduleTask.Execute(null);
+            await ScheduleOpen.Until(() => ((UserDialogs)UserDialogs.Instance).Shown.Contains("Oops error title: Schedule task name required message"));
+            Assert.Equal("Drywall", (string)Stored(run, 102)["TaskName"]);
+
+            edit.TaskName = "Drywall and tape";
+            edit.WorkDays = 6;
+            edit.CalculateFinishDateBasedOnWorkDays.Execute(null);
+            edit.SaveScheduleTask.Execute(null);
+            await ScheduleOpen.Until(() => (string)Stored(run, 102)["TaskName"] == "Drywall and tape");
+            Assert.Equal(6, (int)Stored(run, 102)["WorkDays"]);
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using SyreRa.Core.Entities.Interfaces.Data;
+using SyreRa.Core.Initializers;
+using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
+using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.TimeClock;
+using Xamarin.Forms;
+
+namespace SyreRa.Tests.Jobs.TimeClock
+{
+    /// <summary>
+    /// The way a user reaches the time clock: sign in, tap the time clock tab.
+    /// </summary>
+    internal static class TimeClockOpen
+    {
+        public const string Sam = "sam@harborline.example";
+
+        /// <summary>
+        /// Signs in, taps the time clock tab and waits for the clock view to load.
+        /// </summary>
+        public static async Task<NewTimeClockViewModel> ClockAsync(AppRun run, string email = Sam, string password = "field-day")
+        {
+            var tabs = (MainTabPage)await run.SignInAsync<MainTabPage>(email, password);
+            // Nothing in the app sets these flags (the release toggles that would are never asked);
+            // the clock reads its data from the local store only with offline storage on.
+            var stored = Autofac.ResolutionExtensions.Resolve<IPersistedDataWrapper>(CoreInitializer.Container);
+            stored.PersistObject("IsOfflineStorageEnabled", true);
+            stored.PersistObject("IsOfflineTimeClockEnabled", true);
+            await UntilAsync(() => tabs.Children.Any(p => p is NavigationPage { RootPage: TimeClockLandingPage }));
+            tabs.CurrentPage = tabs.Children.First(p => p is NavigationPage { RootPage: TimeClockLandingPage });
+            var landing = (TimeClockLandingPageViewModel)(await run.WaitForPageAsync<TimeClockLandingPage>()).Model;
+            await UntilAsync(() => landing.TabsList.Count == 2);
+            var clock = (NewTimeClockViewModel)landing.TabsList[0].TemplatedView.Model;
+            await UntilAsync(() => (clock.LoadCompleted || clock.ShowErrorScreen) && !clock.IsBusy);
+            if (clock.ShowErrorScreen)
+            {
+                // The host runs the app's work on pool threads at once; LiteDB, opened per call,
+                // then can fail a first load. The user taps retry on the error screen.
+                clock.Retry.Execute(null);
+                await UntilAsync(() => clock.LoadCompleted && !clock.IsBusy);
+            }
+
+            // The tabs' other loads go on for a moment; the local store takes one caller at a time.
+            await Task.Delay(1500);
+            Shown.Clear();
+            return clock;
+        }
+
+        /// <summary>
+        /// Waits for the page and gives its view model (the one its XAML binds as Model).
+        /// </summary>
+        public static async Task<T> ModelAsync<TPage, T>(AppRun run) where TPage : Page =>
+            (T)((SyreRa.UI.Entities.Interfaces.IBaseAppView)await run.WaitForPageAsync<TPage>()).Model;
+
+        /// <summary>
+        /// Waits until the condition holds (the app works on its own threads).
+        /// </summary>
+        public static async Task UntilAsync(Func<bool> condition, int seconds = 20)
+        {
+            // The app changes its lists on its own threads while the condition reads them.
+            bool Holds()
+            {
+                try { return condition(); }
+                catch (InvalidOperationException) { return false; }
+            }
+
+            for (int i = 0; i < seconds * 10 && !Holds(); i++) await Task.Delay(100);
+            if (!Holds())
+                throw new TimeoutException("The condition did not hold. Shown: " + string.Join(" | ", Shown));
+        }
+
+        /// <summary>
+        /// What the app's dialogs showed ("title: message").
+        /// </summary>
+        public static System.Collections.Generic.List<string> Shown => ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Shown;
+
+        /// <summary>
+        /// The stand-in server's entries of a user.
+        /// </summary>
+        public static JObject[] Entries(AppRun run, int userId) => Store(run).Where("timeEntries", e => (int?)e["UserId"] == userId).ToArray();
+
+        /// <summary>
+        /// The stand-in server's store.
+        /// </summary>
+        public static SyreRa.Api.Store Store(AppRun run) => (SyreRa.Api.Store)run.Server.Services.GetService(typeof(SyreRa.Api.Store));
+    }
+}
