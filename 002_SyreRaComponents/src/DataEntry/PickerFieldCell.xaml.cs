@@ -16,12 +16,12 @@ namespace SyreRa.Components.DataEntry
         /// <summary>
         /// The items the picker offers.
         /// </summary>
-        public static readonly BindableProperty PickerSourceProperty = BindableProperty.Create(nameof(PickerSource), typeof(IList), typeof(PickerFieldCell), default(IList), BindingMode.OneWay);
+        public static readonly BindableProperty PickerSourceProperty = BindableProperty.Create(nameof(PickerSource), typeof(IList), typeof(PickerFieldCell), default(IList), BindingMode.OneWay, propertyChanged: OnSelectionChanged);
 
         /// <summary>
-        /// Two-way, so the item picked in the XAML-bound picker flows back to the caller's binding.
+        /// Two-way, so the item the user picks flows back to the caller's binding.
         /// </summary>
-        public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(PickerFieldCell), default(object), BindingMode.TwoWay);
+        public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(PickerFieldCell), default(object), BindingMode.TwoWay, propertyChanged: OnSelectionChanged);
 
         /// <summary>
         /// Name of the item property the picker shows; without one it shows each item's ToString.
@@ -42,7 +42,17 @@ namespace SyreRa.Components.DataEntry
             var tapListener = new TapGestureRecognizer();
             tapListener.Tapped += (o, e) => FieldPicker.Focus();
             GestureRecognizers.Add(tapListener);
+
+            // Only the user's pick is handed back: the picker clearing its index when its items
+            // change leaves the selected item as it is.
+            FieldPicker.SelectedIndexChanged += (o, e) =>
+            {
+                if (!_showingSelection && FieldPicker.SelectedIndex >= 0)
+                    SelectedItem = FieldPicker.SelectedItem;
+            };
         }
+
+        private bool _showingSelection;
 
         public string PromptLabelText
         {
@@ -86,6 +96,19 @@ namespace SyreRa.Components.DataEntry
         /// Title of the picker's selection dialog.
         /// </summary>
         public string PickerTitle { set => FieldPicker.Title = value; }
+
+        /// <summary>
+        /// The picker shows the selected item where its items hold it, and nothing otherwise (an
+        /// item kept apart from the list, such as a "none" entry, stays selected).
+        /// </summary>
+        private static void OnSelectionChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var cell = (PickerFieldCell)bindable;
+            cell._showingSelection = true;
+            cell.FieldPicker.ItemsSource = cell.PickerSource;
+            cell.FieldPicker.SelectedIndex = cell.PickerSource?.IndexOf(cell.SelectedItem) ?? -1;
+            cell._showingSelection = false;
+        }
 
         private static void OnPickerItemDisplayPropertyNameChanged(BindableObject bindable, object oldValue, object newValue)
         {
