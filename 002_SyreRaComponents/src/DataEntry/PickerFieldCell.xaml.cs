@@ -116,6 +116,8 @@ namespace SyreRa.Components.DataEntry
             var propertyName = (string)newValue;
 
             cell.FieldPicker.ItemDisplayBinding = string.IsNullOrEmpty(propertyName) ? null : new Binding(propertyName);
+            // A new display binding reloads the picker's items, which clears its index.
+            OnSelectionChanged(bindable, null, null);
         }
     }
 }

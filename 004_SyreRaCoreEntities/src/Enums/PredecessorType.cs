@@ -44,11 +44,11 @@ namespace SyreRa.Core.Entities.Enums
         [Description("FF")]
         FinishToFinish = 3,
 
-        // Names the callers use, each with a value of its own after the original members.
-        FS = 4,
-        FinishFinish = 5,
-        FinishStart = 6,
-        StartFinish = 7,
-        StartStart = 8
+        // Other names the callers use for the same types.
+        FS = FinishToStart,
+        FinishFinish = FinishToFinish,
+        FinishStart = FinishToStart,
+        StartFinish = StartToFinish,
+        StartStart = StartToStart
     }
 }

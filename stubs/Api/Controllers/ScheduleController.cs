@@ -123,6 +123,14 @@ namespace SyreRa.Api.Controllers
                     }
                     else
                     {
+                        // The task moves to just below the one picked on the move page.
+                        List<JObject> others = Tasks(c, r.ProjectId).Where(t => t != stored).OrderBy(t => Store.Int(t, "SequenceNumber")).ToList();
+                        JObject below = others.FirstOrDefault(t => Store.Int(t, "TaskOID") == r.AddTaskBelowOId);
+                        if (below != null)
+                        {
+                            others.Insert(others.IndexOf(below) + 1, stored);
+                            for (int i = 0; i < others.Count; i++) others[i]["SequenceNumber"] = i + 1;
+                        }
                         task.SequenceNumber = Store.Int(stored, "SequenceNumber");
                         task.PublishedDate = (DateTime?)stored["PublishedDate"] ?? default;
                     }

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Tests.Jobs.ChangeOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
@@ -15,27 +16,44 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
         static string[] Titles(PurchaseOrdersPageViewModel list) => list.PurchaseOrdersDisplayList.SelectMany(g => g).Select(p => p.FirstLabelText).OrderBy(t => t).ToArray();
 
         [Fact]
-        public async Task TheListIsSearchedAndATradePartnerIsPickedToFilterBy()
+        public async Task TheListIsSearchedAndFilteredByStatusAndTradePartner()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(data =>
+            {
+                // A draft issued to the same trade partner, so only the status sets it apart.
+                var order = (JObject)data["purchaseOrders"][0].DeepClone();
+                order["PurchaseOrderId"] = 3;
+                order["Number"] = 3;
+                order["Title"] = "Panel upgrade";
+                order["PurchaseOrderStatusType"] = "Draft";
+                ((JArray)data["purchaseOrders"]).Add(order);
+            });
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
             await Open.FeatureAsync(run, 10, MenuItemType.PurchaseOrders);
             var list = Open.Vm<PurchaseOrdersPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersPage>());
-            Assert.True(await Open.WaitAsync(() => Titles(list).Length == 2), string.Join("|", Titles(list)));
+            Assert.True(await Open.WaitAsync(() => Titles(list).Length == 3), string.Join("|", Titles(list)));
 
             list.SearchBarText = "lumber";
             list.Search.Execute(null);
             Assert.True(await Open.WaitAsync(() => Titles(list).Length == 1));
             Assert.Contains("Framing lumber", Titles(list).Single());
             list.CancelSearch.Execute(null);
-            Assert.True(await Open.WaitAsync(() => Titles(list).Length == 2));
+            Assert.True(await Open.WaitAsync(() => Titles(list).Length == 3));
 
             var filter = Open.Vm<PurchaseOrdersFilterPageViewModel>(await Open.TapAsync<PurchaseOrdersFilterPage>(run, list.NavigateToFilterPage));
+            var statusPicker = (Xamarin.Forms.Picker)run.Find("purchaseOrdersStatusTypeSelector");
+            statusPicker.SelectedIndex = filter.PurchaseOrderStatusTypeList.IndexOf(filter.PurchaseOrderStatusTypeList.Single(s => s.TypeId == (int)PurchaseOrderStatusType.Released));
             var assignees = Open.Vm<PurchaseOrdersAssigneeFilterPageViewModel>(await Open.TapAsync<PurchaseOrdersAssigneeFilterPage>(run, filter.NavigateToAssigneeFilterPage));
             Assert.True(await Open.WaitAsync(() => assignees.AssignableUsersDisplayList.Any(u => u.AssigneeId == 4)));
             assignees.PopoutToPurchaseOrdersFilterPage.Execute(assignees.AssignableUsersDisplayList.First(u => u.AssigneeId == 4));
             await run.WaitForPageAsync<PurchaseOrdersFilterPage>();
             Assert.Equal(4, filter.SelectedAssignee.TypeId);
+
+            filter.PopoutToPurchaseOrdersPage.Execute(null);
+            await run.WaitForPageAsync<PurchaseOrdersPage>();
+            Assert.True(await Open.WaitAsync(() => Titles(list).Length == 1), string.Join("|", Titles(list)));
+            Assert.Contains("Electrical rough-in", Titles(list).Single());
+            Assert.Contains(filter.SelectedPurchaseOrderStatusType.Description, list.PurchaseOrdersFilteredByText);
         }
     }
 }
