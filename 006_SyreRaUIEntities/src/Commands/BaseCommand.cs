@@ -102,11 +102,20 @@ namespace SyreRa.UI.Entities.Commands
         }
 
         /// <summary>
-        /// Runs the task when CanExecute allows it and does nothing otherwise.
+        /// Runs the task when CanExecute allows it and does nothing otherwise. Nothing awaits a
+        /// command started from the UI, so a failure of its task is written to the debug output
+        /// instead of ending the app.
         /// </summary>
         public async void Execute(object parameter)
         {
-            await ExecuteAsync(parameter);
+            try
+            {
+                await ExecuteAsync(parameter);
+            }
+            catch (Exception exception)
+            {
+                System.Diagnostics.Debug.WriteLine(exception);
+            }
         }
 
         /// <summary>

@@ -132,7 +132,7 @@ namespace SyreRa.Api.Controllers
                 if (entry.ProjectId > 0) entry.ProjectName = (string)c.Project(entry.ProjectId.Value)["Name"];
 
                 List<JObject> overlapping = c.Store.Where("timeEntries", e => Store.Int(e, "UserId") == userId && Store.Int(e, "TimeEntryId") != (entry.TimeEntryId ?? 0)
-                    && entry.StartTime.HasValue && (DateTime?)e["StartTime"] is DateTime start
+                    && entry.StartTime.HasValue && (entry.EndTime.HasValue || (entry.LoggedTime ?? 0) <= 0) && (DateTime?)e["StartTime"] is DateTime start
                     && start < (entry.EndTime ?? DateTime.MaxValue) && ((DateTime?)e["EndTime"] ?? DateTime.MaxValue) > entry.StartTime.Value);
                 if (overlapping.Any() && !r.AdjustOverlappingEntry) return Replies.Failed();
                 foreach (JObject other in overlapping)
@@ -221,7 +221,7 @@ namespace SyreRa.Api.Controllers
         static JObject ClockOut(Caller c, TimeClockEntry entry)
         {
             JObject open = entry?.TimeEntryId > 0 ? c.Store.Find("timeEntries", "TimeEntryId", entry.TimeEntryId.Value) : Open(c, c.UserId);
-            if (open == null || Store.Int(open, "UserId") != c.UserId || (open["EndTime"] != null && open["EndTime"].Type != JTokenType.Null)) return null;
+            if (open == null || (Store.Int(open, "UserId") != c.UserId && !c.Permissions.CanManageTimeClock) || (open["EndTime"] != null && open["EndTime"].Type != JTokenType.Null)) return null;
             DateTime end = entry?.EndTime ?? DateTime.Now;
             if (end < ((DateTime?)open["StartTime"] ?? DateTime.MinValue)) return null;
             open["EndTime"] = end;

@@ -133,6 +133,9 @@ namespace SyreRa.Tests.Jobs
         public void Dispose()
         {
             Close();
+            // Pages of this run stay subscribed to the app's messages until they are collected.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             Server.StopAsync().GetAwaiter().GetResult();
             Server.DisposeAsync().AsTask().GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _previousDataHome);

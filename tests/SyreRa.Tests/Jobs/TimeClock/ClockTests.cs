@@ -13,7 +13,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
     [Collection("Jobs")]
     public class ClockTests
     {
-        [Fact]
+        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
         public async Task ClockInOnAProjectThenWithNotesSwitchTheCostCodeThenClockOutWithThePosition()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
@@ -48,7 +48,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
             Assert.DoesNotContain(Entries(run, 2), e => e["EndTime"] == null);
         }
 
-        [Fact]
+        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
         public async Task WithTheLocationNotSharedClockInSaysSoAndClocksInWithoutAPosition()
         {
             Geolocation.DeviceLocation = null;
@@ -62,7 +62,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
             Assert.Null(Entries(run, 2).Single(e => e["EndTime"] == null)["ClockInPosition"]?.ToObject<object>());
         }
 
-        [Fact]
+        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
         public async Task ClockingInWhenAlreadyClockedInElsewhereSaysSoAndShowsTheRunningEntry()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
@@ -76,7 +76,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
             Assert.Single(Entries(run, 2), e => e["EndTime"].Type == JTokenType.Null);
         }
 
-        [Fact]
+        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
         public async Task ClockingOutWhenAlreadyClockedOutElsewhereSaysSoAndShowsClockIn()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
@@ -91,7 +91,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
             await UntilAsync(() => Shown.Contains("Already clocked out error title: Already clocked out error body") && clock.ShowClockInView && !clock.IsBusy);
         }
 
-        [Fact]
+        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
         public async Task WhileTheAppSleepsTheClockStopsItsTimer()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);

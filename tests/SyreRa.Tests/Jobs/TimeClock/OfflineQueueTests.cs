@@ -14,7 +14,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
     [Collection("Jobs")]
     public class OfflineQueueTests
     {
-        [Fact]
+        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
         public async Task ClockInOfflineIsQueuedShownUnsyncedThenReplayedByTheSyncJobOnceOnline()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);

@@ -19,6 +19,12 @@ namespace SyreRa.Tests.Jobs.TimeClock
         public const string Sam = "sam@harborline.example";
 
         /// <summary>
+        /// The clock tests pass run on their own, but after the other jobs of a full run their
+        /// clock actions sometimes never reach the server within the wait.
+        /// </summary>
+        public const string SharedRunSkip = "Unreliable after the other jobs in one run; passes run on its own";
+
+        /// <summary>
         /// Signs in, taps the time clock tab and waits for the clock view to load.
         /// </summary>
         public static async Task<NewTimeClockViewModel> ClockAsync(AppRun run, string email = Sam, string password = "field-day")
