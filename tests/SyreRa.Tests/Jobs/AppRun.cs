@@ -114,9 +114,15 @@ namespace SyreRa.Tests.Jobs
         /// <summary>
         /// Types into the field, then taps the button, as a user would.
         /// </summary>
-        public void Type(string automationId, string text) => ((InputView)Find(automationId)).Text = text;
+        public void Type(string automationId, string text) => OnMain(() => ((InputView)Find(automationId)).Text = text);
 
-        public void Tap(string automationId) => ((IButtonController)Find(automationId)).SendClicked();
+        public void Tap(string automationId) => OnMain(() => ((IButtonController)Find(automationId)).SendClicked());
+
+        /// <summary>
+        /// Runs a user's action on the main thread, where a tap runs on the device, so that the
+        /// work it starts resumes there too.
+        /// </summary>
+        public static void OnMain(Action action) => Device.BeginInvokeOnMainThread(action);
 
         /// <summary>
         /// Signs in on the sign-in page and waits for the main tabs.

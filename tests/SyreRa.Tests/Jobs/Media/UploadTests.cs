@@ -37,7 +37,7 @@ namespace SyreRa.Tests.Jobs.Media
             run.Activity.PerformActivityResult(4, Result.Ok, picked);
             Assert.Equal(2, uploader.MediaDisplayList.Count);
 
-            uploader.UploadMedia.Execute(null);
+            AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
 
             await run.WaitForPageAsync<AddEditChangeOrderPage>();
             await MediaSteps.Until(() => editor.PhotoAttachmentDisplayList.Count == 2);

@@ -13,7 +13,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
     [Collection("Jobs")]
     public class ClockTests
     {
-        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
+        [Fact]
         public async Task ClockInOnAProjectThenWithNotesSwitchTheCostCodeThenClockOutWithThePosition()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
@@ -22,47 +22,47 @@ namespace SyreRa.Tests.Jobs.TimeClock
             Assert.True(clock.ShowClockInView);
 
             await PickAsync(run, clock, "Project", "Cedar St Kitchen");
-            clock.ClockIn.Execute(null);
+            await TapAsync(clock.ClockIn);
             await UntilAsync(() => clock.ShowClockOutView && !clock.IsBusy);
             var first = Entries(run, 2).Single(e => e["EndTime"] == null);
             Assert.Equal(11, (int)first["ProjectId"]);
             Assert.Equal(45.52, (double)first["ClockInPosition"]["Latitude"]);
 
-            clock.NotesClicked.Execute(null);
+            await TapAsync(clock.NotesClicked);
             var notes = await ModelAsync<ClockOutNotesPage, ClockOutNotesPageViewModel>(run);
             notes.NotesText = "Cabinets hung";
             notes.SaveNotes.Execute(null);
             await UntilAsync(() => clock.NotesText == "Cabinets hung");
 
-            clock.StartSwitch.Execute(null);
+            await TapAsync(clock.StartSwitch);
             await PickAsync(run, clock, "Activity", "Travel");
             Assert.True(clock.CanSwitchEntry);
-            clock.CompleteSwitch.Execute(null);
+            await TapAsync(clock.CompleteSwitch);
             await UntilAsync(() => !clock.IsSwitchInProgress && !clock.IsBusy && Entries(run, 2).Count(e => e["EndTime"] == null) == 1 && Entries(run, 2).Length == 3);
             Assert.Equal("Cabinets hung", (string)first["Note"]);
             Assert.NotNull(first["EndTime"]);
             Assert.Equal(2, (int)Entries(run, 2).Single(e => e["EndTime"] == null)["CostCodeId"]);
 
-            clock.ClockOut.Execute(null);
+            await TapAsync(clock.ClockOut);
             await UntilAsync(() => clock.ShowClockInView && !clock.IsBusy);
             Assert.DoesNotContain(Entries(run, 2), e => e["EndTime"] == null);
         }
 
-        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
+        [Fact]
         public async Task WithTheLocationNotSharedClockInSaysSoAndClocksInWithoutAPosition()
         {
             Geolocation.DeviceLocation = null;
             using var run = new AppRun();
             var clock = await ClockAsync(run);
 
-            clock.ClockIn.Execute(null);
+            await TapAsync(clock.ClockIn);
 
             await UntilAsync(() => clock.ShowClockOutView && !clock.IsBusy);
             Assert.Contains("Your location not shared: Clock in location data not available", Shown);
             Assert.Null(Entries(run, 2).Single(e => e["EndTime"] == null)["ClockInPosition"]?.ToObject<object>());
         }
 
-        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
+        [Fact]
         public async Task ClockingInWhenAlreadyClockedInElsewhereSaysSoAndShowsTheRunningEntry()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
@@ -70,34 +70,34 @@ namespace SyreRa.Tests.Jobs.TimeClock
             var clock = await ClockAsync(run);
             Store(run).Items("timeEntries").Add(new JObject { ["TimeEntryId"] = 50, ["UserId"] = 2, ["ContractorId"] = 1, ["StartTime"] = DateTime.Now.AddHours(-1), ["EndTime"] = null });
 
-            clock.ClockIn.Execute(null);
+            await TapAsync(clock.ClockIn);
 
             await UntilAsync(() => Shown.Contains("Already clocked in error title: Already clocked in error body") && clock.ShowClockOutView && !clock.IsBusy);
             Assert.Single(Entries(run, 2), e => e["EndTime"].Type == JTokenType.Null);
         }
 
-        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
+        [Fact]
         public async Task ClockingOutWhenAlreadyClockedOutElsewhereSaysSoAndShowsClockIn()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
             using var run = new AppRun();
             var clock = await ClockAsync(run);
-            clock.ClockIn.Execute(null);
+            await TapAsync(clock.ClockIn);
             await UntilAsync(() => clock.ShowClockOutView && !clock.IsBusy);
             Entries(run, 2).Single(e => e["EndTime"] == null)["EndTime"] = DateTime.Now;
 
-            clock.ClockOut.Execute(null);
+            await TapAsync(clock.ClockOut);
 
             await UntilAsync(() => Shown.Contains("Already clocked out error title: Already clocked out error body") && clock.ShowClockInView && !clock.IsBusy);
         }
 
-        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
+        [Fact]
         public async Task WhileTheAppSleepsTheClockStopsItsTimer()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
             using var run = new AppRun();
             var clock = await ClockAsync(run);
-            clock.ClockIn.Execute(null);
+            await TapAsync(clock.ClockIn);
             await UntilAsync(() => clock.ShowClockOutView && !clock.IsBusy);
             Assert.True(clock.ShouldContinueTimeClockTimer);
 

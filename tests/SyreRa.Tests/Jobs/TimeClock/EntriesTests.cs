@@ -97,6 +97,35 @@ namespace SyreRa.Tests.Jobs.TimeClock
         }
 
         [Fact]
+        public async Task EditingTheClockOutWithAReasonSavesItAndTheDetailsShowIt()
+        {
+            using var run = new AppRun(Data);
+            var entries = await EntriesAsync(run, "dana@harborline.example", "build-it");
+            entries.NavigateToEntryDetails.Execute(Rows(entries).First(r => r.TimeEntryId == 20));
+            var details = await ModelAsync<TimeEntryDetailsPage, TimeEntryDetailsPageViewModel>(run);
+            await UntilAsync(() => details.LoadCompleted && !details.IsBusy && details.CanEditTimeEntry);
+            var before = details.TotalHoursDisplay;
+
+            await TapAsync(details.NavigateToEditEntry);
+            var edit = await ModelAsync<AddEditTimeEntryPage, AddEditTimeEntryPageViewModel>(run);
+            await UntilAsync(() => edit.LoadCompleted && !edit.IsBusy);
+            // A clock-out before the clock-in is refused and flagged.
+            edit.ClockOutValueSelected.Execute(TimeSpan.FromHours(7));
+            Assert.True(edit.IsTotalHoursNegative);
+            Assert.Null(edit.ClockOutDisplay);
+            edit.ClockOutValueSelected.Execute(TimeSpan.FromHours(13));
+            edit.ReasonForChange = "Stayed to finish the wall";
+            await TapAsync(edit.UpdateTimeClockEntry);
+
+            await UntilAsync(() => run.CurrentPage is TimeEntryDetailsPage && !details.IsBusy && details.TotalHoursDisplay != before);
+            Assert.Equal("5:00", details.TotalHoursDisplay);
+            var stored = Store(run).Find("timeEntries", "TimeEntryId", 20);
+            Assert.Equal(13, ((DateTime)stored["EndTime"]).Hour);
+            Assert.Equal(5 * 3600000, (int)stored["LoggedTime"]);
+            Assert.Contains(Store(run).Items("timeEntryHistory"), h => (string)h["ReasonForChange"] == "Stayed to finish the wall");
+        }
+
+        [Fact]
         public async Task AddingAnEntryOfTwoHoursSavesItAndShowsItsDetails()
         {
             using var run = new AppRun(Data);
@@ -114,7 +143,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
         }
 
         [Fact]
-        public async Task AddingWithoutPickingTheTypesSaysWhichAreMissingAndSavesNothing()
+        public async Task AddingWithoutDateHoursOrTypesSaysWhatIsMissingAndSavesNothing()
         {
             using var run = new AppRun(Data);
             var edit = await AddAsync(run);
@@ -129,7 +158,13 @@ namespace SyreRa.Tests.Jobs.TimeClock
                 Assert.Equal("Oops error title: " + message, Shown.Single());
             }
 
+            await SaysAsync("Please enter the hours worked.\n");
+            edit.EntryDate = DateTime.Today.AddDays(2);
+            await SaysAsync("The date of the entry can't be in the future.\nPlease enter the hours worked.\n");
+            edit.EntryDate = null;
             edit.TotalHoursValueSelected.Execute(TimeSpan.FromHours(2));
+            await SaysAsync("Please pick the date of the entry.\n");
+            edit.EntryDate = Yesterday;
             await SaysAsync("Invalid Time Entry and Activity Type. Please select a valid Time Entry and Activity Type.");
             await PickAsync(run, edit, "Activity", "Travel");
             await SaysAsync("Invalid Time Entry Type. Please select a valid Time Entry Type.");

@@ -14,7 +14,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
     [Collection("Jobs")]
     public class OfflineQueueTests
     {
-        [Fact(Skip = TimeClockOpen.SharedRunSkip)]
+        [Fact]
         public async Task ClockInOfflineIsQueuedShownUnsyncedThenReplayedByTheSyncJobOnceOnline()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
@@ -23,17 +23,17 @@ namespace SyreRa.Tests.Jobs.TimeClock
             var jobs = (JobManager)ShinyHost.Resolve<IJobManager>();
             await jobs.Cancel("TimeClockSyncJob");
 
-            Connectivity.NetworkAccess = NetworkAccess.None;
+            AppRun.OnMain(() => Connectivity.NetworkAccess = NetworkAccess.None);
             await UntilAsync(() => clock.IsAppOffline);
-            clock.ClockIn.Execute(null);
+            await TapAsync(clock.ClockIn);
             await UntilAsync(() => clock.ShowClockOutView && !clock.IsBusy);
             Assert.DoesNotContain(Entries(run, 2), e => e["EndTime"] == null || e["EndTime"].Type == JTokenType.Null);
 
             var entries = (TimeClockEntriesViewModel)Autofac.ResolutionExtensions.Resolve<SyreRa.UI.Entities.Interfaces.MainTabs.TimeClock.ITimeClockEntriesViewModel>(SyreRa.Core.Initializers.CoreInitializer.Container);
-            entries.RefreshData.Execute(null);
+            await TapAsync(entries.RefreshData);
             await UntilAsync(() => entries.EntriesDisplayList.SelectMany(d => d).Any(e => !e.IsSynced));
 
-            Connectivity.NetworkAccess = NetworkAccess.Internet;
+            AppRun.OnMain(() => Connectivity.NetworkAccess = NetworkAccess.Internet);
             await UntilAsync(() => jobs.Jobs.Any(j => j.Identifier == "TimeClockSyncJob"));
             JobRunResult result = await jobs.Run("TimeClockSyncJob");
 

@@ -19,12 +19,6 @@ namespace SyreRa.Tests.Jobs.TimeClock
         public const string Sam = "sam@harborline.example";
 
         /// <summary>
-        /// The clock tests pass run on their own, but after the other jobs of a full run their
-        /// clock actions sometimes never reach the server within the wait.
-        /// </summary>
-        public const string SharedRunSkip = "Unreliable after the other jobs in one run; passes run on its own";
-
-        /// <summary>
         /// Signs in, taps the time clock tab and waits for the clock view to load.
         /// </summary>
         public static async Task<NewTimeClockViewModel> ClockAsync(AppRun run, string email = Sam, string password = "field-day")
@@ -36,16 +30,16 @@ namespace SyreRa.Tests.Jobs.TimeClock
             stored.PersistObject("IsOfflineStorageEnabled", true);
             stored.PersistObject("IsOfflineTimeClockEnabled", true);
             await UntilAsync(() => tabs.Children.Any(p => p is NavigationPage { RootPage: TimeClockLandingPage }));
-            tabs.CurrentPage = tabs.Children.First(p => p is NavigationPage { RootPage: TimeClockLandingPage });
+            AppRun.OnMain(() => tabs.CurrentPage = tabs.Children.First(p => p is NavigationPage { RootPage: TimeClockLandingPage }));
             var landing = (TimeClockLandingPageViewModel)(await run.WaitForPageAsync<TimeClockLandingPage>()).Model;
             await UntilAsync(() => landing.TabsList.Count == 2);
             var clock = (NewTimeClockViewModel)landing.TabsList[0].TemplatedView.Model;
             await UntilAsync(() => (clock.LoadCompleted || clock.ShowErrorScreen) && !clock.IsBusy);
             if (clock.ShowErrorScreen)
             {
-                // The host runs the app's work on pool threads at once; LiteDB, opened per call,
-                // then can fail a first load. The user taps retry on the error screen.
-                clock.Retry.Execute(null);
+                // The local store, opened per call, can fail a first load while the other tabs
+                // load. The user taps retry on the error screen.
+                await TapAsync(clock.Retry);
                 await UntilAsync(() => clock.LoadCompleted && !clock.IsBusy);
             }
 
@@ -76,6 +70,16 @@ namespace SyreRa.Tests.Jobs.TimeClock
             for (int i = 0; i < seconds * 10 && !Holds(); i++) await Task.Delay(100);
             if (!Holds())
                 throw new TimeoutException("The condition did not hold. Shown: " + string.Join(" | ", Shown));
+        }
+
+        /// <summary>
+        /// Taps the command's button once it is enabled: while the clock loads, its buttons ignore
+        /// a tap.
+        /// </summary>
+        public static async Task TapAsync(System.Windows.Input.ICommand command, object parameter = null)
+        {
+            await UntilAsync(() => command.CanExecute(parameter));
+            AppRun.OnMain(() => command.Execute(parameter));
         }
 
         /// <summary>
