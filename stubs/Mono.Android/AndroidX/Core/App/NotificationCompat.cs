@@ -63,10 +63,9 @@ namespace AndroidX.Core.App
             }
 
             /// <summary>Adds an action button.</summary>
-            public Builder AddAction(Action action)
+            public Builder AddAction(Notification.Action action)
             {
-                _notification.Actions.Add(new Notification.Action(action.Icon, action.Title, action.ActionIntent,
-                    action.RemoteInputs.Select(input => input.ToPlatform()).ToArray()));
+                _notification.Actions.Add(action);
                 return this;
             }
 
@@ -110,32 +109,12 @@ namespace AndroidX.Core.App
         }
 
         /// <summary>
-        /// An action button.
+        /// An action button: the builder makes the platform's <see cref="Notification.Action"/>.
         /// </summary>
-        public class Action : Java.Lang.Object
+        public static class Action
         {
-            private Action(int icon, string title, PendingIntent actionIntent, RemoteInput[] remoteInputs)
-            {
-                Icon = icon;
-                Title = title;
-                ActionIntent = actionIntent;
-                RemoteInputs = remoteInputs;
-            }
-
-            /// <summary>The icon's resource id.</summary>
-            public int Icon { get; }
-
-            /// <summary>The button text.</summary>
-            public string Title { get; }
-
-            /// <summary>What tapping it sends.</summary>
-            public PendingIntent ActionIntent { get; }
-
-            /// <summary>The text fields it offers.</summary>
-            public RemoteInput[] RemoteInputs { get; }
-
             /// <summary>
-            /// Builds an <see cref="Action"/>.
+            /// Builds a <see cref="Notification.Action"/>.
             /// </summary>
             public class Builder : Java.Lang.Object
             {
@@ -163,7 +142,7 @@ namespace AndroidX.Core.App
                 }
 
                 /// <summary>The action.</summary>
-                public Action Build() => new Action(_icon, _title, _intent, _remoteInputs.ToArray());
+                public Notification.Action Build() => new Notification.Action(_icon, _title, _intent, _remoteInputs.Select(input => input.ToPlatform()).ToArray());
             }
         }
 
