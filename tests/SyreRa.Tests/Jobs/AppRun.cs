@@ -106,6 +106,22 @@ namespace SyreRa.Tests.Jobs
         }
 
         /// <summary>
+        /// Waits until the condition holds: the app works on its own threads. On a timeout it names
+        /// <paramref name="what"/>, the dialogs shown and the errors reported.
+        /// </summary>
+        public static async Task Until(Func<bool> condition, string what = "The condition", int seconds = 20)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds)
+                    throw new TimeoutException(what + " did not hold in time. Shown: " + string.Join(" | ", ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Shown)
+                        + " Errors: " + string.Join(" | ", Microsoft.AppCenter.Crashes.Crashes.Errors.Select(e => e.Exception.Message)));
+                await Task.Delay(100);
+            }
+        }
+
+        /// <summary>
         /// The element the user sees under <paramref name="automationId"/> on the current page.
         /// </summary>
         public Element Find(string automationId) => Find(CurrentPage, automationId)

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -19,16 +18,7 @@ namespace SyreRa.Tests.Jobs.Android
     [Collection("Jobs")]
     public class PushTests
     {
-        private static async Task Until(Func<bool> condition)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > 20)
-                    throw new TimeoutException("The condition did not hold in time.");
-                await Task.Delay(100);
-            }
-        }
+        private static Task Until(Func<bool> condition) => AppRun.Until(condition);
 
         private static RemoteMessage Message(string title)
         {

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -31,16 +30,7 @@ namespace SyreRa.Tests.Jobs.Auth
         /// <summary>
         /// Waits until the condition holds; fails after the given seconds.
         /// </summary>
-        public static async Task Until(Func<bool> condition, string what, int seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds)
-                    throw new TimeoutException("Not seen: " + what);
-                await Task.Delay(100);
-            }
-        }
+        public static Task Until(Func<bool> condition, string what, int seconds = 20) => AppRun.Until(condition, what, seconds);
 
         /// <summary>
         /// Waits until the dialog with the title and message keys was shown.

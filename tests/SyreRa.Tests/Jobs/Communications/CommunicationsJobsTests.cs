@@ -330,12 +330,7 @@ namespace SyreRa.Tests.Jobs.Communications
             thread.AddImage.Execute(null);
         }
 
-        private static async Task WaitAsync(Func<bool> condition)
-        {
-            for (int i = 0; i < 100 && !condition(); i++)
-                await Task.Delay(100);
-            Assert.True(condition());
-        }
+        private static Task WaitAsync(Func<bool> condition) => AppRun.Until(condition, seconds: 10);
 
         /// <summary>
         /// Waits for the page and for the load its appearing starts.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmHelpers;
@@ -55,15 +54,6 @@ namespace SyreRa.Tests.Jobs.Financials
         /// <summary>
         /// Waits until the condition holds.
         /// </summary>
-        public static async Task Until(Func<bool> condition, int seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds)
-                    throw new TimeoutException("The condition did not come true.");
-                await Task.Delay(100);
-            }
-        }
+        public static Task Until(Func<bool> condition, int seconds = 20) => AppRun.Until(condition, seconds: seconds);
     }
 }

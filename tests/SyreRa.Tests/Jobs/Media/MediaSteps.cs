@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using SyreRa.Core.Entities.Enums;
@@ -19,16 +18,7 @@ namespace SyreRa.Tests.Jobs.Media
     {
         public static T Model<T>(this Page page) => (T)((IBaseAppView)page).Model;
 
-        public static async Task Until(Func<bool> condition, int seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds)
-                    throw new TimeoutException("The condition did not hold in time.");
-                await Task.Delay(100);
-            }
-        }
+        public static Task Until(Func<bool> condition, int seconds = 20) => AppRun.Until(condition, seconds: seconds);
 
         /// <summary>
         /// Signs in, opens the project from the projects tab and taps its menu item.

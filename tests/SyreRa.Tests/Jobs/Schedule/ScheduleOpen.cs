@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using SyreRa.Core.Entities.Enums;
@@ -28,17 +27,7 @@ namespace SyreRa.Tests.Jobs.Schedule
             return model;
         }
 
-        public static async Task Until(Func<bool> condition, int seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds)
-                    throw new TimeoutException("The condition did not hold in time. Shown: " + string.Join(" | ", ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Shown)
-                        + " Errors: " + string.Join(" | ", Microsoft.AppCenter.Crashes.Crashes.Errors.Select(e => e.Exception.Message)));
-                await Task.Delay(100);
-            }
-        }
+        public static Task Until(Func<bool> condition, int seconds = 20) => AppRun.Until(condition, seconds: seconds);
 
         /// <summary>
         /// Signs in, then opens the project's schedule.

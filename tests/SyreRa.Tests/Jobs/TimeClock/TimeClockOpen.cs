@@ -56,21 +56,14 @@ namespace SyreRa.Tests.Jobs.TimeClock
             (T)((SyreRa.UI.Entities.Interfaces.IBaseAppView)await run.WaitForPageAsync<TPage>()).Model;
 
         /// <summary>
-        /// Waits until the condition holds (the app works on its own threads).
+        /// Waits until the condition holds. The app changes its lists on its own threads while the
+        /// condition reads them, so a read that meets a change counts as not yet.
         /// </summary>
-        public static async Task UntilAsync(Func<bool> condition, int seconds = 20)
+        public static Task UntilAsync(Func<bool> condition, int seconds = 20) => AppRun.Until(() =>
         {
-            // The app changes its lists on its own threads while the condition reads them.
-            bool Holds()
-            {
-                try { return condition(); }
-                catch (InvalidOperationException) { return false; }
-            }
-
-            for (int i = 0; i < seconds * 10 && !Holds(); i++) await Task.Delay(100);
-            if (!Holds())
-                throw new TimeoutException("The condition did not hold. Shown: " + string.Join(" | ", Shown));
-        }
+            try { return condition(); }
+            catch (InvalidOperationException) { return false; }
+        }, seconds: seconds);
 
         /// <summary>
         /// Taps the command's button once it is enabled: while the clock loads, its buttons ignore
