@@ -179,13 +179,14 @@ namespace SyreRa.UI.Entities.Initializers
             builder.RegisterType<ContactActivityDetailPageViewModel>().As<IContactActivityDetailsPageViewModel>().SingleInstance();
             builder.RegisterType<ContactFilterPageViewModel>().As<IContactFilterPageViewModel>().SingleInstance();
             builder.RegisterType<ContactsPageViewModel>().As<IContactsPageViewModel>().SingleInstance();
-            // ContactDetailsPageViewModel is registered twice under different keys, and each keyed
+            // ContactDetailsPageViewModel is registered under several keys, and each keyed
             // registration with SingleInstance gets its own shared instance. The contacts list and
             // the own-contacts entry point therefore each keep separate page state. Resolving
             // IContactDetailsPageViewModel without a key finds no registration, because only keyed
             // ones exist.
             builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(ParentPageKey.MyContacts).SingleInstance();
             builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(ParentPageKey.Contacts).SingleInstance();
+            builder.RegisterType<ContactDetailsPageViewModel>().Keyed<IContactDetailsPageViewModel>(ParentPageKey.ProjectOverview).SingleInstance();
         }
 
         private static void RegisterProjectsModels(ContainerBuilder builder)

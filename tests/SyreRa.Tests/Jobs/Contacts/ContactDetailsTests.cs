@@ -1,9 +1,11 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
+using Newtonsoft.Json.Linq;
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Pages.MainTabs.Contacts;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using SyreRa.Tests.Jobs.Settings;
 using Xunit;
 
@@ -25,6 +27,23 @@ namespace SyreRa.Tests.Jobs.Contacts
             details.DisplayItemSelected.Execute(details.DisplayList[0].First());
             var activity = await run.PageAsync<ContactActivityDetailPage, ContactActivityDetailPageViewModel>();
             Assert.Contains("contactid%3D1%26activityid%3D2", activity.ContactActivityDetailUrl);
+        }
+
+        [Fact]
+        public async Task EachContactsAddressShowsAndGetDirectionsOpensTheMapAtIt()
+        {
+            foreach (var (lastName, street) in new[] { ("Hale", "77 Birch Ln"), ("Park", "12 Alder Way") })
+            {
+                using var run = new AppRun(d => d["contacts"][1]["Address"] = new JObject { ["AddressLine1"] = "12 Alder Way", ["City"] = "Portland", ["State"] = "OR", ["PostalCode"] = "97201" });
+                var details = await OpenContacts.DetailsAsync(run, lastName);
+                await OpenSettings.UntilAsync(() => ((Label)run.Find("streetAddressDisplay")).Text == street && !details.IsBusy);
+                Assert.True(details.ShowAddress);
+                Assert.True(((Button)run.Find("getDirectionsAction")).IsVisible);
+
+                run.Tap("getDirectionsAction");
+                await OpenSettings.UntilAsync(() => Launcher.Opened.Any(u => u.ToString().Contains(street.Replace(' ', '+'))));
+                Assert.StartsWith("geo:0,0?q=" + street.Replace(' ', '+'), Launcher.Opened.Last().ToString());
+            }
         }
 
         [Fact]

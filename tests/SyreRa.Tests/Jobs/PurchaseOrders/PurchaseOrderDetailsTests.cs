@@ -7,7 +7,9 @@ using SyreRa.Core.Entities.Enums;
 using SyreRa.Tests.Jobs.ChangeOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
 using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Projects;
 using SyreRa.UI.Pages.MainTabs.Projects.PurchaseOrders;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.PurchaseOrders
@@ -42,6 +44,27 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             var details = Open.Vm<PurchaseOrderDetailsPageViewModel>(await Open.TapAsync<PurchaseOrderDetailsPage>(run, list.NavigateToPurchaseOrderDetails, list.PurchaseOrdersDisplayList.SelectMany(g => g).First(p => p.ItemId == id)));
             Assert.True(await Open.WaitAsync(() => !string.IsNullOrEmpty(details.PurchaseOrderTitle)));
             return details;
+        }
+
+        [Fact]
+        public async Task EachOrdersHistoryPageShowsItsTitle()
+        {
+            using var run = new AppRun(WithAPaidOrder);
+            var list = await ListAsync(run, 3);
+            foreach (var (id, title) in new[] { (1, "Electrical rough-in"), (3, "Panel upgrade") })
+            {
+                await DetailsAsync(run, list, id);
+                AppRun.OnMain(() => ((IButtonController)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "purchaseOrderHistoryAction")).SendClicked());
+                var history = await run.WaitForPageAsync<EventHistoryPage>();
+
+                Assert.True(await Open.WaitAsync(() => history.Title?.EndsWith("History") == true), "title: " + history.Title);
+                Assert.StartsWith("PO-" + id, history.Title);
+                Assert.Contains(title, history.Title);
+                run.Activity.OnBackPressed();
+                await run.WaitForPageAsync<PurchaseOrderDetailsPage>();
+                run.Activity.OnBackPressed();
+                await run.WaitForPageAsync<PurchaseOrdersPage>();
+            }
         }
 
         [Fact]

@@ -610,6 +610,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
                 return;
 
             CurrentContact.Address = _mapper.Map<AddressDisplayModel>(details.Address);
+            ShowAddress = !CurrentContact.Address.IsNull() && !CurrentContact.Address.ToString().IsBlank();
+            ShowDirectionsButton = CanGetDirectionsFromAddress();
             CurrentContact.PrimaryEmail = details.Email1;
             CurrentContact.SecondaryEmail = details.Email2;
             CurrentContact.PhoneNumbers.ReplaceRange(_mapper.Map<List<PhoneNumberDisplayModel>>(details.PhoneNumberList ?? new List<ContactPhoneNumber>()));
