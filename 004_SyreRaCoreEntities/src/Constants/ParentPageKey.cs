@@ -16,20 +16,21 @@ namespace SyreRa.Core.Entities.Constants
 
         // Names the callers use, each with a value of its own after the original members.
         Contacts = 7,
-        GanttChart = 8,
-        NEWSCHEDULETASK_PAGE = 9,
         ProjectOverview = 10,
         Projects = 11,
-        Schedule = 12,
-        TaskList = 13,
         Tasks = 14,
         ContactsList = 15,
-        MaintabPage = 16,
         MyContacts = 17,
         // The keys the task and schedule-task view models are registered under are the ones
         // their callers navigate with.
         MyProjects = Projects,
         MyTasks = Tasks,
-        TasksListPage = 20
+        // The project's schedule opens its pages under Projects, the tasks tab under Tasks.
+        GanttChart = Projects,
+        NEWSCHEDULETASK_PAGE = Projects,
+        Schedule = Projects,
+        MaintabPage = Projects,
+        TaskList = Tasks,
+        TasksListPage = Tasks
     }
 }

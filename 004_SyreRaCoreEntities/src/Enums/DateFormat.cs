@@ -34,11 +34,11 @@ namespace SyreRa.Core.Entities.Enums
         /// </summary>
         UnitTestFormat = 999999999,
 
-        // Names the callers use, each with a value of its own after the original members.
-        International = 3,
-        InternationalFormat = 4,
-        MonthDayYear = 5,
-        UnitedStatesFormat = 6,
-        mmddyyyy = 7
+        // Names the callers use for the original members.
+        International = Format2,
+        InternationalFormat = Format2,
+        MonthDayYear = Format1,
+        UnitedStatesFormat = Format1,
+        mmddyyyy = Format1
     }
 }

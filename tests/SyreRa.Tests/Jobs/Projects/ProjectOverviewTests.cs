@@ -5,12 +5,16 @@ using Newtonsoft.Json.Linq;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Entities.Interfaces.Repositories;
+using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Initializers;
+using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
+using SyreRa.UI.Pages.MainTabs.Contacts;
 using SyreRa.UI.Pages.MainTabs.Projects;
 using SyreRa.UI.Pages.MainTabs.Projects.PurchaseOrders;
 using SyreRa.UI.Pages.MainTabs.Projects.ToDosAndWarranty;
+using Xamarin.Forms;
 using Xunit;
 using static SyreRa.Tests.Jobs.Auth.Poll;
 using static SyreRa.Tests.Jobs.Projects.ProjectTabTests;
@@ -82,9 +86,9 @@ namespace SyreRa.Tests.Jobs.Projects
         }
 
         [Fact]
-        public async Task ProjectInfoShowsTheAddressClientsAndMilestones()
+        public async Task ProjectInfoShowsTheAddressClientsAndMilestonesInTheUsersDateFormat()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(d => d["users"][0]["DateFormat"] = "Format2");
             var overview = await OpenProjectAsync(run, "dana@harborline.example", "build-it", "Park Residence");
 
             overview.NavigateToProjectFeature.Execute(overview.MenuItems.Single(m => m.MenuItemType == MenuItemType.Info));
@@ -95,6 +99,37 @@ namespace SyreRa.Tests.Jobs.Projects
             Assert.Equal("Portland, OR 97201", info.Address2);
             Assert.Equal(new[] { "Lee" }, info.Clients.Select(c => c.DisplayName.Split(' ')[0]));
             Assert.Equal(new[] { "Foundation", "Drywall" }, info.ProjectMilestones.Select(m => m.Name));
+            Assert.Equal(new[] { "25 Sep", "23 Dec" }, info.ProjectMilestones.Select(m => m.FinishDate));
+        }
+
+        [Fact]
+        public async Task AClientRowOnEachProjectsInfoOpensThatClientsContact()
+        {
+            using var run = new AppRun(d =>
+            {
+                ((JArray)d["users"]).Add(new JObject { ["UserOId"] = 5, ["Email"] = "jo@wells.example", ["ContractorId"] = 1, ["CoConUserType"] = "Client", ["FirstName"] = "Jo", ["LastName"] = "Wells" });
+                ((JArray)d["contacts"]).Add(new JObject { ["ContactId"] = 3, ["ContractorId"] = 1, ["FirstName"] = "Jo", ["LastName"] = "Wells", ["BelroVikUserOId"] = 5, ["Email1"] = "jo@wells.example" });
+                d["projects"][1]["ClientIds"] = new JArray(5);
+            });
+            var projects = await SignInToProjectsAsync(run, "dana@harborline.example", "build-it");
+            foreach (var (project, email) in new[] { ("Park Residence", "lee.client@mail.example"), ("Cedar St Kitchen", "jo@wells.example") })
+            {
+                projects.NavigateToProjectDetails.Execute(projects.Projects.SelectMany(g => g).Single(p => p.ProjectName == project));
+                var overview = Vm<ProjectOverviewPageViewModel>(await run.WaitForPageAsync<ProjectOverviewPage>());
+                await Until(() => overview.MenuItems.Any(), "menu");
+                overview.NavigateToProjectFeature.Execute(overview.MenuItems.Single(m => m.MenuItemType == MenuItemType.Info));
+                await run.WaitForPageAsync<NewProjectInfoPage>();
+                View row = null;
+                await Until(() => (row = (View)((DefaultTwoRowDisplay)((Layout<View>)InHeaderOrFooter(run, "clientList")).Children.FirstOrDefault(c => c is DefaultTwoRowDisplay))?.Content) != null, "a client row");
+
+                AppRun.OnMain(() => ((TapGestureRecognizer)row.GestureRecognizers[0]).SendTapped(row));
+
+                var contact = Vm<ContactDetailsPageViewModel>(await run.WaitForPageAsync<ContactDetailsPage>());
+                await Until(() => contact.CurrentContact?.PrimaryEmail == email, project + "'s client " + email);
+                for (int i = 0; i < 3; i++)
+                    run.Activity.OnBackPressed();
+                await run.WaitForPageAsync<ProjectsPage>();
+            }
         }
 
         [Fact]
@@ -114,6 +149,22 @@ namespace SyreRa.Tests.Jobs.Projects
             await Until(() => history.EventHistoryDisplayList.Any(), "events");
             Assert.Equal(new[] { "Purchase order released" }, history.EventHistoryDisplayList.Select(e => e.PrimaryText));
         }
+
+        /// <summary>
+        /// The element under <paramref name="automationId"/> in the header or footer of the page's
+        /// list, which the list does not count among its children.
+        /// </summary>
+        internal static Element InHeaderOrFooter(AppRun run, string automationId)
+        {
+            static Element Find(Element e, string id) => e?.AutomationId == id ? e : e == null ? null
+                : ((IElementController)e).LogicalChildren.Select(c => Find(c, id)).FirstOrDefault(f => f != null);
+            ListView list = run.PagesOnScreen().Last().LogicalChildren.SelectMany(Descendants).OfType<ListView>().First();
+            return Find(list.HeaderElement, automationId) ?? Find(list.FooterElement, automationId)
+                ?? throw new System.InvalidOperationException("No " + automationId);
+        }
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
         /// <summary>
         /// Signs in, taps the project in the list and waits for its overview.
