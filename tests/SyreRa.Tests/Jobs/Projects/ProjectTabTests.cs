@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
+using Newtonsoft.Json.Linq;
+using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Initializers;
 using SyreRa.UI.Entities.Interfaces;
@@ -9,6 +11,8 @@ using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.Projects;
+using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
+using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
 using Xamarin.Forms;
 using Xunit;
 using static SyreRa.Tests.Jobs.Auth.Poll;
@@ -94,6 +98,28 @@ namespace SyreRa.Tests.Jobs.Projects
             await Until(() => page.Model.TabPageNames.Any() && page.Children.Count == page.Model.TabPageNames.Count, "tabs");
             Assert.Equal(tabs, string.Join(" ", page.Model.TabPageNames));
             Assert.Equal(moreItems, string.Join(" ", page.Model.MoreItems));
+        }
+
+        [Fact]
+        public async Task AClientWithSeveralProjectsGetsTheClientListAndTheScheduleViewItsPermissionsGive()
+        {
+            foreach (var (project, view) in new[] { ("Park Residence", typeof(ScheduleCalendarPage)), ("Cedar St Kitchen", typeof(NewScheduleTasksPage)) })
+            {
+                using var run = new AppRun(d => d["projects"][1]["ClientIds"] = new JArray(3));
+                var tabs = (MainTabPage)await run.SignInAsync<MainTabPage>("lee.client@mail.example", "our-house");
+                await Until(() => tabs.Model.TabPageNames.Any() && tabs.Children.Count == tabs.Model.TabPageNames.Count, "tabs");
+                Assert.Equal("ProjectsPage CommunicationsPage Settings", string.Join(" ", tabs.Model.TabPageNames));
+                var model = Vm<ProjectsPageViewModel>(await run.WaitForPageAsync<ProjectsPage>());
+                await Until(() => model.Projects.Any(), "projects listed");
+                Assert.Equal("Harbor Line Builders: Cedar St Kitchen, Park Residence", Listed(model));
+                Assert.All(model.Projects.SelectMany(g => g), p => Assert.Equal(0, p.TotalApprovalsCount + p.TotalOverdueCount + p.TotalUpdateCount));
+
+                model.NavigateToProjectDetails.Execute(model.Projects.SelectMany(g => g).Single(p => p.ProjectName == project));
+                var overview = Vm<ProjectOverviewPageViewModel>(await run.WaitForPageAsync<ProjectOverviewPage>());
+                await Until(() => overview.MenuItems.Any(m => m.MenuItemType == MenuItemType.Schedule), "menu");
+                overview.NavigateToProjectFeature.Execute(overview.MenuItems.First(m => m.MenuItemType == MenuItemType.Schedule));
+                await Until(() => run.CurrentPage?.GetType() == view, view.Name + " for " + project);
+            }
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.Schedule
@@ -40,6 +41,20 @@ namespace SyreRa.Tests.Jobs.Schedule
             await run.ModelAsync<ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
         }
     
+        [Fact]
+        public async Task TheContractorSwitchesBetweenCalendarAndListBothWays()
+        {
+            using var run = new AppRun(ScheduleTaskTests.Dated);
+            await run.ScheduleAsync(10);
+            var calendar = await run.WaitForPageAsync<ScheduleCalendarPage>();
+            AppRun.OnMain(() => ((IMenuItemController)calendar.ToolbarItems.Single(t => t.AutomationId == "TaskListToolbarItem")).Activate());
+
+            var list = await run.WaitForPageAsync<NewScheduleTasksPage>();
+            await ScheduleOpen.Until(() => list.ToolbarItems.Any(t => t.AutomationId == "CalendarViewToolbarItem") && ((NewScheduleTasksPageViewModel)list.Model).IsCalendarIconVisible);
+            AppRun.OnMain(() => ((IMenuItemController)list.ToolbarItems.Single(t => t.AutomationId == "CalendarViewToolbarItem")).Activate());
+            await run.WaitForPageAsync<ScheduleCalendarPage>();
+        }
+
         [Fact]
         public async Task WithoutTheUpdatePermissionNoTaskCanBeAdded()
         {
