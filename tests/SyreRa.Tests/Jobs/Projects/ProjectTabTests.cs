@@ -123,7 +123,7 @@ namespace SyreRa.Tests.Jobs.Projects
         }
 
         [Fact]
-        public async Task AOneTimeClientWithOneProjectOpensOnItsOverview()
+        public async Task AClientWithOneProjectOpensOnItsOverview()
         {
             using var run = new AppRun();
             await run.SignInAsync<MainTabPage>("lee.client@mail.example", "our-house");
