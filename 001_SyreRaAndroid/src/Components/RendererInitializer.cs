@@ -7,8 +7,9 @@ namespace SyreRa.Components.Android
     public static class RendererInitializer
     {
         /// <summary>
-        /// Readies the components' renderers. None of them needs setting up beyond this assembly
-        /// being loaded, which calling this ensures, so the body is empty.
+        /// Readies the components' renderers. They register through their ExportRenderer
+        /// attributes, which Forms.Init reads from the loaded assemblies, and need no other
+        /// setting up, so the body is empty.
         /// </summary>
         public static void Init()
         {

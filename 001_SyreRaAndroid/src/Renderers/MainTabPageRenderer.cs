@@ -3,9 +3,13 @@ using System.Linq;
 using Android.Content;
 using Android.Views;
 using Google.Android.Material.BottomNavigation;
+using SyreRa.Android.Renderers;
+using SyreRa.UI.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android.AppCompat;
 using View = Android.Views.View;
+
+[assembly: ExportRenderer(typeof(MainTabPage), typeof(MainTabPageRenderer))]
 
 namespace SyreRa.Android.Renderers
 {

@@ -128,6 +128,18 @@ namespace SyreRa.Tests.Jobs
             ?? throw new InvalidOperationException($"No '{automationId}' on {CurrentPage?.GetType().Name}");
 
         /// <summary>
+        /// The native view that a touch on <paramref name="element"/> reaches: the view of its
+        /// renderer, or of the nearest element around it that has one.
+        /// </summary>
+        public static global::Android.Views.View NativeView(Element element)
+        {
+            for (; element != null; element = element.Parent)
+                if (element is VisualElement visual && Xamarin.Forms.Platform.Android.Platform.GetRenderer(visual) is { } renderer)
+                    return renderer.View;
+            throw new InvalidOperationException("No renderer takes the touch");
+        }
+
+        /// <summary>
         /// Types into the field, then taps the button, as a user would.
         /// </summary>
         public void Type(string automationId, string text) => OnMain(() => ((InputView)Find(automationId)).Text = text);

@@ -65,9 +65,7 @@ namespace SyreRa.Tests.Jobs.Android
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
             var tabs = run.PagesOnScreen().OfType<MainTabPage>().Single();
             await run.WaitForPageAsync<ProjectsPage>();
-            var renderer = new MainTabPageRenderer(run.Activity);
-            renderer.SetElement(tabs);
-            renderer.Layout(0, 0, 1080, 1920);
+            var renderer = (MainTabPageRenderer)Xamarin.Forms.Platform.Android.Platform.GetRenderer(tabs);
             var projects = (NavigationPage)tabs.CurrentPage;
             await projects.PushAsync(new ContentPage());
             Assert.Equal(2, projects.Navigation.NavigationStack.Count);

@@ -3,7 +3,9 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Pages.MainTabs.Contacts;
+using Android.Widget;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using SyreRa.Tests.Jobs.Settings;
 using Xunit;
 
@@ -13,7 +15,7 @@ namespace SyreRa.Tests.Jobs.Contacts
     public class ContactDetailsTests
     {
         [Fact]
-        public async Task DetailsShowTheContactsActivitiesAndOpportunitiesAndAnActivityOpens()
+        public async Task DetailsShowTheContactsActivitiesAndOpportunitiesAndAnActivityOpensAndBackReturns()
         {
             using var run = new AppRun(OpenContacts.WithLeads);
             var details = await OpenContacts.DetailsAsync(run, "Hale");
@@ -22,37 +24,54 @@ namespace SyreRa.Tests.Jobs.Contacts
             Assert.Equal(new[] { "Call about budget", "Site walk for ADU" }, details.DisplayList[0].Select(i => i.PrimaryText));
             Assert.Equal(new[] { "Deck", "Hillside ADU" }, details.DisplayList[1].Select(i => i.PrimaryText));
 
-            details.DisplayItemSelected.Execute(details.DisplayList[0].First());
+            AppRun.OnMain(() => details.DisplayItemSelected.Execute(details.DisplayList[0].First()));
             var activity = await run.PageAsync<ContactActivityDetailPage, ContactActivityDetailPageViewModel>();
-            Assert.Contains("contactid%3D1%26activityid%3D2", activity.ContactActivityDetailUrl);
-        }
+            var webView = (global::Android.Webkit.WebView)((global::Android.Views.ViewGroup)AppRun.NativeView(run.CurrentPage.FindByName<Element>("hybridActivityWebView"))).GetChildAt(0);
+            await AppRun.Until(() => webView.LoadedUrls.Any(u => u.Value.ContainsKey("CoConMobileAuthToken")), "The activity's page with the token");
+            Assert.Equal(activity.ContactActivityDetailUrl, webView.Url);
+            Assert.Contains("contactid%3D1%26activityid%3D2", webView.Url);
 
-        [Fact]
-        public async Task CopyPutsTheNumberOnTheClipboardAndSaysSo()
-        {
-            using var run = new AppRun();
-            var details = await OpenContacts.DetailsAsync(run, "Hale");
-            int toasts = global::Android.Widget.Toast.Shown.Count;
-            ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Copy");
-
-            details.ShowPhoneLongPressMenu.Execute("503-555-0142");
-
-            var clipboard = (global::Android.Content.ClipboardManager)global::Android.App.Application.Context.GetSystemService(global::Android.App.Application.ClipboardService);
-            Assert.Equal("503-555-0142", clipboard.PrimaryClip.GetItemAt(0).Text);
-            Assert.Contains("503-555-0142", global::Android.Widget.Toast.Shown.Skip(toasts).Single().Text);
+            AppRun.OnMain(() => run.Activity.OnBackPressed());
+            await run.WaitForPageAsync<ContactDetailsPage>();
         }
 
         [Theory]
-        [InlineData("Call", "503-555-0142", "tel:503-555-0142")]
-        [InlineData("Email", "morgan.hale@mail.example", "mailto:morgan.hale@mail.example?bcc=")]
-        public async Task CallAndEmailOpenThePhoneAndMailApps(string answer, string value, string opened)
+        [InlineData("phone1Display", "tel:503-555-0142", "503-555-0142")]
+        [InlineData("primaryEmailAction", "mailto:morgan.hale@mail.example", "morgan.hale@mail.example")]
+        [InlineData("streetAddressDisplay", "geo:0,0?q=77+Birch+Ln", "77 Birch Ln")]
+        public async Task TappingARowOpensItAndALongPressCopiesIt(string row, string opened, string copied)
         {
             using var run = new AppRun();
-            var details = await OpenContacts.DetailsAsync(run, "Hale");
+            await OpenContacts.DetailsAsync(run, "Hale");
+            var view = AppRun.NativeView(run.CurrentPage.FindByName<Element>(row) ?? run.Find(row));
+            int launched = Launcher.Opened.Count, toasts = Toast.Shown.Count;
+
+            AppRun.OnMain(() => view.PerformClick());
+            await AppRun.Until(() => Launcher.Opened.Count > launched, "The tap");
+            ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Copy");
+            AppRun.OnMain(() => view.PerformLongClick());
+            await AppRun.Until(() => Toast.Shown.Count > toasts, "The copy");
+
+            Assert.StartsWith(opened, Launcher.Opened.Skip(launched).Single().OriginalString);
+            var clipboard = (global::Android.Content.ClipboardManager)global::Android.App.Application.Context.GetSystemService(global::Android.App.Application.ClipboardService);
+            Assert.StartsWith(copied, clipboard.PrimaryClip.GetItemAt(0).Text);
+            Assert.Contains(copied, Toast.Shown.Skip(toasts).Single().Text);
+        }
+
+        [Theory]
+        [InlineData("phone1Display", "Call", "tel:503-555-0142")]
+        [InlineData("primaryEmailAction", "Email", "mailto:morgan.hale@mail.example?bcc=")]
+        public async Task TheLongPressMenuCallsAndEmails(string row, string answer, string opened)
+        {
+            using var run = new AppRun();
+            await OpenContacts.DetailsAsync(run, "Hale");
+            int launched = Launcher.Opened.Count;
             ((UserDialogs)UserDialogs.Instance).Answers.Enqueue(answer);
 
-            (answer == "Call" ? details.ShowPhoneLongPressMenu : details.ShowEmailLongPressMenu).Execute(value);
+            var view = AppRun.NativeView(run.CurrentPage.FindByName<Element>(row) ?? run.Find(row));
+            AppRun.OnMain(() => view.PerformLongClick());
 
+            await AppRun.Until(() => Launcher.Opened.Count > launched, "The long press");
             Assert.StartsWith(opened, Launcher.Opened.Last().ToString());
         }
     }

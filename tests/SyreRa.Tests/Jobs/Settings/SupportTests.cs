@@ -20,10 +20,11 @@ namespace SyreRa.Tests.Jobs.Settings
             var support = await OpenAsync(run);
             int opened = Launcher.Opened.Count, toasts = Toast.Shown.Count;
 
-            support.CallPhoneNumber.Execute(support.UsCanadaPhoneNumber);
-            support.SendEmail.Execute(support.SupportEmailAddress);
+            AppRun.OnMain(() => AppRun.NativeView(run.Find("usCanadaAction")).PerformClick());
+            AppRun.OnMain(() => AppRun.NativeView(run.Find("emailAction")).PerformClick());
             ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Copy");
-            support.ShowPhoneLongPressMenu.Execute(support.UkPhoneNumber);
+            AppRun.OnMain(() => AppRun.NativeView(run.Find("ukPhoneAction")).PerformLongClick());
+            await AppRun.Until(() => Toast.Shown.Count > toasts, "The copy");
 
             Assert.Equal(new[] { "tel:1-800-555-0100", "mailto:support@helpdesk.example" }, Launcher.Opened.Skip(opened).Select(u => u.OriginalString));
             var clipboard = (global::Android.Content.ClipboardManager)global::Android.App.Application.Context.GetSystemService(global::Android.App.Application.ClipboardService);
@@ -41,8 +42,9 @@ namespace SyreRa.Tests.Jobs.Settings
             int before = Launcher.Opened.Count;
             ((UserDialogs)UserDialogs.Instance).Answers.Enqueue(answer);
 
-            support.ShowPhoneLongPressMenu.Execute(support.AusPhoneNumber);
+            AppRun.OnMain(() => AppRun.NativeView(run.Find("australiaPhoneAction")).PerformLongClick());
 
+            await AppRun.Until(() => ((UserDialogs)UserDialogs.Instance).Answers.Count == 0 && (opened == null || Launcher.Opened.Count > before), "The menu");
             Assert.Equal(opened == null ? new string[0] : new[] { opened }, Launcher.Opened.Skip(before).Select(u => u.OriginalString));
         }
 

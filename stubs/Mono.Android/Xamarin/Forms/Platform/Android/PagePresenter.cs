@@ -12,8 +12,9 @@ namespace Xamarin.Forms.Platform.Android
     /// current page of each navigation or tabbed page. When that chain changes, the first page that
     /// left it gets Disappearing and the first page that joined it gets Appearing (Xamarin.Forms
     /// passes both on to the current pages below). As the renderers do, every element of the app
-    /// is marked as having its native view (so it is measured through the platform services) and
-    /// the page on screen is laid out at the screen's size.
+    /// is marked as having its native view (so it is measured through the platform services), gets
+    /// the renderer registered for it (<see cref="Platform"/>), and the page on screen is laid out
+    /// at the screen's size.
     /// </summary>
     internal sealed class PagePresenter
     {
@@ -114,6 +115,7 @@ namespace Xamarin.Forms.Platform.Android
             if (element is VisualElement visual)
             {
                 visual.IsPlatformEnabled = true;
+                Platform.CreateRenderer(visual, Forms.Context);
             }
 
             foreach (Element child in ((IElementController)element).LogicalChildren)

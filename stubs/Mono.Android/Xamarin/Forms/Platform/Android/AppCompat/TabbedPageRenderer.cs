@@ -10,9 +10,9 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
     /// <summary>
     /// Renders a <see cref="TabbedPage"/>. With the toolbar placed at the bottom, its view group
     /// holds a <see cref="BottomNavigationView"/> with one tab per child page; tapping a tab makes
-    /// that page current. A host creates it, calls <see cref="SetElement"/> and lays it out.
+    /// that page current. The platform creates it for the page and lays it out.
     /// </summary>
-    public class TabbedPageRenderer : ViewGroup, BottomNavigationView.IOnNavigationItemSelectedListener
+    public class TabbedPageRenderer : VisualElementRenderer<TabbedPage>, BottomNavigationView.IOnNavigationItemSelectedListener
     {
         private BottomNavigationView _bottomNavigationView;
 
@@ -23,28 +23,17 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
         {
         }
 
-        /// <summary>
-        /// The page rendered.
-        /// </summary>
-        public TabbedPage Element { get; private set; }
-
-        /// <summary>
-        /// The native view: the renderer itself.
-        /// </summary>
-        public ViewGroup ViewGroup => this;
-
-        /// <summary>
-        /// Renders <paramref name="element"/> (a TabbedPage).
-        /// </summary>
-        public void SetElement(VisualElement element)
+        /// <inheritdoc/>
+        protected override void OnElementChanged(ElementChangedEventArgs<TabbedPage> e)
         {
-            if (Element != null)
+            if (e.OldElement != null)
             {
-                Element.CurrentPageChanged -= OnCurrentPageChanged;
+                e.OldElement.CurrentPageChanged -= OnCurrentPageChanged;
+                e.OldElement.PagesChanged -= OnCurrentPageChanged;
             }
 
-            Element = (TabbedPage)element;
             Element.CurrentPageChanged += OnCurrentPageChanged;
+            Element.PagesChanged += OnCurrentPageChanged;
             if (_bottomNavigationView == null &&
                 PlatformConfiguration.AndroidSpecific.TabbedPage.GetToolbarPlacement(Element) == ToolbarPlacement.Bottom)
             {
