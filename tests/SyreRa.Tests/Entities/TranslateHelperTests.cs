@@ -1,4 +1,9 @@
 using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Resources;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Resources;
 using Xunit;
@@ -34,5 +39,28 @@ namespace SyreRa.Tests.Entities
         {
             Assert.Equal(expected, TranslateHelper.GetValue(CultureInfo.InvariantCulture, $"ErrorCodeTC{errorCode}"));
         }
+
+        /// <summary>
+        /// Every key that a XAML file's Translate extension or the code's GetTranslation("…") asks
+        /// for has its text.
+        /// </summary>
+        [Fact]
+        public void EveryKeyThePagesAndTheCodeUseHasItsText()
+        {
+            string root = Path.GetFullPath(Path.Combine(ThisFolder(), "..", "..", ".."));
+            var files = Directory.GetDirectories(root, "00?_*").SelectMany(part => Directory.GetFiles(part, "*.*", SearchOption.AllDirectories))
+                .Where(f => (f.EndsWith(".xaml") || f.EndsWith(".cs")) && !Regex.IsMatch(f, @"[\\/](obj|bin)[\\/]"));
+            var strings = new ResourceManager(typeof(SyreRa.Core.Entities.Resources.Strings.Resources));
+            var missing = from file in files
+                          from Match call in Regex.Matches(File.ReadAllText(file), @"\{\s*\w+:Translate\s+([^}]*)\}|(?:GetTranslation|TranslateExtension\.GetValue)\(\s*""([^""]+)""")
+                          let key = call.Groups[2].Success ? call.Groups[2].Value
+                              : call.Groups[1].Value.Split(',').Select(a => a.Split('=')).Where(a => a.Length == 1 || a[0].Trim() == "Key").Select(a => a.Last().Trim().Trim('\'')).FirstOrDefault()
+                          where key != null && strings.GetString(key, CultureInfo.InvariantCulture) == null
+                          select Path.GetFileName(file) + ": " + key;
+
+            Assert.Empty(missing.Distinct());
+        }
+
+        static string ThisFolder([CallerFilePath] string file = "") => Path.GetDirectoryName(file);
     }
 }

@@ -58,5 +58,13 @@ namespace SyreRa.Tests.UIEntities
 
             Assert.Equal(Text("MarkupConfigHasChanged"), message.Title);
         }
+
+        [Fact]
+        public void AScheduleCodeHasItsOwnTitleAndMessage()
+        {
+            var lost = _helper.GetSchedulingErrorMessage(-1423);
+
+            Assert.Equal((Text("ErrorCodeSCT-1423"), Text("ErrorCodeSC-1423")), (lost.Title, lost.Content));
+        }
     }
 }

@@ -7,6 +7,7 @@ using SyreRa.Api;
 using SyreRa.UI.Entities.PageModels.Auth;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.Auth;
+using Xamarin.Forms;
 using Xunit;
 using static SyreRa.Tests.Jobs.Auth.Poll;
 
@@ -55,8 +56,11 @@ namespace SyreRa.Tests.Jobs.Auth
             var page = await run.WaitForPageAsync<SignInPage>();
             var model = Vm<SignInPageViewModel>(page);
             Dialogs.Clear();
+            var switchButton = page.Descendants().OfType<Button>().Distinct().Single(b => b.Command == model.SwitchScreenContext);
+            Assert.Equal("Forgot password", switchButton.Text);
 
-            model.SwitchScreenContext.Execute(null);
+            AppRun.OnMain(() => ((IButtonController)switchButton).SendClicked());
+            await AppRun.Until(() => switchButton.Text == "Back to sign in", "The button's back-to-sign-in text");
             run.Type("resetEmailEntry", email);
             model.ResetPassword.Execute(null);
 
