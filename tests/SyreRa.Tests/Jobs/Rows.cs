@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace SyreRa.Tests.Jobs
+{
+    /// <summary>
+    /// A list's rows as the platform builds them: each item's cell made from the list's template,
+    /// and a tap on a row's own tap gesture.
+    /// </summary>
+    internal static class Rows
+    {
+        /// <summary>
+        /// The view of every row of the list, group by group where the list is grouped.
+        /// </summary>
+        public static List<View> Of(ListView list)
+        {
+            var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            var groups = list.IsGroupingEnabled ? Enumerable.Range(0, items.Count).Select(items.GetGroup) : new[] { items };
+            return groups.SelectMany(group => Enumerable.Range(0, group.Count).Select(i => ((ViewCell)group[i]).View)).ToList();
+        }
+
+        /// <summary>
+        /// Taps the row where the user's finger meets its tap gesture.
+        /// </summary>
+        public static void Tap(View row)
+        {
+            var target = row.Descendants().OfType<View>().Prepend(row).First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            AppRun.OnMain(() => target.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(target));
+        }
+    }
+}
