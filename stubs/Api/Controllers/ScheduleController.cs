@@ -41,7 +41,7 @@ namespace SyreRa.Api.Controllers
             {
                 c.Project(r.ProjectId);
                 List<JObject> tasks = Tasks(c, r.ProjectId);
-                JObject closest = tasks.LastOrDefault(t => Store.Int(t, "SequenceNumber") <= r.SequenceNumber) ?? tasks.FirstOrDefault();
+                JObject closest = tasks.LastOrDefault(t => Store.Int(t, "SequenceNumber") < r.SequenceNumber) ?? tasks.FirstOrDefault(t => Store.Int(t, "SequenceNumber") != r.SequenceNumber);
                 return closest == null ? new PublishedScheduleTaskBasicInfo() : BasicInfo(closest);
             });
 
@@ -65,6 +65,8 @@ namespace SyreRa.Api.Controllers
                 ScheduleTaskDetailItem detail = task.ToObject<ScheduleTaskDetailItem>();
                 detail.PublicNote ??= string.Empty;
                 detail.PrivateNote ??= string.Empty;
+                detail.PredecessorList ??= new List<ScheduleTaskPredecessor>();
+                detail.TaskAssignmentList ??= new List<TaskAssignment>();
                 UserPermissions permissions = c.Permissions;
                 detail.CanUpdateSchedulePermission = c.IsContractorUser && permissions.CanEditSchedules;
                 detail.CanMarkScheduleTasksCompletePermission = c.IsContractorUser && (permissions.CanEditSchedules || permissions.CanMarkScheduleTasksComplete)
@@ -98,19 +100,22 @@ namespace SyreRa.Api.Controllers
                 UserPermissions permissions = c.Permissions;
                 ScheduleTaskDetailItem task = r.ScheduleTask;
                 JObject stored = task == null ? null : Tasks(c, r.ProjectId).FirstOrDefault(t => Store.Int(t, "TaskOID") == task.TaskId);
-                var failed = new ScheduleTaskPublishOperationResult { ValidationError = true, ValidationErrorList = new int[0] };
-                if (task == null || !c.IsContractorUser) return failed;
+                // -2001 is any refusal without a code of its own; -1423 a user without the permission.
+                ScheduleTaskPublishOperationResult Failed(int code) => new ScheduleTaskPublishOperationResult { ValidationError = true, ValidationErrorList = new[] { code } };
+                if (task == null) return Failed(-2001);
+                if (!c.IsContractorUser) return Failed(-1423);
 
                 if (!permissions.CanEditSchedules)
                 {
                     // Marking complete only changes the percentage of an existing task.
-                    if (stored == null || !permissions.CanMarkScheduleTasksComplete) return failed;
+                    if (stored == null) return Failed(-2001);
+                    if (!permissions.CanMarkScheduleTasksComplete) return Failed(-1423);
                     stored["PercentComplete"] = task.PercentComplete;
                 }
                 else
                 {
                     if (task.WorkDays > 0) task.FinishDate = AddWorkDays(c, project, task.StartDate, task.WorkDays);
-                    if (task.FinishDate < task.StartDate) return failed;
+                    if (task.FinishDate < task.StartDate) return Failed(-2001);
                     if (stored == null)
                     {
                         List<JObject> tasks = Tasks(c, r.ProjectId);
@@ -134,6 +139,11 @@ namespace SyreRa.Api.Controllers
                         task.SequenceNumber = Store.Int(stored, "SequenceNumber");
                         task.PublishedDate = (DateTime?)stored["PublishedDate"] ?? default;
                     }
+
+                    // Links the app adds carry -1 until saved; they get the next free link ids.
+                    int linkId = c.Store.Where("scheduleTasks").SelectMany(t => t["PredecessorList"] as JArray ?? new JArray()).Select(p => Store.Int((JObject)p, "PredecessorId")).DefaultIfEmpty(0).Max();
+                    foreach (ScheduleTaskPredecessor link in task.PredecessorList?.Where(p => p.PredecessorId <= 0) ?? Enumerable.Empty<ScheduleTaskPredecessor>())
+                        link.PredecessorId = ++linkId;
 
                     JObject fields = JObject.FromObject(task);
                     foreach (string computed in new[] { "CanMarkScheduleTasksCompletePermission", "CanUpdateSchedulePermission", "CommentCount", "LatestComment", "ProjectStatus", "IsScheduleInDraftMode" })

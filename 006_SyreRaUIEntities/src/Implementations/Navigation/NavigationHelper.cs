@@ -437,7 +437,11 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
 
         public async Task PopModalAsync()
         {
-            await _mainPageNavigation.PopModalAsync();
+            // A page that NavigateModalAsync pushed onto the main navigation is popped from there.
+            if (_mainPageNavigation.ModalStack.Any())
+                await _mainPageNavigation.PopModalAsync();
+            else
+                await PopAsync(_mainPageNavigation);
         }
 
         public async Task PopAsync(INavigation navigation, bool isModal = false)

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
@@ -18,6 +19,7 @@ namespace SyreRa.Tests.Jobs.Schedule
             var details = await ScheduleTaskTests.DetailsAsync(run, "Drywall");
             details.NavigateToAddEditScheduleTask.Execute(null);
             var edit = await run.ModelAsync<AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
+            Assert.Equal("2 Electrical rough-in", edit.MoveAboveOrBelowTaskName);
 
             edit.NavigateToEditAssignees.Execute(null);
             var assignees = await run.ModelAsync<EditScheduleTaskAssigneesPage, EditScheduleTaskAssigneesPageViewModel>();
@@ -64,6 +66,30 @@ namespace SyreRa.Tests.Jobs.Schedule
             lead.SelectedLagLeadType = lead.PredecessorLagLeadSource[1];
             lead.UpdatePredecessor.Execute(null);
             await ScheduleOpen.Until(() => ScheduleTaskTests.Stored(run, 102)["PredecessorList"].Any(p => (int)p["FromTaskOId"] == 101 && (int)p["Lag"] == -1));
+        }
+
+        [Fact]
+        public async Task ALinkAddedToATaskWithoutPredecessorsGetsAnIdAndCanBeDeleted()
+        {
+            using var run = new AppRun(data => { ScheduleTaskTests.Dated(data); ((JObject)data["scheduleTasks"][2]).Remove("PredecessorList"); });
+            var details = await ScheduleTaskTests.DetailsAsync(run, "Drywall");
+            Assert.Empty(details.ScheduleTaskPredecessorDisplayList);
+            run.Tap("addPredecessorAction");
+            var add = await run.ModelAsync<NewAddScheduleTaskPredecessorPage, NewAddScheduleTaskPredecessorPageViewModel>();
+            await ScheduleOpen.Until(() => add.ScheduleTasksList.Any(t => t.FirstLabelText == "1 - Foundation"));
+            add.NavigateToEditPredecessor.Execute(add.ScheduleTasksList.First(t => t.FirstLabelText == "1 - Foundation"));
+            (await run.ModelAsync<NewEditScheduleTaskPredecessorPage, NewEditScheduleTaskPredecessorPageViewModel>()).UpdatePredecessor.Execute(null);
+            await ScheduleOpen.Until(() => ScheduleTaskTests.Stored(run, 102)["PredecessorList"]?.Any(p => (int)p["FromTaskOId"] == 100) == true);
+            Assert.True((int)ScheduleTaskTests.Stored(run, 102)["PredecessorList"][0]["PredecessorId"] > 0);
+
+            await run.WaitForPageAsync<NewScheduleTaskDetailsPage>();
+            await ScheduleOpen.Until(() => details.ScheduleTaskPredecessorDisplayList.Count == 1 && !details.IsBusy);
+            details.NavigateToEditPredecessor.Execute(details.ScheduleTaskPredecessorDisplayList.Single());
+            var edit = await run.ModelAsync<NewEditScheduleTaskPredecessorPage, NewEditScheduleTaskPredecessorPageViewModel>();
+            Assert.True(edit.IsDeletePredecessorButtonVisible);
+            ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Answers.Enqueue(true);
+            run.Tap("deletePredecessorAction");
+            await ScheduleOpen.Until(() => !ScheduleTaskTests.Stored(run, 102)["PredecessorList"].Any());
         }
 
         [Fact]

@@ -39,7 +39,16 @@ namespace SyreRa.Tests.Jobs.Schedule
         /// </summary>
         internal static async Task<NewScheduleTaskDetailsPageViewModel> DetailsAsync(AppRun run, string name, string email = "dana@harborline.example", string password = "build-it")
         {
-            var tabs = (MainTabPage)await run.SignInAsync<MainTabPage>(email, password);
+            await run.SignInAsync<MainTabPage>(email, password);
+            return await OpenDetailsAsync(run, name);
+        }
+
+        /// <summary>
+        /// From the tasks tab of the signed-in app, opens the details of a schedule task.
+        /// </summary>
+        internal static async Task<NewScheduleTaskDetailsPageViewModel> OpenDetailsAsync(AppRun run, string name)
+        {
+            var tabs = await run.WaitForPageAsync<MainTabPage>();
             await ScheduleOpen.Until(() => tabs.Children.Any(p => p is NavigationPage { RootPage: TasksPage }));
             tabs.CurrentPage = tabs.Children.First(p => p is NavigationPage { RootPage: TasksPage });
             var tasks = await run.ModelAsync<TasksPage, TasksPageViewModel>();
@@ -97,6 +106,36 @@ namespace SyreRa.Tests.Jobs.Schedule
             edit.SaveScheduleTask.Execute(null);
             await ScheduleOpen.Until(() => (string)Stored(run, 102)["TaskName"] == "Drywall and tape");
             Assert.Equal(6, (int)Stored(run, 102)["WorkDays"]);
+        }
+
+        [Fact]
+        public async Task AProgressSetOnTheSliderIsSavedAndReadBack()
+        {
+            using var run = new AppRun(Dated);
+            await DetailsAsync(run, "Drywall");
+            AppRun.OnMain(() => ((Slider)run.Find("percentCompleteSlider")).Value = 40);
+            run.Tap("updateTaskProgressAction");
+            await ScheduleOpen.Until(() => (int)Stored(run, 102)["PercentComplete"] == 40);
+
+            run.Relaunch();
+            var details = await OpenDetailsAsync(run, "Drywall");
+            Assert.Equal(40, details.PercentComplete);
+            Assert.Equal("40%", ((Label)run.Find("percentCompleteDisplay")).Text);
+        }
+
+        [Fact]
+        public async Task AnEditRefusedForALostPermissionShowsTheMessageOfItsCode()
+        {
+            using var run = new AppRun(Dated);
+            await DetailsAsync(run, "Drywall");
+            run.Tap("editScheduleTaskAction");
+            var edit = await run.ModelAsync<AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
+            run.Server.Services.GetRequiredService<Store>().Find("users", "UserOId", 1)["Permissions"] = new JObject();
+
+            edit.TaskName = "Drywall and tape";
+            edit.SaveScheduleTask.Execute(null);
+            await ScheduleOpen.Until(() => ((UserDialogs)UserDialogs.Instance).Shown.Contains("Schedule permission lost: You may no longer update this schedule."));
+            Assert.Equal("Drywall", (string)Stored(run, 102)["TaskName"]);
         }
     }
 }

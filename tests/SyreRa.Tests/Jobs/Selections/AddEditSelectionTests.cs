@@ -72,6 +72,19 @@ namespace SyreRa.Tests.Jobs.Selections
             Assert.Equal(135m, costLine.CostLineDisplayModel.TotalCostLineAmount);
         }
 
+        [Fact]
+        public async Task AMarginIsPricedOnTheMarkedUpCost()
+        {
+            using var run = new AppRun(SelectionRun.AddEstimateColumns);
+            var costLine = await run.OpenCostLineAsync(await run.OpenSelectionEditorAsync());
+            costLine.PickCostType("Labor");
+            costLine.CostLineDisplayModel.UnitCost = 100;
+
+            costLine.CostLineDisplayModel.MarkupMarginAndTaxDisplayList[1].PercentageRate = 25m;
+
+            Assert.Equal(160m, costLine.CostLineDisplayModel.TotalCostLineAmount);
+        }
+
         [Theory]
         [InlineData("name", "-1623")]
         [InlineData("category", "-1624")]

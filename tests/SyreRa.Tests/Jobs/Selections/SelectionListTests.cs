@@ -1,10 +1,13 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Tests.Jobs.Financials;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
 using SyreRa.UI.Pages.MainTabs.Projects.Selections;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.Selections
@@ -36,6 +39,43 @@ namespace SyreRa.Tests.Jobs.Selections
             await FinancialsRun.Until(() => option.SelectionOptionDetailsDisplayModel != null);
             Assert.Equal("Matte black set", option.SelectionOptionDetailsDisplayModel.Description);
         }
+        [Fact]
+        public async Task EachSelectionShowsItsFilesAndPricedOptionsWithTheChosenOneAndBackReturnsToTheList()
+        {
+            using var run = new AppRun(data =>
+            {
+                foreach (var (id, selection, name) in new[] { (50, 1, "fixture-spec.pdf"), (51, 2, "slab-sample.pdf") })
+                    ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = id, ProjectId = 10, AssociationId = selection, FileAssociationType = "Selection", UserOId = 1, FileAttachmentName = name,
+                        FileAttachmentUrl = $"files/{id}/{name}", IsPhoto = false, UploadDate = "2026-12-02T09:00:00", ClientUserFileVisibilityType = "On", PartnerUserFileVisibilityType = "Off" }));
+            });
+            await run.OpenFeatureAsync("dana@harborline.example", "build-it", "Park Residence", MenuItemType.Selections);
+            var list = await run.ModelAsync<SpecAndSelectionsPage, SpecAndSelectionsPageViewModel>();
+            await FinancialsRun.Until(() => list.AccordionItems?.Count == 2);
+
+            foreach (var (category, file, options) in new[] { (0, "fixture-spec.pdf", "Brushed nickel set $2,200.00 -|Matte black set $2,750.00 -"), (1, "slab-sample.pdf", "Quartz, 3cm $6,400.00 chosen") })
+            {
+                list.NavigateToSelectionDetails.Execute(list.AccordionItems[category].Leaves[0]);
+                var page = await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
+                await FinancialsRun.Until(() => Rows(page, "fileAttachmentAction").Any());
+                Assert.Equal(new[] { file }, Rows(page, "fileAttachmentAction").Select(r => r.PrimaryText));
+                Assert.Equal(options, string.Join("|", Rows(page, "selectionOptionAction").Where(r => r.DecorationText != null)
+                    .Select(r => $"{r.SecondaryText} {r.DecorationText} {(string.IsNullOrEmpty(r.RightImageSource) ? "-" : "chosen")}")));
+
+                run.Tap("backAction");
+                await FinancialsRun.Until(() => run.CurrentPage is SpecAndSelectionsPage);
+            }
+        }
+
+        /// <summary>
+        /// The rows the page shows under the given automation id (its templated views reach some
+        /// more than once).
+        /// </summary>
+        static IEnumerable<DefaultTwoRowDisplay> Rows(Element root, string automationId) => Matches(root, automationId).Distinct();
+
+        static IEnumerable<DefaultTwoRowDisplay> Matches(Element root, string automationId) =>
+            (root as DefaultTwoRowDisplay)?.AutomationId == automationId ? new[] { (DefaultTwoRowDisplay)root }
+            : ((IElementController)root).LogicalChildren.SelectMany(child => Matches(child, automationId));
+
         [Fact]
         public async Task ASearchMatchingNothingShowsNoResultsAndCancellingItBringsTheCategoriesBack()
         {

@@ -400,14 +400,14 @@ namespace SyreRa.UI.Entities.DisplayModels.Projects.SpecsAndSelections
                                                    .Sum(x => x.TotalEstimateUserColumnAmount);
                             // Despite the name, this sums every percentage margin in the list, not
                             // only earlier ones. Margins of 10% and 5% on 100 give 100/0.85 × 10%
-                            // ≈ 11.76 and 5.88. Rates that sum to 100 make the denominator zero
-                            // and the division throws.
+                            // ≈ 11.76 and 5.88. Rates that sum to 100 price nothing here; the
+                            // save refuses them (-1605).
                             var sumOfPercentageMarginsBefore = allMarginsAndTaxes
                                 .Where(x => x.MarkupMarginCalculationType == MarkupMarginType.MarginPercentage && !x.IsFixedAmountSelected)
                                 .Sum(x => x.PercentageRate);
                             var denominator = (100.0m - sumOfPercentageMarginsBefore) * 0.01m;
 
-                            currEstimateUserColumn.TotalEstimateUserColumnAmount = (finalMarkups / denominator) * currEstimateUserColumn.PercentageRate * 0.01m;
+                            currEstimateUserColumn.TotalEstimateUserColumnAmount = denominator == 0 ? 0 : (finalMarkups / denominator) * currEstimateUserColumn.PercentageRate * 0.01m;
                             sumMarginsAmount += currEstimateUserColumn.TotalEstimateUserColumnAmount;
                             break;
 

@@ -22,7 +22,8 @@ namespace SyreRa.Core.Entities.Enums.MainTabs.Projects.Financials
         MarkupPercentage = 8,
         MarkupPercentageInReverse = 9,
         None = 10,
-        Percentage = 11,
+        // The -1605 margin check names the margin percentage column type so.
+        Percentage = MarginPercentage,
         TaxPercentage = 12
     }
 }
