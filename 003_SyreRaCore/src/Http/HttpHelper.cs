@@ -275,10 +275,11 @@ namespace SyreRa.Core.Http
 
                 string token = returnedTokenHeader.Value.FirstOrDefault();
 
-                if (token.IsBlank()) return result;
+                // With no signed-in user (after sign-out) there is no stored token to replace.
+                if (token.IsBlank() || userData.IsNull()) return result;
 
                 // When the server returns a new token it replaces the stored one, so later
-                // requests send the latest token. userData is not checked for null here.
+                // requests send the latest token.
                 userData.ValidationToken = token;
                 _userDataHelper.UpdateUserData(userData);
 

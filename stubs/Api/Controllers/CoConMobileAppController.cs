@@ -118,8 +118,9 @@ namespace SyreRa.Api.Controllers
             app.Post<RegisterDeviceRequest>(C + "UnregisterDevice", (r, c) =>
             {
                 var devices = c.Store.Items("devices").Where(d => Store.Int((JObject)d, "UserId") == c.UserId && (string)d["MobileDevicePNSToken"] == r.MobileDevicePNSToken).ToList();
+                // A device the server doesn't hold leaves nothing to remove: that is done too.
                 devices.ForEach(d => d.Remove());
-                return devices.Any() ? Replies.Ok(c.UserId) : Replies.Failed();
+                return Replies.Ok(c.UserId);
             });
 
             #endregion

@@ -318,10 +318,11 @@ namespace SyreRa.UI.Entities.PageModels.Auth
                 // If the user is connected to the internet, but the site is in maintenance mode
                 // the app will navigate to the Maintenance page without checking the version number
                 var isInMaintenanceMode = await IsSiteUnderMaintenanceMode();
-                // The maintenance check handles its own navigation, so returning here skips the
-                // version check entirely.
+                // Returning here skips the version check entirely.
                 if (isInMaintenanceMode)
                 {
+                    NavigationHelper.SendDataToModel<IExtendedSplashScreenViewModel, IMaintenancePageViewModel>(GetTranslation("MaintenanceText"));
+                    NavigationHelper.SetMainPage<IMaintenancePageViewModel>(Application.Current, false, null, true);
                     return;
                 }
 

@@ -83,5 +83,53 @@ namespace SyreRa.Tests.Jobs.Auth
             run.Relaunch();
             await run.WaitForPageAsync<SignInPage>();
         }
+
+        [Fact]
+        public async Task AfterSignOutAnotherUserSignsInWithoutARestart()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            (await SettingsAsync(run)).SignOut.Execute(null);
+
+            await run.SignInAsync<MainTabPage>("sam@harborline.example", "field-day");
+            Assert.Equal(2, CoreInitializer.Container.Resolve<IPersistedDataWrapper>().GetAuthData().UserId);
+        }
+
+        [Fact]
+        public async Task ASecondSignOutOnADeviceWithoutAPushTokenReachesSignIn()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("sam@harborline.example", "field-day");
+            (await SettingsAsync(run)).SignOut.Execute(null);
+            await run.SignInAsync<MainTabPage>("sam@harborline.example", "field-day");
+
+            (await SettingsAsync(run)).SignOut.Execute(null);
+            await run.WaitForPageAsync<SignInPage>();
+            Assert.Null(CoreInitializer.Container.Resolve<IPersistedDataWrapper>().GetAuthData());
+        }
+
+        [Fact]
+        public async Task TheSignInPageUnderMaintenanceShowsTheMaintenancePage()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            var settings = await SettingsAsync(run);
+            run.Server.Services.GetRequiredService<Store>().SetValue("maintenance", true);
+
+            settings.SignOut.Execute(null);
+            var page = await run.WaitForPageAsync<MaintenancePage>();
+            Assert.Equal(T("MaintenanceText"), Vm<MaintenancePageViewModel>(page).Message);
+        }
+
+        /// <summary>
+        /// Opens the settings tab of the main tabs on screen.
+        /// </summary>
+        private static async Task<AppSettingsPageViewModel> SettingsAsync(AppRun run)
+        {
+            var tabs = await run.WaitForPageAsync<MainTabPage>();
+            await Until(() => tabs.Children.Count > 0 && tabs.Children.Count == tabs.Model.TabPageNames.Count, "tabs");
+            tabs.CurrentPage = tabs.Children.Last();
+            return Vm<AppSettingsPageViewModel>(await run.WaitForPageAsync<AppSettingsPage>());
+        }
     }
 }
