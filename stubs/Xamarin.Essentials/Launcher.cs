@@ -1,4 +1,5 @@
-// Stand-in for Xamarin.Essentials.Launcher: records each address the app asks to open.
+// Stand-in for Xamarin.Essentials.Launcher: records each address the app asks to open and opens it
+// in another app on the device.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -16,7 +17,7 @@ namespace Xamarin.Essentials
         public static List<Uri> Opened { get; } = new List<Uri>();
 
         /// <summary>
-        /// Opens the address.
+        /// Opens the address in the app that shows it (the dialer, mail, the browser).
         /// </summary>
         public static Task OpenAsync(Uri uri)
         {
@@ -24,6 +25,9 @@ namespace Xamarin.Essentials
             {
                 Opened.Add(uri);
             }
+
+            Platform.AppContext.StartActivity(new global::Android.Content.Intent(global::Android.Content.Intent.ActionView, global::Android.Net.Uri.Parse(uri.OriginalString))
+                .SetFlags(global::Android.Content.ActivityFlags.NewTask));
 
             return Task.CompletedTask;
         }

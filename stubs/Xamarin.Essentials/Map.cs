@@ -1,4 +1,6 @@
-// Stand-in for Xamarin.Essentials.Map: records each place the app asks the maps app to show.
+// Stand-in for Xamarin.Essentials.Map: records each place the app asks the maps app to show and
+// opens the maps app on the device.
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -23,6 +25,9 @@ namespace Xamarin.Essentials
             {
                 Opened.Add(new Location(latitude, longitude));
             }
+
+            Platform.AppContext.StartActivity(new global::Android.Content.Intent(global::Android.Content.Intent.ActionView,
+                global::Android.Net.Uri.Parse(FormattableString.Invariant($"geo:{latitude},{longitude}"))).SetFlags(global::Android.Content.ActivityFlags.NewTask));
 
             return Task.CompletedTask;
         }

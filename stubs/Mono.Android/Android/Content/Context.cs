@@ -98,11 +98,13 @@ namespace Android.Content
 
         /// <summary>
         /// Starts the activity <paramref name="intent"/> names: the intent is kept in
-        /// <see cref="StartedActivities"/>; this host runs no other activity by itself.
+        /// <see cref="StartedActivities"/> and the activity comes in front of the one on screen
+        /// (<see cref="Activity.Cover"/>); this host runs no other activity by itself.
         /// </summary>
         public virtual void StartActivity(Intent intent)
         {
             StartedActivities.Add(intent);
+            Activity.Cover(intent);
         }
 
         /// <summary>

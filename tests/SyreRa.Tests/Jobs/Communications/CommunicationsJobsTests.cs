@@ -142,6 +142,24 @@ namespace SyreRa.Tests.Jobs.Communications
             Assert.Empty(thread.Images);
         }
 
+        [Fact]
+        public async Task AfterACameraPhotoIsPostedTheNextThreadOpenedShowsItsOwnComments()
+        {
+            using var run = new AppRun();
+            var thread = await OpenMessagesThreadAsync(run);
+            TakePhoto(thread);
+            await WaitAsync(() => thread.Images.Count == 1);
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(thread).Length == 3);
+
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            var conversations = Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
+            conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.PublishedTask));
+            var other = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
+
+            await WaitAsync(() => Texts(other).SequenceEqual(new[] { "Panel upgrade needs the utility shut-off scheduled." }));
+        }
+
         [Theory]
         [InlineData("", false, false)]
         [InlineData("   ", false, false)]

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
+using SyreRa.UI.Pages.MainTabs;
 using SyreRa.UI.Pages.MainTabs.Contacts;
 using Xamarin.Essentials;
 using SyreRa.Tests.Jobs.Settings;
@@ -54,6 +55,23 @@ namespace SyreRa.Tests.Jobs.Contacts
             (answer == "Call" ? details.ShowPhoneLongPressMenu : details.ShowEmailLongPressMenu).Execute(value);
 
             Assert.StartsWith(opened, Launcher.Opened.Last().ToString());
+        }
+
+        [Fact]
+        public async Task AfterACallTheNextContactOpenedShowsItsOwnDetails()
+        {
+            using var run = new AppRun(OpenContacts.WithLeads);
+            var details = await OpenContacts.DetailsAsync(run, "Hale");
+            ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Call");
+            details.ShowPhoneLongPressMenu.Execute("503-555-0142");
+
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            var list = await run.PageAsync<ContactsPage, ContactsPageViewModel>();
+            list.ItemSelected.Execute(list.Contacts.SelectMany(g => g).First(c => c.LastName == "Park"));
+            var park = await run.PageAsync<ContactDetailsPage, ContactDetailsPageViewModel>();
+
+            await AppRun.Until(() => park.CurrentContact.PrimaryEmail == "lee.client@mail.example" && park.LoadCompleted, "Park's details");
+            Assert.DoesNotContain(park.DisplayList.SelectMany(g => g), i => i.PrimaryText == "Site walk for ADU");
         }
     }
 }

@@ -8,7 +8,8 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>
     /// Hosts a Xamarin.Forms application and ties it to the activity's lifecycle, as the platform
     /// does: the first start sends the app's OnStart, a later start OnResume, a stop OnSleep; while
-    /// resumed the activity shows the app's pages (Appearing/Disappearing follow navigation).
+    /// resumed the activity shows the app's pages (Appearing/Disappearing follow navigation, and
+    /// the pages on screen disappear when it pauses).
     /// </summary>
     public class FormsAppCompatActivity : Activity
     {
@@ -69,6 +70,13 @@ namespace Xamarin.Forms.Platform.Android
         {
             base.OnResume();
             _presenter?.Attach();
+        }
+
+        /// <inheritdoc/>
+        protected override void OnPause()
+        {
+            _presenter?.Hide();
+            base.OnPause();
         }
 
         /// <inheritdoc/>

@@ -42,12 +42,20 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
+        /// The activity left the front: the pages disappear until it is attached again.
+        /// </summary>
+        public void Hide()
+        {
+            _attached = false;
+            Refresh();
+        }
+
+        /// <summary>
         /// The window is gone: the pages disappear and later changes are ignored.
         /// </summary>
         public void Detach()
         {
-            _attached = false;
-            Refresh();
+            Hide();
             _application.PropertyChanged -= OnApplicationPropertyChanged;
             _application.ModalPushed -= OnModalPushed;
             _application.ModalPopped -= OnModalPopped;
