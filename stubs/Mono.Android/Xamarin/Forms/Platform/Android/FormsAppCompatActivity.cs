@@ -9,7 +9,7 @@ namespace Xamarin.Forms.Platform.Android
     /// Hosts a Xamarin.Forms application and ties it to the activity's lifecycle, as the platform
     /// does: the first start sends the app's OnStart, a later start OnResume, a stop OnSleep; while
     /// resumed the activity shows the app's pages (Appearing/Disappearing follow navigation, and
-    /// the pages on screen disappear when it pauses).
+    /// the pages on screen disappear when it stops, after the app's OnSleep).
     /// </summary>
     public class FormsAppCompatActivity : Activity
     {
@@ -73,17 +73,11 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <inheritdoc/>
-        protected override void OnPause()
-        {
-            _presenter?.Hide();
-            base.OnPause();
-        }
-
-        /// <inheritdoc/>
         protected override void OnStop()
         {
             base.OnStop();
             _application?.SendSleep();
+            _presenter?.Hide();
         }
 
         /// <inheritdoc/>
