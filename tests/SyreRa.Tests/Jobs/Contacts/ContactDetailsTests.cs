@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
+using SyreRa.UI.Pages.MainTabs;
 using SyreRa.UI.Pages.MainTabs.Contacts;
 using Android.Widget;
 using Xamarin.Essentials;
@@ -91,6 +92,23 @@ namespace SyreRa.Tests.Jobs.Contacts
 
             await AppRun.Until(() => Launcher.Opened.Count > launched, "The long press");
             Assert.StartsWith(opened, Launcher.Opened.Last().ToString());
+        }
+
+        [Fact]
+        public async Task AfterACallTheNextContactOpenedShowsItsOwnDetails()
+        {
+            using var run = new AppRun(OpenContacts.WithLeads);
+            var details = await OpenContacts.DetailsAsync(run, "Hale");
+            ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Call");
+            details.ShowPhoneLongPressMenu.Execute("503-555-0142");
+
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            var list = await run.PageAsync<ContactsPage, ContactsPageViewModel>();
+            list.ItemSelected.Execute(list.Contacts.SelectMany(g => g).First(c => c.LastName == "Park"));
+            var park = await run.PageAsync<ContactDetailsPage, ContactDetailsPageViewModel>();
+
+            await AppRun.Until(() => park.CurrentContact.PrimaryEmail == "lee.client@mail.example" && park.LoadCompleted, "Park's details");
+            Assert.DoesNotContain(park.DisplayList.SelectMany(g => g), i => i.PrimaryText == "Site walk for ADU");
         }
     }
 }
