@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SyreRa.Components.Chat
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CommentDisplay : ContentView
 	{
 		public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(int), typeof(ItemsView), 12, propertyChanged: OnFontSizePropertyChanged);
@@ -81,11 +80,6 @@ namespace SyreRa.Components.Chat
 				SetValue(FontSizeProperty, value);
 				OnPropertyChanged();
 			}
-		}
-
-		public CommentDisplay()
-		{
-			InitializeComponent();
 		}
 
 		/// <summary>

@@ -51,23 +51,6 @@ namespace SyreRa.Components.Chat
         /// </summary>
         public static readonly BindableProperty UserDateFormatProperty = BindableProperty.Create(nameof(UserDateFormat), typeof(DateFormat), typeof(CommentDisplay), DateFormat.International, BindingMode.OneWay, propertyChanged: OnUserDateFormatChanged);
 
-        public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(int), typeof(CommentDisplay), 12, propertyChanged: OnFontSizePropertyChanged);
-
-        /// <summary>
-        /// Defaults to false.
-        /// </summary>
-        public static readonly BindableProperty ToggleVisibilityActionEnabledProperty = BindableProperty.Create(nameof(ToggleVisibilityActionEnabled), typeof(bool), typeof(CommentDisplay), false);
-
-        /// <summary>
-        /// Defaults to true, so question and answer marks show unless a caller turns them off.
-        /// </summary>
-        public static readonly BindableProperty ShowQuestionAnswerProperty = BindableProperty.Create(nameof(ShowQuestionAnswer), typeof(bool), typeof(CommentDisplay), true);
-
-        /// <summary>
-        /// Defaults to false.
-        /// </summary>
-        public static readonly BindableProperty ShowFilesOnlyProperty = BindableProperty.Create(nameof(ShowFilesOnly), typeof(bool), typeof(CommentDisplay), false);
-
         #endregion Bindable Properties
     }
 }

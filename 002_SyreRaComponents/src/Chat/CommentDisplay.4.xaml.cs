@@ -6,14 +6,13 @@ using RoundedImage = SyreRa.Components.Image.RoundedImage;
 namespace SyreRa.Components.Chat
 {
     [XamlFilePath("Chat\\CommentDisplay.xaml")]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CommentDisplay : ContentView
     {
         /// <summary>
         /// Builds one list cell per attachment; bindings resolve against the cell's BindingContext,
         /// so each item needs FileAttachmentUrl, IsPhoto, ThumbNailFileUrl and FileAttachmentName.
         /// </summary>
-        private ViewCell CreateAttachmentCell()
+        private ViewCell LoadReceivedMessageImageTemplate()
         {
             var root = new Grid
             {

@@ -49,52 +49,6 @@ namespace SyreRa.Components.Chat
             set => SetValue(UserDateFormatProperty, value);
         }
 
-        public bool ToggleVisibilityActionEnabled
-        {
-            // Bindings and XAML write through SetValue directly, so the extra OnPropertyChanged in
-            // these setters runs only when code assigns the property itself.
-            get => (bool)GetValue(ToggleVisibilityActionEnabledProperty);
-            set
-            {
-                SetValue(ToggleVisibilityActionEnabledProperty, value);
-                OnPropertyChanged();
-            }
-        }
-
-        public bool ShowQuestionAnswer
-        {
-            get => (bool)GetValue(ShowQuestionAnswerProperty);
-            set
-            {
-                SetValue(ShowQuestionAnswerProperty, value);
-                OnPropertyChanged();
-            }
-        }
-
-        public bool ShowFilesOnly
-        {
-            get => (bool)GetValue(ShowFilesOnlyProperty);
-            set
-            {
-                SetValue(ShowFilesOnlyProperty, value);
-                OnPropertyChanged();
-            }
-        }
-
-        public int FontSize
-        {
-            get => (int)GetValue(FontSizeProperty);
-            set
-            {
-                SetValue(FontSizeProperty, value);
-                OnPropertyChanged();
-            }
-        }
-
-        private static void OnFontSizePropertyChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-        }
-
         /// <summary>
         /// Keeps UserDateFormatLabel in step with UserDateFormat, so a change that arrives through
         /// a binding also updates the label.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -6,6 +7,9 @@ using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
 using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
+using SyreRa.Components.Chat;
+using SyreRa.Components.Labels;
+using SyreRa.Components.Layouts;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
@@ -13,6 +17,7 @@ using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Communications;
 using SyreRa.UI.Pages.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Pages.MainTabs.Communications.NewMessage;
@@ -86,7 +91,7 @@ namespace SyreRa.Tests.Jobs.Communications
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
 
             Assert.Equal("Park Residence", thread.PageTitle);
-            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(thread));
+            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(run));
         }
 
         [Theory]
@@ -128,18 +133,42 @@ namespace SyreRa.Tests.Jobs.Communications
         {
             using var run = new AppRun();
             var thread = await OpenMessagesThreadAsync(run);
-            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(thread));
+            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(run));
 
             TakePhoto(thread);
             thread.MessageText = "Drywall starts Monday.";
             thread.SendNewMessage.Execute(null);
-            await WaitAsync(() => Texts(thread).Length == 3);
+            await WaitAsync(() => Texts(run).Length == 3);
 
             var posted = thread.Comments.SelectMany(g => g).Last();
             Assert.Equal("Drywall starts Monday.", posted.CommentText);
             Assert.Single(posted.FileAttachmentList);
             Assert.True(string.IsNullOrEmpty(thread.MessageText));
             Assert.Empty(thread.Images);
+        }
+
+        [Fact]
+        public async Task EachBubbleShowsItsAuthorTimeAndAttachmentsWhichOpen()
+        {
+            using var run = new AppRun(data => Comments(data)[1]["FileAttachmentList"] = new JArray(
+                new JObject { ["FileAttachmentName"] = "framing-east.jpg", ["FileAttachmentUrl"] = "files/1/framing-east.jpg", ["IsPhoto"] = true },
+                new JObject { ["FileAttachmentName"] = "plans-rev3.pdf", ["FileAttachmentUrl"] = "files/2/plans-rev3.pdf" }));
+            await OpenMessagesThreadAsync(run);
+            var bubbles = Bubbles(run);
+
+            Assert.True(((View)Part(bubbles[0], "userDisplayNameDisplay")).IsVisible && !((View)Part(bubbles[0], "otherUserDisplayNameDisplay")).IsVisible);
+            Assert.Equal("Lee Park", ((Label)Part(bubbles[1], "otherUserDisplayNameDisplay")).Text);
+            Assert.Equal(new[] { "9:15 AM", "12:40 PM" }, bubbles.Select(b => ((Label)Part(b, "commentTimeDisplay")).Text));
+            var attachments = AllOf(bubbles[1]).OfType<ItemsStack>().Single().Children;
+            Assert.Equal(2, attachments.Count);
+
+            var downloads = global::Android.App.DownloadManager.Enqueued;
+            downloads.Clear();
+            AppRun.OnMain(() => ((TapGestureRecognizer)attachments[1].GestureRecognizers.Last()).SendTapped(attachments[1]));
+            await WaitAsync(() => downloads.Any());
+            Assert.Equal("plans-rev3.pdf", downloads.Single().DestinationSubPath);
+            AppRun.OnMain(() => ((TapGestureRecognizer)attachments[0].GestureRecognizers.Last()).SendTapped(attachments[0]));
+            await run.WaitForPageAsync<ImagesCarouselPage>();
         }
 
         [Theory]
@@ -210,10 +239,10 @@ namespace SyreRa.Tests.Jobs.Communications
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
             thread.MessageText = "Measured on Tuesday.";
             thread.SendNewMessage.Execute(null);
-            await WaitAsync(() => Texts(thread).Length == 1);
+            await WaitAsync(() => Texts(run).Length == 1);
 
             Assert.Equal("Measure cabinets", thread.PageTitle);
-            Assert.Equal(new[] { "Measured on Tuesday." }, Texts(thread));
+            Assert.Equal(new[] { "Measured on Tuesday." }, Texts(run));
         }
 
         [Fact]
@@ -245,9 +274,9 @@ namespace SyreRa.Tests.Jobs.Communications
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
             thread.MessageText = "March works for us.";
             thread.SendNewMessage.Execute(null);
-            await WaitAsync(() => Texts(thread).Length == 2);
+            await WaitAsync(() => Texts(run).Length == 2);
 
-            Assert.Equal(new[] { "Can you start in March?", "March works for us." }, Texts(thread));
+            Assert.Equal(new[] { "Can you start in March?", "March works for us." }, Texts(run));
         }
 
         [Fact]
@@ -255,7 +284,7 @@ namespace SyreRa.Tests.Jobs.Communications
         {
             using var run = new AppRun();
             var thread = await OpenMessagesThreadAsync(run);
-            thread.NavigateToCommentVisibility.Execute(thread.Comments.SelectMany(g => g).First());
+            TapBadge(run);
             var visibility = Model<CommentVisibilityPageViewModel>(await SettleAsync<CommentVisibilityPage>(run));
             Assert.True(visibility.ClientMessageVisibility);
 
@@ -277,7 +306,7 @@ namespace SyreRa.Tests.Jobs.Communications
         {
             using var run = new AppRun();
             var thread = await OpenMessagesThreadAsync(run);
-            thread.NavigateToCommentVisibility.Execute(thread.Comments.SelectMany(g => g).First());
+            TapBadge(run);
             var visibility = Model<CommentVisibilityPageViewModel>(await SettleAsync<CommentVisibilityPage>(run));
             Assert.True(visibility.IsMoveCommentButtonVisible);
 
@@ -287,9 +316,9 @@ namespace SyreRa.Tests.Jobs.Communications
             var topics = Model<CommunicationSelectableItemsPageViewModel>(await SettleAsync<CommunicationSelectableItemsPage>(run));
             topics.NavigateToConversation.Execute(topics.CommunicationItems.Single(i => i.ItemName == "Order window trim"));
             await SettleAsync<ConversationThreadPage>(run);
-            await WaitAsync(() => thread.PageTitle == "Order window trim" && Texts(thread).Length == 1);
+            await WaitAsync(() => thread.PageTitle == "Order window trim" && Texts(run).Length == 1);
 
-            Assert.Equal(new[] { "Framing inspection passed this morning." }, Texts(thread));
+            Assert.Equal(new[] { "Framing inspection passed this morning." }, Texts(run));
             Assert.Equal((int)CommentType.ToDo, (int)Stored(run, "comments", "CommentOId", 1)["CommentTypeId"]);
         }
 
@@ -316,7 +345,32 @@ namespace SyreRa.Tests.Jobs.Communications
 
         private static T Model<T>(Page page) => (T)page.BindingContext;
 
-        private static string[] Texts(ConversationThreadPageViewModel thread) => thread.Comments.SelectMany(g => g).Select(c => c.CommentText).ToArray();
+        /// <summary>
+        /// The comment bubbles of the thread on screen, one per row of its list, as the list's
+        /// template makes them.
+        /// </summary>
+        private static CommentDisplay[] Bubbles(AppRun run)
+        {
+            var rows = ((ITemplatedItemsView<Cell>)run.Find("commentsList")).TemplatedItems;
+            return Enumerable.Range(0, rows.Count).Select(rows.GetGroup)
+                .SelectMany(group => Enumerable.Range(0, group.Count).Select(i => (CommentDisplay)((ViewCell)group[i]).View)).ToArray();
+        }
+
+        private static string[] Texts(AppRun run) => Bubbles(run).Select(b => ((ChatTextLabel)Part(b, "commentTextDisplay")).ChatText).ToArray();
+
+        private static Element Part(Element root, string automationId) => AllOf(root).First(e => e.AutomationId == automationId);
+
+        private static IEnumerable<Element> AllOf(Element root) => ((IElementController)root).LogicalChildren.SelectMany(AllOf).Prepend(root);
+
+        /// <summary>
+        /// Taps the visibility badge of the thread's first bubble.
+        /// </summary>
+        private static void TapBadge(AppRun run)
+        {
+            var badge = (View)Part(Bubbles(run)[0], "toggleVisibilityAction");
+            Assert.True(badge.IsVisible);
+            AppRun.OnMain(() => ((TapGestureRecognizer)badge.GestureRecognizers[0]).SendTapped(badge));
+        }
 
         /// <summary>
         /// Takes a photo with the camera (a small file) through the thread's picture action sheet.
