@@ -302,24 +302,30 @@ namespace SyreRa.Tests.Jobs.Communications
         }
 
         [Fact]
-        public async Task ACommentIsMovedToATodoAndTheThreadShowsItThere()
+        public async Task ACommentIsMovedToATodoAndAReplyThereLandsInTheTodo()
         {
             using var run = new AppRun();
-            var thread = await OpenMessagesThreadAsync(run);
-            TapBadge(run);
-            var visibility = Model<CommentVisibilityPageViewModel>(await SettleAsync<CommentVisibilityPage>(run));
-            Assert.True(visibility.IsMoveCommentButtonVisible);
-
-            visibility.NavigateToMoveComment.Execute(null);
-            var move = Model<MoveCommentTopicPageViewModel>(await SettleAsync<MoveCommentTopicPage>(run));
-            move.NavigateToMoreConversations.Execute(ItemType.To_Dos);
-            var topics = Model<CommunicationSelectableItemsPageViewModel>(await SettleAsync<CommunicationSelectableItemsPage>(run));
-            topics.NavigateToConversation.Execute(topics.CommunicationItems.Single(i => i.ItemName == "Order window trim"));
-            await SettleAsync<ConversationThreadPage>(run);
-            await WaitAsync(() => thread.PageTitle == "Order window trim" && Texts(run).Length == 1);
+            var thread = await MoveTheFirstCommentToATodoAsync(run);
 
             Assert.Equal(new[] { "Framing inspection passed this morning." }, Texts(run));
             Assert.Equal((int)CommentType.ToDo, (int)Stored(run, "comments", "CommentOId", 1)["CommentTypeId"]);
+            thread.MessageText = "Trim is ordered.";
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(run).Length == 2);
+            var reply = Stored(run, "comments", "CommentText", "Trim is ordered.");
+            Assert.Equal((1, CommentType.ToDo), (Store.Int(reply, "CommentFK"), reply["CommentTypeId"].ToObject<CommentType>()));
+        }
+
+        [Fact]
+        public async Task AfterAMoveTheConversationsListShowsTheTodosThread()
+        {
+            using var run = new AppRun();
+            await MoveTheFirstCommentToATodoAsync(run);
+
+            await run.CurrentPage.Navigation.PopAsync();
+            var conversations = Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
+
+            Assert.Equal("Order window trim", conversations.ProjectConversations.Single(c => c.CType == CommentType.ToDo).DisplayedItemName);
         }
 
         #endregion
@@ -340,8 +346,8 @@ namespace SyreRa.Tests.Jobs.Communications
             ["IsVisibleToClient"] = true
         };
 
-        private static JObject Stored(AppRun run, string collection, string key, int id) =>
-            ((Store)run.Server.Services.GetService(typeof(Store))).Find(collection, key, id);
+        private static JObject Stored(AppRun run, string collection, string key, object value) =>
+            ((Store)run.Server.Services.GetService(typeof(Store))).Where(collection, item => item[key]?.ToString() == value.ToString()).Single();
 
         private static T Model<T>(Page page) => (T)page.BindingContext;
 
@@ -423,6 +429,27 @@ namespace SyreRa.Tests.Jobs.Communications
             var conversations = await OpenConversationsAsync(run, pushToken);
             conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.Message));
             return Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
+        }
+
+        /// <summary>
+        /// Opens the project's messages, taps the first comment's badge and moves that comment to
+        /// the to-do "Order window trim", which the thread page then shows.
+        /// </summary>
+        private static async Task<ConversationThreadPageViewModel> MoveTheFirstCommentToATodoAsync(AppRun run)
+        {
+            var thread = await OpenMessagesThreadAsync(run);
+            TapBadge(run);
+            var visibility = Model<CommentVisibilityPageViewModel>(await SettleAsync<CommentVisibilityPage>(run));
+            Assert.True(visibility.IsMoveCommentButtonVisible);
+
+            visibility.NavigateToMoveComment.Execute(null);
+            var move = Model<MoveCommentTopicPageViewModel>(await SettleAsync<MoveCommentTopicPage>(run));
+            move.NavigateToMoreConversations.Execute(ItemType.To_Dos);
+            var topics = Model<CommunicationSelectableItemsPageViewModel>(await SettleAsync<CommunicationSelectableItemsPage>(run));
+            topics.NavigateToConversation.Execute(topics.CommunicationItems.Single(i => i.ItemName == "Order window trim"));
+            await SettleAsync<ConversationThreadPage>(run);
+            await WaitAsync(() => thread.PageTitle == "Order window trim" && Texts(run).Length == 1);
+            return thread;
         }
 
         #endregion

@@ -424,10 +424,15 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
                 if (dataToReceive is ConversationThreadPageDataTransfer changesMade)
                 {
                     _transferred = changesMade;
-                    // The moved comment's new thread replaces the stored transfer, and clearing
-                    // the block lets the next appearing load fetch that thread instead of being
-                    // skipped.
+                    ThreadId = changesMade.ThreadId;
+                    CType = changesMade.CType;
+                    // The moved comment's new thread replaces the stored transfer and the thread
+                    // that replies post to, and clearing the block lets the next appearing load
+                    // fetch that thread instead of being skipped.
                     BlockExecutingAppearingCommand = false;
+                    SendRefreshSignalToConversationLists();
+                    SendRefreshSignalToScheduleTaskDetailsAsync();
+                    SendRefreshSignalToPurchaseOrderDetails();
                 }
             }
         }

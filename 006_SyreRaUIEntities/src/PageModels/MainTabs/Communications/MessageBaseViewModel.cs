@@ -518,9 +518,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
                     // Notifies the thread and the thread lists so they reload and show the new
                     // comment.
                     NavigationHelper.SendDataToModel<IMessageBaseViewModel, IConversationThreadPageViewModel>(true); // refresh thread
-                    NavigationHelper.SendDataToModel<IMessageBaseViewModel, IConversationsPageViewModel>(true);  // refresh list of threads
-                    NavigationHelper.SendDataToModel<IMessageBaseViewModel, ICommunicationsPageViewModel>(true);  // refresh list of threads
-                    NavigationHelper.SendDataToModel<IMessageBaseViewModel, IBidConversationsPageViewModel>(true);  // refresh list of threads
+                    SendRefreshSignalToConversationLists();
 
                     SendRefreshSignalToScheduleTaskDetailsAsync();
                     SendRefreshSignalToPurchaseOrderDetails();
@@ -591,6 +589,17 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
             SendToAllBidders = !SendToAllBidders;
 
             await Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Tells the lists of threads to reload when they next show, so a new or moved comment
+        /// shows there.
+        /// </summary>
+        protected void SendRefreshSignalToConversationLists()
+        {
+            NavigationHelper.SendDataToModel<IMessageBaseViewModel, IConversationsPageViewModel>(true);  // refresh list of threads
+            NavigationHelper.SendDataToModel<IMessageBaseViewModel, ICommunicationsPageViewModel>(true);  // refresh list of threads
+            NavigationHelper.SendDataToModel<IMessageBaseViewModel, IBidConversationsPageViewModel>(true);  // refresh list of threads
         }
 
         protected void SendRefreshSignalToScheduleTaskDetailsAsync()
