@@ -84,8 +84,8 @@ namespace SyreRa.Api
         /// <summary>
         /// Maps <c>POST /api/{path}</c>. The body is read as <typeparamref name="TRequest"/>; unless
         /// <paramref name="requiresAuth"/> is false a call without a valid token gets 401. The
-        /// handler runs with the store locked; its result is written as JSON and the caller's token
-        /// is sent back in the token header.
+        /// handler runs with the store locked; its result is written as JSON and, on a call that
+        /// needs a token, the caller's token is sent back in the token header.
         /// </summary>
         public static void Post<TRequest>(this IEndpointRouteBuilder app, string path, Func<TRequest, Caller, object> handler, bool requiresAuth = true)
             where TRequest : new()
@@ -114,7 +114,7 @@ namespace SyreRa.Api
                     }
                 }
 
-                if (caller.User != null) context.Response.Headers[AuthTokenHeader] = caller.Token;
+                if (requiresAuth) context.Response.Headers[AuthTokenHeader] = caller.Token;
                 return Results.Content(result, "application/json");
             });
         }

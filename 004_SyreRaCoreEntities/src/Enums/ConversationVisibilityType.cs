@@ -10,12 +10,13 @@ namespace SyreRa.Core.Entities.Enums
         ViewOnly = 2,
         NotAvailable = 3,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use, after the original members: conversations shared with all of
+        // the project's clients or partners, or with the selected ones, each in three wordings.
         All = 4,
         Custom = 5,
-        Everyone = 6,
-        HomeOwnerAndSelectedPartners = 7,
-        Visible_To_Limited_Partners = 8,
-        Visible_To_Project_Partners = 9
+        Everyone = All,
+        HomeOwnerAndSelectedPartners = Custom,
+        Visible_To_Project_Partners = All,
+        Visible_To_Limited_Partners = Custom
     }
 }

@@ -241,12 +241,11 @@ namespace SyreRa.Api.Controllers
                 JObject project = c.Project(r.ProjectId);
                 List<JObject> clients = c.ProjectUsers(project, "ClientIds");
                 List<JObject> partners = c.ProjectUsers(project, "PartnerIds");
-                JObject existing = r.ExistingCommentId > 0 ? c.Store.Find("comments", "CommentOId", r.ExistingCommentId) : null;
-                ConversationVisibilityType Visibility(List<JObject> users, string flag) =>
+                // The project's setting, else its contractor's; a contractor user may change it.
+                ConversationVisibilityType Visibility(List<JObject> users, string setting) =>
                     !users.Any() ? ConversationVisibilityType.NotAvailable
                     : !c.IsContractorUser ? ConversationVisibilityType.ViewOnly
-                    : existing != null && !((bool?)existing[flag] ?? false) ? ConversationVisibilityType.Off
-                    : ConversationVisibilityType.On;
+                    : (project[setting] ?? c.Contractor[setting])?.ToObject<ConversationVisibilityType>() ?? ConversationVisibilityType.Off;
                 return new ConversationVisibilitySettingsResponse
                 {
                     AssignablePartnerList = partners.Select(Caller.AssignableOf).ToList(),
@@ -255,8 +254,8 @@ namespace SyreRa.Api.Controllers
                         ? c.Users(u => Caller.TypeOf(u) == UserType.Contractor || Caller.TypeOf(u) == UserType.Admin).Concat(clients).Concat(partners)
                             .Where(u => Store.Int(u, "UserOId") != c.UserId).Select(Caller.AssignableOf).ToList()
                         : new List<AssignableUser>(),
-                    ClientConversationVisibilityType = Visibility(clients, "IsVisibleToClient"),
-                    PartnerConversationVisibilityType = Visibility(partners, "IsVisibleToPartner"),
+                    ClientConversationVisibilityType = Visibility(clients, "ClientConversationVisibilityType"),
+                    PartnerConversationVisibilityType = Visibility(partners, "PartnerConversationVisibilityType"),
                     ConversationPartnerList = Partners(c, r.AssociationId, Kind(r.CommentType)).Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList()
                 };
             });

@@ -7,6 +7,7 @@ using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
 using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
+using SyreRa.Components.Buttons;
 using SyreRa.Components.Chat;
 using SyreRa.Components.Labels;
 using SyreRa.Components.Layouts;
@@ -16,6 +17,7 @@ using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
+using SyreRa.UI.Entities.PageModels.Settings;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Communications;
@@ -23,6 +25,7 @@ using SyreRa.UI.Pages.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Pages.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Pages.MainTabs.Communications.Visibility;
 using SyreRa.UI.Pages.MainTabs.Projects;
+using SyreRa.UI.Pages.Settings;
 using Xamarin.Forms;
 using Xunit;
 
@@ -277,6 +280,23 @@ namespace SyreRa.Tests.Jobs.Communications
             await WaitAsync(() => Texts(run).Length == 2);
 
             Assert.Equal(new[] { "Can you start in March?", "March works for us." }, Texts(run));
+            var partners = await SignOutAndOpenTheConversationsAsync(run, "ace@acepower.example", "wire-up");
+            Assert.Equal("March works for us.", partners.ProjectConversations.Single(c => c.CType == CommentType.Bid).CommentText);
+        }
+
+        [Theory]
+        [InlineData("Everyone", true)]
+        [InlineData("Off", false)]
+        public async Task ANewMessageIsSeenByTheClientWhenTheProjectSharesConversationsWithClients(string clientSetting, bool seen)
+        {
+            using var run = new AppRun(data => data["projects"][0]["ClientConversationVisibilityType"] = clientSetting);
+            var thread = await OpenMessagesThreadAsync(run);
+            thread.MessageText = "Drywall starts Monday.";
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(run).Length == 3);
+
+            var clients = await SignOutAndOpenTheConversationsAsync(run, "lee.client@mail.example", "our-house");
+            Assert.Equal(seen, clients.ProjectConversations.Any(c => c.CommentText == "Drywall starts Monday."));
         }
 
         [Fact]
@@ -291,7 +311,9 @@ namespace SyreRa.Tests.Jobs.Communications
             visibility.ClientMessageVisibility = false;
             visibility.ToggleClientVisibility.Execute(null);
             await WaitAsync(() => !(bool)Stored(run, "comments", "CommentOId", 1)["IsVisibleToClient"]);
-            visibility.NavigateToUpdatePartners.Execute(null);
+            var updatePartners = AllOf(run.CurrentPage).OfType<ContentButton>().Distinct().Single(b => b.Command == visibility.NavigateToUpdatePartners);
+            Assert.True(updatePartners.IsVisible);
+            AppRun.OnMain(() => ((TapGestureRecognizer)updatePartners.GestureRecognizers[0]).SendTapped(updatePartners));
             var partners = Model<SelectPartnersPageViewModel>(await SettleAsync<SelectPartnersPage>(run));
             partners.TogglePartnerSelection.Execute(partners.Partners.Single());
             await run.CurrentPage.Navigation.PopAsync();
@@ -415,6 +437,22 @@ namespace SyreRa.Tests.Jobs.Communications
             await WaitAsync(() => tabs.Children.Any(c => (c as NavigationPage)?.RootPage is CommunicationsPage));
             tabs.CurrentPage = tabs.Children.First(c => (c as NavigationPage)?.RootPage is CommunicationsPage);
             return Model<CommunicationsPageViewModel>(await SettleAsync<CommunicationsPage>(run));
+        }
+
+        /// <summary>
+        /// Goes back to the main tabs, signs out through the settings tab, then signs in as another
+        /// user and opens the conversations of that user's one project.
+        /// </summary>
+        private static async Task<ConversationsPageViewModel> SignOutAndOpenTheConversationsAsync(AppRun run, string email, string password)
+        {
+            var main = (NavigationPage)Application.Current.MainPage;
+            await main.PopToRootAsync();
+            var tabs = (MainTabPage)main.RootPage;
+            tabs.CurrentPage = tabs.Children.Last();
+            Model<AppSettingsPageViewModel>(await run.WaitForPageAsync<AppSettingsPage>()).SignOut.Execute(null);
+            var inbox = await OpenInboxAsync(run, null, email, password);
+            inbox.NavigateToProjectConversations.Execute(inbox.LatestProjectConversations.Single());
+            return Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
         }
 
         private static async Task<ConversationsPageViewModel> OpenConversationsAsync(AppRun run, string pushToken = null)
