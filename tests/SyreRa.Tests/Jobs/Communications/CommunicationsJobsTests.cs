@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -6,18 +7,25 @@ using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
 using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
+using SyreRa.Components.Buttons;
+using SyreRa.Components.Chat;
+using SyreRa.Components.Labels;
+using SyreRa.Components.Layouts;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.Visibility;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
+using SyreRa.UI.Entities.PageModels.Settings;
 using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Communications;
 using SyreRa.UI.Pages.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Pages.MainTabs.Communications.NewMessage;
 using SyreRa.UI.Pages.MainTabs.Communications.Visibility;
 using SyreRa.UI.Pages.MainTabs.Projects;
+using SyreRa.UI.Pages.Settings;
 using Xamarin.Forms;
 using Xunit;
 
@@ -86,7 +94,7 @@ namespace SyreRa.Tests.Jobs.Communications
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
 
             Assert.Equal("Park Residence", thread.PageTitle);
-            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(thread));
+            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(run));
         }
 
         [Theory]
@@ -128,12 +136,12 @@ namespace SyreRa.Tests.Jobs.Communications
         {
             using var run = new AppRun();
             var thread = await OpenMessagesThreadAsync(run);
-            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(thread));
+            Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(run));
 
             TakePhoto(thread);
             thread.MessageText = "Drywall starts Monday.";
             thread.SendNewMessage.Execute(null);
-            await WaitAsync(() => Texts(thread).Length == 3);
+            await WaitAsync(() => Texts(run).Length == 3);
 
             var posted = thread.Comments.SelectMany(g => g).Last();
             Assert.Equal("Drywall starts Monday.", posted.CommentText);
@@ -150,14 +158,38 @@ namespace SyreRa.Tests.Jobs.Communications
             TakePhoto(thread);
             await WaitAsync(() => thread.Images.Count == 1);
             thread.SendNewMessage.Execute(null);
-            await WaitAsync(() => Texts(thread).Length == 3);
+            await WaitAsync(() => Texts(run).Length == 3);
 
             AppRun.OnMain(run.Activity.OnBackPressed);
             var conversations = Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
             conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.PublishedTask));
-            var other = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
+            await SettleAsync<ConversationThreadPage>(run);
 
-            await WaitAsync(() => Texts(other).SequenceEqual(new[] { "Panel upgrade needs the utility shut-off scheduled." }));
+            await WaitAsync(() => Texts(run).SequenceEqual(new[] { "Panel upgrade needs the utility shut-off scheduled." }));
+        }
+
+        [Fact]
+        public async Task EachBubbleShowsItsAuthorTimeAndAttachmentsWhichOpen()
+        {
+            using var run = new AppRun(data => Comments(data)[1]["FileAttachmentList"] = new JArray(
+                new JObject { ["FileAttachmentName"] = "framing-east.jpg", ["FileAttachmentUrl"] = "files/1/framing-east.jpg", ["IsPhoto"] = true },
+                new JObject { ["FileAttachmentName"] = "plans-rev3.pdf", ["FileAttachmentUrl"] = "files/2/plans-rev3.pdf" }));
+            await OpenMessagesThreadAsync(run);
+            var bubbles = Bubbles(run);
+
+            Assert.True(((View)Part(bubbles[0], "userDisplayNameDisplay")).IsVisible && !((View)Part(bubbles[0], "otherUserDisplayNameDisplay")).IsVisible);
+            Assert.Equal("Lee Park", ((Label)Part(bubbles[1], "otherUserDisplayNameDisplay")).Text);
+            Assert.Equal(new[] { "9:15 AM", "12:40 PM" }, bubbles.Select(b => ((Label)Part(b, "commentTimeDisplay")).Text));
+            var attachments = AllOf(bubbles[1]).OfType<ItemsStack>().Single().Children;
+            Assert.Equal(2, attachments.Count);
+
+            var downloads = global::Android.App.DownloadManager.Enqueued;
+            downloads.Clear();
+            AppRun.OnMain(() => ((TapGestureRecognizer)attachments[1].GestureRecognizers.Last()).SendTapped(attachments[1]));
+            await WaitAsync(() => downloads.Any());
+            Assert.Equal("plans-rev3.pdf", downloads.Single().DestinationSubPath);
+            AppRun.OnMain(() => ((TapGestureRecognizer)attachments[0].GestureRecognizers.Last()).SendTapped(attachments[0]));
+            await run.WaitForPageAsync<ImagesCarouselPage>();
         }
 
         [Theory]
@@ -228,10 +260,10 @@ namespace SyreRa.Tests.Jobs.Communications
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
             thread.MessageText = "Measured on Tuesday.";
             thread.SendNewMessage.Execute(null);
-            await WaitAsync(() => Texts(thread).Length == 1);
+            await WaitAsync(() => Texts(run).Length == 1);
 
             Assert.Equal("Measure cabinets", thread.PageTitle);
-            Assert.Equal(new[] { "Measured on Tuesday." }, Texts(thread));
+            Assert.Equal(new[] { "Measured on Tuesday." }, Texts(run));
         }
 
         [Fact]
@@ -263,9 +295,26 @@ namespace SyreRa.Tests.Jobs.Communications
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
             thread.MessageText = "March works for us.";
             thread.SendNewMessage.Execute(null);
-            await WaitAsync(() => Texts(thread).Length == 2);
+            await WaitAsync(() => Texts(run).Length == 2);
 
-            Assert.Equal(new[] { "Can you start in March?", "March works for us." }, Texts(thread));
+            Assert.Equal(new[] { "Can you start in March?", "March works for us." }, Texts(run));
+            var partners = await SignOutAndOpenTheConversationsAsync(run, "ace@acepower.example", "wire-up");
+            Assert.Equal("March works for us.", partners.ProjectConversations.Single(c => c.CType == CommentType.Bid).CommentText);
+        }
+
+        [Theory]
+        [InlineData("Everyone", true)]
+        [InlineData("Off", false)]
+        public async Task ANewMessageIsSeenByTheClientWhenTheProjectSharesConversationsWithClients(string clientSetting, bool seen)
+        {
+            using var run = new AppRun(data => data["projects"][0]["ClientConversationVisibilityType"] = clientSetting);
+            var thread = await OpenMessagesThreadAsync(run);
+            thread.MessageText = "Drywall starts Monday.";
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(run).Length == 3);
+
+            var clients = await SignOutAndOpenTheConversationsAsync(run, "lee.client@mail.example", "our-house");
+            Assert.Equal(seen, clients.ProjectConversations.Any(c => c.CommentText == "Drywall starts Monday."));
         }
 
         [Fact]
@@ -273,14 +322,16 @@ namespace SyreRa.Tests.Jobs.Communications
         {
             using var run = new AppRun();
             var thread = await OpenMessagesThreadAsync(run);
-            thread.NavigateToCommentVisibility.Execute(thread.Comments.SelectMany(g => g).First());
+            TapBadge(run);
             var visibility = Model<CommentVisibilityPageViewModel>(await SettleAsync<CommentVisibilityPage>(run));
             Assert.True(visibility.ClientMessageVisibility);
 
             visibility.ClientMessageVisibility = false;
             visibility.ToggleClientVisibility.Execute(null);
             await WaitAsync(() => !(bool)Stored(run, "comments", "CommentOId", 1)["IsVisibleToClient"]);
-            visibility.NavigateToUpdatePartners.Execute(null);
+            var updatePartners = AllOf(run.CurrentPage).OfType<ContentButton>().Distinct().Single(b => b.Command == visibility.NavigateToUpdatePartners);
+            Assert.True(updatePartners.IsVisible);
+            AppRun.OnMain(() => ((TapGestureRecognizer)updatePartners.GestureRecognizers[0]).SendTapped(updatePartners));
             var partners = Model<SelectPartnersPageViewModel>(await SettleAsync<SelectPartnersPage>(run));
             partners.TogglePartnerSelection.Execute(partners.Partners.Single());
             await run.CurrentPage.Navigation.PopAsync();
@@ -291,24 +342,30 @@ namespace SyreRa.Tests.Jobs.Communications
         }
 
         [Fact]
-        public async Task ACommentIsMovedToATodoAndTheThreadShowsItThere()
+        public async Task ACommentIsMovedToATodoAndAReplyThereLandsInTheTodo()
         {
             using var run = new AppRun();
-            var thread = await OpenMessagesThreadAsync(run);
-            thread.NavigateToCommentVisibility.Execute(thread.Comments.SelectMany(g => g).First());
-            var visibility = Model<CommentVisibilityPageViewModel>(await SettleAsync<CommentVisibilityPage>(run));
-            Assert.True(visibility.IsMoveCommentButtonVisible);
+            var thread = await MoveTheFirstCommentToATodoAsync(run);
 
-            visibility.NavigateToMoveComment.Execute(null);
-            var move = Model<MoveCommentTopicPageViewModel>(await SettleAsync<MoveCommentTopicPage>(run));
-            move.NavigateToMoreConversations.Execute(ItemType.To_Dos);
-            var topics = Model<CommunicationSelectableItemsPageViewModel>(await SettleAsync<CommunicationSelectableItemsPage>(run));
-            topics.NavigateToConversation.Execute(topics.CommunicationItems.Single(i => i.ItemName == "Order window trim"));
-            await SettleAsync<ConversationThreadPage>(run);
-            await WaitAsync(() => thread.PageTitle == "Order window trim" && Texts(thread).Length == 1);
-
-            Assert.Equal(new[] { "Framing inspection passed this morning." }, Texts(thread));
+            Assert.Equal(new[] { "Framing inspection passed this morning." }, Texts(run));
             Assert.Equal((int)CommentType.ToDo, (int)Stored(run, "comments", "CommentOId", 1)["CommentTypeId"]);
+            thread.MessageText = "Trim is ordered.";
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(run).Length == 2);
+            var reply = Stored(run, "comments", "CommentText", "Trim is ordered.");
+            Assert.Equal((1, CommentType.ToDo), (Store.Int(reply, "CommentFK"), reply["CommentTypeId"].ToObject<CommentType>()));
+        }
+
+        [Fact]
+        public async Task AfterAMoveTheConversationsListShowsTheTodosThread()
+        {
+            using var run = new AppRun();
+            await MoveTheFirstCommentToATodoAsync(run);
+
+            await run.CurrentPage.Navigation.PopAsync();
+            var conversations = Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
+
+            Assert.Equal("Order window trim", conversations.ProjectConversations.Single(c => c.CType == CommentType.ToDo).DisplayedItemName);
         }
 
         #endregion
@@ -329,12 +386,37 @@ namespace SyreRa.Tests.Jobs.Communications
             ["IsVisibleToClient"] = true
         };
 
-        private static JObject Stored(AppRun run, string collection, string key, int id) =>
-            ((Store)run.Server.Services.GetService(typeof(Store))).Find(collection, key, id);
+        private static JObject Stored(AppRun run, string collection, string key, object value) =>
+            ((Store)run.Server.Services.GetService(typeof(Store))).Where(collection, item => item[key]?.ToString() == value.ToString()).Single();
 
         private static T Model<T>(Page page) => (T)page.BindingContext;
 
-        private static string[] Texts(ConversationThreadPageViewModel thread) => thread.Comments.SelectMany(g => g).Select(c => c.CommentText).ToArray();
+        /// <summary>
+        /// The comment bubbles of the thread on screen, one per row of its list, as the list's
+        /// template makes them.
+        /// </summary>
+        private static CommentDisplay[] Bubbles(AppRun run)
+        {
+            var rows = ((ITemplatedItemsView<Cell>)run.Find("commentsList")).TemplatedItems;
+            return Enumerable.Range(0, rows.Count).Select(rows.GetGroup)
+                .SelectMany(group => Enumerable.Range(0, group.Count).Select(i => (CommentDisplay)((ViewCell)group[i]).View)).ToArray();
+        }
+
+        private static string[] Texts(AppRun run) => Bubbles(run).Select(b => ((ChatTextLabel)Part(b, "commentTextDisplay")).ChatText).ToArray();
+
+        private static Element Part(Element root, string automationId) => AllOf(root).First(e => e.AutomationId == automationId);
+
+        private static IEnumerable<Element> AllOf(Element root) => ((IElementController)root).LogicalChildren.SelectMany(AllOf).Prepend(root);
+
+        /// <summary>
+        /// Taps the visibility badge of the thread's first bubble.
+        /// </summary>
+        private static void TapBadge(AppRun run)
+        {
+            var badge = (View)Part(Bubbles(run)[0], "toggleVisibilityAction");
+            Assert.True(badge.IsVisible);
+            AppRun.OnMain(() => ((TapGestureRecognizer)badge.GestureRecognizers[0]).SendTapped(badge));
+        }
 
         /// <summary>
         /// Takes a photo with the camera (a small file) through the thread's picture action sheet.
@@ -375,6 +457,22 @@ namespace SyreRa.Tests.Jobs.Communications
             return Model<CommunicationsPageViewModel>(await SettleAsync<CommunicationsPage>(run));
         }
 
+        /// <summary>
+        /// Goes back to the main tabs, signs out through the settings tab, then signs in as another
+        /// user and opens the conversations of that user's one project.
+        /// </summary>
+        private static async Task<ConversationsPageViewModel> SignOutAndOpenTheConversationsAsync(AppRun run, string email, string password)
+        {
+            var main = (NavigationPage)Application.Current.MainPage;
+            await main.PopToRootAsync();
+            var tabs = (MainTabPage)main.RootPage;
+            tabs.CurrentPage = tabs.Children.Last();
+            Model<AppSettingsPageViewModel>(await run.WaitForPageAsync<AppSettingsPage>()).SignOut.Execute(null);
+            var inbox = await OpenInboxAsync(run, null, email, password);
+            inbox.NavigateToProjectConversations.Execute(inbox.LatestProjectConversations.Single());
+            return Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
+        }
+
         private static async Task<ConversationsPageViewModel> OpenConversationsAsync(AppRun run, string pushToken = null)
         {
             var inbox = await OpenInboxAsync(run, pushToken);
@@ -387,6 +485,27 @@ namespace SyreRa.Tests.Jobs.Communications
             var conversations = await OpenConversationsAsync(run, pushToken);
             conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.Message));
             return Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
+        }
+
+        /// <summary>
+        /// Opens the project's messages, taps the first comment's badge and moves that comment to
+        /// the to-do "Order window trim", which the thread page then shows.
+        /// </summary>
+        private static async Task<ConversationThreadPageViewModel> MoveTheFirstCommentToATodoAsync(AppRun run)
+        {
+            var thread = await OpenMessagesThreadAsync(run);
+            TapBadge(run);
+            var visibility = Model<CommentVisibilityPageViewModel>(await SettleAsync<CommentVisibilityPage>(run));
+            Assert.True(visibility.IsMoveCommentButtonVisible);
+
+            visibility.NavigateToMoveComment.Execute(null);
+            var move = Model<MoveCommentTopicPageViewModel>(await SettleAsync<MoveCommentTopicPage>(run));
+            move.NavigateToMoreConversations.Execute(ItemType.To_Dos);
+            var topics = Model<CommunicationSelectableItemsPageViewModel>(await SettleAsync<CommunicationSelectableItemsPage>(run));
+            topics.NavigateToConversation.Execute(topics.CommunicationItems.Single(i => i.ItemName == "Order window trim"));
+            await SettleAsync<ConversationThreadPage>(run);
+            await WaitAsync(() => thread.PageTitle == "Order window trim" && Texts(run).Length == 1);
+            return thread;
         }
 
         #endregion
