@@ -63,7 +63,7 @@ namespace SyreRa.Tests.Jobs.Projects
             await Until(() => Listed(model) == "Active: Cedar St Kitchen", "the Remodels group only; listed " + Listed(model));
             run.Relaunch();
             model = Vm<ProjectsPageViewModel>(await run.WaitForPageAsync<ProjectsPage>());
-            Assert.Equal("Active: Cedar St Kitchen", Listed(model));
+            await Until(() => Listed(model) == "Active: Cedar St Kitchen", "the group kept after a restart; listed " + Listed(model));
         }
 
         [Fact]
