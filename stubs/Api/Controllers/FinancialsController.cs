@@ -71,7 +71,7 @@ namespace SyreRa.Api.Controllers
                         .Any(s => (s["SelectionOptionList"] as JArray ?? new JArray()).Any(o => ((bool?)o["IsSelected"] ?? false) && ((bool?)o["PriceTBD"] ?? false))),
                     UserCurrencySymbol = currency,
                     UsesCostCodes = (bool?)c.Contractor["UsesCostCodes"] ?? true,
-                    ContractorPerSquareUnitText = (string)c.Contractor["PerSquareUnitText"] ?? "per sq ft",
+                    ContractorPerSquareUnitText = (string)c.Contractor["PerSquareUnitText"] ?? " sq ft",
                     CostToCompleteLabel = "Cost to Complete",
                     CostToComplete = lines.Sum(l => l.ProjectedCostToCompleteAmount)
                 };
@@ -244,7 +244,7 @@ namespace SyreRa.Api.Controllers
         {
             List<PurchaseOrderDetails> committed = Orders(c, projectId).Select(Details)
                 .Where(o => o.PurchaseOrderStatusType != PurchaseOrderStatusType.Draft && o.PurchaseOrderStatusType != PurchaseOrderStatusType.Voided && o.PurchaseOrderStatusType != PurchaseOrderStatusType.Declined).ToList();
-            return c.Store.Where("budgetLines", l => Store.Int(l, "ProjectId") == projectId).Select(l =>
+            List<AccountingCodeBudgetLineItem> lines = c.Store.Where("budgetLines", l => Store.Int(l, "ProjectId") == projectId).Select(l =>
             {
                 AccountingCodeBudgetLineItem line = l.ToObject<AccountingCodeBudgetLineItem>();
                 line.ActualAmount = Actuals(c, projectId, line.AccountingCodeId).Sum(a => (decimal?)a["Amount"] ?? 0);
@@ -256,6 +256,16 @@ namespace SyreRa.Api.Controllers
                 line.BudgetLineList ??= new List<BudgetLineItem>();
                 return line;
             }).ToList();
+            // Each line's share of the projected total, in percent, and its projected cost per
+            // unit of the project's area.
+            decimal projected = lines.Sum(l => l.ProjectedTotalAmount);
+            decimal area = (decimal?)c.Store.Find("projects", "ProjectId", projectId)?["SquareFeet"] ?? 0;
+            lines.ForEach(l =>
+            {
+                l.ProjectedPortionOfTotalAmount = projected == 0 ? 0 : Math.Round(l.ProjectedTotalAmount * 100 / projected, 1);
+                l.PricePerSquareAmount = area == 0 ? 0 : Math.Round(l.ProjectedTotalAmount / area, 2);
+            });
+            return lines;
         }
 
         static AccountingCodeBudgetLineItem Totals(List<AccountingCodeBudgetLineItem> lines) => new AccountingCodeBudgetLineItem

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -9,6 +10,7 @@ using SyreRa.UI.Entities.DisplayModels.Projects.Financials;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials;
 using SyreRa.UI.Pages.MainTabs.Projects.Financials.Pages;
 using Xamarin.Forms;
+using SyreRa.Components.RowDisplays;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.Financials
@@ -60,6 +62,33 @@ namespace SyreRa.Tests.Jobs.Financials
             Assert.False(details.IsComplete);
             Assert.IsType<BudgetDetailsPage>(run.CurrentPage);
         }
+
+        [Fact]
+        public async Task ALineShowsItsShareOfTheTotalAndItsPricePerUnitAndTheSummaryKeepsItsCurrencyAfterARefresh()
+        {
+            using var run = new AppRun();
+            ProjectFinancialsBudgetViewModel budget = await OpenBudgetAsync(run);
+            Assert.Equal("$450,000.00", BasePrice(run));
+
+            var details = await OpenLineAsync(run, budget, "Framing");
+            Assert.Equal(("Price per sq ft", "$23.30"), (Row(run, "pricePerSqftDisplay").PrimaryText, Row(run, "pricePerSqftDisplay").DecorationText));
+            Assert.Equal("71.7%", Row(run, "percentOfTotalDisplay").DecorationText);
+
+            details.IsComplete = true;
+            details.ToggleBudgetCompleteness.Execute(null);
+            await FinancialsRun.Until(() => budget.BudgetLineItemsList.SelectMany(g => g).Any(l => l.FirstColumnText == "Framing" && l.ThirdColumnPrimaryValue == 38250.5m));
+            Assert.Equal("$450,000.00", BasePrice(run));
+        }
+
+        static DefaultOneRowDisplay Row(AppRun run, string automationId) => (DefaultOneRowDisplay)run.Find(automationId);
+
+        static string BasePrice(AppRun run)
+        {
+            var landing = (ProjectFinancialsLandingPageViewModel)((SyreRa.UI.Entities.Interfaces.IBaseAppView)run.PagesOnScreen().OfType<ProjectFinancialsLandingPage>().Single()).Model;
+            return Descendants((Element)landing.TabsList[0].TemplatedView).OfType<DefaultOneRowDisplay>().First(r => r.AutomationId == "basePriceDisplay").DecorationText;
+        }
+
+        static IEnumerable<Element> Descendants(Element root) => new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(Descendants));
 
         static void AddSubLines(JObject data)
         {

@@ -9,6 +9,7 @@ using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Hours;
 using SyreRa.UI.Pages.MainTabs.Projects;
 using SyreRa.UI.Pages.MainTabs.Projects.Hours;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.Financials
@@ -40,6 +41,26 @@ namespace SyreRa.Tests.Jobs.Financials
         }
 
         [Fact]
+        public async Task NotesSavedOnTwoLinesInTurnStayOnTheirOwnLines()
+        {
+            using var run = new AppRun(AddHours);
+            var list = await OpenHoursAsync(run);
+            foreach (var (costCode, notes) in new[] { (100, "Framing note"), (200, "Electrical note") })
+            {
+                list.NavigateToBudgetedHourDetailsPage.Execute(costCode);
+                var details = await run.ModelAsync<BudgetedHourDetailsPage, BudgetedHourDetailsPageViewModel>();
+                Assert.Equal(costCode == 100 ? "Framing" : "Electrical", details.PageTitle);
+                AppRun.OnMain(() => Editor(run.Find("budgetHourNotesEditor")).Text = notes);
+                AppRun.OnMain(() => ((IMenuItemController)run.CurrentPage.ToolbarItems.Single(t => t.AutomationId == "saveBudgetHourAction")).Activate());
+                await run.WaitForPageAsync<BudgetedHoursPage>();
+            }
+
+            var store = run.Server.Services.GetRequiredService<Store>();
+            await FinancialsRun.Until(() => (string)store.Find("budgetHours", "BudgetHourId", 2)["Notes"] == "Electrical note");
+            Assert.Equal("Framing note", (string)store.Find("budgetHours", "BudgetHourId", 1)["Notes"]);
+        }
+
+        [Fact]
         public async Task SavingOnAProjectArchivedMeanwhileShowsItsMessageAndGoesBackToTheProjects()
         {
             using var run = new AppRun();
@@ -53,6 +74,8 @@ namespace SyreRa.Tests.Jobs.Financials
             await run.WaitForPageAsync<ProjectsPage>();
             Assert.Contains("Oops error title: Error code BH -3201", ((UserDialogs)UserDialogs.Instance).Shown);
         }
+
+        static Editor Editor(Element root) => root as Editor ?? ((IElementController)root).LogicalChildren.Select(Editor).FirstOrDefault(e => e != null);
 
         static void AddHours(JObject data)
         {

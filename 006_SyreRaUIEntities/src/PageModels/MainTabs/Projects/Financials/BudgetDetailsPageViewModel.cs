@@ -465,6 +465,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
         {
             var pricePerString = GetTranslation("PricePer");
 
+            // Set before the amounts, which the view formats with it as they change.
+            UserCurrencySymbol = _projectFinancialsHelper.UserCurrencySymbol;
             PageTitle = _selectedBudget.DisplayName;
             OriginalBudget = _selectedBudget.BudgetAmount;
             RevisedBudget = _selectedBudget.RevisedBudgetAmount;
@@ -489,7 +491,6 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
             // BudgetLineList must not be null.
             IsMoreDetailsCellVisible = _selectedBudget.BudgetLineList.Any();
             Notes = _selectedBudget.Note;
-            UserCurrencySymbol = _projectFinancialsHelper.UserCurrencySymbol;
 
             await Task.CompletedTask;
         }

@@ -471,6 +471,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
 
         private async System.Threading.Tasks.Task SetUIElementPropertiesAsync()
         {
+            // The symbol comes from the current project and is set before the amounts, which the
+            // view formats with it as they change.
+            UserCurrencySymbol = _currentProjectHelper.ProjectCurrencySymbol;
             BasePrice = _financialsSummaryData.BasePrice;
             BasePriceLabelText = _financialsSummaryData.BasePriceLabelText;
             SelectionsTotal = _financialsSummaryData.SelectionsTotal;
@@ -492,11 +495,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
             InvoicedAmountLabelText = _financialsSummaryData.InvoicedAmountLabelText;
             InvoicedAmount = _financialsSummaryData.InvoicedAmount;
 
-            // These flags and the currency symbol come from the current project, not from the
-            // received summary.
+            // These flags come from the current project, not from the received summary.
             IsChangeOrdersLabelVisible = _currentProjectHelper.IsProjectChangeOrdersVisible;
             IsSelectionsLabelVisible = _currentProjectHelper.IsProjectSelectionsVisible;
-            UserCurrencySymbol = _currentProjectHelper.ProjectCurrencySymbol;
 
             // Cost to complete
             IsCostToCompleteFeatureEnabled = _persistedDataWrapper.GetObject("IsCostToCompleteEnabledKey", false);

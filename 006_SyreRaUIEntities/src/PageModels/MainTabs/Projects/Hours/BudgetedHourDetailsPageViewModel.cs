@@ -71,10 +71,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Hours
             set
             {
                 // Only a BudgetHourDetails is kept; null or another type leaves the previous
-                // details in place.
+                // details in place. New details are loaded on the next appearance.
                 var tempData = value as BudgetHourDetails;
                 if (tempData is null) return;
                 _budgetHourDetails = tempData;
+                BlockExecutingAppearingCommand = false;
             }
         }
 
