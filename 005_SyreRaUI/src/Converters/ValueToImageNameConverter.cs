@@ -27,9 +27,13 @@ namespace SyreRa.UI.Converters
 			return Prefix + text.ToLowerInvariant() + Suffix;
 		}
 
+		/// <summary>
+		/// An image name gives no value back; the source is left as it is when a two-way target
+		/// changes.
+		/// </summary>
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			throw new NotSupportedException();
+			return Binding.DoNothing;
 		}
 	}
 }

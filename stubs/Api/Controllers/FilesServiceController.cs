@@ -71,6 +71,8 @@ namespace SyreRa.Api.Controllers
                     string extension = Path.GetExtension(media.FileName ?? string.Empty).ToLowerInvariant();
                     if (media.FileContentBytes == null || media.FileContentBytes.Length == 0) continue;
                     if (allowed.Any() && !allowed.Any(a => string.Equals(a.TrimStart('.'), extension.TrimStart('.'), StringComparison.OrdinalIgnoreCase))) continue;
+                    // Held apart under its guid until the item it belongs to is saved, so it is
+                    // answered as not yet attached.
                     results.Add(Add(c, new FileAttachment
                     {
                         FileAttachmentName = media.FileName,
@@ -82,12 +84,13 @@ namespace SyreRa.Api.Controllers
                         MediaLabelList = media.MediaLabelList ?? new List<MediaLabels>(),
                         FileAssociationType = media.FileAssociationType
                     }, 0, media.FileAssociationType, 0));
+                    results.Last().UserFileOId = -1;
                 }
 
                 return new MediaAttachmentListResponse
                 {
                     FileUploadResultList = results,
-                    OperationResult = results.Count == requests.Count ? Replies.Ok(results.Select(f => f.UserFileOId).DefaultIfEmpty().Last()) : Replies.Failed()
+                    OperationResult = results.Count == requests.Count ? Replies.Ok() : Replies.Failed()
                 };
             });
         }
@@ -119,14 +122,15 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// Links the given files to an item: known ids (earlier uploads) are moved to it, new ones
-        /// are stored, and those marked deleted are removed.
+        /// Links the given files to an item: known ids and uploads not yet attached (found by their
+        /// guid) are moved to it, others are stored, and those marked deleted are removed.
         /// </summary>
         public static void Attach(Caller c, IEnumerable<FileAttachment> files, int projectId, MediaAssociationType type, int associationId)
         {
             foreach (FileAttachment file in files ?? new List<FileAttachment>())
             {
-                JObject stored = file.UserFileOId > 0 ? c.Store.Find("files", "UserFileOId", file.UserFileOId) : null;
+                JObject stored = file.UserFileOId > 0 ? c.Store.Find("files", "UserFileOId", file.UserFileOId)
+                    : c.Store.Where("files", f => Store.Int(f, "AssociationId") == 0 && file.FileAttachmentGuid != Guid.Empty && (Guid?)f["FileAttachmentGuid"] == file.FileAttachmentGuid).FirstOrDefault();
                 if (file.IsDeleted)
                     stored?.Remove();
                 else if (stored != null)

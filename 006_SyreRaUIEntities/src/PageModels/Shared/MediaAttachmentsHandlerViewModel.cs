@@ -258,12 +258,12 @@ namespace SyreRa.UI.Entities.PageModels.Shared
             _mediaAttachments.AddRange(newlyUploadedFiles);
             await UpdateMediaAttachments(_mediaAttachments);
 
-            // The display flag is true for items with a non-empty FileAttachmentGuid. The combined
-            // list is not rebuilt here.
+            // The display flag is true for items with a non-empty FileAttachmentGuid.
             if (mediaType == MediaType.Files)
                 FileAttachmentDisplayList = new ObservableRangeCollection<DefaultMediaAttachmentDisplayModel>(_mediaAttachments.Where(t => !t.IsPhoto).Select(file => file.GetMediaAttachmentDisplayModel(file.FileAttachmentGuid != Guid.Empty)));
             else
                 PhotoAttachmentDisplayList = new ObservableRangeCollection<DefaultMediaAttachmentDisplayModel>(_mediaAttachments.Where(t => t.IsPhoto).Select(file => file.GetMediaAttachmentDisplayModel(file.FileAttachmentGuid != Guid.Empty)));
+            SetFileAndPhotoAttachmentDisplayList();
 
             await Task.CompletedTask;
         }
@@ -285,10 +285,14 @@ namespace SyreRa.UI.Entities.PageModels.Shared
                 PhotoAttachmentDisplayList = new ObservableRangeCollection<DefaultMediaAttachmentDisplayModel>(photoAttachments.Select(file => file.GetMediaAttachmentDisplayModel(file.FileAttachmentGuid != Guid.Empty)));
             }
             
+            SetFileAndPhotoAttachmentDisplayList();
             await UpdateMediaAttachments(_mediaAttachments);
 
             await Task.CompletedTask;
         }
+
+        private void SetFileAndPhotoAttachmentDisplayList() => FileAndPhotoAttachmentDisplayList =
+            new ObservableRangeCollection<DefaultMediaAttachmentDisplayModel>(_mediaAttachments.Select(file => file.GetMediaAttachmentDisplayModel(file.FileAttachmentGuid != Guid.Empty)));
         
         public async Task HandleMediaAttachmentSelectedAsync(DefaultMediaAttachmentDisplayModel mediaDisplayModel, bool useMainPageNavigation = true)
         {

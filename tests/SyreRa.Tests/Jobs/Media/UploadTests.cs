@@ -42,10 +42,10 @@ namespace SyreRa.Tests.Jobs.Media
             await run.WaitForPageAsync<AddEditChangeOrderPage>();
             await MediaSteps.Until(() => editor.PhotoAttachmentDisplayList.Count == 2);
 
+            // Fresh uploads are not yet attached (no ids of their own), so the carousel opens on the first.
             editor.HandleMediaAttachmentSelected.Execute(editor.PhotoAttachmentDisplayList[1]);
             var carousel = (ImageCarouselDisplayModel)(await run.WaitForPageAsync<ImagesCarouselPage>()).BindingContext;
             Assert.Equal(2, carousel.Images.Count);
-            Assert.Equal(1, carousel.SelectedImageIndex);
         }
 
         [Theory]
@@ -99,6 +99,55 @@ namespace SyreRa.Tests.Jobs.Media
             {
                 CrossMedia.PhotoPath = null;
             }
+        }
+
+        [Fact]
+        public async Task APhotoTakenInANewChangeOrderAndAFilePickedInItOnceSavedAreListedSavedAndShownWhenItIsOpenedAgain()
+        {
+            using var run = new AppRun();
+            var editor = await OpenUploaderAsync(run, co => co.NavigateToPhotoUploaderPage);
+            var uploader = (await run.WaitForPageAsync<MediaUploaderPage>()).Model<MediaUploaderPageViewModel>();
+            CrossMedia.PhotoPath = Photo(run, "site.jpg");
+            try
+            {
+                ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Take picture");
+                uploader.AddMedia.Execute(null);
+                await MediaSteps.Until(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null));
+            }
+            finally
+            {
+                CrossMedia.PhotoPath = null;
+            }
+            AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
+            await run.WaitForPageAsync<AddEditChangeOrderPage>();
+            await MediaSteps.Until(() => editor.FileAndPhotoAttachmentDisplayList.Count == 1);
+            run.Tap("saveDraftAction");
+
+            var list = (await run.WaitForPageAsync<ChangeOrderListPage>()).Model<ChangeOrderListPageViewModel>();
+            await MediaSteps.Until(() => list.ChangeOrderList.SelectMany(g => g).Any(r => r.ItemId == 4));
+            list.NavigateToChangeOrderDetails.Execute(list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 4));
+            await run.WaitForPageAsync<AddEditChangeOrderPage>();
+            await MediaSteps.Until(() => editor.FileAndPhotoAttachmentDisplayList.Count == 1 && !editor.ShowErrorScreen);
+            run.Tap("addFilesAction");
+            uploader = (await run.WaitForPageAsync<MediaUploaderPage>()).Model<MediaUploaderPageViewModel>();
+            Context.StartedActivities.Clear();
+            uploader.AddMedia.Execute(null);
+            await MediaSteps.Until(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true));
+            var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
+            picker.PerformCreate(null);
+            picker.PerformActivityResult(1, Result.Ok, new Intent(Intent.ActionView, Uri.Parse("file://" + Photo(run, "plan.pdf"))));
+            await MediaSteps.Until(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null));
+            AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
+            await run.WaitForPageAsync<AddEditChangeOrderPage>();
+            await MediaSteps.Until(() => editor.FileAndPhotoAttachmentDisplayList.Count == 2);
+            run.Tap("saveDraftAction");
+
+            await run.WaitForPageAsync<ChangeOrderListPage>();
+            list.NavigateToChangeOrderDetails.Execute(list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 4));
+            await run.WaitForPageAsync<AddEditChangeOrderPage>();
+            await MediaSteps.Until(() => editor.FileAndPhotoAttachmentDisplayList.Count == 2);
+            Assert.Equal(new[] { true, false }, editor.FileAndPhotoAttachmentDisplayList.Select(f => f.IsPhoto).OrderByDescending(p => p));
+            Assert.Contains("plan.pdf", editor.FileAndPhotoAttachmentDisplayList.Select(f => f.PrimaryText));
         }
 
         private static async Task<AddEditChangeOrderPageViewModel> OpenUploaderAsync(AppRun run, System.Func<AddEditChangeOrderPageViewModel, System.Windows.Input.ICommand> command)

@@ -33,14 +33,15 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             var list = Open.Vm<PurchaseOrdersPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersPage>());
             Assert.True(await Open.WaitAsync(() => Titles(list).Length == 3), string.Join("|", Titles(list)));
 
-            list.SearchBarText = "lumber";
-            list.Search.Execute(null);
+            run.Type("searchPurchaseOrderEntry", "lumber");
             Assert.True(await Open.WaitAsync(() => Titles(list).Length == 1));
             Assert.Contains("Framing lumber", Titles(list).Single());
-            list.CancelSearch.Execute(null);
+            run.Tap("cancelPurchaseOrdersSearchAction");
             Assert.True(await Open.WaitAsync(() => Titles(list).Length == 3));
 
-            var filter = Open.Vm<PurchaseOrdersFilterPageViewModel>(await Open.TapAsync<PurchaseOrdersFilterPage>(run, list.NavigateToFilterPage));
+            var searchView = (Xamarin.Forms.Element)run.Find("purchaseOrdersSearchView");
+            AppRun.OnMain(() => ((Xamarin.Forms.IButtonController)searchView.FindByName("FilterButton")).SendClicked());
+            var filter = Open.Vm<PurchaseOrdersFilterPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersFilterPage>());
             var statusPicker = (Xamarin.Forms.Picker)run.Find("purchaseOrdersStatusTypeSelector");
             statusPicker.SelectedIndex = filter.PurchaseOrderStatusTypeList.IndexOf(filter.PurchaseOrderStatusTypeList.Single(s => s.TypeId == (int)PurchaseOrderStatusType.Released));
             var assignees = Open.Vm<PurchaseOrdersAssigneeFilterPageViewModel>(await Open.TapAsync<PurchaseOrdersAssigneeFilterPage>(run, filter.NavigateToAssigneeFilterPage));
