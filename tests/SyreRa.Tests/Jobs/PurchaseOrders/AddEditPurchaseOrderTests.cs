@@ -1,4 +1,14 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Android.App;
+using Android.Content;
+using Plugin.Media;
+using SyreRa.Android.Platform;
+using SyreRa.Components.RowDisplays;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
+using SyreRa.UI.Pages.MainTabs.Projects.Shared;
+using Xamarin.Forms;
 using System.Threading.Tasks;
 using SyreRa.Tests.Jobs.ChangeOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
@@ -51,6 +61,78 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Answers.Enqueue(true);
             editor.DeleteDraftPurchaseOrder.Execute(null);
             Assert.True(await Open.WaitAsync(() => Store(run).Find("purchaseOrders", "PurchaseOrderId", 2) == null), string.Join("|", Open.Shown));
+        }
+
+        static IEnumerable<Element> All(Element root) => new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(All));
+
+        static async Task<AddEditPurchaseOrderPageViewModel> OpenDraftAsync(AppRun run, PurchaseOrdersPageViewModel list)
+        {
+            var editor = Open.Vm<AddEditPurchaseOrderPageViewModel>(await Open.TapAsync<AddEditPurchaseOrdersPage>(run, list.NavigateToPurchaseOrderDetails, list.PurchaseOrdersDisplayList.SelectMany(g => g).First(p => p.ItemId == 2)));
+            Assert.True(await Open.WaitAsync(() => editor.PurchaseOrderTitle == "Framing lumber"));
+            return editor;
+        }
+
+        [Fact]
+        public async Task AnExistingLineIsOpenedFromItsRowEditedAndSaved()
+        {
+            using var run = new AppRun();
+            var editor = await OpenDraftAsync(run, await PurchaseOrderDetailsTests.ListAsync(run, 2));
+            var row = All(run.CurrentPage).OfType<DefaultTwoRowDisplay>().First(r => r.PrimaryText == "Lumber package");
+            var cell = All(row).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            AppRun.OnMain(() => ((TapGestureRecognizer)cell.GestureRecognizers[0]).SendTapped(cell));
+
+            var line = Open.Vm<ViewAddEditPurchaseOrderLineItemPageViewModel>(await run.WaitForPageAsync<ViewAddEditPurchaseOrderLineItemPage>());
+            Assert.True(await Open.WaitAsync(() => line.LineItemDescription == "Lumber package" && !line.ShowErrorScreen));
+            line.Quantity = 2;
+            line.PopoutToAddEditPurchaseOrder.Execute(null);
+            await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
+            run.Tap("saveDraftAction");
+
+            Assert.True(await Open.WaitAsync(() => (decimal)Store(run).Find("purchaseOrders", "PurchaseOrderId", 2)["PurchaseOrderLineItemsList"].Single()["Quantity"] == 2), string.Join("|", Open.Shown));
+        }
+
+        [Fact]
+        public async Task APhotoTakenAndAFilePickedInTheEditorAreListedSavedAndShownWhenItIsOpenedAgain()
+        {
+            using var run = new AppRun();
+            var list = await PurchaseOrderDetailsTests.ListAsync(run, 2);
+            var editor = await OpenDraftAsync(run, list);
+            foreach (var type in new[] { "0", "1" })
+            {
+                var add = All(run.CurrentPage).OfType<Button>().First(b => b.AutomationId == "addMediaButtonAction" && (string)b.CommandParameter == type);
+                AppRun.OnMain(() => ((IButtonController)add).SendClicked());
+                var uploader = Open.Vm<MediaUploaderPageViewModel>(await run.WaitForPageAsync<MediaUploaderPage>());
+                string path = Path.Combine(Path.GetTempPath(), "jpo-media", type == "0" ? "site.jpg" : "order.pdf");
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
+                if (type == "0")
+                {
+                    CrossMedia.PhotoPath = path;
+                    ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Answers.Enqueue("Take picture");
+                    uploader.AddMedia.Execute(null);
+                }
+                else
+                {
+                    Context.StartedActivities.Clear();
+                    uploader.AddMedia.Execute(null);
+                    Assert.True(await Open.WaitAsync(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true)));
+                    var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
+                    picker.PerformCreate(null);
+                    picker.PerformActivityResult(1, Result.Ok, new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("file://" + path)));
+                }
+                Assert.True(await Open.WaitAsync(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null)));
+                CrossMedia.PhotoPath = null;
+                AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
+                await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
+            }
+            Assert.True(await Open.WaitAsync(() => editor.PhotosDisplayList.Count == 2 && editor.FilesDisplayList.Count == 2));
+            Assert.Equal("order.pdf", editor.FilesDisplayList[0].PrimaryText);
+            run.Tap("saveDraftAction");
+            await run.WaitForPageAsync<PurchaseOrdersPage>();
+
+            editor = await OpenDraftAsync(run, list);
+            Assert.True(await Open.WaitAsync(() => editor.FilesDisplayList.Count == 2 && editor.PhotosDisplayList.Count == 2), string.Join("|", Open.Shown));
+            Assert.Equal("order.pdf", editor.FilesDisplayList[0].PrimaryText);
         }
 
         [Theory]
