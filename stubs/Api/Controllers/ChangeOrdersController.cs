@@ -154,15 +154,15 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// The total of an approved or pending change order: its line items (or the stored subtotal
-        /// when it has none) plus the extra charge and the tax.
+        /// The total of an approved or pending change order: its subtotal (its line items and the
+        /// extra charge, or the stored subtotal when it has no line items) plus the tax.
         /// </summary>
         public static ChangeOrderDetails Details(JObject order)
         {
             ChangeOrderDetails details = order.ToObject<ChangeOrderDetails>();
-            if (details.ChangeOrderLineItemList.Any()) details.SubTotal = details.ChangeOrderLineItemList.Sum(l => l.Price);
-            if (details.TaxRate != 0) details.TaxAmount = Math.Round((details.SubTotal + details.ExtraChargeAmount) * details.TaxRate / 100m, 2);
-            details.TotalAmount = details.SubTotal + details.ExtraChargeAmount + details.TaxAmount;
+            if (details.ChangeOrderLineItemList.Any()) details.SubTotal = details.ChangeOrderLineItemList.Sum(l => l.Price) + details.ExtraChargeAmount;
+            if (details.TaxRate != 0) details.TaxAmount = Math.Round(details.SubTotal * details.TaxRate / 100m, 2);
+            details.TotalAmount = details.SubTotal + details.TaxAmount;
             return details;
         }
 

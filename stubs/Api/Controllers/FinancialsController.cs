@@ -175,7 +175,7 @@ namespace SyreRa.Api.Controllers
                 if (string.IsNullOrWhiteSpace(order.Title)) return new UpdatePurchaseOrderResponse { OperationResult = Replies.Failed() };
                 if (stored == null)
                 {
-                    order.Number = Orders(c, order.ProjectOId).Select(o => Store.Int(o, "Number")).DefaultIfEmpty(0).Max() + 1;
+                    order.Number = Orders(c, order.ProjectOId).Select(o => (long?)o["Number"] ?? 0).DefaultIfEmpty(0).Max() + 1;
                     order.Prefix = (string)c.Contractor["PurchaseOrderPrefix"] ?? string.Empty;
                     order.CreatedById = c.UserId;
                     order.CreatedDate = DateTime.Now;
@@ -293,7 +293,7 @@ namespace SyreRa.Api.Controllers
         {
             return c.Store.Where("purchaseOrders", o => Store.Int(o, "ProjectOId") == projectId && (!c.IsPartner
                     || (Store.Int(o, "ContractorPartnerOId") == c.UserId && o["PurchaseOrderStatusType"]?.ToObject<PurchaseOrderStatusType>() != PurchaseOrderStatusType.Draft)))
-                .OrderBy(o => Store.Int(o, "Number")).ToList();
+                .OrderBy(o => (long?)o["Number"] ?? 0).ToList();
         }
 
         static JObject Order(Caller c, int purchaseOrderId)
@@ -320,6 +320,7 @@ namespace SyreRa.Api.Controllers
             details.ShouldShowPaymentsOrCreditsSection = details.PurchaseOrderPaymentList.Any();
             details.IsAccepted = details.PurchaseOrderStatusType == PurchaseOrderStatusType.Accepted || details.IsAccepted;
             details.CanBeDeleted = details.PurchaseOrderStatusType == PurchaseOrderStatusType.Draft;
+            details.CanEditIssuedTo = details.PurchaseOrderStatusType == PurchaseOrderStatusType.Draft;
             details.DisplayName = $"{details.Prefix}{details.Number} {details.Title}".Trim();
             return details;
         }

@@ -72,6 +72,35 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         }
 
         [Theory]
+        [InlineData(false, "Permit fee", 250)]
+        [InlineData(true, "Sales tax", 80)]
+        public async Task ANamedChangeOrderWithATaxOrAFeeIsReleasedWithTheTotalAsEntered(bool tax, string charge, int amount)
+        {
+            using var run = new AppRun(data => data["contractors"][0]["Estimate"]["UsesCostCodes"] = false);
+            var editor = await EditorAsync(run, (await ListAsync(run)).AddChangeOrder);
+            run.Type("changeOrderNameEntry", "Change Order #4 - " + charge);
+            run.Tap(tax ? "addTaxAction" : "addExtraChargeAction");
+            var form = Open.Vm<COAddEditExtraChargePageViewModel>(await run.WaitForPageAsync<COAddEditExtraChargePage>());
+            form.Description = charge;
+            if (tax)
+            {
+                form.SelectedTaxCalculation = form.TaxCalculations.First(t => t.Description == "Amount tax type");
+                form.TaxAmount = amount;
+            }
+            else
+                form.ClientPrice = amount;
+            form.PopOutToAddEditChangeOrder.Execute(null);
+            await run.WaitForPageAsync<AddEditChangeOrderPage>();
+            await PickApproversAsync(run, editor, 1);
+            run.Tap("releaseChangeOrderAction");
+
+            var details = Open.Vm<ChangeOrderDetailsPageViewModel>(await run.WaitForPageAsync<ChangeOrderDetailsPage>());
+            Assert.True(await Open.WaitAsync(() => details.DisplayModel.ChangeOrderTotalAmount == amount), details.DisplayModel.ChangeOrderTotalAmount.ToString());
+            Assert.Equal("Change Order #4 - " + charge, (string)Stored(run, 4)["Name"]);
+            Assert.Equal(2, (int)Stored(run, 4)["ChangeOrderStatus"]);
+        }
+
+        [Theory]
         [InlineData("", false, "A title is required.")]
         [InlineData("Change Order #4", true, "Select at least one team member to approve.")]
         public async Task ABlankNameOrAReleaseWithoutATeamMemberApproverShowsItsMessage(string name, bool release, string message)

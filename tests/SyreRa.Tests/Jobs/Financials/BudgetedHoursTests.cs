@@ -51,6 +51,7 @@ namespace SyreRa.Tests.Jobs.Financials
                 var details = await run.ModelAsync<BudgetedHourDetailsPage, BudgetedHourDetailsPageViewModel>();
                 Assert.Equal(costCode == 100 ? "Framing" : "Electrical", details.PageTitle);
                 AppRun.OnMain(() => Editor(run.Find("budgetHourNotesEditor")).Text = notes);
+                await FinancialsRun.Until(() => details.UpdateBudgetHour.CanExecute(null));
                 AppRun.OnMain(() => ((IMenuItemController)run.CurrentPage.ToolbarItems.Single(t => t.AutomationId == "saveBudgetHourAction")).Activate());
                 await run.WaitForPageAsync<BudgetedHoursPage>();
             }

@@ -23,8 +23,10 @@ namespace SyreRa.Tests.Jobs.Financials
         {
             await run.SignInAsync<MainTabPage>(email, password);
             var projects = await run.ModelAsync<ProjectsPage, ProjectsPageViewModel>();
+            await Until(() => projects.Projects.SelectMany(g => g).Any(p => p.ProjectName == project));
             projects.NavigateToProjectDetails.Execute(projects.Projects.SelectMany(g => g).First(p => p.ProjectName == project));
             var overview = await run.ModelAsync<ProjectOverviewPage, ProjectOverviewPageViewModel>();
+            await Until(() => overview.MenuItems.Any(m => m.MenuItemType == feature));
             overview.NavigateToProjectFeature.Execute(overview.MenuItems.First(m => m.MenuItemType == feature));
         }
 

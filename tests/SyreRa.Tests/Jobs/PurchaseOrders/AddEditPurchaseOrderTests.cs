@@ -73,6 +73,25 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
         }
 
         [Fact]
+        public async Task AStoredDraftWithoutAPartnerAndWithALongNumberGetsOneAndIsReleased()
+        {
+            using var run = new AppRun(data => data["purchaseOrders"][1]["Number"] = 9876543210L);
+            var editor = await OpenDraftAsync(run, await PurchaseOrderDetailsTests.ListAsync(run, 2));
+            run.Tap("assigneeFilterAction");
+            var partners = Open.Vm<PurchaseOrdersAssigneeFilterPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersAssigneeFilterPage>());
+            Assert.True(await Open.WaitAsync(() => partners.AssignableUsersDisplayList.Any(u => u.AssigneeId == 4)));
+            partners.PopoutToPurchaseOrdersFilterPage.Execute(partners.AssignableUsersDisplayList.First(u => u.AssigneeId == 4));
+            await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
+            run.Tap("releasePurchaseOrderAction");
+
+            await run.WaitForPageAsync<PurchaseOrdersPage>();
+            var saved = Store(run).Find("purchaseOrders", "PurchaseOrderId", 2);
+            Assert.True(await Open.WaitAsync(() => (int?)saved["ContractorPartnerOId"] == 4), string.Join("|", Open.Shown));
+            Assert.Equal(SyreRa.Core.Entities.Enums.PurchaseOrderStatusType.Released, saved["PurchaseOrderStatusType"].ToObject<SyreRa.Core.Entities.Enums.PurchaseOrderStatusType>());
+            Assert.Equal(9876543210L, (long)saved["Number"]);
+        }
+
+        [Fact]
         public async Task AnExistingLineIsOpenedFromItsRowEditedAndSaved()
         {
             using var run = new AppRun();
