@@ -34,6 +34,29 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         }
 
         [Fact]
+        public async Task TheListKeepsItsCurrencyAndStatusFilterAfterADraftsApproversPickerIsOpened()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            // As the device stores it when its offline-storage toggle is on.
+            Autofac.ResolutionExtensions.Resolve<SyreRa.Core.Entities.Interfaces.Data.IPersistedDataWrapper>(SyreRa.Core.Initializers.CoreInitializer.Container).PersistObject("IsOfflineStorageEnabled", true);
+            var list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
+            Assert.True(await Open.WaitAsync(() => list.ChangeOrderList.Any()));
+            var editor = Open.Vm<AddEditChangeOrderPageViewModel>(await Open.TapAsync<AddEditChangeOrderPage>(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 3)));
+            Assert.True(await Open.WaitAsync(() => !string.IsNullOrEmpty(editor.DisplayModel.Name)));
+            run.Tap("selectApprovalsAction");
+            await run.WaitForPageAsync<SyreRa.UI.Pages.Shared.DefaultOneRowMultiSelectableItemsListPage>();
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<AddEditChangeOrderPage>();
+            run.Tap("cancelSaveAction");
+
+            await run.WaitForPageAsync<ChangeOrderListPage>();
+            await Task.Delay(1000);
+            Assert.Equal(("$", 3), (list.ProjectCurrencySymbol, list.ChangeOrderList.SelectMany(g => g).Count()));
+            Assert.NotEmpty(list.CStatusTypes);
+        }
+
+        [Fact]
         public async Task AUserWhoCannotSeeFinancialsGetsTheDetailsWithoutPrices()
         {
             using var run = new AppRun();
