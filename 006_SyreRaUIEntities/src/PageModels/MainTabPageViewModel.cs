@@ -13,6 +13,7 @@ using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Entities.Interfaces.Platform;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Core.Entities.Interfaces.Repositories.Projects;
+using SyreRa.Core.Entities.Requests.Features;
 using SyreRa.Core.Entities.Responses.Projects;
 using SyreRa.Core.Initializers;
 using SyreRa.UI.Entities.Commands;
@@ -184,6 +185,32 @@ namespace SyreRa.UI.Entities.PageModels
 
         public ICommand UpdateDefaultPosition { get; }
 
+        /// <summary>
+        /// Stores the offline storage and offline time-clock flags from their release toggles.
+        /// While the app is offline, the stored values are left unchanged.
+        /// </summary>
+        private async Task LoadAndSetReleaseToggleDataAsync()
+        {
+            try
+            {
+                if (IsAppOffline) return;
+
+                foreach (var (toggleName, settingsKey) in new[]
+                         {
+                             (ReleaseToggleNames.MobileOfflineStorage, SettingsKeys.IsOfflineStorageEnabledKey),
+                             (ReleaseToggleNames.MobileOfflineTimeClock, SettingsKeys.IsOfflineTimeClockEnabledKey)
+                         })
+                {
+                    var request = new GetReleaseToggleEnabledRequest { ContractorId = UserData?.ContractorId ?? -1, ReleaseToggleName = toggleName };
+                    _persistedDataHelper.PersistObject(settingsKey, await _featureHelper.IsReleaseToggleEnabled(request, true));
+                }
+            }
+            catch (Exception ex)
+            {
+                LogException(ex, null);
+            }
+        }
+
         #endregion
 
         #region Commands
@@ -211,6 +238,7 @@ namespace SyreRa.UI.Entities.PageModels
                 // breaking-version checks run only on loads that are not cold starts.
                 if (_isColdStart)
                 {
+                    await LoadAndSetReleaseToggleDataAsync();
                     _syreRaJobManager.StartAll();
                 }
                 else

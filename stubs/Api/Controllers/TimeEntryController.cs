@@ -30,13 +30,13 @@ namespace SyreRa.Api.Controllers
         {
             app.Post<TimeClockEntryRequest>(T + "ClockIn", (r, c) =>
             {
-                OperationResult result = Totals(c, ClockIn(c, r.CurrentEntry, out bool ok));
+                OperationResult result = Totals(c, ClockIn(c, r.CurrentEntry, r.DidUpdateEntryOffline, out bool ok));
                 return ok ? result : Open(c, c.UserId) != null ? Replies.Failed(ValidationSupport.TIMESHEETS_USER_ALREADY_CLOCKED_IN) : Replies.Failed();
             });
 
             app.Post<TimeClockEntryRequest>(T + "ClockOut", (r, c) =>
             {
-                JObject entry = ClockOut(c, r.CurrentEntry);
+                JObject entry = ClockOut(c, r.CurrentEntry, r.DidUpdateEntryOffline);
                 if (entry == null) return new ClockOutOperationResult { ValidationError = true, ValidationErrorList = Open(c, c.UserId) == null ? new[] { ValidationSupport.TIMESHEETS_USER_NOT_CLOCKED_IN } : new int[0] };
                 OperationResult totals = Totals(c, Store.Int(entry, "TimeEntryId"));
                 return new ClockOutOperationResult
@@ -49,9 +49,9 @@ namespace SyreRa.Api.Controllers
 
             app.Post<SwitchTimeEntryRequest>(T + "SwitchTimeEntry", (r, c) =>
             {
-                JObject ended = ClockOut(c, r.TimeEntryToClockOut);
+                JObject ended = ClockOut(c, r.TimeEntryToClockOut, r.DidSwitchEntryOffline);
                 if (ended == null) return new SwitchTimeEntryResponse { ValidationError = true, ValidationErrorList = new int[0] };
-                int id = ClockIn(c, r.TimeEntryToSwitch, out bool ok);
+                int id = ClockIn(c, r.TimeEntryToSwitch, r.DidSwitchEntryOffline, out bool ok);
                 if (!ok) return new SwitchTimeEntryResponse { ValidationError = true, ValidationErrorList = new int[0] };
                 OperationResult totals = Totals(c, id);
                 return new SwitchTimeEntryResponse
@@ -78,7 +78,7 @@ namespace SyreRa.Api.Controllers
                 {
                     Activities = (c.Contractor["TimeClockActivities"] as JArray)?.ToObject<List<MappedType>>() ?? new List<MappedType>(),
                     EntryTypes = (c.Contractor["TimeEntryTypes"] as JArray)?.ToObject<List<MappedType>>() ?? new List<MappedType>(),
-                    CurrentEntry = Open(c, c.UserId)?.ToObject<TimeClockEntry>(),
+                    CurrentEntry = Reply(c, Open(c, c.UserId)),
                     Projects = c.Projects().Where(p => ProjectsController.Status(p) != ProjectStatus.Archived).Select(p => ProjectsController.BasicInfo(c, p)).ToList(),
                     LoggedTimeForTheDay = totals.LoggedTimeForTheDay,
                     LoggedTimeForTheWeek = totals.LoggedTimeForTheWeek,
@@ -86,7 +86,7 @@ namespace SyreRa.Api.Controllers
                 };
             });
 
-            app.Post<TimeClockEntryHistoryRequest>(T + "GetTimeClockEntryDetails", (r, c) => Entry(c, r.TimeEntryId).ToObject<TimeClockEntry>());
+            app.Post<TimeClockEntryHistoryRequest>(T + "GetTimeClockEntryDetails", (r, c) => Reply(c, Entry(c, r.TimeEntryId)));
 
             app.Post<TimeClockEntryHistoryRequest>(T + "GetTimeEntryChangeHistory", (r, c) =>
             {
@@ -107,7 +107,7 @@ namespace SyreRa.Api.Controllers
                 if (!c.Permissions.CanManageTimeClock && employees.Any(e => e != c.UserId)) throw new ApiException(403);
                 List<TimeClockEntry> entries = c.Store.Where("timeEntries", e => employees.Contains(Store.Int(e, "UserId")) && c.Users(u => Store.Int(u, "UserOId") == Store.Int(e, "UserId")).Any())
                     .Where(e => Day(e) >= r.StartDate.Date && Day(e) <= r.EndDate.Date).OrderBy(e => (DateTime?)e["StartTime"] ?? Day(e))
-                    .Select(e => { TimeClockEntry entry = e.ToObject<TimeClockEntry>(); entry.LoggedTime = (int)LoggedMilliseconds(e); return entry; }).ToList();
+                    .Select(e => Reply(c, e)).ToList();
                 return new TimeClockDayEntries
                 {
                     EntryDayList = entries.GroupBy(e => (e.EntryDate ?? e.StartTime ?? DateTime.Today).Date).OrderByDescending(g => g.Key).Select(g => new TimeClockDayEntry
@@ -123,6 +123,13 @@ namespace SyreRa.Api.Controllers
             {
                 TimeClockEntry entry = r.CurrentEntry;
                 if (entry == null) return Replies.Failed();
+                if (r.DidUpdateTimeEntryOffline && entry.StartTimeUtc.HasValue)
+                {
+                    // A clock-in and clock-out made offline come with their UTC times.
+                    entry.StartTime = entry.StartTimeUtc.Value.AddHours(Offset(c, c.UserId));
+                    entry.EndTime = entry.EndTime?.AddHours(Offset(c, c.UserId));
+                }
+
                 JObject stored = entry.TimeEntryId > 0 ? Entry(c, entry.TimeEntryId.Value) : null;
                 int userId = entry.UserId ?? Store.Int(stored, "UserId");
                 if (userId == 0) userId = c.UserId;
@@ -142,6 +149,9 @@ namespace SyreRa.Api.Controllers
                     other["LoggedTime"] = (int)LoggedMilliseconds(other);
                 }
 
+                // An entry of total hours alone is kept from the start of its day for those hours,
+                // its hours not calculated from clock times.
+                if (entry.StartTime.HasValue && !entry.EndTime.HasValue && (entry.LoggedTime ?? 0) > 0) entry.EndTime = entry.StartTime.Value.AddMilliseconds(entry.LoggedTime.Value);
                 List<string> changes = Changes(stored, entry);
                 entry.UserId = userId;
                 entry.ContractorId = c.ContractorId;
@@ -152,7 +162,7 @@ namespace SyreRa.Api.Controllers
                 JObject user = c.Store.Find("users", "UserOId", userId);
                 entry.UserFirstName = (string)user?["FirstName"] ?? string.Empty;
                 entry.UserLastName = (string)user?["LastName"] ?? string.Empty;
-                JObject saved = c.Store.Save("timeEntries", "TimeEntryId", entry, stored == null ? new { IsManualEntry = true } : null);
+                JObject saved = c.Store.Save("timeEntries", "TimeEntryId", entry, stored == null && !r.DidUpdateTimeEntryOffline ? new { IsManualEntry = true } : null);
                 if (entry.StartTime.HasValue && entry.EndTime.HasValue) saved["LoggedTime"] = (int)LoggedMilliseconds(saved);
                 int id = Store.Int(saved, "TimeEntryId");
                 c.Store.Items("timeEntryHistory").Add(JObject.FromObject(new EntryChangeHistory
@@ -167,14 +177,39 @@ namespace SyreRa.Api.Controllers
         #region Helpers
 
         /// <summary>
-        /// The milliseconds an entry covers: end (or now while it is open) minus start, else its
-        /// logged time.
+        /// The milliseconds an entry covers: end minus start (0 while it is open), else its logged
+        /// time.
         /// </summary>
         public static long LoggedMilliseconds(JObject entry)
         {
             DateTime? start = (DateTime?)entry["StartTime"], end = (DateTime?)entry["EndTime"];
-            if (start.HasValue) return (long)((end ?? DateTime.Now) - start.Value).TotalMilliseconds;
+            if (start.HasValue) return end.HasValue ? (long)(end.Value - start.Value).TotalMilliseconds : 0;
             return Store.Int(entry, "LoggedTime");
+        }
+
+        /// <summary>
+        /// The user's offset from GMT in hours; entries keep the user's local times.
+        /// </summary>
+        static int Offset(Caller c, int userId) => Store.Int(c.Store.Find("users", "UserOId", userId), "GMTOffset");
+
+        /// <summary>
+        /// An entry as it is sent: with its start in UTC, its clock times, its logged time (0 while
+        /// open), its entry type's name and its project's position and job-site radius.
+        /// </summary>
+        static TimeClockEntry Reply(Caller c, JObject stored)
+        {
+            if (stored == null) return null;
+            TimeClockEntry entry = stored.ToObject<TimeClockEntry>();
+            entry.StartTimeUtc = entry.StartTime?.AddHours(-Offset(c, Store.Int(stored, "UserId")));
+            entry.UserLocalStartTime = entry.StartTime;
+            entry.UserLocalEndTime = entry.EndTime;
+            entry.LoggedTime = (int)LoggedMilliseconds(stored);
+            entry.ContractorTimeEntryTypeName = (c.Contractor["TimeEntryTypes"] as JArray)?.FirstOrDefault(t => (int?)t["Id"] == entry.ContractorTimeEntryTypeId)?["Description"]?.ToString()
+                ?? entry.ContractorTimeEntryTypeName;
+            JObject project = entry.ProjectId > 0 ? c.Store.Find("projects", "ProjectId", entry.ProjectId.Value) : null;
+            if (entry.ProjectPosition == null && project?["Latitude"] != null) entry.ProjectPosition = new Position((double)project["Latitude"], (double)project["Longitude"]);
+            if (entry.JobSiteRadius == 0) entry.JobSiteRadius = (double?)project?["JobSiteRadius"] ?? (double?)c.Contractor["JobSiteRadius"] ?? 0;
+            return entry;
         }
 
         static DateTime Day(JObject entry) => ((DateTime?)entry["EntryDate"] ?? (DateTime?)entry["StartTime"] ?? DateTime.MinValue).Date;
@@ -190,10 +225,11 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// Starts a new entry for the caller; an entry already stored with the same guid (an
-        /// offline clock-in sent again) is answered with its id.
+        /// Starts a new entry for the caller, now or, for one made offline, at its UTC start; an
+        /// entry already stored with the same guid (an offline clock-in sent again) is answered
+        /// with its id.
         /// </summary>
-        static int ClockIn(Caller c, TimeClockEntry entry, out bool ok)
+        static int ClockIn(Caller c, TimeClockEntry entry, bool offline, out bool ok)
         {
             ok = false;
             if (entry == null) return 0;
@@ -204,7 +240,7 @@ namespace SyreRa.Api.Controllers
             entry.TimeEntryId = 0;
             entry.UserId = c.UserId;
             entry.ContractorId = c.ContractorId;
-            entry.StartTime ??= DateTime.Now;
+            entry.StartTime = (offline && entry.StartTimeUtc.HasValue ? entry.StartTimeUtc.Value : DateTime.UtcNow).AddHours(Offset(c, c.UserId));
             entry.EndTime = null;
             entry.EntryDate = entry.StartTime.Value.Date;
             entry.EnteredById = c.UserId;
@@ -215,14 +251,14 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// Ends the caller's open entry (or the one named); null when there is none or the end is
-        /// before the start.
+        /// Ends the caller's open entry (or the one named), now or, for one made offline, at its
+        /// UTC end; null when there is none or the end is before the start.
         /// </summary>
-        static JObject ClockOut(Caller c, TimeClockEntry entry)
+        static JObject ClockOut(Caller c, TimeClockEntry entry, bool offline)
         {
             JObject open = entry?.TimeEntryId > 0 ? c.Store.Find("timeEntries", "TimeEntryId", entry.TimeEntryId.Value) : Open(c, c.UserId);
             if (open == null || (Store.Int(open, "UserId") != c.UserId && !c.Permissions.CanManageTimeClock) || (open["EndTime"] != null && open["EndTime"].Type != JTokenType.Null)) return null;
-            DateTime end = entry?.EndTime ?? DateTime.Now;
+            DateTime end = (offline ? entry?.EndTime ?? DateTime.UtcNow : DateTime.UtcNow).AddHours(Offset(c, c.UserId));
             if (end < ((DateTime?)open["StartTime"] ?? DateTime.MinValue)) return null;
             open["EndTime"] = end;
             if (entry != null)
@@ -233,6 +269,7 @@ namespace SyreRa.Api.Controllers
             }
 
             open["LoggedTime"] = (int)LoggedMilliseconds(open);
+            open["AreHoursCalculated"] = true;
             return open;
         }
 

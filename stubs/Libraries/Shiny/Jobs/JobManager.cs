@@ -1,18 +1,38 @@
-// Stand-in for Shiny's job manager: keeps the registered jobs and runs one when asked (nothing runs
-// on a timer).
+// Stand-in for Shiny's job manager: keeps the registered jobs and runs each as the device would: on
+// its period while its network requirement holds, when the internet comes back for a job that
+// needs it, and when asked.
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using Xamarin.Essentials;
 
 namespace Shiny.Jobs
 {
     /// <summary>
-    /// Keeps the registered jobs and runs one when asked.
+    /// Keeps the registered jobs and runs them on their period, on the internet's return and when
+    /// asked.
     /// </summary>
     public class JobManager : IJobManager
     {
         private readonly Dictionary<string, JobInfo> _jobs = new Dictionary<string, JobInfo>();
+        private readonly Dictionary<string, Timer> _timers = new Dictionary<string, Timer>();
+        private readonly HashSet<string> _running = new HashSet<string>();
+
+        /// <summary>
+        /// Creates the manager, which runs the jobs that need the internet when it comes back.
+        /// </summary>
+        public JobManager()
+        {
+            Connectivity.ConnectivityChanged += (sender, e) =>
+            {
+                if (e.NetworkAccess != NetworkAccess.Internet) return;
+                foreach (JobInfo job in Jobs)
+                {
+                    if (job.RequiredInternetAccess != InternetAccess.None) Task.Run(() => RunWhenAllowed(job.Identifier));
+                }
+            };
+        }
 
         /// <summary>
         /// The registered jobs.
@@ -34,6 +54,11 @@ namespace Shiny.Jobs
             lock (_jobs)
             {
                 _jobs[jobInfo.Identifier] = jobInfo;
+                if (_timers.Remove(jobInfo.Identifier, out Timer timer)) timer.Dispose();
+                if (jobInfo.PeriodicTime is TimeSpan period)
+                {
+                    _timers[jobInfo.Identifier] = new Timer(_ => RunWhenAllowed(jobInfo.Identifier), null, period, jobInfo.Repeat ? period : Timeout.InfiniteTimeSpan);
+                }
             }
 
             return Task.CompletedTask;
@@ -69,9 +94,39 @@ namespace Shiny.Jobs
             lock (_jobs)
             {
                 _jobs.Remove(jobIdentifier);
+                if (_timers.Remove(jobIdentifier, out Timer timer)) timer.Dispose();
             }
 
             return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Runs the job when its network requirement holds and it is not running already.
+        /// </summary>
+        private async Task RunWhenAllowed(string jobIdentifier)
+        {
+            lock (_jobs)
+            {
+                if (!_jobs.TryGetValue(jobIdentifier, out JobInfo job) || _running.Contains(jobIdentifier)
+                    || (job.RequiredInternetAccess != InternetAccess.None && Connectivity.NetworkAccess != NetworkAccess.Internet))
+                {
+                    return;
+                }
+
+                _running.Add(jobIdentifier);
+            }
+
+            try
+            {
+                await Run(jobIdentifier);
+            }
+            finally
+            {
+                lock (_jobs)
+                {
+                    _running.Remove(jobIdentifier);
+                }
+            }
         }
     }
 }

@@ -24,11 +24,6 @@ namespace SyreRa.Tests.Jobs.TimeClock
         public static async Task<NewTimeClockViewModel> ClockAsync(AppRun run, string email = Sam, string password = "field-day")
         {
             var tabs = (MainTabPage)await run.SignInAsync<MainTabPage>(email, password);
-            // Nothing in the app sets these flags (the release toggles that would are never asked);
-            // the clock reads its data from the local store only with offline storage on.
-            var stored = Autofac.ResolutionExtensions.Resolve<IPersistedDataWrapper>(CoreInitializer.Container);
-            stored.PersistObject("IsOfflineStorageEnabled", true);
-            stored.PersistObject("IsOfflineTimeClockEnabled", true);
             await UntilAsync(() => tabs.Children.Any(p => p is NavigationPage { RootPage: TimeClockLandingPage }));
             AppRun.OnMain(() => tabs.CurrentPage = tabs.Children.First(p => p is NavigationPage { RootPage: TimeClockLandingPage }));
             var landing = (TimeClockLandingPageViewModel)(await run.WaitForPageAsync<TimeClockLandingPage>()).Model;

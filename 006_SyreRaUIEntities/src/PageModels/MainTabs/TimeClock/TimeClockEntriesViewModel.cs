@@ -192,6 +192,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                     // so it assumes a load has already set it.
                     _filterChanged = filter.TypeId != _currentEntryFilter.TypeId;
                     _currentEntryFilter = filter;
+                    // As on the return from the details page, the list is redrawn right away.
+                    LoadTabDataAsync()
+                        .ConfigureAwait(false);
                     break;
 
                 case bool refreshTabData when refreshTabData:
