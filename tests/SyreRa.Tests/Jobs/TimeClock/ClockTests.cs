@@ -14,7 +14,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
     public class ClockTests
     {
         [Fact]
-        public async Task ClockInOnAProjectThenWithNotesSwitchTheCostCodeThenClockOutWithThePosition()
+        public async Task ClockInOnAProjectWithNotesThenSwitchToAnotherProjectThenClockOutWithThePosition()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
             using var run = new AppRun();
@@ -22,11 +22,15 @@ namespace SyreRa.Tests.Jobs.TimeClock
             Assert.True(clock.ShowClockInView);
 
             await PickAsync(run, clock, "Project", "Cedar St Kitchen");
-            await TapAsync(clock.ClockIn);
+            await PickAsync(run, clock, "Activity", "Travel");
+            await TapButtonAsync(run, "clockInAction");
             await UntilAsync(() => clock.ShowClockOutView && !clock.IsBusy);
             var first = Entries(run, 2).Single(e => e["EndTime"] == null);
             Assert.Equal(11, (int)first["ProjectId"]);
+            Assert.Equal(2, (int)first["CostCodeId"]);
             Assert.Equal(45.52, (double)first["ClockInPosition"]["Latitude"]);
+            Assert.Equal("00:00", clock.LoggedTimeForCurrentEntry);
+            Assert.Equal("0:00", clock.LoggedTimeForTheDay);
 
             await TapAsync(clock.NotesClicked);
             var notes = await ModelAsync<ClockOutNotesPage, ClockOutNotesPageViewModel>(run);
@@ -34,18 +38,49 @@ namespace SyreRa.Tests.Jobs.TimeClock
             notes.SaveNotes.Execute(null);
             await UntilAsync(() => clock.NotesText == "Cabinets hung");
 
-            await TapAsync(clock.StartSwitch);
-            await PickAsync(run, clock, "Activity", "Travel");
-            Assert.True(clock.CanSwitchEntry);
-            await TapAsync(clock.CompleteSwitch);
+            await TapButtonAsync(run, "startSwitchAction");
+            await TapButtonAsync(run, "cancelSwitchAction");
+            await TapButtonAsync(run, "startSwitchAction");
+            await PickAsync(run, clock, "Project", "Park Residence");
+            await TapButtonAsync(run, "completeSwitchAction");
             await UntilAsync(() => !clock.IsSwitchInProgress && !clock.IsBusy && Entries(run, 2).Count(e => e["EndTime"] == null) == 1 && Entries(run, 2).Length == 3);
             Assert.Equal("Cabinets hung", (string)first["Note"]);
             Assert.NotNull(first["EndTime"]);
-            Assert.Equal(2, (int)Entries(run, 2).Single(e => e["EndTime"] == null)["CostCodeId"]);
+            Assert.Equal(10, (int)Entries(run, 2).Single(e => e["EndTime"] == null)["ProjectId"]);
 
-            await TapAsync(clock.ClockOut);
+            await TapButtonAsync(run, "clockOutAction");
             await UntilAsync(() => clock.ShowClockInView && !clock.IsBusy);
             Assert.DoesNotContain(Entries(run, 2), e => e["EndTime"] == null);
+        }
+
+        [Fact]
+        public async Task AClockedEntryIsListedWithItsTimesAndItsDetailsShowTheTypePositionAndOffSiteMark()
+        {
+            Geolocation.DeviceLocation = new Location(45.52, -122.68);
+            using var run = new AppRun();
+            var clock = await ClockAsync(run);
+            await PickAsync(run, clock, "Project", "Cedar St Kitchen");
+            await TapButtonAsync(run, "clockInAction");
+            await UntilAsync(() => clock.ShowClockOutView && !clock.IsBusy);
+            await TapButtonAsync(run, "clockOutAction");
+            await UntilAsync(() => clock.ShowClockInView && !clock.IsBusy);
+
+            var landing = (TimeClockLandingPageViewModel)(await run.WaitForPageAsync<TimeClockLandingPage>()).Model;
+            var entries = (TimeClockEntriesViewModel)landing.TabsList[1].TemplatedView.Model;
+            EntriesTests.TapTab(run.CurrentPage, landing.TabsList[1].TabHeader);
+            await UntilAsync(() => entries.LoadCompleted && !entries.IsBusy && EntriesTests.Rows(entries).Any(r => r.StartTime?.Date == DateTime.Today));
+            var row = EntriesTests.Rows(entries).First(r => r.StartTime?.Date == DateTime.Today);
+            Assert.Equal(row.StartTime.Value.ToString("h:mm tt") + " - " + row.EndTime.Value.ToString("h:mm tt"), row.ThirdLabelText);
+
+            entries.NavigateToEntryDetails.Execute(row);
+            var details = await ModelAsync<TimeEntryDetailsPage, TimeEntryDetailsPageViewModel>(run);
+            await UntilAsync(() => details.LoadCompleted && !details.IsBusy);
+            Assert.Equal("Regular", details.EntryTypeName);
+            Assert.Equal(row.StartTime.Value.ToString("h:mm tt"), details.ClockInDisplay);
+            Assert.Equal("0:00", details.TotalHoursDisplay);
+            Assert.True(details.ShowMap);
+            Assert.True(details.ShowOffSiteTimeEntryBanner);
+            Assert.Equal("IndicatorAlert.png", details.ClockInIndicatorImageSource);
         }
 
         [Fact]

@@ -47,7 +47,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
         }
 
         [Fact]
-        public async Task TheListShowsTheTeamsEntriesByDayAndTheFilterNarrowsThemToMine()
+        public async Task TheListShowsTheTeamsEntriesByDayAndTheFilterNarrowsThemToMineOnReturn()
         {
             using var run = new AppRun(Data);
             var entries = await EntriesAsync(run, "dana@harborline.example", "build-it");
@@ -63,8 +63,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
             entries.NavigateToFilterPage.Execute(null);
             var filter = await ModelAsync<TimeClockEntriesFilterPage, TimeClockEntriesFilterPageViewModel>(run);
             filter.EmployeeSelected.Execute(filter.EmployeesList.SelectMany(g => g).First(e => e.TypeId == 1));
-            var landing = (TimeClockLandingPageViewModel)(await run.WaitForPageAsync<TimeClockLandingPage>()).Model;
-            TapTab(run.CurrentPage, landing.TabsList[1].TabHeader);
+            await run.WaitForPageAsync<TimeClockLandingPage>();
 
             await UntilAsync(() => Rows(entries).Length == 1);
             Assert.Equal(20, Rows(entries)[0].TimeEntryId);
@@ -185,7 +184,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
         /// <summary>
         /// Taps the tab header with the text.
         /// </summary>
-        static void TapTab(Element root, string text)
+        internal static void TapTab(Element root, string text)
         {
             if (root is TabHeader header && header.HeaderText == text)
                 ((TapGestureRecognizer)header.GestureRecognizers[0]).SendTapped(header);
@@ -193,7 +192,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
                 foreach (Element child in ((IElementController)root).LogicalChildren.ToArray()) TapTab(child, text);
         }
 
-        static TimeEntryDisplayModel[] Rows(TimeClockEntriesViewModel entries) => entries.EntriesDisplayList.SelectMany(g => g).ToArray();
+        internal static TimeEntryDisplayModel[] Rows(TimeClockEntriesViewModel entries) => entries.EntriesDisplayList.SelectMany(g => g).ToArray();
 
         /// <summary>
         /// Opens the time clock and its entries tab, and waits for the entries.

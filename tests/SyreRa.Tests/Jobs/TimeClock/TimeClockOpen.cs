@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using SyreRa.Core.Entities.Interfaces.Data;
-using SyreRa.Core.Initializers;
 using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.TimeClock;
@@ -68,6 +66,16 @@ namespace SyreRa.Tests.Jobs.TimeClock
         {
             await UntilAsync(() => command.CanExecute(parameter));
             AppRun.OnMain(() => command.Execute(parameter));
+        }
+
+        /// <summary>
+        /// Taps the button of the page under that id once it shows and is enabled.
+        /// </summary>
+        public static async Task TapButtonAsync(AppRun run, string automationId)
+        {
+            static bool Shows(Element e) => e is not VisualElement v || (v.IsVisible && Shows(e.Parent));
+            await UntilAsync(() => run.Find(automationId) is Button button && button.IsEnabled && Shows(button));
+            run.Tap(automationId);
         }
 
         /// <summary>
