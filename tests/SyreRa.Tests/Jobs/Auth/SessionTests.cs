@@ -68,7 +68,7 @@ namespace SyreRa.Tests.Jobs.Auth
             Store store = run.Server.Services.GetRequiredService<Store>();
             await Until(() => store.Where("devices", d => (int)d["UserId"] == 1).Any(), "device registered");
 
-            await Until(() => tabs.Children.Count == tabs.Model.TabPageNames.Count, "tabs");
+            await Until(() => tabs.Children.Count > 0 && tabs.Children.Count == tabs.Model.TabPageNames.Count, "tabs");
             tabs.CurrentPage = tabs.Children.Last();
             var settings = await run.WaitForPageAsync<AppSettingsPage>();
             Vm<AppSettingsPageViewModel>(settings).SignOut.Execute(null);
