@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using SyreRa.Core.Entities.Interfaces.Data;
-using SyreRa.Core.Initializers;
 using SyreRa.UI.Entities.PageModels.MainTabs.TimeClock;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.TimeClock;
@@ -24,11 +22,6 @@ namespace SyreRa.Tests.Jobs.TimeClock
         public static async Task<NewTimeClockViewModel> ClockAsync(AppRun run, string email = Sam, string password = "field-day")
         {
             var tabs = (MainTabPage)await run.SignInAsync<MainTabPage>(email, password);
-            // Nothing in the app sets these flags (the release toggles that would are never asked);
-            // the clock reads its data from the local store only with offline storage on.
-            var stored = Autofac.ResolutionExtensions.Resolve<IPersistedDataWrapper>(CoreInitializer.Container);
-            stored.PersistObject("IsOfflineStorageEnabled", true);
-            stored.PersistObject("IsOfflineTimeClockEnabled", true);
             await UntilAsync(() => tabs.Children.Any(p => p is NavigationPage { RootPage: TimeClockLandingPage }));
             AppRun.OnMain(() => tabs.CurrentPage = tabs.Children.First(p => p is NavigationPage { RootPage: TimeClockLandingPage }));
             var landing = (TimeClockLandingPageViewModel)(await run.WaitForPageAsync<TimeClockLandingPage>()).Model;
@@ -73,6 +66,16 @@ namespace SyreRa.Tests.Jobs.TimeClock
         {
             await UntilAsync(() => command.CanExecute(parameter));
             AppRun.OnMain(() => command.Execute(parameter));
+        }
+
+        /// <summary>
+        /// Taps the button of the page under that id once it shows and is enabled.
+        /// </summary>
+        public static async Task TapButtonAsync(AppRun run, string automationId)
+        {
+            static bool Shows(Element e) => e is not VisualElement v || (v.IsVisible && Shows(e.Parent));
+            await UntilAsync(() => run.Find(automationId) is Button button && button.IsEnabled && Shows(button));
+            run.Tap(automationId);
         }
 
         /// <summary>
