@@ -19,20 +19,6 @@ namespace Shiny.Jobs
         private readonly Dictionary<string, Timer> _timers = new Dictionary<string, Timer>();
         private readonly HashSet<string> _running = new HashSet<string>();
 
-        /// <summary>
-        /// Creates the manager, which runs the jobs that need the internet when it comes back.
-        /// </summary>
-        public JobManager()
-        {
-            Connectivity.ConnectivityChanged += (sender, e) =>
-            {
-                if (e.NetworkAccess != NetworkAccess.Internet) return;
-                foreach (JobInfo job in Jobs)
-                {
-                    if (job.RequiredInternetAccess != InternetAccess.None) Task.Run(() => RunWhenAllowed(job.Identifier));
-                }
-            };
-        }
 
         /// <summary>
         /// The registered jobs.
@@ -51,6 +37,10 @@ namespace Shiny.Jobs
         /// <inheritdoc/>
         public Task Schedule(JobInfo jobInfo)
         {
+            // Listened to again on each schedule, so that the app's own listeners, which tell it
+            // that it is online, hear of the network first.
+            Connectivity.ConnectivityChanged -= OnConnectivityChanged;
+            Connectivity.ConnectivityChanged += OnConnectivityChanged;
             lock (_jobs)
             {
                 _jobs[jobInfo.Identifier] = jobInfo;
@@ -98,6 +88,18 @@ namespace Shiny.Jobs
             }
 
             return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Runs the jobs that need the internet when it comes back.
+        /// </summary>
+        private void OnConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
+        {
+            if (e.NetworkAccess != NetworkAccess.Internet) return;
+            foreach (JobInfo job in Jobs)
+            {
+                if (job.RequiredInternetAccess != InternetAccess.None) Task.Run(() => RunWhenAllowed(job.Identifier));
+            }
         }
 
         /// <summary>
