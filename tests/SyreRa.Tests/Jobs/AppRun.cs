@@ -173,13 +173,19 @@ namespace SyreRa.Tests.Jobs
             Server.StopAsync().GetAwaiter().GetResult();
             Server.DisposeAsync().AsTask().GetAwaiter().GetResult();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _previousDataHome);
-            try
+            // The app's background fetches may still store into this run's folder, as they would
+            // on a device, so it is removed when the test process ends.
+            string folder = _folder;
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
             {
-                Directory.Delete(_folder, true);
-            }
-            catch (IOException)
-            {
-            }
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (IOException)
+                {
+                }
+            };
         }
 
         private void Launch()

@@ -74,7 +74,7 @@ namespace SyreRa.Tests.Jobs.Android
             Assert.NotNull(bottomNav);
             bottomNav.SelectedItemId = bottomNav.SelectedItemId;
 
-            await Task.Delay(500);
+            await AppRun.Until(() => projects.Navigation.NavigationStack.Count == 1, "The pop to the tab's root");
             Assert.IsType<ProjectsPage>(projects.Navigation.NavigationStack.Single());
         }
     }
