@@ -147,6 +147,26 @@ namespace SyreRa.Tests.Jobs
         public void Tap(string automationId) => OnMain(() => ((IButtonController)Find(automationId)).SendClicked());
 
         /// <summary>
+        /// Runs the command as a tap on its element does, once it is enabled: a command ignores a
+        /// tap while its page is busy. The check and the tap are one piece of main-thread work.
+        /// </summary>
+        public static Task TapWhenEnabledAsync(System.Windows.Input.ICommand command, object parameter = null)
+        {
+            bool tapped = false;
+            return Until(() =>
+            {
+                OnMain(() => tapped = tapped || (command.CanExecute(parameter) && Executed(command, parameter)));
+                return tapped;
+            }, "The tap");
+        }
+
+        private static bool Executed(System.Windows.Input.ICommand command, object parameter)
+        {
+            command.Execute(parameter);
+            return true;
+        }
+
+        /// <summary>
         /// Runs a user's action on the main thread, where a tap runs on the device, so that the
         /// work it starts resumes there too.
         /// </summary>

@@ -54,7 +54,7 @@ namespace SyreRa.Tests.Jobs.Selections
 
             foreach (var (category, file, options) in new[] { (0, "fixture-spec.pdf", "Brushed nickel set $2,200.00 -|Matte black set $2,750.00 -"), (1, "slab-sample.pdf", "Quartz, 3cm $6,400.00 chosen") })
             {
-                list.NavigateToSelectionDetails.Execute(list.AccordionItems[category].Leaves[0]);
+                await AppRun.TapWhenEnabledAsync(list.NavigateToSelectionDetails, list.AccordionItems[category].Leaves[0]);
                 var page = await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
                 await FinancialsRun.Until(() => Rows(page, "fileAttachmentAction").Any());
                 Assert.Equal(new[] { file }, Rows(page, "fileAttachmentAction").Select(r => r.PrimaryText));

@@ -62,11 +62,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
         /// Taps the command's button once it is enabled: while the clock loads, its buttons ignore
         /// a tap.
         /// </summary>
-        public static async Task TapAsync(System.Windows.Input.ICommand command, object parameter = null)
-        {
-            await UntilAsync(() => command.CanExecute(parameter));
-            AppRun.OnMain(() => command.Execute(parameter));
-        }
+        public static Task TapAsync(System.Windows.Input.ICommand command, object parameter = null) => AppRun.TapWhenEnabledAsync(command, parameter);
 
         /// <summary>
         /// Taps the button of the page under that id once it shows and is enabled.
@@ -74,8 +70,21 @@ namespace SyreRa.Tests.Jobs.TimeClock
         public static async Task TapButtonAsync(AppRun run, string automationId)
         {
             static bool Shows(Element e) => e is not VisualElement v || (v.IsVisible && Shows(e.Parent));
-            await UntilAsync(() => run.Find(automationId) is Button button && button.IsEnabled && Shows(button));
-            run.Tap(automationId);
+            // Checked and tapped in one piece of main-thread work, so the button is still enabled
+            // when the tap lands.
+            bool tapped = false;
+            await UntilAsync(() =>
+            {
+                if (run.Find(automationId) is Button button)
+                    AppRun.OnMain(() => tapped = tapped || (button.IsEnabled && Shows(button) && Tapped(button)));
+                return tapped;
+            });
+        }
+
+        private static bool Tapped(Button button)
+        {
+            ((IButtonController)button).SendClicked();
+            return true;
         }
 
         /// <summary>
