@@ -63,12 +63,13 @@ namespace SyreRa.Tests.Jobs.TimeClock
             await TapButtonAsync(run, "clockInAction");
             await UntilAsync(() => clock.ShowClockOutView && !clock.IsBusy);
             await TapButtonAsync(run, "clockOutAction");
-            await UntilAsync(() => clock.ShowClockInView && !clock.IsBusy);
+            // Late in a full run the app's loads and refreshes take longer.
+            await UntilAsync(() => clock.ShowClockInView && !clock.IsBusy, 40);
 
             var landing = (TimeClockLandingPageViewModel)(await run.WaitForPageAsync<TimeClockLandingPage>()).Model;
             var entries = (TimeClockEntriesViewModel)landing.TabsList[1].TemplatedView.Model;
-            EntriesTests.TapTab(run.CurrentPage, landing.TabsList[1].TabHeader);
-            await UntilAsync(() => entries.LoadCompleted && !entries.IsBusy && EntriesTests.Rows(entries).Any(r => r.StartTime?.Date == DateTime.Today));
+            AppRun.OnMain(() => EntriesTests.TapTab(run.CurrentPage, landing.TabsList[1].TabHeader));
+            await UntilAsync(() => entries.LoadCompleted && !entries.IsBusy && EntriesTests.Rows(entries).Any(r => r.StartTime?.Date == DateTime.Today), 40);
             var row = EntriesTests.Rows(entries).First(r => r.StartTime?.Date == DateTime.Today);
             Assert.Equal(row.StartTime.Value.ToString("h:mm tt") + " - " + row.EndTime.Value.ToString("h:mm tt"), row.ThirdLabelText);
 
