@@ -71,7 +71,7 @@ namespace SyreRa.Tests.Jobs.Auth
             await Until(() => tabs.Children.Count > 0 && tabs.Children.Count == tabs.Model.TabPageNames.Count, "tabs");
             tabs.CurrentPage = tabs.Children.Last();
             var settings = await run.WaitForPageAsync<AppSettingsPage>();
-            Vm<AppSettingsPageViewModel>(settings).SignOut.Execute(null);
+            await AppRun.TapWhenEnabledAsync(Vm<AppSettingsPageViewModel>(settings).SignOut);
 
             var signIn = await run.WaitForPageAsync<SignInPage>();
             Assert.Empty(store.Where("devices", d => (int)d["UserId"] == 1));
@@ -89,7 +89,7 @@ namespace SyreRa.Tests.Jobs.Auth
         {
             using var run = new AppRun();
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
-            (await SettingsAsync(run)).SignOut.Execute(null);
+            await AppRun.TapWhenEnabledAsync((await SettingsAsync(run)).SignOut);
 
             await run.SignInAsync<MainTabPage>("sam@harborline.example", "field-day");
             Assert.Equal(2, CoreInitializer.Container.Resolve<IPersistedDataWrapper>().GetAuthData().UserId);
@@ -100,10 +100,10 @@ namespace SyreRa.Tests.Jobs.Auth
         {
             using var run = new AppRun();
             await run.SignInAsync<MainTabPage>("sam@harborline.example", "field-day");
-            (await SettingsAsync(run)).SignOut.Execute(null);
+            await AppRun.TapWhenEnabledAsync((await SettingsAsync(run)).SignOut);
             await run.SignInAsync<MainTabPage>("sam@harborline.example", "field-day");
 
-            (await SettingsAsync(run)).SignOut.Execute(null);
+            await AppRun.TapWhenEnabledAsync((await SettingsAsync(run)).SignOut);
             await run.WaitForPageAsync<SignInPage>();
             Assert.Null(CoreInitializer.Container.Resolve<IPersistedDataWrapper>().GetAuthData());
         }
@@ -116,7 +116,7 @@ namespace SyreRa.Tests.Jobs.Auth
             var settings = await SettingsAsync(run);
             run.Server.Services.GetRequiredService<Store>().SetValue("maintenance", true);
 
-            settings.SignOut.Execute(null);
+            await AppRun.TapWhenEnabledAsync(settings.SignOut);
             var page = await run.WaitForPageAsync<MaintenancePage>();
             Assert.Equal(T("MaintenanceText"), Vm<MaintenancePageViewModel>(page).Message);
         }

@@ -467,7 +467,7 @@ namespace SyreRa.Tests.Jobs.Communications
             await main.PopToRootAsync();
             var tabs = (MainTabPage)main.RootPage;
             tabs.CurrentPage = tabs.Children.Last();
-            Model<AppSettingsPageViewModel>(await run.WaitForPageAsync<AppSettingsPage>()).SignOut.Execute(null);
+            await AppRun.TapWhenEnabledAsync(Model<AppSettingsPageViewModel>(await run.WaitForPageAsync<AppSettingsPage>()).SignOut);
             var inbox = await OpenInboxAsync(run, null, email, password);
             inbox.NavigateToProjectConversations.Execute(inbox.LatestProjectConversations.Single());
             return Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
