@@ -33,7 +33,7 @@ namespace SyreRa.Core.Entities.Enums
         InvitedClient = 18,
         MetropolitanTeam = 19,
         OneTimeClient = Client, // the client, as the main tabs and financials name it
-        Owner = 21,
+        Owner = Contractor, // the contractor, to whom the message visibility page shows its partner update
         PMO = 22,
         Pro = Contractor,
         ProjectClient = Client,

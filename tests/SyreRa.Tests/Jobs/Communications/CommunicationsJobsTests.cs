@@ -7,6 +7,7 @@ using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
 using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
+using SyreRa.Components.Behaviors;
 using SyreRa.Components.Buttons;
 using SyreRa.Components.Chat;
 using SyreRa.Components.Labels;
@@ -342,6 +343,35 @@ namespace SyreRa.Tests.Jobs.Communications
         }
 
         [Fact]
+        public async Task TheContractorComposesAMessageKeptFromPartnersAndOneSharedWithThem()
+        {
+            using var run = new AppRun();
+            var inbox = await OpenInboxAsync(run);
+            inbox.NavigateToSelectProject.Execute(null);
+            var projects = Model<SelectProjectPageViewModel>(await SettleAsync<SelectProjectPage>(run));
+            projects.NavigateToComposeNewMessage.Execute(projects.Projects.Single(p => p.Name == "Park Residence"));
+            var compose = Model<ComposeNewMessagePageViewModel>(await SettleAsync<ComposeNewMessagePage>(run));
+
+            var visibility = await OpenVisibilityAsync(run, compose);
+            var updatePartners = AllOf(run.CurrentPage).OfType<ContentButton>().Distinct().Single(b => b.Command == visibility.NavigateToUpdatePartners);
+            Assert.True(updatePartners.IsVisible);
+            AppRun.OnMain(() => ((TapGestureRecognizer)updatePartners.GestureRecognizers[0]).SendTapped(updatePartners));
+            var partners = Model<SelectPartnersPageViewModel>(await SettleAsync<SelectPartnersPage>(run));
+            partners.TogglePartnerSelection.Execute(partners.Partners.Single());
+            await run.CurrentPage.Navigation.PopAsync();
+            await SettleAsync<VisibilityPage>(run);
+            await SendComposedAsync(run, compose, false, "Budget talk stays in the family.");
+
+            await OpenVisibilityAsync(run, compose);
+            await SendComposedAsync(run, compose, true, "Electricians start Monday.");
+
+            var partnersView = await SignOutAndOpenTheConversationsAsync(run, "ace@acepower.example", "wire-up");
+            partnersView.NavigateToConversationThread.Execute(partnersView.ProjectConversations.Single(c => c.CType == CommentType.Message));
+            await SettleAsync<ConversationThreadPage>(run);
+            await WaitAsync(() => Texts(run).SequenceEqual(new[] { "Electricians start Monday." }));
+        }
+
+        [Fact]
         public async Task ACommentIsMovedToATodoAndAReplyThereLandsInTheTodo()
         {
             using var run = new AppRun();
@@ -485,6 +515,36 @@ namespace SyreRa.Tests.Jobs.Communications
             var conversations = await OpenConversationsAsync(run, pushToken);
             conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.Message));
             return Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
+        }
+
+        /// <summary>
+        /// Taps the visibility icons of the message being composed.
+        /// </summary>
+        private static async Task<VisibilityPageViewModel> OpenVisibilityAsync(AppRun run, ComposeNewMessagePageViewModel compose)
+        {
+            var icons = AllOf(run.CurrentPage).OfType<ContentButton>().Distinct().Single(b => b.Command == compose.NavigateToVisibilityPage);
+            AppRun.OnMain(() => ((TapGestureRecognizer)icons.GestureRecognizers[0]).SendTapped(icons));
+            return Model<VisibilityPageViewModel>(await SettleAsync<VisibilityPage>(run));
+        }
+
+        /// <summary>
+        /// Turns the partner switch of the visibility page on screen, goes back, types the message,
+        /// sends it and closes the thread that opens.
+        /// </summary>
+        private static async Task SendComposedAsync(AppRun run, ComposeNewMessagePageViewModel compose, bool toPartners, string text)
+        {
+            var visibility = Model<VisibilityPageViewModel>(run.CurrentPage);
+            var partnerSwitch = AllOf(run.CurrentPage).OfType<Switch>().Distinct().Single(s => SwitchCommand.GetCommand(s) == visibility.TogglePartnerVisibility);
+            Assert.Equal((true, true), (partnerSwitch.IsEnabled, partnerSwitch.IsVisible));
+            AppRun.OnMain(() => partnerSwitch.IsToggled = toPartners);
+            await WaitAsync(() => compose.IsNewMessageVisibleToPartner == toPartners);
+            await run.CurrentPage.Navigation.PopAsync();
+            await SettleAsync<ComposeNewMessagePage>(run);
+            compose.MessageText = text;
+            await AppRun.TapWhenEnabledAsync(compose.SendNewMessage);
+            await SettleAsync<ConversationThreadPage>(run);
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            await SettleAsync<ComposeNewMessagePage>(run);
         }
 
         /// <summary>

@@ -412,7 +412,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
             }
             else if (typeof(T) == typeof(ISelectPartnersPageViewModel))
             {
-                if (dataToReceive is SelectPartnerPageDataTransfer selectPartnerPageDataTransfer)
+                // A thread that has loaded no settings takes nothing: the partners were picked for
+                // a message composed on the new message page, which the visibility page is also sent.
+                if (dataToReceive is SelectPartnerPageDataTransfer selectPartnerPageDataTransfer && VisibilitySettings != null)
                 {
                     // Replaces the partner list as a whole rather than merging it with the current
                     // selection.
