@@ -78,8 +78,8 @@ namespace SyreRa.Core.Http
         async Task<string?> PostAsync(object objectToPost, string url, [CallerMemberName] string memberName = "", int httpTimeOutSeconds = DefaultTimeOutInSeconds)
         {
             // Fails fast with OfflineException before any network work when the app is already
-            // known to be under maintenance or offline.
-            if (_appStatusHelper.IsSiteUnderMaintenance || _appStatusHelper.IsOffline)
+            // known to be under maintenance or offline; the maintenance check itself still asks.
+            if ((_appStatusHelper.IsSiteUnderMaintenance && !url.EndsWith("/IsSiteUnderMaintenanceMode")) || _appStatusHelper.IsOffline)
             {
                 throw new OfflineException(ConnectionFailureMessage);
             }

@@ -26,18 +26,31 @@ namespace SyreRa.Tests.Jobs.Auth
     [Collection("Jobs")]
     public class SessionTests
     {
-        [Fact]
-        public async Task TheMaintenanceFlagShowsTheMaintenancePageUntilItIsLifted()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task RetryKeepsTheMaintenancePageUntilMaintenanceIsLifted(bool signedIn)
         {
-            using var run = new AppRun(data => data["maintenance"] = true);
+            // Without offline storage a stored session can't go on from stored data.
+            using var run = new AppRun(data => data["releaseToggles"][0]["IsEnabled"] = false);
+            Store store = run.Server.Services.GetRequiredService<Store>();
+            if (signedIn)
+                await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            store.SetValue("maintenance", true);
+            run.Relaunch();
             var page = await run.WaitForPageAsync<MaintenancePage>();
             var model = Vm<MaintenancePageViewModel>(page);
             Assert.Equal(T("MaintenanceText"), model.Message);
 
-            run.Server.Services.GetRequiredService<Store>().SetValue("maintenance", false);
-            model.Retry.Execute(null);
+            await AppRun.TapWhenEnabledAsync(model.Retry);
+            await Until(() => run.CurrentPage is MaintenancePage again && again != page, "the maintenance page again");
 
-            await run.WaitForPageAsync<SignInPage>();
+            store.SetValue("maintenance", false);
+            await AppRun.TapWhenEnabledAsync(model.Retry);
+            if (signedIn)
+                await run.WaitForPageAsync<MainTabPage>();
+            else
+                await run.WaitForPageAsync<SignInPage>();
         }
 
         [Fact]
