@@ -105,11 +105,14 @@ namespace SyreRa.Api
 
         /// <summary>
         /// Whether an item of the project with these visibility flags can be seen by the user: staff
-        /// see all, clients and partners what is visible to them or what they wrote.
+        /// see all, clients and partners what is visible to them or what they wrote; a bidder's
+        /// thread only that bidder.
         /// </summary>
         public bool CanSeeItem(JObject item)
         {
             if (IsContractorUser || Store.Int(item, "UserOId") == UserId) return true;
+            if (Controllers.CoConMobileAppController.Type(item) == CommentType.Bidder)
+                return Store.Int(Store.Find("bidders", "BidderId", Store.Int(item, "CommentFK")), "UserOId") == UserId;
             return (bool?)item[IsPartner ? "IsVisibleToPartner" : "IsVisibleToClient"] ?? false;
         }
 

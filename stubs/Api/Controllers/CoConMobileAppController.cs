@@ -137,7 +137,7 @@ namespace SyreRa.Api.Controllers
             app.Post<BidBidderConversationListRequest>(C + "GetBidBidderConversationList", (r, c) =>
             {
                 BidRequest(c, r.BidRequestId);
-                return c.Store.Where("bidders", b => Store.Int(b, "BidRequestId") == r.BidRequestId).Select(b =>
+                return c.Store.Where("bidders", b => Store.Int(b, "BidRequestId") == r.BidRequestId && (c.IsContractorUser || Store.Int(b, "UserOId") == c.UserId)).Select(b =>
                 {
                     BidBidderConversation conversation = b.ToObject<BidBidderConversation>();
                     JObject latest = Thread(c, conversation.BidderId, CommentType.Bidder).LastOrDefault();

@@ -304,6 +304,36 @@ namespace SyreRa.Tests.Jobs.Communications
         }
 
         [Theory]
+        [InlineData("ace@acepower.example", "wire-up", "Ace Electric", new[] { "Can you start in March?" })]
+        [InlineData("volt@voltbros.example", "live-wire", "Volt Bros", new[] { "Our bid includes the panel.", "Thanks, we'll review it." })]
+        public async Task EachBidderSeesOnlyItsOwnThread(string email, string password, string bidder, string[] texts)
+        {
+            using var run = new AppRun(data =>
+            {
+                ((JArray)data["users"]).Add(new JObject { ["UserOId"] = 5, ["Email"] = "volt@voltbros.example", ["Password"] = "live-wire", ["ContractorId"] = 1,
+                    ["CoConUserType"] = "Partner", ["DisplayName"] = "Volt Bros", ["IsActive"] = true });
+                data["projects"][0]["PartnerIds"] = new JArray(4, 5);
+                ((JArray)data["bidders"]).Add(new JObject { ["BidderId"] = 2, ["BidRequestId"] = 1, ["BidderDisplayName"] = "Volt Bros", ["UserOId"] = 5 });
+                Comments(data).Add(Comment(20, 10, 1, "Bidder", "Can you start in March?", "2026-12-13T09:00:00", 4));
+                Comments(data).Add(Comment(21, 10, 2, "Bidder", "Our bid includes the panel.", "2026-12-13T10:00:00", 5));
+                Comments(data).Add(Comment(22, 10, 2, "Bidder", "Thanks, we'll review it.", "2026-12-13T11:00:00", 1));
+                Comments(data).OfType<JObject>().Where(m => (string)m["CommentTypeId"] == "Bidder").ToList().ForEach(m => m["IsVisibleToPartner"] = true);
+            });
+            var inbox = await OpenInboxAsync(run, null, email, password);
+            inbox.NavigateToProjectConversations.Execute(inbox.LatestProjectConversations.Single());
+            var conversations = Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
+
+            conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.Bid));
+            var bids = Model<BidConversationsPageViewModel>(await SettleAsync<BidConversationsPage>(run));
+            var own = bids.BidConversations.SelectMany(g => g).Single();
+            Assert.Equal(bidder, own.BidderDisplayName);
+            bids.NavigateToConversation.Execute(own);
+            await SettleAsync<ConversationThreadPage>(run);
+
+            await WaitAsync(() => Texts(run).SequenceEqual(texts));
+        }
+
+        [Theory]
         [InlineData("Everyone", true)]
         [InlineData("Off", false)]
         public async Task ANewMessageIsSeenByTheClientWhenTheProjectSharesConversationsWithClients(string clientSetting, bool seen)
