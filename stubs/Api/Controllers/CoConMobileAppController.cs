@@ -362,9 +362,11 @@ namespace SyreRa.Api.Controllers
 
         /// <summary>
         /// The stored type of a thread the app names otherwise: Messages and Conversation are the
-        /// project's Message thread (a new one, id -1, is that thread), Bid a bidder's thread.
+        /// project's Message thread (a new one, id -1, is that thread), Bid a bidder's thread,
+        /// ScheduleTask a published task's thread.
         /// </summary>
-        static CommentType Kind(CommentType type) => type is CommentType.Messages or CommentType.Conversation ? CommentType.Message : type == CommentType.Bid ? CommentType.Bidder : type;
+        static CommentType Kind(CommentType type) => type is CommentType.Messages or CommentType.Conversation ? CommentType.Message : type == CommentType.Bid ? CommentType.Bidder
+            : type == CommentType.ScheduleTask ? CommentType.PublishedTask : type;
 
         /// <summary>
         /// The comments of one item (thread) that the caller may see, oldest first.

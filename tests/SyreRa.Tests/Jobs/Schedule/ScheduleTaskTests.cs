@@ -4,10 +4,12 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
 using SyreRa.Api;
+using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Entities.PageModels.MainTabs.Tasks;
 using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Communications;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Tasks;
@@ -73,6 +75,19 @@ namespace SyreRa.Tests.Jobs.Schedule
             details.MarkTaskComplete.Execute(null);
             await ScheduleOpen.Until(() => (int)Stored(run, 101)["PercentComplete"] == 100);
             Assert.Equal(100, details.PercentComplete);
+        }
+
+        [Fact]
+        public async Task ATasksCommentsOpenFromItsDetails()
+        {
+            using var run = new AppRun(Dated);
+            var details = await DetailsAsync(run, "Electrical rough-in");
+            Assert.EndsWith("(1)", details.ViewCommentsText);
+
+            run.Tap("viewCommentsAction");
+            var thread = await run.ModelAsync<ConversationThreadPage, ConversationThreadPageViewModel>();
+
+            await ScheduleOpen.Until(() => thread.Comments.SelectMany(g => g).Select(c => c.CommentText).SequenceEqual(new[] { "Panel upgrade needs the utility shut-off scheduled." }));
         }
 
         [Theory]
