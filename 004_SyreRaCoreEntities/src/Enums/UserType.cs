@@ -38,7 +38,7 @@ namespace SyreRa.Core.Entities.Enums
         Pro = Contractor,
         ProjectClient = Client,
         ProjectTeamMember = 25,
-        Subcontractor = 26,
+        Subcontractor = Client, // the client, as the change-order list and schedule task name it
         SuperAdmin = 27,
         TeamMember = 28,
         TradePartner = 29,

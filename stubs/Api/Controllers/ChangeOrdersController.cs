@@ -190,6 +190,8 @@ namespace SyreRa.Api.Controllers
                 .Select(Details).ToList();
             details.OtherApprovedChangeOrderNames = string.Join(", ", others.Select(o => o.Name));
             details.OtherApprovedChangeOrderAmount = others.Sum(o => o.TotalAmount);
+            // The internal memo is the contractor's own.
+            if (!c.IsContractorUser) details.InternalMemoNotes = string.Empty;
             if (!viewFinancials)
             {
                 details.SubTotal = details.TotalAmount = details.TaxAmount = details.ExtraChargeAmount = details.OtherApprovedChangeOrderAmount = 0;

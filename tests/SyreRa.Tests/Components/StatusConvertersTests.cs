@@ -16,7 +16,6 @@ namespace SyreRa.Tests.Components
         [InlineData(UserType.Builder, "contractor")]
         [InlineData(UserType.Client, "client")]
         [InlineData(UserType.Partner, "partner")]
-        [InlineData(UserType.Subcontractor, "contractor")]
         [InlineData(null, "partner")]
         public void UserTypePicksTheRoleValue(UserType? userType, string expected)
         {

@@ -5,6 +5,9 @@ using Newtonsoft.Json.Linq;
 using SignaturePad.Forms;
 using SkiaSharp;
 using SyreRa.Api;
+using SyreRa.Api.Controllers;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
@@ -62,6 +65,55 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             Assert.InRange(image.Width, 100, 106);
             Assert.InRange(image.Height, 30, 36);
             Assert.False(await Open.WaitAsync(() => !details.CanUserApproveOrDeclineChangeOrder) == false);
+        }
+
+        [Fact]
+        public async Task TheClientOpensHerChangeOrdersWithTheirAmountsAndFilesApprovesOneDeclinesAnotherAndNeverSeesTheMemo()
+        {
+            using var run = new AppRun(data =>
+            {
+                var skylight = (JObject)data["changeOrders"][0];
+                skylight["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 3, Status = "Requested", UserDisplayName = "Lee Park" } });
+                skylight["InternalMemo"] = "Margin 18%";
+                var gutters = (JObject)skylight.DeepClone();
+                gutters["ChangeOrderOId"] = 4;
+                gutters["Name"] = "Change Order #4 - Gutters";
+                ((JArray)data["changeOrders"]).Add(gutters);
+                ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = 90, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, ClientUserFileVisibilityType = "On", IsViewableByClients = true, FileAttachmentName = "skylight.pdf", FileAttachmentUrl = "files/90/skylight.pdf", UploadDate = "2026-12-09T09:00:00" }));
+            });
+            await run.SignInAsync<MainTabPage>("lee.client@mail.example", "our-house");
+            // Her only project opens on its own.
+            await run.WaitForPageAsync<SyreRa.UI.Pages.MainTabs.Projects.ProjectOverviewPage>();
+            var list = (await Open.ChangeOrderListAsync(run, 10)).Descendants().OfType<ListView>().First();
+            DefaultTwoRowDisplay Row(string name) => Rows.Of(list).Cast<DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == name);
+            await AppRun.Until(() => Row("Change Order #1 - Skylight") != null, "The skylight row");
+            Assert.Equal("$2,750.00", Row("Change Order #1 - Skylight").DecorationText);
+
+            Rows.Tap(Row("Change Order #1 - Skylight"));
+            var details = Open.Vm<ChangeOrderDetailsPageViewModel>(await run.WaitForPageAsync<ChangeOrderDetailsPage>());
+            await AppRun.Until(() => details.CanUserApproveOrDeclineChangeOrder, "The approval request");
+            Assert.Equal(2750m, details.DisplayModel.ChangeOrderTotalAmount);
+            Assert.Equal("skylight.pdf", details.FileAttachmentDisplayList.Single().PrimaryText);
+            Assert.Equal((false, ""), (details.DisplayModel.IsMemoNotesVisible, details.DisplayModel.MemoNotes));
+            var files = Open.Vm<ChangeOrderApprovalFilesPageViewModel>(await Open.TapAsync<ChangeOrderApprovalFilesPage>(run, details.NavigateToChangeOrderApprovalsPage));
+            files.ToggleFileSelectionForApproval.Execute(files.ApprovalsMediaDisplayList.Single());
+            var signaturePage = await Open.TapAsync<ChangeOrderApprovalSignaturePage>(run, files.NavigateToApprovalSignaturePage);
+            var signature = Open.Vm<ChangeOrderApprovalSignaturePageViewModel>(signaturePage);
+            signaturePage.Descendants().OfType<SignaturePadView>().First().AddStroke(new[] { new Point(10, 10), new Point(60, 40), new Point(110, 10) });
+            await AppRun.Until(() => signature.ApproveToolbarText != string.Empty, "The approve action");
+            await AppRun.TapWhenEnabledAsync(signature.ApproveChangeOrder);
+            await run.WaitForPageAsync<ChangeOrderDetailsPage>();
+            await AppRun.Until(() => ChangeOrdersController.Status(Stored(run, 1)) == ChangeOrderStatusType.Approved, "The approval");
+
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<ChangeOrderListPage>();
+            Rows.Tap(Row("Change Order #4 - Gutters"));
+            details = Open.Vm<ChangeOrderDetailsPageViewModel>(await run.WaitForPageAsync<ChangeOrderDetailsPage>());
+            await AppRun.Until(() => details.CanUserApproveOrDeclineChangeOrder, "The second approval request");
+            var decline = Open.Vm<ChangeOrderDeclineReasonPageViewModel>(await Open.TapAsync<ChangeOrderDeclineReasonPage>(run, details.DeclineChangeOrder));
+            decline.DeclineReason = "Not this year";
+            await AppRun.TapWhenEnabledAsync(decline.DeclineChangeOrder);
+            await AppRun.Until(() => ChangeOrdersController.Status(Stored(run, 4)) == ChangeOrderStatusType.Declined, "The decline");
         }
 
         [Fact]

@@ -68,6 +68,20 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
         }
 
         [Fact]
+        public async Task ALineShowsItsTotalWithTheCurrencyTheFirstTimeItIsOpened()
+        {
+            using var run = new AppRun();
+            await DetailsAsync(run, await ListAsync(run, 2), 1);
+            var list = run.CurrentPage.Descendants().OfType<ListView>().First();
+            Rows.Tap(Rows.Of(list).Cast<SyreRa.Components.RowDisplays.DefaultTwoRowDisplay>().First(r => r.PrimaryText == "Rough-in labor"));
+            var line = await run.WaitForPageAsync<ViewAddEditPurchaseOrderLineItemPage>();
+
+            var total = (SyreRa.Components.RowDisplays.DefaultOneRowDisplay)run.Find("totalDisplay");
+            await AppRun.Until(() => Open.Vm<ViewAddEditPurchaseOrderLineItemPageViewModel>(line).Total == 3400m, "The line's total");
+            Assert.Equal("$3,400.00", total.DecorationText);
+        }
+
+        [Fact]
         public async Task DetailsOfEachOrderShowItsBillsAndPayments()
         {
             using var run = new AppRun(WithAPaidOrder);

@@ -56,5 +56,20 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             Assert.Contains("Electrical rough-in", Titles(list).Single());
             Assert.Contains(filter.SelectedPurchaseOrderStatusType.Description, list.PurchaseOrdersFilteredByText);
         }
+
+        [Fact]
+        public async Task ASearchThatMatchesNothingShowsTheNoResultsScreenUntilItIsCleared()
+        {
+            using var run = new AppRun();
+            var list = await PurchaseOrderDetailsTests.ListAsync(run, 2);
+            var noResults = (Xamarin.Forms.VisualElement)run.Find("noResultsFoundView");
+            Assert.False(noResults.IsVisible);
+
+            run.Type("searchPurchaseOrderEntry", "gravel");
+            await AppRun.Until(() => noResults.IsVisible, "The no-results screen");
+            run.Tap("cancelPurchaseOrdersSearchAction");
+            await AppRun.Until(() => !noResults.IsVisible, "The list again");
+            Assert.Equal(2, Titles(list).Length);
+        }
     }
 }

@@ -319,13 +319,14 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
 
         private async Task SetUIElementsAsync()
         {
+            // Set before the amounts, which the view formats with it as they change.
+            UserCurrencySymbol = _currentProjectHelper.ProjectCurrencySymbol;
             SetUIElementsByItemState();
             // Only New and Edit allow editing. Only an existing item, in Edit state, can be
             // deleted.
             IsLineItemInEditState = _lineItemDataTransfer.LineItemState == PurchaseOrderLineItemState.New || _lineItemDataTransfer.LineItemState == PurchaseOrderLineItemState.Edit;
             CanUserDeleteLineItem = _lineItemDataTransfer.LineItemState == PurchaseOrderLineItemState.Edit;
 
-            UserCurrencySymbol = _currentProjectHelper.ProjectCurrencySymbol;
             IsVariancePO = _lineItemDataTransfer.IsVariancePO;
             await Task.CompletedTask;
         }
