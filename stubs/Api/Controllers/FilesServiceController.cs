@@ -112,13 +112,18 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// The files attached to an item.
+        /// The files attached to an item, each saying whether clients and partners can see it.
         /// </summary>
         public static List<FileAttachment> Files(Caller c, MediaAssociationType type, int associationId)
         {
             return c.Store.Where("files", f => Store.Int(f, "AssociationId") == associationId && associationId > 0
                     && (f["FileAssociationType"]?.ToObject<MediaAssociationType>() ?? default) == type && CanSee(c, f))
-                .Select(f => f.ToObject<FileAttachment>()).ToList();
+                .Select(f => f.ToObject<FileAttachment>()).Select(f =>
+                {
+                    f.IsViewableByClients = Visible(f.ClientUserFileVisibilityType);
+                    f.IsViewableByTradePartners = Visible(f.PartnerUserFileVisibilityType);
+                    return f;
+                }).ToList();
         }
 
         /// <summary>
@@ -169,9 +174,10 @@ namespace SyreRa.Api.Controllers
         static bool CanSee(Caller c, JObject file)
         {
             if (c.IsContractorUser || Store.Int(file, "UserOId") == c.UserId) return true;
-            MediaVisibilityType visibility = file[c.IsPartner ? "PartnerUserFileVisibilityType" : "ClientUserFileVisibilityType"]?.ToObject<MediaVisibilityType>() ?? MediaVisibilityType.Off;
-            return visibility == MediaVisibilityType.On || visibility == MediaVisibilityType.ViewOnly;
+            return Visible(file[c.IsPartner ? "PartnerUserFileVisibilityType" : "ClientUserFileVisibilityType"]?.ToObject<MediaVisibilityType>() ?? MediaVisibilityType.Off);
         }
+
+        static bool Visible(MediaVisibilityType visibility) => visibility == MediaVisibilityType.On || visibility == MediaVisibilityType.ViewOnly;
 
         #endregion
     }

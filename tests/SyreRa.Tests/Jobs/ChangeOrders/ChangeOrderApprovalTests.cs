@@ -79,7 +79,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
                 gutters["ChangeOrderOId"] = 4;
                 gutters["Name"] = "Change Order #4 - Gutters";
                 ((JArray)data["changeOrders"]).Add(gutters);
-                ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = 90, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, ClientUserFileVisibilityType = "On", IsViewableByClients = true, FileAttachmentName = "skylight.pdf", FileAttachmentUrl = "files/90/skylight.pdf", UploadDate = "2026-12-09T09:00:00" }));
+                ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = 90, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, ClientUserFileVisibilityType = "On", FileAttachmentName = "skylight.pdf", FileAttachmentUrl = "files/90/skylight.pdf", UploadDate = "2026-12-09T09:00:00" }));
             });
             await run.SignInAsync<MainTabPage>("lee.client@mail.example", "our-house");
             // Her only project opens on its own.
