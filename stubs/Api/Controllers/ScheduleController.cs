@@ -41,7 +41,7 @@ namespace SyreRa.Api.Controllers
             {
                 c.Project(r.ProjectId);
                 List<JObject> tasks = Tasks(c, r.ProjectId);
-                JObject closest = tasks.LastOrDefault(t => Store.Int(t, "SequenceNumber") < r.SequenceNumber) ?? tasks.FirstOrDefault(t => Store.Int(t, "SequenceNumber") != r.SequenceNumber);
+                JObject closest = tasks.LastOrDefault(t => Store.Int(t, "SequenceNumber") < r.SequenceNumber) ?? tasks.FirstOrDefault();
                 return closest == null ? new PublishedScheduleTaskBasicInfo() : BasicInfo(closest);
             });
 

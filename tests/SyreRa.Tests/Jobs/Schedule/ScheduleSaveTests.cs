@@ -79,6 +79,21 @@ namespace SyreRa.Tests.Jobs.Schedule
         }
 
         [Fact]
+        public async Task TheFirstTaskRenamedStaysFirst()
+        {
+            using var run = new AppRun(ScheduleTaskTests.Dated);
+            var (_, details) = await DetailsAsync(run, 100);
+            details.NavigateToAddEditScheduleTask.Execute(null);
+            var edit = await run.ModelAsync<AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
+            edit.TaskName = "Foundation and footings";
+
+            await SaveAsync(run, edit);
+
+            await ScheduleOpen.Until(() => details.TaskName == "1 Foundation and footings");
+            Assert.Equal(1, (int)ScheduleTaskTests.Stored(run, 100)["SequenceNumber"]);
+        }
+
+        [Fact]
         public async Task NewAssigneesCloseTheEditorAndTheDetailsShowThem()
         {
             using var run = new AppRun(ScheduleTaskTests.Dated);
