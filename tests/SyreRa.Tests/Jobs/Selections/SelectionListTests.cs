@@ -66,6 +66,25 @@ namespace SyreRa.Tests.Jobs.Selections
             }
         }
 
+        [Fact]
+        public async Task ASelectionsDetailsShowItsPhotoAndItsFile()
+        {
+            using var run = new AppRun(data =>
+            {
+                foreach (var (id, name, photo) in new[] { (50, "fixture-spec.pdf", false), (52, "vanity.jpg", true) })
+                    ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = id, ProjectId = 10, AssociationId = 1, FileAssociationType = "Selection", UserOId = 1, FileAttachmentName = name,
+                        FileAttachmentUrl = $"files/{id}/{name}", IsPhoto = photo, UploadDate = "2026-12-02T09:00:00", ClientUserFileVisibilityType = "On", PartnerUserFileVisibilityType = "Off" }));
+            });
+            await run.OpenFeatureAsync("dana@harborline.example", "build-it", "Park Residence", MenuItemType.Selections);
+            var list = await run.ModelAsync<SpecAndSelectionsPage, SpecAndSelectionsPageViewModel>();
+            await FinancialsRun.Until(() => list.AccordionItems?.Count == 2);
+
+            await AppRun.TapWhenEnabledAsync(list.NavigateToSelectionDetails, list.AccordionItems[0].Leaves[0]);
+            var page = await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
+            await FinancialsRun.Until(() => Rows(page, "fileAttachmentAction").Count() == 2);
+            Assert.Equal(new[] { "fixture-spec.pdf", "vanity.jpg" }, Rows(page, "fileAttachmentAction").Select(r => r.PrimaryText).OrderBy(n => n));
+        }
+
         /// <summary>
         /// The rows the page shows under the given automation id (its templated views reach some
         /// more than once).
