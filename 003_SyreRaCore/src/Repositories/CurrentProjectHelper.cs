@@ -8,6 +8,11 @@ namespace SyreRa.Core.Repositories
     /// </summary>
     public class CurrentProjectHelper : ICurrentProjectHelper
     {
+        public CurrentProjectHelper()
+        {
+            ResetHelper();
+        }
+
         public string ProjectName { get; set; }
 
         public int ProjectId { get; set; }
@@ -30,7 +35,8 @@ namespace SyreRa.Core.Repositories
 
         /// <summary>
         /// ProjectId becomes -1 to mean no project is selected. FinancialStructure is left
-        /// unchanged by this reset.
+        /// unchanged by this reset. The constructor calls this too, so a fresh helper and a reset
+        /// one start alike.
         /// </summary>
         public void ResetHelper()
         {

@@ -68,6 +68,7 @@ namespace SyreRa.Tests.Jobs.Schedule
             var details = await DetailsAsync(run, "Electrical rough-in");
             Assert.Equal("2 Electrical rough-in", details.TaskName);
             Assert.Equal(new[] { "1 - Foundation" }, details.ScheduleTaskPredecessorDisplayList.Select(p => p.FirstLabelText));
+            Assert.StartsWith("Tue, Sep 01", details.ScheduleTaskPredecessorDisplayList.Single().SecondLabelText);
             Assert.True(details.CanEditScheduleTask);
 
             details.MarkTaskComplete.Execute(null);
