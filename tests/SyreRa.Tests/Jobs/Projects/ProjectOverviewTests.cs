@@ -7,6 +7,7 @@ using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Entities.Interfaces.Repositories;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Initializers;
+using SyreRa.UI.ContentViews.MainTabs.Contacts;
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
@@ -103,16 +104,18 @@ namespace SyreRa.Tests.Jobs.Projects
         }
 
         [Fact]
-        public async Task AClientRowOnEachProjectsInfoOpensThatClientsContact()
+        public async Task AClientRowOnEachProjectsInfoOpensThatClientsContactWithItsPhoneNumbers()
         {
             using var run = new AppRun(d =>
             {
                 ((JArray)d["users"]).Add(new JObject { ["UserOId"] = 5, ["Email"] = "jo@wells.example", ["ContractorId"] = 1, ["CoConUserType"] = "Client", ["FirstName"] = "Jo", ["LastName"] = "Wells" });
                 ((JArray)d["contacts"]).Add(new JObject { ["ContactId"] = 3, ["ContractorId"] = 1, ["FirstName"] = "Jo", ["LastName"] = "Wells", ["BelroVikUserOId"] = 5, ["Email1"] = "jo@wells.example" });
+                foreach (var (contact, phone) in new[] { (1, "503-555-0177"), (2, "503-555-0188") })
+                    d["contacts"][contact]["PhoneNumberList"] = JArray.FromObject(new[] { new { PhoneId = 5 + contact, PhoneNumber = phone, PhoneTypeId = 1, PhoneTypeText = "Mobile" } });
                 d["projects"][1]["ClientIds"] = new JArray(5);
             });
             var projects = await SignInToProjectsAsync(run, "dana@harborline.example", "build-it");
-            foreach (var (project, email) in new[] { ("Park Residence", "lee.client@mail.example"), ("Cedar St Kitchen", "jo@wells.example") })
+            foreach (var (project, client, email, phone) in new[] { ("Park Residence", "Lee", "lee.client@mail.example", "503-555-0177"), ("Cedar St Kitchen", "Jo", "jo@wells.example", "503-555-0188") })
             {
                 projects.NavigateToProjectDetails.Execute(projects.Projects.SelectMany(g => g).Single(p => p.ProjectName == project));
                 var overview = Vm<ProjectOverviewPageViewModel>(await run.WaitForPageAsync<ProjectOverviewPage>());
@@ -120,12 +123,14 @@ namespace SyreRa.Tests.Jobs.Projects
                 overview.NavigateToProjectFeature.Execute(overview.MenuItems.Single(m => m.MenuItemType == MenuItemType.Info));
                 await run.WaitForPageAsync<NewProjectInfoPage>();
                 View row = null;
-                await Until(() => (row = (View)((DefaultTwoRowDisplay)((Layout<View>)InHeaderOrFooter(run, "clientList")).Children.FirstOrDefault(c => c is DefaultTwoRowDisplay))?.Content) != null, "a client row");
+                // The info page shows the project opened before until this one's have loaded.
+                await Until(() => (row = ((Layout<View>)InHeaderOrFooter(run, "clientList")).Children.OfType<DefaultTwoRowDisplay>().FirstOrDefault(c => c.PrimaryText?.StartsWith(client) == true)?.Content) != null, client + "'s row");
 
                 AppRun.OnMain(() => ((TapGestureRecognizer)row.GestureRecognizers[0]).SendTapped(row));
 
                 var contact = Vm<ContactDetailsPageViewModel>(await run.WaitForPageAsync<ContactDetailsPage>());
                 await Until(() => contact.CurrentContact?.PrimaryEmail == email, project + "'s client " + email);
+                await Until(() => run.CurrentPage.FindByName<ContactInformationRow>("phone1Display").DetailText == phone, email + "'s phone " + phone);
                 for (int i = 0; i < 3; i++)
                     run.Activity.OnBackPressed();
                 await run.WaitForPageAsync<ProjectsPage>();

@@ -619,15 +619,16 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
         }
 
         /// <summary>
-        /// The project-info path: the contact comes with its details and replaces the empty
-        /// placeholder. No contact leaves the placeholder, which the load then reports as invalid.
+        /// The project-info path: the contact comes with its details and fills the empty
+        /// placeholder, whose phone list the page watches. No contact leaves the placeholder,
+        /// which the load then reports as invalid.
         /// </summary>
         private void SetContactDetails(ContactWithDetails contactWithDetails)
         {
             if (contactWithDetails == null)
                 return;
 
-            CurrentContact = _mapper.Map<FullContactDisplayModel>(contactWithDetails);
+            CurrentContact = _mapper.Map(contactWithDetails, CurrentContact);
             SetContactDetails((ContactDetails)contactWithDetails);
         }
 
