@@ -194,7 +194,7 @@ namespace SyreRa.Api.Controllers
 
         /// <summary>
         /// An entry as it is sent: with its start in UTC, its clock times, its logged time (0 while
-        /// open), its entry type's name and its project's position and job-site radius.
+        /// open), its entry type's and activity's names and its project's position and job-site radius.
         /// </summary>
         static TimeClockEntry Reply(Caller c, JObject stored)
         {
@@ -206,6 +206,8 @@ namespace SyreRa.Api.Controllers
             entry.LoggedTime = (int)LoggedMilliseconds(stored);
             entry.ContractorTimeEntryTypeName = (c.Contractor["TimeEntryTypes"] as JArray)?.FirstOrDefault(t => (int?)t["Id"] == entry.ContractorTimeEntryTypeId)?["Description"]?.ToString()
                 ?? entry.ContractorTimeEntryTypeName;
+            entry.CostCodeName = (c.Contractor["TimeClockActivities"] as JArray)?.FirstOrDefault(t => (int?)t["Id"] == entry.CostCodeId)?["Description"]?.ToString()
+                ?? entry.CostCodeName;
             JObject project = entry.ProjectId > 0 ? c.Store.Find("projects", "ProjectId", entry.ProjectId.Value) : null;
             if (entry.ProjectPosition == null && project?["Latitude"] != null) entry.ProjectPosition = new Position((double)project["Latitude"], (double)project["Longitude"]);
             if (entry.JobSiteRadius == 0) entry.JobSiteRadius = (double?)project?["JobSiteRadius"] ?? (double?)c.Contractor["JobSiteRadius"] ?? 0;

@@ -19,7 +19,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
         static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
 
         /// <summary>
-        /// Adds entries: Dana's on Park Residence yesterday, clocked in 9 km from the job site;
+        /// Adds entries: Dana's travel on Park Residence yesterday, clocked in 9 km from the job site;
         /// Sam's open one on site today; plus the sample's entry of Sam.
         /// </summary>
         static void Data(JObject data)
@@ -28,7 +28,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
             var entries = (JArray)data["timeEntries"];
             entries.Add(new JObject
             {
-                ["TimeEntryId"] = 20, ["UserId"] = 1, ["ContractorId"] = 1, ["ProjectId"] = 10, ["ProjectName"] = "Park Residence", ["CostCodeName"] = "Framing",
+                ["TimeEntryId"] = 20, ["UserId"] = 1, ["ContractorId"] = 1, ["ProjectId"] = 10, ["ProjectName"] = "Park Residence", ["CostCodeId"] = 2,
                 ["StartTime"] = Yesterday.AddHours(8), ["EndTime"] = Yesterday.AddHours(12), ["EntryDate"] = Yesterday, ["AreHoursCalculated"] = true,
                 ["UserFirstName"] = "Dana", ["UserLastName"] = "Reyes", ["ClockInPosition"] = Position(45.60), ["ClockOutPosition"] = Position(45.52),
                 ["ProjectPosition"] = Position(45.52), ["JobSiteRadius"] = 200
@@ -70,7 +70,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
         }
 
         [Fact]
-        public async Task DetailsShowTheOffSiteBannerAndHistoryAndClockOutEndsTheOpenEntry()
+        public async Task DetailsShowTheActivityOffSiteBannerAndHistoryAndClockOutEndsTheOpenEntry()
         {
             Geolocation.DeviceLocation = new Location(45.52, -122.68);
             using var run = new AppRun(Data);
@@ -79,6 +79,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
             entries.NavigateToEntryDetails.Execute(Rows(entries).First(r => r.TimeEntryId == 20));
             var details = await ModelAsync<TimeEntryDetailsPage, TimeEntryDetailsPageViewModel>(run);
             await UntilAsync(() => details.LoadCompleted && !details.IsBusy);
+            Assert.Equal("Travel", details.ActivityName);
             Assert.True(details.ShowOffSiteTimeEntryBanner);
             Assert.Equal("IndicatorAlert.png", details.ClockInIndicatorImageSource);
             Assert.Equal("Forgot to clock out", details.ChangeHistoryList.Single().Reason);
