@@ -117,10 +117,10 @@ namespace SyreRa.Tests.Jobs.Projects
             var projects = await SignInToProjectsAsync(run, "dana@harborline.example", "build-it");
             foreach (var (project, client, email, phone) in new[] { ("Park Residence", "Lee", "lee.client@mail.example", "503-555-0177"), ("Cedar St Kitchen", "Jo", "jo@wells.example", "503-555-0188") })
             {
-                projects.NavigateToProjectDetails.Execute(projects.Projects.SelectMany(g => g).Single(p => p.ProjectName == project));
+                await AppRun.TapWhenEnabledAsync(projects.NavigateToProjectDetails, projects.Projects.SelectMany(g => g).Single(p => p.ProjectName == project));
                 var overview = Vm<ProjectOverviewPageViewModel>(await run.WaitForPageAsync<ProjectOverviewPage>());
                 await Until(() => overview.MenuItems.Any(), "menu");
-                overview.NavigateToProjectFeature.Execute(overview.MenuItems.Single(m => m.MenuItemType == MenuItemType.Info));
+                await AppRun.TapWhenEnabledAsync(overview.NavigateToProjectFeature, overview.MenuItems.Single(m => m.MenuItemType == MenuItemType.Info));
                 await run.WaitForPageAsync<NewProjectInfoPage>();
                 View row = null;
                 // The info page shows the project opened before until this one's have loaded.
@@ -132,7 +132,7 @@ namespace SyreRa.Tests.Jobs.Projects
                 await Until(() => contact.CurrentContact?.PrimaryEmail == email, project + "'s client " + email);
                 await Until(() => run.CurrentPage.FindByName<ContactInformationRow>("phone1Display").DetailText == phone, email + "'s phone " + phone);
                 for (int i = 0; i < 3; i++)
-                    run.Activity.OnBackPressed();
+                    AppRun.OnMain(run.Activity.OnBackPressed);
                 await run.WaitForPageAsync<ProjectsPage>();
             }
         }
