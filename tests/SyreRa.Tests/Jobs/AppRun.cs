@@ -77,15 +77,21 @@ namespace SyreRa.Tests.Jobs
         public Page CurrentPage => PagesOnScreen().LastOrDefault();
 
         /// <summary>
-        /// The top modal page or the main page, then each container's current page.
+        /// The top modal page or the main page, then each container's current page, read on the
+        /// main thread so that no page is seen half set.
         /// </summary>
         public IEnumerable<Page> PagesOnScreen()
         {
-            Page page = Xamarin.Forms.Application.Current?.MainPage;
-            if (page?.Navigation.ModalStack.Count > 0)
-                page = page.Navigation.ModalStack.Last();
-            for (; page != null; page = (page as IPageContainer<Page>)?.CurrentPage)
-                yield return page;
+            var pages = new List<Page>();
+            OnMain(() =>
+            {
+                Page page = Xamarin.Forms.Application.Current?.MainPage;
+                if (page?.Navigation.ModalStack.Count > 0)
+                    page = page.Navigation.ModalStack.Last();
+                for (; page != null; page = (page as IPageContainer<Page>)?.CurrentPage)
+                    pages.Add(page);
+            });
+            return pages;
         }
 
         /// <summary>

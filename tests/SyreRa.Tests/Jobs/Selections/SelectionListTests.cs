@@ -56,10 +56,10 @@ namespace SyreRa.Tests.Jobs.Selections
             {
                 await AppRun.TapWhenEnabledAsync(list.NavigateToSelectionDetails, list.AccordionItems[category].Leaves[0]);
                 var page = await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
-                await FinancialsRun.Until(() => Rows(page, "fileAttachmentAction").Any());
-                Assert.Equal(new[] { file }, Rows(page, "fileAttachmentAction").Select(r => r.PrimaryText));
-                Assert.Equal(options, string.Join("|", Rows(page, "selectionOptionAction").Where(r => r.DecorationText != null)
-                    .Select(r => $"{r.SecondaryText} {r.DecorationText} {(string.IsNullOrEmpty(r.RightImageSource) ? "-" : "chosen")}")));
+                // The page shows the previous selection until its load starts.
+                await AppRun.Until(() => Rows(page, "fileAttachmentAction").Select(r => r.PrimaryText).SequenceEqual(new[] { file }), "The selection's file");
+                await AppRun.Until(() => options == string.Join("|", Rows(page, "selectionOptionAction").Where(r => r.DecorationText != null)
+                    .Select(r => $"{r.SecondaryText} {r.DecorationText} {(string.IsNullOrEmpty(r.RightImageSource) ? "-" : "chosen")}")), "The selection's options");
 
                 run.Tap("backAction");
                 await FinancialsRun.Until(() => run.CurrentPage is SpecAndSelectionsPage);
