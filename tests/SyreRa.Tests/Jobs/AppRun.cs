@@ -193,6 +193,9 @@ namespace SyreRa.Tests.Jobs
         public void Dispose()
         {
             Close();
+            // On a device the app's listeners end with its process. Here they would hold this run's
+            // whole app, and run its work at each network change, for the rest of the test run.
+            typeof(Connectivity).GetField("ConnectivityChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             // Pages of this run stay subscribed to the app's messages until they are collected.
             GC.Collect();
             GC.WaitForPendingFinalizers();
