@@ -156,20 +156,23 @@ namespace SyreRa.Tests.Jobs
         /// Runs the command as a tap on its element does, once it is enabled: a command ignores a
         /// tap while its page is busy. The check and the tap are one piece of main-thread work.
         /// </summary>
-        public static Task TapWhenEnabledAsync(System.Windows.Input.ICommand command, object parameter = null)
+        public static Task TapWhenEnabledAsync(System.Windows.Input.ICommand command, object parameter = null) =>
+            Until(() => TapIf(() => command.CanExecute(parameter), () => command.Execute(parameter)), "The tap");
+
+        /// <summary>
+        /// Taps when <paramref name="ready"/> holds, checked and tapped in one piece of main-thread
+        /// work; says whether it tapped.
+        /// </summary>
+        public static bool TapIf(Func<bool> ready, Action tap)
         {
             bool tapped = false;
-            return Until(() =>
+            OnMain(() =>
             {
-                OnMain(() => tapped = tapped || (command.CanExecute(parameter) && Executed(command, parameter)));
-                return tapped;
-            }, "The tap");
-        }
-
-        private static bool Executed(System.Windows.Input.ICommand command, object parameter)
-        {
-            command.Execute(parameter);
-            return true;
+                tapped = ready();
+                if (tapped)
+                    tap();
+            });
+            return tapped;
         }
 
         /// <summary>

@@ -72,19 +72,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
             static bool Shows(Element e) => e is not VisualElement v || (v.IsVisible && Shows(e.Parent));
             // Checked and tapped in one piece of main-thread work, so the button is still enabled
             // when the tap lands.
-            bool tapped = false;
-            await UntilAsync(() =>
-            {
-                if (run.Find(automationId) is Button button)
-                    AppRun.OnMain(() => tapped = tapped || (button.IsEnabled && Shows(button) && Tapped(button)));
-                return tapped;
-            });
-        }
-
-        private static bool Tapped(Button button)
-        {
-            ((IButtonController)button).SendClicked();
-            return true;
+            await UntilAsync(() => AppRun.TapIf(() => run.Find(automationId) is Button button && button.IsEnabled && Shows(button), () => run.Tap(automationId)));
         }
 
         /// <summary>
