@@ -28,6 +28,11 @@ namespace Acr.UserDialogs
         /// </summary>
         public List<string> Shown { get; } = new List<string>();
 
+        /// <summary>
+        /// The button of each alert shown, oldest first.
+        /// </summary>
+        public List<string> AlertButtons { get; } = new List<string>();
+
         /// <inheritdoc/>
         public Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons)
         {
@@ -41,6 +46,7 @@ namespace Acr.UserDialogs
             lock (Answers)
             {
                 Shown.Add(title + ": " + message);
+                AlertButtons.Add(okText);
             }
 
             return Task.CompletedTask;

@@ -18,7 +18,7 @@ namespace SyreRa.Tests.Entities
         [Theory]
         [InlineData("Projects", "Projects")]
         [InlineData("SignIn", "Sign in")]
-        [InlineData("Default_Error_Title", "Default error title")]
+        [InlineData("Default_Error_Title", "Something went wrong")]
         public void KeyGivesItsText(string key, string expected)
         {
             Assert.Equal(expected, TranslateHelper.GetValue(new CultureInfo("fr-FR"), key));

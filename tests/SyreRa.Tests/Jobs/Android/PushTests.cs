@@ -65,7 +65,7 @@ namespace SyreRa.Tests.Jobs.Android
 
             new FcmListenerService().OnNewToken("");
 
-            Assert.Equal("Push notification error title: Notifications disabled", dialogs.Shown.Single());
+            Assert.Equal("Push notifications: Notifications disabled", dialogs.Shown.Single());
         }
 
         [Fact]

@@ -124,7 +124,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             var decline = Open.Vm<ChangeOrderDeclineReasonPageViewModel>(await Open.TapAsync<ChangeOrderDeclineReasonPage>(run, details.DeclineChangeOrder));
 
             decline.DeclineChangeOrder.Execute(null);
-            Assert.True(await Open.WaitAsync(() => Open.Shown.Any(s => s.EndsWith("Decline reason empty message body"))));
+            Assert.True(await Open.WaitAsync(() => Open.Shown.Any(s => s.EndsWith("Please enter a reason for declining."))));
             Assert.Equal("AwaitingApproval", (string)Stored(run, 1)["ChangeOrderStatus"]);
 
             decline.DeclineReason = "Too costly";

@@ -54,9 +54,9 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         }
 
         [Theory]
-        [InlineData(true, true, new[] { "Description", "Client price", "Accounting code" }, new[] { "Charge type label text" })]
-        [InlineData(true, false, new[] { "Description", "Accounting code" }, new[] { "Client price", "Charge type label text" })]
-        [InlineData(false, true, new[] { "Description" }, new[] { "Client price", "Charge type label text", "Accounting code" })]
+        [InlineData(true, true, new[] { "Description", "Client price", "Accounting code" }, new[] { "Charge type" })]
+        [InlineData(true, false, new[] { "Description", "Accounting code" }, new[] { "Client price", "Charge type" })]
+        [InlineData(false, true, new[] { "Description" }, new[] { "Client price", "Charge type", "Accounting code" })]
         public async Task AChargeWithOnlyItsTypeChosenNamesWhatItLacks(bool budgetTracking, bool fee, string[] named, string[] notNamed)
         {
             using var run = new AppRun(data => data["contractors"][0]["Estimate"]["UsesCostCodes"] = budgetTracking);
@@ -66,8 +66,8 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
 
             charge.PopOutToAddEditChangeOrder.Execute(null);
 
-            Assert.True(await Open.WaitAsync(() => Open.Shown.Any(s => s.Contains("Error extra charge body"))));
-            string message = Open.Shown.Last(s => s.Contains("Error extra charge body"));
+            Assert.True(await Open.WaitAsync(() => Open.Shown.Any(s => s.Contains("Please fill in the following:"))));
+            string message = Open.Shown.Last(s => s.Contains("Please fill in the following:"));
             Assert.All(named, n => Assert.Contains("● " + n, message));
             Assert.All(notNamed, n => Assert.DoesNotContain("● " + n, message));
             Assert.IsType<COAddEditExtraChargePage>(run.CurrentPage);

@@ -58,7 +58,7 @@ namespace SyreRa.Tests.Jobs.Financials
             details.IsComplete = true;
             details.ToggleBudgetCompleteness.Execute(null);
 
-            await FinancialsRun.Until(() => ((UserDialogs)UserDialogs.Instance).Shown.LastOrDefault() == "Oops error title: Error saving budget");
+            await FinancialsRun.Until(() => ((UserDialogs)UserDialogs.Instance).Shown.LastOrDefault() == "Oops: Error saving budget");
             Assert.False(details.IsComplete);
             Assert.IsType<BudgetDetailsPage>(run.CurrentPage);
         }

@@ -53,7 +53,7 @@ namespace SyreRa.Tests.Jobs.Media
             var photos = (await run.WaitForPageAsync<NewPhotosListPage>()).Model<NewPhotosListPageViewModel>();
             await MediaSteps.Until(() => photos.LabelName != "Default label name");
             Assert.Empty(photos.ProjectPhotos);
-            Assert.Equal("There are no photos on this project message", photos.LabelName);
+            Assert.Equal("There are no photos on this project.", photos.LabelName);
             Assert.DoesNotContain(run.PagesOnScreen(), p => p is NewMediaLabelsPage);
         }
     }

@@ -92,7 +92,7 @@ namespace SyreRa.Tests.Jobs.Media
                 dialogs.Shown.Clear();
                 uploader.AddMedia.Execute(null);
                 await MediaSteps.Until(() => dialogs.Shown.Any());
-                Assert.Equal("Max reached error title: Max photo upload limit reached PO", dialogs.Shown.Single());
+                Assert.Equal("Limit reached: Max photo upload limit reached PO", dialogs.Shown.Single());
                 Assert.Equal(5, uploader.MediaDisplayList.Count);
             }
             finally

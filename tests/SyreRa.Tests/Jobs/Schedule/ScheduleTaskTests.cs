@@ -113,7 +113,7 @@ namespace SyreRa.Tests.Jobs.Schedule
 
             edit.TaskName = " ";
             edit.SaveScheduleTask.Execute(null);
-            await ScheduleOpen.Until(() => ((UserDialogs)UserDialogs.Instance).Shown.Contains("Oops error title: Schedule task name required message"));
+            await ScheduleOpen.Until(() => ((UserDialogs)UserDialogs.Instance).Shown.Contains("Oops: Please enter a task name."));
             Assert.Equal("Drywall", (string)Stored(run, 102)["TaskName"]);
 
             edit.TaskName = "Drywall and tape";

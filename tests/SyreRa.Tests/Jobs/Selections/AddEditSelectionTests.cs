@@ -101,7 +101,7 @@ namespace SyreRa.Tests.Jobs.Selections
             selection.SaveSelection.Execute(null);
 
             await FinancialsRun.Until(() => Shown.Count > shown);
-            AssertOnlyMessage("Oops error title: Save requires following", code);
+            AssertOnlyMessage("Oops: Save requires following", code);
             Assert.IsType<AddEditSelectionPage>(run.CurrentPage);
             Assert.DoesNotContain(run.Server.Services.GetRequiredService<Store>().Where("selections"), s => (string)s["Name"] == "Range hood");
         }
@@ -132,7 +132,7 @@ namespace SyreRa.Tests.Jobs.Selections
             costLine.SaveCostLine.Execute(null);
 
             await FinancialsRun.Until(() => Shown.Count > shown);
-            AssertOnlyMessage("Oops error title: Save specs and sels cost line validation message body prefix", code);
+            AssertOnlyMessage("Oops: Save specs and sels cost line validation message body prefix", code);
             Assert.IsType<AddEditSpecAndSelectionCostLinePage>(run.CurrentPage);
             Assert.Empty(selection.CostLineDisplayList);
         }

@@ -48,7 +48,8 @@ namespace SyreRa.Tests.Jobs.Settings
             vm.NavigateToHelpCenter.Execute(null);
 
             await OpenSettings.UntilAsync(() => dialogs.Shown.Count > shown);
-            Assert.Equal("Default error title: Default error body", dialogs.Shown.Skip(shown).Single());
+            Assert.Equal("Something went wrong: An unexpected error occurred. Please try again.", dialogs.Shown.Skip(shown).Single());
+            Assert.Equal("OK", dialogs.AlertButtons.Last());
         }
 
         [Theory]

@@ -108,7 +108,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
 
             await TapAsync(clock.ClockIn);
 
-            await UntilAsync(() => Shown.Contains("Already clocked in error title: Already clocked in error body") && clock.ShowClockOutView && !clock.IsBusy);
+            await UntilAsync(() => Shown.Contains("Already clocked in: You are already clocked in. The time clock now shows your current entry.") && clock.ShowClockOutView && !clock.IsBusy);
             Assert.Single(Entries(run, 2), e => e["EndTime"].Type == JTokenType.Null);
         }
 
@@ -124,7 +124,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
 
             await TapAsync(clock.ClockOut);
 
-            await UntilAsync(() => Shown.Contains("Already clocked out error title: Already clocked out error body") && clock.ShowClockInView && !clock.IsBusy);
+            await UntilAsync(() => Shown.Contains("Already clocked out: This entry was already clocked out. The time clock now shows its latest state.") && clock.ShowClockInView && !clock.IsBusy);
         }
 
         [Fact]

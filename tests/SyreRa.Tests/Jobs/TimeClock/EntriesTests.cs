@@ -155,7 +155,7 @@ namespace SyreRa.Tests.Jobs.TimeClock
                 Shown.Clear();
                 edit.UpdateTimeClockEntry.Execute(null);
                 await UntilAsync(() => Shown.Count > 0 && !edit.IsBusy);
-                Assert.Equal("Oops error title: " + message, Shown.Single());
+                Assert.Equal("Oops: " + message, Shown.Single());
             }
 
             await SaysAsync("Please enter the hours worked.\n");
