@@ -106,14 +106,17 @@ namespace SyreRa.Api
         /// <summary>
         /// Whether an item of the project with these visibility flags can be seen by the user: staff
         /// see all, clients and partners what is visible to them or what they wrote; a bidder's
-        /// thread only that bidder.
+        /// thread only that bidder; a comment visible to partners only the partners of its thread.
         /// </summary>
         public bool CanSeeItem(JObject item)
         {
             if (IsContractorUser || Store.Int(item, "UserOId") == UserId) return true;
-            if (Controllers.CoConMobileAppController.Type(item) == CommentType.Bidder)
+            CommentType type = Controllers.CoConMobileAppController.Type(item);
+            if (type == CommentType.Bidder)
                 return Store.Int(Store.Find("bidders", "BidderId", Store.Int(item, "CommentFK")), "UserOId") == UserId;
-            return (bool?)item[IsPartner ? "IsVisibleToPartner" : "IsVisibleToClient"] ?? false;
+            if (!((bool?)item[IsPartner ? "IsVisibleToPartner" : "IsVisibleToClient"] ?? false)) return false;
+            return !IsPartner || item["CommentFK"] == null || Controllers.CoConMobileAppController.ThreadPartners(this,
+                Store.Find("projects", "ProjectId", Store.Int(item, "ProjectId")), Store.Int(item, "CommentFK"), type).Contains(UserId);
         }
 
         #endregion

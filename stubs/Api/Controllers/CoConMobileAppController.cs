@@ -257,7 +257,8 @@ namespace SyreRa.Api.Controllers
                         : new List<AssignableUser>(),
                     ClientConversationVisibilityType = Visibility(clients, "ClientConversationVisibilityType"),
                     PartnerConversationVisibilityType = Visibility(partners, "PartnerConversationVisibilityType"),
-                    ConversationPartnerList = Partners(c, r.AssociationId, Kind(r.CommentType)).Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList()
+                    ConversationPartnerList = ThreadPartners(c, project, r.AssociationId < 0 && Kind(r.CommentType) == CommentType.Message ? r.ProjectId : r.AssociationId, Kind(r.CommentType))
+                        .Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList()
                 };
             });
 
@@ -292,6 +293,9 @@ namespace SyreRa.Api.Controllers
                 if (r.AssociationId < 0 && r.CommentType == CommentType.Message) r.AssociationId = r.ProjectId;
                 int commentId = AddComment(c, r.ProjectId, r.AssociationId, r.CommentType, r.CommentText,
                     r.CommentDateTime == default ? DateTime.Now : r.CommentDateTime, toClient, toPartner, r.FileAttachmentList?.Select(f => f.FileName), r.AtMentionedUserList);
+                // The partners sent are the thread's as the sender's page shows them: any left out are no longer picked.
+                c.Store.Items("threadPartners").OfType<JObject>().Where(p => Store.Int(p, "AssociationId") == r.AssociationId && Type(p) == r.CommentType
+                    && !(r.CommentContractorPartnerIdList ?? new int[0]).Contains(Store.Int(p, "ContractorPartnerOId"))).ToList().ForEach(p => p.Remove());
                 foreach (int partnerId in r.CommentContractorPartnerIdList ?? new int[0])
                     AddPartner(c, r.AssociationId, r.CommentType, partnerId);
                 if (r.ShareAllCommentsWithPartners)
@@ -487,6 +491,17 @@ namespace SyreRa.Api.Controllers
         {
             return c.Store.Where("threadPartners", p => Store.Int(p, "AssociationId") == associationId && Type(p) == type)
                 .Select(p => Store.Int(p, "ContractorPartnerOId")).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// The partners who see a thread's partner-visible comments: those picked for it, else, where
+        /// the project's partner setting is All, every partner of the project.
+        /// </summary>
+        public static List<int> ThreadPartners(Caller c, JObject project, int associationId, CommentType type)
+        {
+            List<int> picked = Partners(c, associationId, type);
+            return picked.Any() || (project?["PartnerConversationVisibilityType"] ?? c.Contractor["PartnerConversationVisibilityType"])?.ToObject<ConversationVisibilityType>() != ConversationVisibilityType.All
+                ? picked : Store.Ints(project, "PartnerIds");
         }
 
         static void AddPartner(Caller c, int associationId, CommentType type, int partnerId)

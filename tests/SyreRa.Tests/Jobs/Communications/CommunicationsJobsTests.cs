@@ -310,9 +310,7 @@ namespace SyreRa.Tests.Jobs.Communications
         {
             using var run = new AppRun(data =>
             {
-                ((JArray)data["users"]).Add(new JObject { ["UserOId"] = 5, ["Email"] = "volt@voltbros.example", ["Password"] = "live-wire", ["ContractorId"] = 1,
-                    ["CoConUserType"] = "Partner", ["DisplayName"] = "Volt Bros", ["IsActive"] = true });
-                data["projects"][0]["PartnerIds"] = new JArray(4, 5);
+                AddVoltBros(data);
                 ((JArray)data["bidders"]).Add(new JObject { ["BidderId"] = 2, ["BidRequestId"] = 1, ["BidderDisplayName"] = "Volt Bros", ["UserOId"] = 5 });
                 Comments(data).Add(Comment(20, 10, 1, "Bidder", "Can you start in March?", "2026-12-13T09:00:00", 4));
                 Comments(data).Add(Comment(21, 10, 2, "Bidder", "Our bid includes the panel.", "2026-12-13T10:00:00", 5));
@@ -373,32 +371,41 @@ namespace SyreRa.Tests.Jobs.Communications
         }
 
         [Fact]
-        public async Task TheContractorComposesAMessageKeptFromPartnersAndOneSharedWithThem()
+        public async Task TheContractorComposesAMessageKeptFromPartnersAndOneSharedWithThemThenPicksOnePartner()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(data =>
+            {
+                AddVoltBros(data);
+                data["projects"][0]["PartnerConversationVisibilityType"] = "Visible_To_Project_Partners";
+            });
             var inbox = await OpenInboxAsync(run);
             inbox.NavigateToSelectProject.Execute(null);
             var projects = Model<SelectProjectPageViewModel>(await SettleAsync<SelectProjectPage>(run));
             projects.NavigateToComposeNewMessage.Execute(projects.Projects.Single(p => p.Name == "Park Residence"));
             var compose = Model<ComposeNewMessagePageViewModel>(await SettleAsync<ComposeNewMessagePage>(run));
 
+            await OpenVisibilityAsync(run, compose);
+            await SendComposedAsync(run, compose, false, "Budget talk stays in the family.");
+            await OpenVisibilityAsync(run, compose);
+            await SendComposedAsync(run, compose, true, "Electricians start Monday.");
+
             var visibility = await OpenVisibilityAsync(run, compose);
             var updatePartners = AllOf(run.CurrentPage).OfType<ContentButton>().Distinct().Single(b => b.Command == visibility.NavigateToUpdatePartners);
             Assert.True(updatePartners.IsVisible);
             AppRun.OnMain(() => ((TapGestureRecognizer)updatePartners.GestureRecognizers[0]).SendTapped(updatePartners));
             var partners = Model<SelectPartnersPageViewModel>(await SettleAsync<SelectPartnersPage>(run));
-            partners.TogglePartnerSelection.Execute(partners.Partners.Single());
+            Assert.True(partners.Partners.All(p => p.IsSelected));
+            partners.TogglePartnerSelection.Execute(partners.Partners.Single(p => p.Type.UserOId == 5));
             await run.CurrentPage.Navigation.PopAsync();
             await SettleAsync<VisibilityPage>(run);
-            await SendComposedAsync(run, compose, false, "Budget talk stays in the family.");
+            await SendComposedAsync(run, compose, true, "Ace pulls the panel Thursday.");
 
-            await OpenVisibilityAsync(run, compose);
-            await SendComposedAsync(run, compose, true, "Electricians start Monday.");
-
-            var partnersView = await SignOutAndOpenTheConversationsAsync(run, "ace@acepower.example", "wire-up");
-            partnersView.NavigateToConversationThread.Execute(partnersView.ProjectConversations.Single(c => c.CType == CommentType.Message));
+            var voltsView = await SignOutAndOpenTheConversationsAsync(run, "volt@voltbros.example", "live-wire");
+            Assert.DoesNotContain(CommentType.Message, voltsView.ProjectConversations.Select(c => c.CType));
+            var acesView = await SignOutAndOpenTheConversationsAsync(run, "ace@acepower.example", "wire-up");
+            acesView.NavigateToConversationThread.Execute(acesView.ProjectConversations.Single(c => c.CType == CommentType.Message));
             await SettleAsync<ConversationThreadPage>(run);
-            await WaitAsync(() => Texts(run).SequenceEqual(new[] { "Electricians start Monday." }));
+            await WaitAsync(() => Texts(run).SequenceEqual(new[] { "Electricians start Monday.", "Ace pulls the panel Thursday." }));
         }
 
         [Fact]
@@ -445,6 +452,16 @@ namespace SyreRa.Tests.Jobs.Communications
             ["UserOId"] = userId,
             ["IsVisibleToClient"] = true
         };
+
+        /// <summary>
+        /// Adds a second trade partner, Volt Bros, to the sample's project.
+        /// </summary>
+        private static void AddVoltBros(JObject data)
+        {
+            ((JArray)data["users"]).Add(new JObject { ["UserOId"] = 5, ["Email"] = "volt@voltbros.example", ["Password"] = "live-wire", ["ContractorId"] = 1,
+                ["CoConUserType"] = "Partner", ["DisplayName"] = "Volt Bros", ["IsActive"] = true });
+            data["projects"][0]["PartnerIds"] = new JArray(4, 5);
+        }
 
         private static JObject Stored(AppRun run, string collection, string key, object value) =>
             ((Store)run.Server.Services.GetService(typeof(Store))).Where(collection, item => item[key]?.ToString() == value.ToString()).Single();
