@@ -43,7 +43,11 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         [Fact]
         public async Task ANewChangeOrderIsReleasedToItsApproversAndADraftIsEditedThenDeleted()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(data =>
+            {
+                data["projects"][0]["CurrencySymbol"] = "£";
+                data["changeOrders"][2]["ChangeOrderLineItemList"] = JArray.FromObject(new[] { new { ChangeOrderLineItemId = 4, Name = "Stain", Category = "Finishes", Price = 300, Difference = 300 }, new { ChangeOrderLineItemId = 5, Name = "Sealer", Category = "Finishes", Price = 150, Difference = 150 } });
+            });
             var list = await ListAsync(run);
 
             var editor = await EditorAsync(run, list.AddChangeOrder);
@@ -59,6 +63,8 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             run.Activity.OnBackPressed();
             list = Open.Vm<ChangeOrderListPageViewModel>(await run.WaitForPageAsync<ChangeOrderListPage>());
             editor = await EditorAsync(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 3));
+            string Line(string name) => run.CurrentPage.Descendants().OfType<SyreRa.Components.RowDisplays.DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == name)?.DecorationText;
+            await AppRun.Until(() => Line("Stain") == "£300.00" && Line("Sealer") == "£150.00", "The draft's lines with their amounts");
             editor.DisplayModel.Name = "Change Order #3 - Deck stain and seal";
             editor.SaveDraft.Execute(null);
             list = Open.Vm<ChangeOrderListPageViewModel>(await run.WaitForPageAsync<ChangeOrderListPage>());

@@ -72,7 +72,10 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         {
             using var run = new AppRun(data =>
             {
+                data["projects"][0]["CurrencySymbol"] = "£";
                 var skylight = (JObject)data["changeOrders"][0];
+                foreach (var line in skylight["ChangeOrderLineItemList"])
+                    line["Difference"] = line["Price"];
                 skylight["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 3, Status = "Requested", UserDisplayName = "Lee Park" } });
                 skylight["InternalMemo"] = "Margin 18%";
                 var gutters = (JObject)skylight.DeepClone();
@@ -87,12 +90,17 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             var list = (await Open.ChangeOrderListAsync(run, 10)).Descendants().OfType<ListView>().First();
             DefaultTwoRowDisplay Row(string name) => Rows.Of(list).Cast<DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == name);
             await AppRun.Until(() => Row("Change Order #1 - Skylight") != null, "The skylight row");
-            Assert.Equal("$2,750.00", Row("Change Order #1 - Skylight").DecorationText);
+            Assert.Equal("£2,750.00", Row("Change Order #1 - Skylight").DecorationText);
 
             Rows.Tap(Row("Change Order #1 - Skylight"));
             var details = Open.Vm<ChangeOrderDetailsPageViewModel>(await run.WaitForPageAsync<ChangeOrderDetailsPage>());
             await AppRun.Until(() => details.CanUserApproveOrDeclineChangeOrder, "The approval request");
             Assert.Equal(2750m, details.DisplayModel.ChangeOrderTotalAmount);
+            string Line(string name) => run.CurrentPage.Descendants().OfType<ListView>().First().HeaderElement.Descendants().OfType<DefaultThreeRowDisplay>().FirstOrDefault(r => r.FirstLabelText == name)?.ChevronText;
+            await AppRun.Until(() => Line("Skylight unit") == "£1,850.00" && Line("Install labor") == "£900.00", "The lines with their amounts");
+            static bool Shows(Element e) => e is not VisualElement v || (v.IsVisible && Shows(e.Parent));
+            bool Shown(string action) => Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, action));
+            await AppRun.Until(() => Shown("changeOrderApprovalsAction") && Shown("declineChangeOrderAction"), "Approvals and Decline");
             Assert.Equal("skylight.pdf", details.FileAttachmentDisplayList.Single().PrimaryText);
             Assert.Equal((false, ""), (details.DisplayModel.IsMemoNotesVisible, details.DisplayModel.MemoNotes));
             var files = Open.Vm<ChangeOrderApprovalFilesPageViewModel>(await Open.TapAsync<ChangeOrderApprovalFilesPage>(run, details.NavigateToChangeOrderApprovalsPage));
@@ -104,6 +112,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             await AppRun.TapWhenEnabledAsync(signature.ApproveChangeOrder);
             await run.WaitForPageAsync<ChangeOrderDetailsPage>();
             await AppRun.Until(() => ChangeOrdersController.Status(Stored(run, 1)) == ChangeOrderStatusType.Approved, "The approval");
+            await AppRun.Until(() => !Shown("changeOrderApprovalsAction") && !Shown("declineChangeOrderAction"), "The approved change order without Approvals and Decline");
 
             run.Activity.OnBackPressed();
             await run.WaitForPageAsync<ChangeOrderListPage>();

@@ -8,6 +8,7 @@ using SyreRa.Android.Platform;
 using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Pages.MainTabs.Projects.Shared;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using SyreRa.Tests.Jobs.ChangeOrders;
@@ -94,8 +95,14 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
         [Fact]
         public async Task AnExistingLineIsOpenedFromItsRowEditedAndSaved()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(data =>
+            {
+                data["projects"][0]["CurrencySymbol"] = "£";
+                ((JArray)data["purchaseOrders"][1]["PurchaseOrderLineItemsList"]).Add(JObject.FromObject(new { PurchaseOrderLineId = 4, Description = "Sheathing", CostCodeOId = 100, Quantity = 20, UnitCost = 35 }));
+            });
             var editor = await OpenDraftAsync(run, await PurchaseOrderDetailsTests.ListAsync(run, 2));
+            string Amount(string row) => All(run.CurrentPage).OfType<DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == row)?.DecorationText;
+            await AppRun.Until(() => (Amount("Lumber package"), Amount("Sheathing"), Amount("Total")) == ("£18,400.00", "£700.00", "£19,100.00"), "The lines' amounts and the total");
             var row = All(run.CurrentPage).OfType<DefaultTwoRowDisplay>().First(r => r.PrimaryText == "Lumber package");
             var cell = All(row).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
             AppRun.OnMain(() => ((TapGestureRecognizer)cell.GestureRecognizers[0]).SendTapped(cell));
@@ -107,7 +114,7 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
             run.Tap("saveDraftAction");
 
-            Assert.True(await Open.WaitAsync(() => (decimal)Store(run).Find("purchaseOrders", "PurchaseOrderId", 2)["PurchaseOrderLineItemsList"].Single()["Quantity"] == 2), string.Join("|", Open.Shown));
+            Assert.True(await Open.WaitAsync(() => (decimal)Store(run).Find("purchaseOrders", "PurchaseOrderId", 2)["PurchaseOrderLineItemsList"].First(l => (string)l["Description"] == "Lumber package")["Quantity"] == 2), string.Join("|", Open.Shown));
         }
 
         [Fact]

@@ -70,15 +70,17 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
         [Fact]
         public async Task ALineShowsItsTotalWithTheCurrencyTheFirstTimeItIsOpened()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(data => data["projects"][0]["CurrencySymbol"] = "£");
             await DetailsAsync(run, await ListAsync(run, 2), 1);
             var list = run.CurrentPage.Descendants().OfType<ListView>().First();
+            string Amount(string row) => Rows.Of(list).Cast<SyreRa.Components.RowDisplays.DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == row)?.DecorationText;
+            await AppRun.Until(() => (Amount("Rough-in labor"), Amount("Wire and boxes"), Amount("Total")) == ("£3,400.00", "£1,200.00", "£4,600.00"), "The lines' amounts and the total");
             Rows.Tap(Rows.Of(list).Cast<SyreRa.Components.RowDisplays.DefaultTwoRowDisplay>().First(r => r.PrimaryText == "Rough-in labor"));
             var line = await run.WaitForPageAsync<ViewAddEditPurchaseOrderLineItemPage>();
 
             var total = (SyreRa.Components.RowDisplays.DefaultOneRowDisplay)run.Find("totalDisplay");
             await AppRun.Until(() => Open.Vm<ViewAddEditPurchaseOrderLineItemPageViewModel>(line).Total == 3400m, "The line's total");
-            Assert.Equal("$3,400.00", total.DecorationText);
+            Assert.Equal("£3,400.00", total.DecorationText);
         }
 
         [Fact]
