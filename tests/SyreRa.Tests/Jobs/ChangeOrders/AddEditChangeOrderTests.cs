@@ -46,7 +46,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             using var run = new AppRun(data =>
             {
                 data["projects"][0]["CurrencySymbol"] = "£";
-                data["changeOrders"][2]["ChangeOrderLineItemList"] = JArray.FromObject(new[] { new { ChangeOrderLineItemId = 4, Name = "Stain", Category = "Finishes", Price = 300, Difference = 300 }, new { ChangeOrderLineItemId = 5, Name = "Sealer", Category = "Finishes", Price = 150, Difference = 150 } });
+                data["changeOrders"][2]["ChangeOrderLineItemList"] = JArray.FromObject(new[] { new { ChangeOrderLineItemId = 4, Name = "Stain", Category = "Finishes", Price = 300 }, new { ChangeOrderLineItemId = 5, Name = "Sealer", Category = "Finishes", Price = 150 } });
             });
             var list = await ListAsync(run);
 

@@ -74,8 +74,6 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             {
                 data["projects"][0]["CurrencySymbol"] = "£";
                 var skylight = (JObject)data["changeOrders"][0];
-                foreach (var line in skylight["ChangeOrderLineItemList"])
-                    line["Difference"] = line["Price"];
                 skylight["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 3, Status = "Requested", UserDisplayName = "Lee Park" } });
                 skylight["InternalMemo"] = "Margin 18%";
                 var gutters = (JObject)skylight.DeepClone();
