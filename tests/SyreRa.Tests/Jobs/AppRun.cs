@@ -160,6 +160,11 @@ namespace SyreRa.Tests.Jobs
             Until(() => TapIf(() => command.CanExecute(parameter), () => command.Execute(parameter)), "The tap");
 
         /// <summary>
+        /// Whether the element shows: it and every element around it are visible.
+        /// </summary>
+        public static bool Shows(Element e) => e is not VisualElement v || (v.IsVisible && Shows(e.Parent));
+
+        /// <summary>
         /// Taps when <paramref name="ready"/> holds, checked and tapped in one piece of main-thread
         /// work; says whether it tapped.
         /// </summary>

@@ -96,8 +96,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             Assert.Equal(2750m, details.DisplayModel.ChangeOrderTotalAmount);
             string Line(string name) => run.CurrentPage.Descendants().OfType<ListView>().First().HeaderElement.Descendants().OfType<DefaultThreeRowDisplay>().FirstOrDefault(r => r.FirstLabelText == name)?.ChevronText;
             await AppRun.Until(() => Line("Skylight unit") == "£1,850.00" && Line("Install labor") == "£900.00", "The lines with their amounts");
-            static bool Shows(Element e) => e is not VisualElement v || (v.IsVisible && Shows(e.Parent));
-            bool Shown(string action) => Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, action));
+            bool Shown(string action) => AppRun.Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, action));
             await AppRun.Until(() => Shown("changeOrderApprovalsAction") && Shown("declineChangeOrderAction"), "Approvals and Decline");
             Assert.Equal("skylight.pdf", details.FileAttachmentDisplayList.Single().PrimaryText);
             Assert.Equal((false, ""), (details.DisplayModel.IsMemoNotesVisible, details.DisplayModel.MemoNotes));

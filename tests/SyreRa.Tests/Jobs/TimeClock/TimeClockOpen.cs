@@ -69,10 +69,9 @@ namespace SyreRa.Tests.Jobs.TimeClock
         /// </summary>
         public static async Task TapButtonAsync(AppRun run, string automationId)
         {
-            static bool Shows(Element e) => e is not VisualElement v || (v.IsVisible && Shows(e.Parent));
             // Checked and tapped in one piece of main-thread work, so the button is still enabled
             // when the tap lands.
-            await UntilAsync(() => AppRun.TapIf(() => run.Find(automationId) is Button button && button.IsEnabled && Shows(button), () => run.Tap(automationId)));
+            await UntilAsync(() => AppRun.TapIf(() => run.Find(automationId) is Button button && button.IsEnabled && AppRun.Shows(button), () => run.Tap(automationId)));
         }
 
         /// <summary>
