@@ -40,10 +40,10 @@ namespace SyreRa.Tests.Jobs.Contacts
         }
 
         [Theory]
-        [InlineData("Hale", "Morgan", "Hale", "morgan@", "Error content invalid email")]
-        [InlineData("Park", "Lee", "Park", "", "Error content require email")]
-        [InlineData("Park", "Lee", "", "lee.client@mail.example", "Error content require first and last name")]
-        [InlineData("Hale", "", "", "morgan.hale@mail.example", "Error content require first or last name")]
+        [InlineData("Hale", "Morgan", "Hale", "morgan@", "Please enter a valid e-mail address.")]
+        [InlineData("Park", "Lee", "Park", "", "Please enter an e-mail address.")]
+        [InlineData("Park", "Lee", "", "lee.client@mail.example", "Please enter a first and a last name.")]
+        [InlineData("Hale", "", "", "morgan.hale@mail.example", "Please enter a first or a last name.")]
         public async Task AnInvalidContactShowsItsMessageAndIsNotSaved(string contact, string first, string last, string email, string message)
         {
             using var run = new AppRun();
@@ -58,7 +58,7 @@ namespace SyreRa.Tests.Jobs.Contacts
             edit.PrimaryEmail = email;
             edit.UpdateContact.Execute(null);
 
-            Assert.Equal("Error title oops: " + message, dialogs.Shown.Skip(shown).Single());
+            Assert.Equal("Oops: " + message, dialogs.Shown.Skip(shown).Single());
             Assert.IsType<AddEditContactPage>(run.CurrentPage);
         }
     }

@@ -47,7 +47,7 @@ namespace SyreRa.Tests.Jobs.Contacts
             add.SelectedOpportunity.Title = " ";
             add.UpdateOpportunity.Execute(null);
 
-            Assert.Equal("Something went wrong: Opportunity title required error", dialogs.Shown.Skip(shown).Single());
+            Assert.Equal("Something went wrong: Please enter a title for the opportunity.", dialogs.Shown.Skip(shown).Single());
             Assert.IsType<AddEditOpportunityPage>(run.CurrentPage);
         }
     }

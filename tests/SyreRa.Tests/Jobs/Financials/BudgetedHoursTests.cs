@@ -73,7 +73,7 @@ namespace SyreRa.Tests.Jobs.Financials
             details.UpdateBudgetHour.Execute(null);
 
             await run.WaitForPageAsync<ProjectsPage>();
-            Assert.Contains("Oops: Error code BH -3201", ((UserDialogs)UserDialogs.Instance).Shown);
+            Assert.Contains("Oops: This project is archived.", ((UserDialogs)UserDialogs.Instance).Shown);
         }
 
         static Editor Editor(Element root) => root as Editor ?? ((IElementController)root).LogicalChildren.Select(Editor).FirstOrDefault(e => e != null);

@@ -50,7 +50,7 @@ namespace SyreRa.Tests.Jobs.Media
 
         [Theory]
         [InlineData("plan.pdf", new[] { "plan.pdf" }, null)]
-        [InlineData("plan.exe", new string[0], "File type not supported error")]
+        [InlineData("plan.exe", new string[0], "These file types are not supported:")]
         public async Task APickedFileIsAddedWhenTheUploadSettingsAllowItsExtension(string name, string[] listed, string message)
         {
             using var run = new AppRun();
@@ -92,7 +92,7 @@ namespace SyreRa.Tests.Jobs.Media
                 dialogs.Shown.Clear();
                 uploader.AddMedia.Execute(null);
                 await MediaSteps.Until(() => dialogs.Shown.Any());
-                Assert.Equal("Limit reached: Max photo upload limit reached PO", dialogs.Shown.Single());
+                Assert.Equal("Limit reached: You can attach up to 5 photos.", dialogs.Shown.Single());
                 Assert.Equal(5, uploader.MediaDisplayList.Count);
             }
             finally

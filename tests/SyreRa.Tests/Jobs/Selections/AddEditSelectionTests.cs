@@ -86,10 +86,10 @@ namespace SyreRa.Tests.Jobs.Selections
         }
 
         [Theory]
-        [InlineData("name", "-1623")]
-        [InlineData("category", "-1624")]
-        [InlineData("description", "-1625")]
-        public async Task ASelectionMissingAFieldIsNotSavedAndItsMessageShows(string missing, string code)
+        [InlineData("name", "The selection needs a name.")]
+        [InlineData("category", "The selection needs a category.")]
+        [InlineData("description", "Each option needs a description.")]
+        public async Task ASelectionMissingAFieldIsNotSavedAndItsMessageShows(string missing, string message)
         {
             using var run = new AppRun();
             var selection = await run.OpenSelectionEditorAsync();
@@ -101,17 +101,17 @@ namespace SyreRa.Tests.Jobs.Selections
             selection.SaveSelection.Execute(null);
 
             await FinancialsRun.Until(() => Shown.Count > shown);
-            AssertOnlyMessage("Oops: Save requires following", code);
+            AssertOnlyMessage("Oops: Before saving, please fix the following:", message);
             Assert.IsType<AddEditSelectionPage>(run.CurrentPage);
             Assert.DoesNotContain(run.Server.Services.GetRequiredService<Store>().Where("selections"), s => (string)s["Name"] == "Range hood");
         }
 
         [Theory]
-        [InlineData("description", "-1602")]
-        [InlineData("cost code", "-1601")]
-        [InlineData("margin", "-1605")]
-        [InlineData("column amount", "-1604")]
-        public async Task ACostLineWithAMistakeIsNotSavedAndItsMessageShows(string mistake, string code)
+        [InlineData("description", "The line needs a description.")]
+        [InlineData("cost code", "The line needs a cost code.")]
+        [InlineData("margin", "Markups and margins can't add up to more than 99%.")]
+        [InlineData("column amount", "can't be more than 9,999,999.99.")]
+        public async Task ACostLineWithAMistakeIsNotSavedAndItsMessageShows(string mistake, string message)
         {
             using var run = new AppRun(SelectionRun.AddEstimateColumns);
             var selection = await run.OpenSelectionEditorAsync();
@@ -132,7 +132,7 @@ namespace SyreRa.Tests.Jobs.Selections
             costLine.SaveCostLine.Execute(null);
 
             await FinancialsRun.Until(() => Shown.Count > shown);
-            AssertOnlyMessage("Oops: Save specs and sels cost line validation message body prefix", code);
+            AssertOnlyMessage("Oops: Before saving the line, please fix the following:", message);
             Assert.IsType<AddEditSpecAndSelectionCostLinePage>(run.CurrentPage);
             Assert.Empty(selection.CostLineDisplayList);
         }
@@ -140,12 +140,12 @@ namespace SyreRa.Tests.Jobs.Selections
         /// <summary>
         /// The last dialog starts with the title and prefix and lists only the code's message.
         /// </summary>
-        static void AssertOnlyMessage(string start, string code)
+        static void AssertOnlyMessage(string start, string line)
         {
             string message = Shown.Last();
             Assert.StartsWith(start, message);
-            Assert.EndsWith("Error code specs and sels " + code, message);
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(message, "Error code"));
+            Assert.EndsWith(line, message);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(message, "●"));
         }
 
         static System.Collections.Generic.List<string> Shown => ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Shown;

@@ -203,7 +203,8 @@ namespace SyreRa.Tests.Jobs.TimeClock
             await ClockAsync(run, email, password);
             var landing = (TimeClockLandingPageViewModel)(await run.WaitForPageAsync<TimeClockLandingPage>()).Model;
             var entries = (TimeClockEntriesViewModel)landing.TabsList[1].TemplatedView.Model;
-            TapTab(run.CurrentPage, landing.TabsList[1].TabHeader);
+            Assert.Equal(new[] { "Clock", "Entries" }, landing.TabsList.Select(t => t.TabHeader));
+            TapTab(run.CurrentPage, "Entries");
             await UntilAsync(() => entries.LoadCompleted && !entries.IsBusy && entries.EntriesDisplayList.Count > 0);
             return entries;
         }
