@@ -10,6 +10,7 @@ using SyreRa.Api;
 using SyreRa.Components.Behaviors;
 using SyreRa.Components.Buttons;
 using SyreRa.Components.Chat;
+using SyreRa.Components.Image;
 using SyreRa.Components.Labels;
 using SyreRa.Components.Layouts;
 using SyreRa.Core.Entities.Enums;
@@ -140,15 +141,28 @@ namespace SyreRa.Tests.Jobs.Communications
             Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(run));
 
             TakePhoto(thread);
+            await WaitAsync(() => thread.Images.Count == 1);
+            TakePhoto(thread);
+            await WaitAsync(() => thread.Images.Count == 2);
+            var thumbnails = ((ItemsStack)run.Find("attachedImagesList")).Children;
+            Assert.Equal(2, thumbnails.Count(AppRun.Shows));
+            var kept = thread.Images[1];
+            AppRun.OnMain(() => ((IButtonController)Part(thumbnails[0], "removeImageAction")).SendClicked());
+            await WaitAsync(() => thread.Images.Count == 1);
+            Assert.Same(kept, Assert.Single(((ItemsStack)run.Find("attachedImagesList")).Children).BindingContext);
             thread.MessageText = "Drywall starts Monday.";
             thread.SendNewMessage.Execute(null);
             await WaitAsync(() => Texts(run).Length == 3);
 
             var posted = thread.Comments.SelectMany(g => g).Last();
             Assert.Equal("Drywall starts Monday.", posted.CommentText);
-            Assert.Single(posted.FileAttachmentList);
+            Assert.True(Assert.Single(posted.FileAttachmentList).IsPhoto);
+            Assert.Single((JArray)Stored(run, "comments", "CommentText", "Drywall starts Monday.")["FileAttachmentList"]);
+            var photo = AllOf(Assert.Single(AllOf(Bubbles(run).Last()).OfType<ItemsStack>().Single().Children)).OfType<RoundedImage>().Single();
+            Assert.True(AppRun.Shows(photo));
             Assert.True(string.IsNullOrEmpty(thread.MessageText));
             Assert.Empty(thread.Images);
+            Assert.False(AppRun.Shows(run.Find("attachedImagesList")));
         }
 
         [Fact]
