@@ -100,9 +100,9 @@ namespace SyreRa.Tests.Jobs.Communications
         }
 
         [Theory]
-        [InlineData("lee.client@mail.example", "our-house", CommentType.Message, CommentType.PublishedTask)]
-        [InlineData("ace@acepower.example", "wire-up", CommentType.PublishedTask, CommentType.Message)]
-        public async Task ClientsAndPartnersSeeTheConversationsSharedWithThem(string email, string password, CommentType shared, CommentType notShared)
+        [InlineData("lee.client@mail.example", "our-house", CommentType.Message, CommentType.PublishedTask, true)]
+        [InlineData("ace@acepower.example", "wire-up", CommentType.PublishedTask, CommentType.Message, false)]
+        public async Task ClientsAndPartnersSeeTheConversationsSharedWithThem(string email, string password, CommentType shared, CommentType notShared, bool questions)
         {
             using var run = new AppRun();
             var inbox = await OpenInboxAsync(run, null, email, password);
@@ -112,6 +112,7 @@ namespace SyreRa.Tests.Jobs.Communications
             Assert.False(conversations.ShowErrorScreen);
             Assert.Contains(shared, conversations.ProjectConversations.Select(c => c.CType));
             Assert.DoesNotContain(notShared, conversations.ProjectConversations.Select(c => c.CType));
+            Assert.Equal(questions, conversations.ProjectConversations.Any(c => c.CType == CommentType.Question));
         }
 
         [Theory]
