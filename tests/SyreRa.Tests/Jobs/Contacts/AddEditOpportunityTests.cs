@@ -17,7 +17,7 @@ namespace SyreRa.Tests.Jobs.Contacts
             using var run = new AppRun(OpenContacts.WithLeads);
             var details = await OpenContacts.DetailsAsync(run, "Hale");
 
-            details.NavigateToAddOpportunity.Execute(null);
+            OpenContacts.TapAddOpportunity(run);
             var add = await run.PageAsync<AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
             add.SelectedOpportunity.Title = "Kitchen";
             add.UpdateOpportunity.Execute(null);
@@ -39,7 +39,7 @@ namespace SyreRa.Tests.Jobs.Contacts
         {
             using var run = new AppRun(OpenContacts.WithLeads);
             var details = await OpenContacts.DetailsAsync(run, "Hale");
-            details.NavigateToAddOpportunity.Execute(null);
+            OpenContacts.TapAddOpportunity(run);
             var add = await run.PageAsync<AddEditOpportunityPage, AddEditOpportunityPageViewModel>();
             var dialogs = (UserDialogs)UserDialogs.Instance;
             int shown = dialogs.Shown.Count;

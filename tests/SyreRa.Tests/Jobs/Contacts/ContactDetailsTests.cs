@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
+using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Pages.MainTabs;
 using SyreRa.UI.Pages.MainTabs.Contacts;
@@ -16,15 +17,19 @@ namespace SyreRa.Tests.Jobs.Contacts
     [Collection("Jobs")]
     public class ContactDetailsTests
     {
-        [Fact]
-        public async Task DetailsShowTheContactsActivitiesAndOpportunitiesAndAnActivityOpensAndBackReturns()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public async Task DetailsShowTheContactsActivitiesAndOpportunitiesAndAnActivityOpensAndBackReturns(bool canEdit)
         {
-            using var run = new AppRun(OpenContacts.WithLeads);
+            using var run = new AppRun(d => { OpenContacts.WithLeads(d); d["users"][0]["Permissions"]["CanEditContacts"] = canEdit; });
             var details = await OpenContacts.DetailsAsync(run, "Hale");
 
             Assert.Equal("morgan.hale@mail.example", details.CurrentContact.PrimaryEmail);
             Assert.Equal(new[] { "Call about budget", "Site walk for ADU" }, details.DisplayList[0].Select(i => i.PrimaryText));
             Assert.Equal(new[] { "Deck", "Hillside ADU" }, details.DisplayList[1].Select(i => i.PrimaryText));
+            Assert.Equal(new[] { "New", "Proposal" }, run.CurrentPage.Descendants().Distinct().OfType<DefaultOneRowDisplay>().Select(r => r.DecorationText));
+            Assert.Equal(new[] { false, canEdit }, run.CurrentPage.Descendants().Distinct().Where(e => e.AutomationId == "AddGroupItemIcon").Select(AppRun.Shows));
 
             AppRun.OnMain(() => details.DisplayItemSelected.Execute(details.DisplayList[0].First()));
             var activity = await run.PageAsync<ContactActivityDetailPage, ContactActivityDetailPageViewModel>();

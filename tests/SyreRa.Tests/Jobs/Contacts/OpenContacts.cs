@@ -6,6 +6,7 @@ using SyreRa.UI.Entities.PageModels.MainTabs.Contacts;
 using SyreRa.UI.Entities.PageModels.Settings;
 using SyreRa.UI.Pages.MainTabs;
 using SyreRa.UI.Pages.MainTabs.Contacts;
+using Xamarin.Forms;
 
 namespace SyreRa.Tests.Jobs.Contacts
 {
@@ -40,5 +41,11 @@ namespace SyreRa.Tests.Jobs.Contacts
             list.ItemSelected.Execute(list.Contacts.SelectMany(g => g).First(c => c.LastName == lastName));
             return await run.PageAsync<ContactDetailsPage, ContactDetailsPageViewModel>();
         }
+
+        /// <summary>
+        /// Taps the add image of the details' opportunities header.
+        /// </summary>
+        public static void TapAddOpportunity(AppRun run) =>
+            AppRun.OnMain(() => ((IButtonController)run.CurrentPage.Descendants().Last(e => e.AutomationId == "AddGroupItemIcon")).SendClicked());
     }
 }
