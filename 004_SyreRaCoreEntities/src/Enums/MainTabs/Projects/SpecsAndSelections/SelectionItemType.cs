@@ -13,8 +13,8 @@ namespace SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections
 
         // Names the callers use, each with a value of its own after the original members.
         BasicSelection = 4,
-        FreeFormSelection = 5,
-        FreeformChoice = 6,
+        FreeFormSelection = FreeForm, // the free-form item, as the option details read its type
+        FreeformChoice = FreeForm, // the free-form item, as the selection details read its type
         OpenEndedChoice = 7
     }
 }
