@@ -5,6 +5,7 @@ using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using SyreRa.Core.Entities.Enums;
+using SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections;
 using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Requests.Projects.SpecsAndSelections;
 using SyreRa.Core.Entities.Responses.Comments;
@@ -119,7 +120,7 @@ namespace SyreRa.Api.Controllers
 
         /// <summary>
         /// Staff with financial rights may change a selection; anyone who sees the project may
-        /// choose one of its options.
+        /// choose one of its options, by its id or by marking it in the selection sent.
         /// </summary>
         static UpdateSelectionItemResponse Update(Caller c, UpdateSelectionItemRequest r)
         {
@@ -131,7 +132,7 @@ namespace SyreRa.Api.Controllers
             if (item.SelectionId > 0 && stored == null) return failed;
 
             bool edit = c.IsContractorUser && c.Permissions.CanEditFinancials;
-            if (!edit && (!r.UpdateChoice || stored == null)) return failed;
+            if (!edit && stored == null) return failed;
             if (edit && string.IsNullOrWhiteSpace(item.Name)) return failed;
             List<int> optionIds = edit ? item.SelectionOptionList.Select(o => o.OptionId).ToList()
                 : (stored["SelectionOptionList"] as JArray ?? new JArray()).Select(o => Store.Int((JObject)o, "OptionId")).ToList();
@@ -151,6 +152,18 @@ namespace SyreRa.Api.Controllers
             {
                 foreach (JToken option in stored["SelectionOptionList"] as JArray ?? new JArray()) option["IsSelected"] = Store.Int((JObject)option, "OptionId") == r.ChoosenOptionId;
                 FilesServiceController.Attach(c, r.NewFilesForOption, r.ProjectId, MediaAssociationType.Selection, Store.Int(stored, "SelectionId"));
+            }
+            else if (!edit)
+            {
+                // Only the marks, the declined state and the description of a chosen free-form option are taken.
+                bool freeForm = stored.ToObject<EstimateSpecAndSelectionItem>().SelectionItemType == SelectionItemType.FreeForm;
+                foreach (JObject option in stored["SelectionOptionList"] as JArray ?? new JArray())
+                {
+                    EstimateSelectionOption sent = item.SelectionOptionList.FirstOrDefault(o => o.OptionId == Store.Int(option, "OptionId"));
+                    option["IsSelected"] = sent?.IsSelected ?? false;
+                    if (freeForm && sent?.IsSelected == true) option["Description"] = sent.Description;
+                }
+                stored["IsDeclined"] = item.IsDeclined;
             }
 
             return new UpdateSelectionItemResponse { ItemId = Store.Int(stored, "SelectionId"), ValidationErrorList = new int[0], UpdatedSelectionItem = Detail(c, stored) };
