@@ -1,11 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
+using SyreRa.Api;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Tests.Jobs.Financials;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
+using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Projects;
 using SyreRa.UI.Pages.MainTabs.Projects.Selections;
 using Xamarin.Forms;
 using Xunit;
@@ -18,11 +23,15 @@ namespace SyreRa.Tests.Jobs.Selections
         [Fact]
         public async Task SelectionsShowByCategoryWithTheirOptionsFilesAndOptionDetails()
         {
-            using var run = new AppRun(data => ((JArray)data["files"]).Add(JObject.FromObject(new
+            using var run = new AppRun(data =>
             {
-                UserFileOId = 50, ProjectId = 10, AssociationId = 1, FileAssociationType = "Selection", UserOId = 1, FileAttachmentName = "fixture-spec.pdf",
-                FileAttachmentUrl = "files/50/fixture-spec.pdf", IsPhoto = false, UploadDate = "2026-12-02T09:00:00", ClientUserFileVisibilityType = "On", PartnerUserFileVisibilityType = "Off"
-            })));
+                ((JArray)data["files"]).Add(JObject.FromObject(new
+                {
+                    UserFileOId = 50, ProjectId = 10, AssociationId = 1, FileAssociationType = "Selection", UserOId = 1, FileAttachmentName = "fixture-spec.pdf",
+                    FileAttachmentUrl = "files/50/fixture-spec.pdf", IsPhoto = false, UploadDate = "2026-12-02T09:00:00", ClientUserFileVisibilityType = "On", PartnerUserFileVisibilityType = "Off"
+                }));
+                SelectionRun.AddChargesAndCostLines(data);
+            });
             await run.OpenFeatureAsync("dana@harborline.example", "build-it", "Park Residence", MenuItemType.Selections);
             var list = await run.ModelAsync<SpecAndSelectionsPage, SpecAndSelectionsPageViewModel>();
             await FinancialsRun.Until(() => list.AccordionItems?.Count == 2);
@@ -33,11 +42,48 @@ namespace SyreRa.Tests.Jobs.Selections
             Assert.Equal("Bath fixtures", details.SelectionName);
             Assert.Equal(new[] { "fixture-spec.pdf" }, details.FileAttachmentDisplayList.Select(f => f.PrimaryText));
             Assert.Equal(2, details.SelectionOptionDisplayList.Count(o => !o.IsDeclinedOption));
+            await AppRun.Until(() => Amounts(run.CurrentPage, "chargeDisplay") == "Overhead $287.35|Permit fee $73.25", "The selection's charges");
+            Assert.Equal("$3,597.44", ((Label)run.Find("totalBudgetPriceDisplay")).Text);
 
             details.NavigateToSelectionOptionDetailsPage.Execute(details.SelectionOptionDisplayList.First(o => o.SecondaryText == "Matte black set"));
             var option = await run.ModelAsync<SelectionOptionDetailsPage, SelectionOptionDetailsPageViewModel>();
             await FinancialsRun.Until(() => option.SelectionOptionDetailsDisplayModel != null);
             Assert.Equal("Matte black set", option.SelectionOptionDetailsDisplayModel.Description);
+            await AppRun.Until(() => Amounts(run.CurrentPage, "costLineDisplay") == "Faucet set $1,800.00|Install labor $380.00", "The option's cost lines");
+            Assert.Equal("Overhead $214.66|Delivery charge $95.50", Amounts(run.CurrentPage, "chargeDisplay"));
+            Assert.Equal("$3,597.44", ((Label)run.Find("originalBudgetDisplay")).Text);
+        }
+
+        [Fact]
+        public async Task TheClientDescribesAFreeFormOptionAndMakesChangesAndClearsIt()
+        {
+            using var run = new AppRun(SelectionRun.AddFreeFormSelection);
+            await run.SignInAsync<MainTabPage>("lee.client@mail.example", "our-house");
+            var overview = await run.ModelAsync<ProjectOverviewPage, ProjectOverviewPageViewModel>();
+            await FinancialsRun.Until(() => overview.MenuItems.Any(m => m.MenuItemType == MenuItemType.Selections));
+            overview.NavigateToProjectFeature.Execute(overview.MenuItems.First(m => m.MenuItemType == MenuItemType.Selections));
+            var list = await run.ModelAsync<SpecAndSelectionsPage, SpecAndSelectionsPageViewModel>();
+            await FinancialsRun.Until(() => list.AccordionItems?.Count == 2);
+            await AppRun.TapWhenEnabledAsync(list.NavigateToSelectionDetails, list.AccordionItems[1].Leaves.First(l => l.Name == "Door hardware"));
+            var details = await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
+            await AppRun.Until(() => Rows(details, "selectionOptionAction").Any(), "The free-form option");
+            Assert.False(AppRun.Shows(run.Find("totalBudgetPriceDisplay")));
+            Jobs.Rows.Tap(Rows(details, "selectionOptionAction").First());
+            await run.WaitForPageAsync<SelectionOptionDetailsPage>();
+            await AppRun.Until(() => AppRun.Shows(run.Find("optionDescriptionEditor")), "The description's field");
+            Assert.False(((Button)run.Find("makeSelectionAction")).IsEnabled);
+            JToken Stored() => run.Server.Services.GetRequiredService<Store>().Find("selections", "SelectionId", 3)["SelectionOptionList"][0];
+
+            foreach (string description in new[] { "Emtek lever, satin brass", "Emtek lever, aged bronze" })
+            {
+                run.Type("optionDescriptionEditor", description);
+                await AppRun.Until(() => AppRun.TapIf(() => ((Button)run.Find("makeSelectionAction")).IsEnabled, () => run.Tap("makeSelectionAction")), "The make tap");
+                await AppRun.Until(() => (bool)Stored()["IsSelected"] && (string)Stored()["Description"] == description, "The choice kept");
+                await AppRun.Until(() => AppRun.Shows(run.Find("clearSelectionAction")) && AppRun.Shows(run.Find("makeSelectionAction")), "Update and clear");
+            }
+
+            run.Tap("clearSelectionAction");
+            await AppRun.Until(() => !(bool)Stored()["IsSelected"], "The choice cleared");
         }
         [Fact]
         public async Task EachSelectionShowsItsFilesAndPricedOptionsWithTheChosenOneAndBackReturnsToTheList()
@@ -90,6 +136,12 @@ namespace SyreRa.Tests.Jobs.Selections
         /// more than once).
         /// </summary>
         static IEnumerable<DefaultTwoRowDisplay> Rows(Element root, string automationId) => Matches(root, automationId).Distinct();
+
+        /// <summary>
+        /// Each shown row's text and amount, as "text amount|text amount".
+        /// </summary>
+        static string Amounts(Element root, string automationId) =>
+            string.Join("|", Rows(root, automationId).Where(AppRun.Shows).Select(r => $"{r.PrimaryText} {r.DecorationText}"));
 
         static IEnumerable<DefaultTwoRowDisplay> Matches(Element root, string automationId) =>
             (root as DefaultTwoRowDisplay)?.AutomationId == automationId ? new[] { (DefaultTwoRowDisplay)root }

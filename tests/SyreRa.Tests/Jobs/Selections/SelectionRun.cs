@@ -32,6 +32,34 @@ namespace SyreRa.Tests.Jobs.Selections
             });
         }
 
+        /// <summary>
+        /// Bath fixtures gets a budget with two charges, and its matte black set two cost lines and
+        /// two charges.
+        /// </summary>
+        public static void AddChargesAndCostLines(JObject data)
+        {
+            JObject selection = (JObject)data["selections"][0];
+            selection["OriginalBudgetPrice"] = 3597.44m;
+            selection["BudgetLineList"] = JArray.FromObject(new[] { new { Description = "Fixture allowance", Quantity = 1, UnitCost = 3597.44m, SellPrice = 3597.44m } });
+            selection["EstimateUserColumnList"] = JArray.FromObject(new[] { new { HeaderText = "Overhead", Amount = 287.35m }, new { HeaderText = "Permit fee", Amount = 73.25m } });
+            JObject option = (JObject)selection["SelectionOptionList"][1];
+            option["CostLines"] = JArray.FromObject(new[] { new { Description = "Faucet set", Quantity = 2, UnitCost = 900m, SellPrice = 2000m }, new { Description = "Install labor", Quantity = 4, UnitCost = 95m, SellPrice = 420m } });
+            option["EstimateUserColumnList"] = JArray.FromObject(new[] { new { HeaderText = "Overhead", Amount = 214.66m }, new { HeaderText = "Delivery charge", Amount = 95.50m } });
+        }
+
+        /// <summary>
+        /// Door hardware: a free-form selection whose one option the client describes.
+        /// </summary>
+        public static void AddFreeFormSelection(JObject data)
+        {
+            ((JArray)data["selections"]).Add(JObject.FromObject(new
+            {
+                SelectionId = 3, ProjectId = 10, CategoryId = 2, Name = "Door hardware", SelectionItemType = "FreeForm", IsUserAllowedToUpdateSelectionChoice = true,
+                BudgetLineList = new[] { new { Description = "Hardware allowance", Quantity = 1, UnitCost = 1200m, SellPrice = 1200m } },
+                SelectionOptionList = new[] { new { OptionId = 9, OptionNumber = 1, Description = "", Price = 0, IsSelected = false } }
+            }));
+        }
+
         public static async Task<AddEditSelectionPageViewModel> OpenSelectionEditorAsync(this AppRun run)
         {
             await run.OpenFeatureAsync("dana@harborline.example", "build-it", "Park Residence", MenuItemType.ChangeOrder);
