@@ -112,7 +112,8 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// The files attached to an item, each saying whether clients and partners can see it.
+        /// The files attached to an item, each saying whether clients and partners can see it; an
+        /// attached upload no longer carries the guid it was held under.
         /// </summary>
         public static List<FileAttachment> Files(Caller c, MediaAssociationType type, int associationId)
         {
@@ -122,6 +123,7 @@ namespace SyreRa.Api.Controllers
                 {
                     f.IsViewableByClients = Visible(f.ClientUserFileVisibilityType);
                     f.IsViewableByTradePartners = Visible(f.PartnerUserFileVisibilityType);
+                    f.FileAttachmentGuid = Guid.Empty;
                     return f;
                 }).ToList();
         }

@@ -6,6 +6,7 @@ using Android.Content;
 using Plugin.Media;
 using SyreRa.Android.Platform;
 using SyreRa.Components.RowDisplays;
+using SyreRa.UI.Entities.DisplayModels.Projects.PurchaseOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Pages.MainTabs.Projects.Shared;
 using Newtonsoft.Json.Linq;
@@ -31,7 +32,8 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             var editor = Open.Vm<AddEditPurchaseOrderPageViewModel>(await Open.TapAsync<AddEditPurchaseOrdersPage>(run, list.NavigateToAddPurchaseOrder));
             editor.PurchaseOrderTitle = "Drywall";
 
-            var line = Open.Vm<ViewAddEditPurchaseOrderLineItemPageViewModel>(await Open.TapAsync<ViewAddEditPurchaseOrderLineItemPage>(run, editor.NavigateToAddPurchaseOrderLineItem));
+            run.Tap("addLineItemAction");
+            var line = Open.Vm<ViewAddEditPurchaseOrderLineItemPageViewModel>(await run.WaitForPageAsync<ViewAddEditPurchaseOrderLineItemPage>());
             line.LineItemDescription = "Hang and tape";
             line.Quantity = 3;
             line.UnitPrice = 400;
@@ -83,6 +85,12 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             Assert.True(await Open.WaitAsync(() => partners.AssignableUsersDisplayList.Any(u => u.AssigneeId == 4)));
             partners.PopoutToPurchaseOrdersFilterPage.Execute(partners.AssignableUsersDisplayList.First(u => u.AssigneeId == 4));
             await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
+            await AppRun.Until(() => editor.TradePartner?.AssigneeOId == 4, "The partner picked");
+            run.Tap("assigneeFilterAction");
+            partners = Open.Vm<PurchaseOrdersAssigneeFilterPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersAssigneeFilterPage>());
+            await AppRun.Until(() => partners.AssignableUsersDisplayList.Any(u => u.AssigneeId == 4 && u.IsSelected), "The order's partner selected in the picker");
+            partners.PopoutToPurchaseOrdersFilterPage.Execute(partners.AssignableUsersDisplayList.First(u => u.AssigneeId == 4));
+            await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
             run.Tap("releasePurchaseOrderAction");
 
             await run.WaitForPageAsync<PurchaseOrdersPage>();
@@ -101,9 +109,16 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
                 ((JArray)data["purchaseOrders"][1]["PurchaseOrderLineItemsList"]).Add(JObject.FromObject(new { PurchaseOrderLineId = 4, Description = "Sheathing", CostCodeOId = 100, Quantity = 20, UnitCost = 35 }));
             });
             var editor = await OpenDraftAsync(run, await PurchaseOrderDetailsTests.ListAsync(run, 2));
-            string Amount(string row) => All(run.CurrentPage).OfType<DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == row)?.DecorationText;
-            await AppRun.Until(() => (Amount("Lumber package"), Amount("Sheathing"), Amount("Total")) == ("£18,400.00", "£700.00", "£19,100.00"), "The lines' amounts and the total");
-            var row = All(run.CurrentPage).OfType<DefaultTwoRowDisplay>().First(r => r.PrimaryText == "Lumber package");
+            DefaultTwoRowDisplay row = null;
+            await AppRun.Until(() => (row = All(run.CurrentPage).OfType<DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == "Lumber package")) != null, "The line's row");
+            string Shown() => string.Join("|", ((StackLayout)row.Parent).Children.Select(r => r switch
+            {
+                DefaultTwoRowDisplay line => $"{line.PrimaryText} {line.DecorationText}",
+                DefaultOneRowDisplay total => $"{total.PrimaryText} {total.DecorationText}",
+                _ => All(r).OfType<Button>().Single().Text
+            }));
+            await AppRun.Until(() => Shown() == "Lumber package £18,400.00|Sheathing £700.00|Total £19,100.00|Add line item", "The lines, the total and the add button: " + Shown());
+            Assert.Single(All(run.CurrentPage).OfType<Button>().Where(b => b.AutomationId == "addLineItemAction").Distinct());
             var cell = All(row).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
             AppRun.OnMain(() => ((TapGestureRecognizer)cell.GestureRecognizers[0]).SendTapped(cell));
 
@@ -123,7 +138,7 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             using var run = new AppRun();
             var list = await PurchaseOrderDetailsTests.ListAsync(run, 2);
             var editor = await OpenDraftAsync(run, list);
-            foreach (var type in new[] { "0", "1" })
+            foreach (var type in new[] { "0", "0", "1" })
             {
                 var add = All(run.CurrentPage).OfType<Button>().First(b => b.AutomationId == "addMediaButtonAction" && (string)b.CommandParameter == type);
                 AppRun.OnMain(() => ((IButtonController)add).SendClicked());
@@ -151,14 +166,19 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
                 AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
                 await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
             }
-            Assert.True(await Open.WaitAsync(() => editor.PhotosDisplayList.Count == 2 && editor.FilesDisplayList.Count == 2));
+            Assert.True(await Open.WaitAsync(() => editor.PhotosDisplayList.Count == 3 && editor.FilesDisplayList.Count == 2));
             Assert.Equal("order.pdf", editor.FilesDisplayList[0].PrimaryText);
+            var remove = All(run.CurrentPage).OfType<Button>().First(b => b.Command == editor.RemoveMedia && ((PurchaseOrderDetailListItemDisplayModel)b.BindingContext).IsPhoto);
+            AppRun.OnMain(() => ((IButtonController)remove).SendClicked());
+            Assert.True(await Open.WaitAsync(() => editor.PhotosDisplayList.Count == 2));
             run.Tap("saveDraftAction");
             await run.WaitForPageAsync<PurchaseOrdersPage>();
 
             editor = await OpenDraftAsync(run, list);
             Assert.True(await Open.WaitAsync(() => editor.FilesDisplayList.Count == 2 && editor.PhotosDisplayList.Count == 2), string.Join("|", Open.Shown));
             Assert.Equal("order.pdf", editor.FilesDisplayList[0].PrimaryText);
+            await AppRun.Until(() => All(run.CurrentPage).OfType<DefaultTwoRowDisplay>().Where(r => r.AutomationId == "displayMediaItemDisplayAction" && r.DecorationText?.EndsWith(" MB") == true).Distinct().Count() == 2, "The saved photo and file with their sizes");
+            Assert.DoesNotContain(All(run.CurrentPage).OfType<Button>(), b => b.Command == editor.RemoveMedia);
         }
 
         [Theory]

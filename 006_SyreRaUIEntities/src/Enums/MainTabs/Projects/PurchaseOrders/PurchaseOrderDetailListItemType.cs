@@ -40,11 +40,11 @@ namespace SyreRa.UI.Entities.Enums.MainTabs.Projects.PurchaseOrders
         /// </summary>
         NewMediaItem,
 
-        // Names the callers use, each with a value of its own after the original members.
-        OneRowDisplay = 7,
-        TwoRowDisplay = 8,
-        Media = 9,
-        EmptyMedia = 10,
-        AddLineItemButton = 11
+        // Names the template selector uses for the original members.
+        OneRowDisplay = LineItemTotal,
+        TwoRowDisplay = LineItem,
+        Media = File,
+        EmptyMedia = NoAttachedFileOrPhoto,
+        AddLineItemButton = AddNewLineItem
     }
 }
