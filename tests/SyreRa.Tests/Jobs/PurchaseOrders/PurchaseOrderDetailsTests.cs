@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using SyreRa.Api;
+using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Tests.Jobs.ChangeOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
@@ -67,20 +68,57 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             }
         }
 
-        [Fact]
-        public async Task ALineShowsItsTotalWithTheCurrencyTheFirstTimeItIsOpened()
+        /// <summary>
+        /// A row as it reads: its text and its amount (or size).
+        /// </summary>
+        static string Text(View row) => row switch
         {
-            using var run = new AppRun(data => data["projects"][0]["CurrencySymbol"] = "£");
-            await DetailsAsync(run, await ListAsync(run, 2), 1);
-            var list = run.CurrentPage.Descendants().OfType<ListView>().First();
-            string Amount(string row) => Rows.Of(list).Cast<SyreRa.Components.RowDisplays.DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == row)?.DecorationText;
-            await AppRun.Until(() => (Amount("Rough-in labor"), Amount("Wire and boxes"), Amount("Total")) == ("£3,400.00", "£1,200.00", "£4,600.00"), "The lines' amounts and the total");
-            Rows.Tap(Rows.Of(list).Cast<SyreRa.Components.RowDisplays.DefaultTwoRowDisplay>().First(r => r.PrimaryText == "Rough-in labor"));
-            var line = await run.WaitForPageAsync<ViewAddEditPurchaseOrderLineItemPage>();
+            DefaultTwoRowDisplay r => $"{r.PrimaryText} {r.DecorationText}",
+            DefaultOneRowDisplay r => $"{r.PrimaryText} {r.DecorationText}",
+            _ => row.Descendants().OfType<Label>().Single().Text
+        };
 
-            var total = (SyreRa.Components.RowDisplays.DefaultOneRowDisplay)run.Find("totalDisplay");
+        static string Shown(ListView list) => string.Join("|", Rows.Of(list).Select(Text));
+
+        static string Amount(AppRun run, string automationId) => ((Label)Projects.ProjectOverviewTests.InHeaderOrFooter(run, automationId)).Text;
+
+        [Fact]
+        public async Task LinesTotalFilesAndPhotosShowWithTheCurrencyOrSizeAndEachRowOpensWhatItShows()
+        {
+            using var run = new AppRun(data =>
+            {
+                data["projects"][0]["CurrencySymbol"] = "£";
+                WithAPaidOrder(data);
+                foreach (var (id, name, photo) in new[] { (60, "quote.pdf", false), (61, "panel.jpg", true) })
+                    ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = id, ProjectId = 10, AssociationId = 1, FileAssociationType = "PurchaseOrder", UserOId = 1, FileAttachmentName = name,
+                        FileAttachmentUrl = $"files/{id}/{name}", IsPhoto = photo, SizeKB = 2048, UploadDate = "2026-12-02T09:00:00" }));
+            });
+            var orders = await ListAsync(run, 3);
+            await DetailsAsync(run, orders, 3);
+            var list = run.CurrentPage.Descendants().OfType<ListView>().First();
+            await AppRun.Until(() => Shown(list).EndsWith("|Total £4,600.00|No files attached|No photos attached"), "An order without files: " + Shown(list));
+            Assert.Equal(("£1,500.00", "£500.00"), (Amount(run, "paidOrCreditUsedAmountDisplay"), Amount(run, "unPaidOrRemainingAmountDisplay")));
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<PurchaseOrdersPage>();
+
+            await DetailsAsync(run, orders, 1);
+            list = run.CurrentPage.Descendants().OfType<ListView>().First();
+            await AppRun.Until(() => Shown(list) == "Rough-in labor £3,400.00|Wire and boxes £1,200.00|Total £4,600.00|quote.pdf 2.00 MB|panel.jpg 2.00 MB", "The lines, the total, the file and the photo: " + Shown(list));
+            Assert.Equal(("£2,000.00", "£2,600.00"), (Amount(run, "billedAmountDisplay"), Amount(run, "unBilledAmountDisplay")));
+            View Row(string text) => Rows.Of(list).First(r => Text(r).StartsWith(text + " "));
+            global::Android.App.DownloadManager.Enqueued.Clear();
+            Rows.Tap(Row("quote.pdf"));
+            await AppRun.Until(() => global::Android.App.DownloadManager.Enqueued.Any(r => r.DestinationSubPath == "quote.pdf"), "The file's download");
+
+            Rows.Tap(Row("Rough-in labor"));
+            var line = await run.WaitForPageAsync<ViewAddEditPurchaseOrderLineItemPage>();
+            var total = (DefaultOneRowDisplay)run.Find("totalDisplay");
             await AppRun.Until(() => Open.Vm<ViewAddEditPurchaseOrderLineItemPageViewModel>(line).Total == 3400m, "The line's total");
             Assert.Equal("£3,400.00", total.DecorationText);
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<PurchaseOrderDetailsPage>();
+            Rows.Tap(Row("panel.jpg"));
+            await run.WaitForPageAsync<SyreRa.UI.Pages.DeadEnds.ImagesCarouselPage>();
         }
 
         [Fact]
