@@ -154,15 +154,15 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// The total of an approved or pending change order: its subtotal (its line items and the
-        /// extra charge, or the stored subtotal when it has no line items) plus the tax; each line's
-        /// difference is its price less its allowance.
+        /// The total of an approved or pending change order: its subtotal (its line items' differences
+        /// and the extra charge, or the stored subtotal when it has no line items) plus the tax; each
+        /// line's difference is its price less its allowance.
         /// </summary>
         public static ChangeOrderDetails Details(JObject order)
         {
             ChangeOrderDetails details = order.ToObject<ChangeOrderDetails>();
             details.ChangeOrderLineItemList.ForEach(l => l.Difference = l.Price - l.Allowance);
-            if (details.ChangeOrderLineItemList.Any()) details.SubTotal = details.ChangeOrderLineItemList.Sum(l => l.Price) + details.ExtraChargeAmount;
+            if (details.ChangeOrderLineItemList.Any()) details.SubTotal = details.ChangeOrderLineItemList.Sum(l => l.Difference) + details.ExtraChargeAmount;
             if (details.TaxRate != 0) details.TaxAmount = Math.Round(details.SubTotal * details.TaxRate / 100m, 2);
             details.TotalAmount = details.SubTotal + details.TaxAmount;
             return details;
