@@ -8,6 +8,11 @@ using SyreRa.UI.Entities.PageModels.Shared;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages.Shared;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
+using SyreRa.UI.Pages.MainTabs.Projects.Shared;
+using SyreRa.Components.RowDisplays;
+using Plugin.Media;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.ChangeOrders
@@ -46,7 +51,9 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             using var run = new AppRun(data =>
             {
                 data["projects"][0]["CurrencySymbol"] = "£";
-                data["changeOrders"][2]["ChangeOrderLineItemList"] = JArray.FromObject(new[] { new { ChangeOrderLineItemId = 4, Name = "Stain", Category = "Finishes", Price = 300 }, new { ChangeOrderLineItemId = 5, Name = "Sealer", Category = "Finishes", Price = 150 } });
+                data["changeOrders"][2]["ChangeOrderLineItemList"] = JArray.FromObject(new[] { new { ChangeOrderLineItemId = 4, Name = "Stain", Category = "Finishes", Price = 300, Allowance = 100 }, new { ChangeOrderLineItemId = 5, Name = "Sealer", Category = "Finishes", Price = 150, Allowance = 0 } });
+                foreach (var (id, name, photo) in new[] { (92, "deck-plan.pdf", false), (93, "deck.jpg", true) })
+                    ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = id, ProjectId = 10, AssociationId = 3, FileAssociationType = "ChangeOrder", UserOId = 1, FileAttachmentName = name, FileAttachmentUrl = $"files/{id}/{name}", IsPhoto = photo, SizeKB = 2048, UploadDate = "2026-12-12T09:00:00" }));
             });
             var list = await ListAsync(run);
 
@@ -64,11 +71,34 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             list = Open.Vm<ChangeOrderListPageViewModel>(await run.WaitForPageAsync<ChangeOrderListPage>());
             editor = await EditorAsync(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 3));
             string Line(string name) => run.CurrentPage.Descendants().OfType<SyreRa.Components.RowDisplays.DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == name)?.DecorationText;
-            await AppRun.Until(() => Line("Stain") == "£300.00" && Line("Sealer") == "£150.00", "The draft's lines with their amounts");
+            await AppRun.Until(() => Line("Stain") == "£200.00" && Line("Sealer") == "£150.00", "The draft's lines with their amounts");
+            Assert.Equal(350m, editor.DisplayModel.ChangeOrderTotalAmount);
+            DefaultTwoRowDisplay Media(string name) => run.CurrentPage.Descendants().OfType<DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == name);
+            Button[] Xs() => run.CurrentPage.Descendants().OfType<Button>().Where(b => b.Command == editor.RemoveMedia).Distinct().ToArray();
+            await AppRun.Until(() => Media("deck-plan.pdf")?.DecorationText == "2.00 MB" && Media("deck.jpg")?.DecorationText == "2.00 MB" && Xs().Length == 0, "The saved file and photo with their sizes and no X");
+            var downloads = global::Android.App.DownloadManager.Enqueued;
+            downloads.Clear();
+            Rows.Tap(Media("deck-plan.pdf"));
+            await AppRun.Until(() => downloads.Any(d => d.DestinationSubPath == "deck-plan.pdf"), "The saved file opened");
+            run.Tap("addPhotosAction");
+            var uploader = Open.Vm<MediaUploaderPageViewModel>(await run.WaitForPageAsync<MediaUploaderPage>());
+            CrossMedia.PhotoPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "jco-media", "railing.jpg");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(CrossMedia.PhotoPath));
+            System.IO.File.WriteAllBytes(CrossMedia.PhotoPath, new byte[] { 1, 2, 3 });
+            ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Answers.Enqueue("Take picture");
+            uploader.AddMedia.Execute(null);
+            await AppRun.Until(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null), "The photo taken");
+            CrossMedia.PhotoPath = null;
+            AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
+            await run.WaitForPageAsync<AddEditChangeOrderPage>();
+            await AppRun.Until(() => Xs().Length == 1, "The new photo with its X");
+            AppRun.OnMain(() => ((IButtonController)Xs()[0]).SendClicked());
+            await AppRun.Until(() => Xs().Length == 0 && Media("deck-plan.pdf") != null && Media("deck.jpg") != null, "Only the new photo removed");
             editor.DisplayModel.Name = "Change Order #3 - Deck stain and seal";
             editor.SaveDraft.Execute(null);
             list = Open.Vm<ChangeOrderListPageViewModel>(await run.WaitForPageAsync<ChangeOrderListPage>());
             Assert.Equal("Change Order #3 - Deck stain and seal", (string)Stored(run, 3)["Name"]);
+            Assert.Equal(2, run.Server.Services.GetRequiredService<Store>().Where("files", f => (int?)f["AssociationId"] == 3).Count());
 
             editor = await EditorAsync(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 3));
             ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Answers.Enqueue(true);

@@ -76,6 +76,8 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
                 var skylight = (JObject)data["changeOrders"][0];
                 skylight["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 3, Status = "Requested", UserDisplayName = "Lee Park" } });
                 skylight["InternalMemo"] = "Margin 18%";
+                skylight["ChangeOrderLineItemList"][0]["Allowance"] = 300;
+                skylight["TaxRate"] = 10;
                 var gutters = (JObject)skylight.DeepClone();
                 gutters["ChangeOrderOId"] = 4;
                 gutters["Name"] = "Change Order #4 - Gutters";
@@ -88,14 +90,16 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             var list = (await Open.ChangeOrderListAsync(run, 10)).Descendants().OfType<ListView>().First();
             DefaultTwoRowDisplay Row(string name) => Rows.Of(list).Cast<DefaultTwoRowDisplay>().FirstOrDefault(r => r.PrimaryText == name);
             await AppRun.Until(() => Row("Change Order #1 - Skylight") != null, "The skylight row");
-            Assert.Equal("£2,750.00", Row("Change Order #1 - Skylight").DecorationText);
+            Assert.Equal("£2,695.00", Row("Change Order #1 - Skylight").DecorationText);
 
             Rows.Tap(Row("Change Order #1 - Skylight"));
             var details = Open.Vm<ChangeOrderDetailsPageViewModel>(await run.WaitForPageAsync<ChangeOrderDetailsPage>());
             await AppRun.Until(() => details.CanUserApproveOrDeclineChangeOrder, "The approval request");
-            Assert.Equal(2750m, details.DisplayModel.ChangeOrderTotalAmount);
+            Assert.Equal(2695m, details.DisplayModel.ChangeOrderTotalAmount);
             string Line(string name) => run.CurrentPage.Descendants().OfType<ListView>().First().HeaderElement.Descendants().OfType<DefaultThreeRowDisplay>().FirstOrDefault(r => r.FirstLabelText == name)?.ChevronText;
-            await AppRun.Until(() => Line("Skylight unit") == "£1,850.00" && Line("Install labor") == "£900.00", "The lines with their amounts");
+            await AppRun.Until(() => Line("Skylight unit") == "£1,550.00" && Line("Install labor") == "£900.00", "The lines with their amounts");
+            string Amount(string id) => ((Label)Projects.ProjectOverviewTests.InHeaderOrFooter(run, id)).Text;
+            Assert.Equal(("£2,450.00", "£2,695.00"), (Amount("changeOrderSubtotalDisplay"), Amount("changeOrderTotalDisplay")));
             bool Shown(string action) => AppRun.Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, action));
             await AppRun.Until(() => Shown("changeOrderApprovalsAction") && Shown("declineChangeOrderAction"), "Approvals and Decline");
             Assert.Equal("skylight.pdf", details.FileAttachmentDisplayList.Single().PrimaryText);

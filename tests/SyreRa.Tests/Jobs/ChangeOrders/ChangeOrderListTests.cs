@@ -1,8 +1,12 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Pages.DeadEnds;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.ChangeOrders
@@ -13,7 +17,12 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         [Fact]
         public async Task TheListOpensEachChangeOrdersDetailsAndItsLineItems()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(data =>
+            {
+                foreach (var (id, name, photo) in new[] { (90, "skylight.pdf", false), (91, "skylight-site.jpg", true) })
+                    ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = id, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, FileAttachmentName = name, FileAttachmentUrl = $"files/{id}/{name}", IsPhoto = photo, SizeKB = 2048, UploadDate = "2026-12-09T09:00:00" }));
+                ((JArray)data["changeOrders"][1]["ApprovalList"]).Add(JObject.FromObject(new { ActionDate = "2026-11-03T10:00:00", Status = "Voided", Name = "Dana Reyes", UserOId = 1 }));
+            });
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
             var list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
             var rows = list.ChangeOrderList.SelectMany(g => g).ToList();
@@ -22,6 +31,19 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             var details = Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, rows.First(r => r.ItemId == 1)));
             Assert.Equal("Change Order #1 - Skylight", details.DisplayModel.Name);
             Assert.Equal(2750m, details.DisplayModel.ChangeOrderTotalAmount);
+            var files = (Layout<View>)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "fileAndPhotoAttachmentList");
+            await AppRun.Until(() => files.Children.Count == 2, "The change order's file and photo");
+            DefaultTwoRowDisplay File(string name) => files.Children.OfType<DefaultTwoRowDisplay>().Single(r => r.PrimaryText == name);
+            Assert.Equal(("2.00 MB", "2.00 MB"), (File("skylight.pdf").DecorationText, File("skylight-site.jpg").DecorationText));
+            Assert.False(AppRun.Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, "voidedChangeOrderDisplay")));
+            var downloads = global::Android.App.DownloadManager.Enqueued;
+            downloads.Clear();
+            Rows.Tap(File("skylight.pdf"));
+            await AppRun.Until(() => downloads.Any(d => d.DestinationSubPath == "skylight.pdf"), "The file opened");
+            Rows.Tap(File("skylight-site.jpg"));
+            await run.WaitForPageAsync<ImagesCarouselPage>();
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<ChangeOrderDetailsPage>();
             var line = details.DisplayModel.ChangeOrderLineItemList.First(l => l.FirstLabelText == "Install labor");
             var lineItem = Open.Vm<ChangeOrderLineItemDetailsPageViewModel>(await Open.TapAsync<ChangeOrderLineItemDetailsPage>(run, details.NavigateToChangeOrderLineItemDetailsPage, line));
             Assert.Equal(900m, lineItem.ClientPriceOrRevisedBudget);
@@ -31,6 +53,8 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             list = Open.Vm<ChangeOrderListPageViewModel>(await run.WaitForPageAsync<ChangeOrderListPage>());
             details = Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 2)));
             Assert.Equal("Change Order #2 - Outlets", details.DisplayModel.Name);
+            var voided = (DefaultTwoRowDisplay)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "voidedChangeOrderDisplay");
+            await AppRun.Until(() => AppRun.Shows(voided) && voided.PrimaryText == "Dana Reyes", "The voided approval's row");
         }
 
         [Fact]
