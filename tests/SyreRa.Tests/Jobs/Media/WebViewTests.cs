@@ -62,7 +62,7 @@ namespace SyreRa.Tests.Jobs.Media
             await run.OpenProjectFeatureAsync("dana@harborline.example", "build-it", 10, MenuItemType.JobLog);
 
             await MediaSteps.Until(() => dialogs.Shown.Any());
-            Assert.Contains("Feature", dialogs.Shown.Single());
+            Assert.EndsWith("This feature is not available for estimate projects.", dialogs.Shown.Single());
         }
 
         [Fact]
