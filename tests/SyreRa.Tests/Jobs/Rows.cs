@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
@@ -18,6 +19,22 @@ namespace SyreRa.Tests.Jobs
             var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
             var groups = list.IsGroupingEnabled ? Enumerable.Range(0, items.Count).Select(items.GetGroup) : new[] { items };
             return groups.SelectMany(group => Enumerable.Range(0, group.Count).Select(i => ((ViewCell)group[i]).View)).ToList();
+        }
+
+        /// <summary>
+        /// The view of every item of the collection view, group by group where it is grouped, each
+        /// made from the item's template and set in the view as the platform does.
+        /// </summary>
+        public static List<View> Of(CollectionView list)
+        {
+            var items = ((IEnumerable)list.ItemsSource).Cast<object>();
+            return (list.IsGrouped ? items.SelectMany(group => ((IEnumerable)group).Cast<object>()) : items).Select(item =>
+            {
+                var view = (View)Xamarin.Forms.Internals.DataTemplateExtensions.SelectDataTemplate(list.ItemTemplate, item, list).CreateContent();
+                view.BindingContext = item;
+                list.AddLogicalChild(view);
+                return view;
+            }).ToList();
         }
 
         /// <summary>

@@ -1,9 +1,14 @@
 using System.Linq;
 using System.Threading.Tasks;
+using SyreRa.Components.RowDisplays;
+using SyreRa.UI.Entities.DisplayModels.Defaults;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
+using SyreRa.UI.Entities.PageModels.MainTabs.Tasks;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
+using SyreRa.UI.Pages.MainTabs.Tasks;
+using SyreRa.UI.Pages.Shared;
 using Xamarin.Forms;
 using Xunit;
 
@@ -53,6 +58,26 @@ namespace SyreRa.Tests.Jobs.Schedule
             await ScheduleOpen.Until(() => list.ToolbarItems.Any(t => t.AutomationId == "CalendarViewToolbarItem") && ((NewScheduleTasksPageViewModel)list.Model).IsCalendarIconVisible);
             AppRun.OnMain(() => ((IMenuItemController)list.ToolbarItems.Single(t => t.AutomationId == "CalendarViewToolbarItem")).Activate());
             await run.WaitForPageAsync<ScheduleCalendarPage>();
+        }
+
+        [Fact]
+        public async Task TheClientOpensAnOpenAndACompletedTaskFromTheList()
+        {
+            using var run = new AppRun(data => { ScheduleTaskTests.Dated(data); data["scheduleTasks"][1]["PercentComplete"] = 100; });
+            await run.ScheduleAsync(10, "lee.client@mail.example", "our-house");
+            var list = await ListAsync(run);
+            list.NavigateToFilterPage.Execute(null);
+            var filters = (await run.WaitForPageAsync<DefaultFilterPage>()).Descendants().OfType<ListView>().First();
+            AppRun.OnMain(() => filters.NotifyRowTapped(((DefaultFilterPageDisplayModel)filters.BindingContext).SelectableItems.FindIndex(i => i.Description == "All tasks")));
+            foreach (var (task, id) in new[] { ("3 Drywall", 102), ("2 Electrical rough-in", 101) })
+            {
+                await ScheduleOpen.Until(() => list.ScheduleTasksDisplayList.SelectMany(g => g).Count() == 3);
+                var page = await run.WaitForPageAsync<NewScheduleTasksPage>();
+                Rows.Tap(Rows.Of(page.Descendants().OfType<CollectionView>().First()).First(r => r.Descendants().OfType<DefaultThreeRowDisplay>().First().FirstLabelText == task));
+                var details = await run.ModelAsync<TaskDetailsPage, TaskDetailsPageViewModel>();
+                Assert.Contains(System.Net.WebUtility.UrlEncode($"SchDetail.aspx?id={id}&projectOID=10"), details.TaskDetailsPageUrl);
+                AppRun.OnMain(run.Activity.OnBackPressed);
+            }
         }
 
         [Fact]

@@ -39,13 +39,18 @@ namespace SyreRa.Tests.Jobs.Schedule
         }
 
         /// <summary>
-        /// From the projects tab, opens the project and taps Schedule in its menu.
+        /// From the projects tab, opens the project and taps Schedule in its menu; a client with one
+        /// project starts on its overview.
         /// </summary>
         public static async Task OpenScheduleAsync(this AppRun run, int projectId)
         {
-            var projects = await run.ModelAsync<ProjectsPage, ProjectsPageViewModel>();
-            await Until(() => projects.Projects.SelectMany(g => g).Any(p => p.ProjectId == projectId));
-            projects.NavigateToProjectDetails.Execute(projects.Projects.SelectMany(g => g).First(p => p.ProjectId == projectId));
+            await Until(() => run.CurrentPage is ProjectsPage or ProjectOverviewPage);
+            if (run.CurrentPage is ProjectsPage)
+            {
+                var projects = await run.ModelAsync<ProjectsPage, ProjectsPageViewModel>();
+                await Until(() => projects.Projects.SelectMany(g => g).Any(p => p.ProjectId == projectId));
+                projects.NavigateToProjectDetails.Execute(projects.Projects.SelectMany(g => g).First(p => p.ProjectId == projectId));
+            }
             var overview = await run.ModelAsync<ProjectOverviewPage, ProjectOverviewPageViewModel>();
             await Until(() => overview.MenuItems.Any(m => m.MenuItemType == MenuItemType.Schedule));
             overview.NavigateToProjectFeature.Execute(overview.MenuItems.First(m => m.MenuItemType == MenuItemType.Schedule));
