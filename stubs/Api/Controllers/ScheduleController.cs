@@ -146,9 +146,10 @@ namespace SyreRa.Api.Controllers
                         link.PredecessorId = ++linkId;
 
                     JObject fields = JObject.FromObject(task);
-                    foreach (string computed in new[] { "CanMarkScheduleTasksCompletePermission", "CanUpdateSchedulePermission", "CommentCount", "LatestComment", "ProjectStatus", "IsScheduleInDraftMode" })
+                    foreach (string computed in new[] { "CanMarkScheduleTasksCompletePermission", "CanUpdateSchedulePermission", "CommentCount", "LatestComment", "ProjectStatus", "IsScheduleInDraftMode", "FileAttachmentList" })
                         fields.Remove(computed);
                     stored = c.Store.Save("scheduleTasks", "TaskOID", fields, new { r.ProjectId });
+                    FilesServiceController.Attach(c, task.FileAttachmentList, r.ProjectId, MediaAssociationType.PublishedTask, Store.Int(stored, "TaskOID"));
                     if (r.UpdateDependentTasks) MoveSuccessors(c, project, stored);
                 }
 

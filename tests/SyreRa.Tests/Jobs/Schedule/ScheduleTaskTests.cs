@@ -1,15 +1,22 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
+using Android.Content;
 using Newtonsoft.Json.Linq;
+using SyreRa.Android.Platform;
 using SyreRa.Api;
+using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Entities.PageModels.MainTabs.Tasks;
 using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Communications;
+using SyreRa.UI.Pages.MainTabs.Projects.Shared;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Tasks;
@@ -63,10 +70,22 @@ namespace SyreRa.Tests.Jobs.Schedule
 
         internal static JObject Stored(AppRun run, int taskId) => run.Server.Services.GetRequiredService<Store>().Find("scheduleTasks", "TaskOID", taskId);
 
+        /// <summary>
+        /// The rows of the files and photos the details page lists.
+        /// </summary>
+        internal static DefaultTwoRowDisplay[] Files(AppRun run) =>
+            run.CurrentPage.Descendants().OfType<DefaultTwoRowDisplay>().Where(r => r.AutomationId == "displayMediaItemDisplayAction").Distinct().ToArray();
+
         [Fact]
-        public async Task TheDetailsShowTheTaskAndMarkingItCompleteSavesIt()
+        public async Task TheDetailsShowTheTaskAndItsFilesWhichOpenAndMarkingItCompleteSavesIt()
         {
-            using var run = new AppRun(Dated);
+            using var run = new AppRun(data =>
+            {
+                Dated(data);
+                foreach (var (id, name, photo) in new[] { (60, "panel-plan.pdf", false), (61, "panel.jpg", true) })
+                    ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = id, ProjectId = 10, AssociationId = 101, FileAssociationType = "PublishedTask", UserOId = 1, FileAttachmentName = name,
+                        FileAttachmentUrl = $"files/{id}/{name}", IsPhoto = photo, SizeKB = 2048, UploadDate = "2026-12-02T09:00:00" }));
+            });
             var details = await DetailsAsync(run, "Electrical rough-in");
             Assert.Equal("2 Electrical rough-in", details.TaskName);
             Assert.Equal(new[] { "1 - Foundation" }, details.ScheduleTaskPredecessorDisplayList.Select(p => p.FirstLabelText));
@@ -76,6 +95,13 @@ namespace SyreRa.Tests.Jobs.Schedule
             details.MarkTaskComplete.Execute(null);
             await ScheduleOpen.Until(() => (int)Stored(run, 101)["PercentComplete"] == 100);
             Assert.Equal(100, details.PercentComplete);
+
+            Assert.Equal(new[] { "panel-plan.pdf 2.00 MB", "panel.jpg 2.00 MB" }, Files(run).Select(r => r.PrimaryText + " " + r.DecorationText).OrderBy(n => n));
+            global::Android.App.DownloadManager.Enqueued.Clear();
+            Rows.Tap(Files(run).Single(r => r.PrimaryText == "panel-plan.pdf"));
+            await ScheduleOpen.Until(() => global::Android.App.DownloadManager.Enqueued.Any(d => d.DestinationSubPath == "panel-plan.pdf"));
+            Rows.Tap(Files(run).Single(r => r.PrimaryText == "panel.jpg"));
+            await run.WaitForPageAsync<ImagesCarouselPage>();
         }
 
         [Fact]
@@ -100,6 +126,35 @@ namespace SyreRa.Tests.Jobs.Schedule
             var details = await DetailsAsync(run, "Drywall", email, password);
             Assert.Equal(canEdit, details.CanEditScheduleTask);
             Assert.True(details.CanMarkScheduleTasksComplete);
+            await ScheduleOpen.Until(() => run.CurrentPage.ToolbarItems.Any(t => t.AutomationId == "scheduleTaskOptionsToolbarItem") == canEdit);
+        }
+
+        [Fact]
+        public async Task AFileAttachedFromTheTaskOptionsIsListed()
+        {
+            using var run = new AppRun(Dated);
+            await DetailsAsync(run, "Drywall");
+            await ScheduleOpen.Until(() => run.CurrentPage.ToolbarItems.Any(t => t.AutomationId == "scheduleTaskOptionsToolbarItem"));
+            var dialogs = (UserDialogs)UserDialogs.Instance;
+            dialogs.Answers.Enqueue("Attach file");
+            AppRun.OnMain(() => ((IMenuItemController)run.CurrentPage.ToolbarItems.Single(t => t.AutomationId == "scheduleTaskOptionsToolbarItem")).Activate());
+            var uploader = await run.ModelAsync<MediaUploaderPage, MediaUploaderPageViewModel>();
+            Assert.Contains("Task options: Edit details | Add predecessor task | Attach file | Attach photo", dialogs.Shown);
+
+            string path = Path.Combine(Path.GetTempPath(), "jschedule", "drywall-spec.pdf");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
+            Context.StartedActivities.Clear();
+            uploader.AddMedia.Execute(null);
+            await ScheduleOpen.Until(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true));
+            var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
+            picker.PerformCreate(null);
+            picker.PerformActivityResult(1, global::Android.App.Result.Ok, new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("file://" + path)));
+            await ScheduleOpen.Until(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null));
+            AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
+
+            await run.WaitForPageAsync<NewScheduleTaskDetailsPage>();
+            await ScheduleOpen.Until(() => Files(run).Any(r => r.PrimaryText == "drywall-spec.pdf"));
         }
 
         [Fact]
