@@ -11,10 +11,11 @@ namespace SyreRa.Core.Entities.Enums
 
         Confirmed = 2,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: the two spellings of UnConfirmed share its value, the others
+        // have values of their own after the original members.
         None = 3,
         NotApplicable = 4,
-        NotConfirmed = 5,
-        Unconfirmed = 6
+        NotConfirmed = UnConfirmed,
+        Unconfirmed = UnConfirmed
     }
 }

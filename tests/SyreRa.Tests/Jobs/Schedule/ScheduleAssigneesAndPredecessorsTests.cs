@@ -1,10 +1,12 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.Schedule
@@ -40,6 +42,26 @@ namespace SyreRa.Tests.Jobs.Schedule
             edit.SaveScheduleTask.Execute(null);
             await ScheduleOpen.Until(() => ScheduleTaskTests.Stored(run, 102)["TaskAssignmentList"].Any(a => (int)a["AssigneeOId"] == 4));
             Assert.Equal(2, (int)ScheduleTaskTests.Stored(run, 102)["SequenceNumber"]);
+        }
+
+        [Fact]
+        public async Task TappingAnAssigneesMarkConfirmsOrUnconfirmsItAndDoneKeepsIt()
+        {
+            using var run = new AppRun(data => { ScheduleTaskTests.Dated(data); data["scheduleTasks"][1]["TaskAssignmentList"][0]["IsConfirmed"] = true; });
+            var details = await ScheduleTaskTests.DetailsAsync(run, "Electrical rough-in");
+            details.NavigateToAddEditScheduleTask.Execute(null);
+            await run.ModelAsync<AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
+            DefaultOneRowDisplay Row(string name) => run.CurrentPage.Descendants().OfType<DefaultOneRowDisplay>().First(r => r.PrimaryText == name);
+            await ScheduleOpen.Until(() => run.CurrentPage.Descendants().OfType<DefaultOneRowDisplay>().Distinct().Count() == 3);
+            Assert.Equal("Confirmed.png Unconfirmed.png", Row("Ace Electric").RightImageSource + " " + Row("Sam Okafor").RightImageSource);
+
+            Rows.Tap(Row("Sam Okafor").FindByName<View>("RightImage"));
+            Rows.Tap(Row("Ace Electric").FindByName<View>("RightImage"));
+            await ScheduleOpen.Until(() => Row("Sam Okafor").RightImageSource == "Confirmed.png" && Row("Ace Electric").RightImageSource == "Unconfirmed.png");
+
+            AppRun.OnMain(() => ((IMenuItemController)run.CurrentPage.ToolbarItems.Single(t => t.AutomationId == "saveScheduleTaskToolbarItem")).Activate());
+            await ScheduleOpen.Until(() => ScheduleTaskTests.Stored(run, 101)["TaskAssignmentList"].Any(a => (int)a["AssigneeOId"] == 2 && (bool?)a["IsConfirmed"] == true));
+            Assert.False((bool?)ScheduleTaskTests.Stored(run, 101)["TaskAssignmentList"].First(a => (int)a["AssigneeOId"] == 4)["IsConfirmed"]);
         }
 
         [Fact]

@@ -141,6 +141,7 @@ namespace SyreRa.Tests.Jobs.Schedule
             var listPage = await run.WaitForPageAsync<NewScheduleTasksPage>();
             AppRun.OnMain(() => ((IMenuItemController)listPage.ToolbarItems.Single(t => t.AutomationId == "addScheduleTaskAction")).Activate());
             var edit = await run.ModelAsync<AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
+            await ScheduleOpen.Until(() => run.CurrentPage.Descendants().OfType<Label>().Any(l => l.AutomationId == "noItemsDisplay" && l.Text == "No assignees"));
             edit.TaskName = "Paint";
 
             await SaveAsync(run, edit);
