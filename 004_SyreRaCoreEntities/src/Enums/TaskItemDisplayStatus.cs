@@ -17,7 +17,7 @@ namespace SyreRa.Core.Entities.Enums
         Complete = 3,
 
         // Names the callers use, each with a value of its own after the original members.
-        Completed = 4,
+        Completed = Complete, // a finished task, as the schedule list's template selector and text style read it
         OverdueActive = 5,
         OverdueCompleted = 6
     }

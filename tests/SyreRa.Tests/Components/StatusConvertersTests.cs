@@ -26,7 +26,7 @@ namespace SyreRa.Tests.Components
 
         [Theory]
         [InlineData(TaskItemDisplayStatus.Completed, TextDecorations.Strikethrough)]
-        [InlineData(TaskItemDisplayStatus.Complete, TextDecorations.None)]
+        [InlineData(TaskItemDisplayStatus.Upcoming, TextDecorations.None)]
         [InlineData(TaskItemDisplayStatus.OverdueActive, TextDecorations.None)]
         [InlineData(TaskItemDisplayStatus.InProgress, TextDecorations.None)]
         [InlineData(null, TextDecorations.None)]

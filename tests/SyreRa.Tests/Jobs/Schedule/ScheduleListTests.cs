@@ -1,9 +1,12 @@
 using System.Linq;
 using System.Threading.Tasks;
+using SyreRa.Components.RowDisplays;
+using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks;
+using SyreRa.UI.Pages.Shared;
 using Xamarin.Forms;
 using Xunit;
 
@@ -31,6 +34,17 @@ namespace SyreRa.Tests.Jobs.Schedule
             var list = await ListAsync(run);
             Assert.Equal(new[] { "2 Electrical rough-in", "3 Drywall" }, list.ScheduleTasksDisplayList.SelectMany(g => g).Select(t => t.FirstLabelText));
             Assert.True(list.CanAddScheduleTask);
+
+            // With all dates shown, the finished task's row is struck through.
+            list.NavigateToFilterPage.Execute(null);
+            await run.WaitForPageAsync<DefaultFilterPage>();
+            var filters = (ListView)run.Find("filterItemsDisplayList");
+            AppRun.OnMain(() => filters.NotifyRowTapped(list.ScheduleStatusTypes.FindIndex(f => f.TypeId == (int)TaskItemDueDateFilterType.All)));
+            await ScheduleOpen.Until(() => list.ScheduleTasksDisplayList.SelectMany(g => g).Any(t => t.FirstLabelText == "1 Foundation"));
+            await run.WaitForPageAsync<NewScheduleTasksPage>();
+            var tasks = (CollectionView)run.Find("scheduleTasksList");
+            var done = (Grid)((DataTemplateSelector)tasks.ItemTemplate).SelectTemplate(list.ScheduleTasksDisplayList.SelectMany(g => g).Single(t => t.FirstLabelText == "1 Foundation"), tasks).CreateContent();
+            Assert.Equal(TextDecorations.Strikethrough, done.Children.OfType<DefaultThreeRowDisplay>().Single().FirstLabelTextDecorations);
 
             list.NavigateToScheduleCalendar.Execute(null);
             var calendar = await run.ModelAsync<ScheduleCalendarPage, ScheduleCalendarPageViewModel>();
