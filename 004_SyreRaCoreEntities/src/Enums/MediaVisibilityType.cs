@@ -11,9 +11,9 @@ namespace SyreRa.Core.Entities.Enums
         NotAvailable,
 
         // Names the callers use, each with a value of its own after the original members.
-        Hidden,
-        Visible,
-        VisibleFalse,
-        VisibleTrue
+        Hidden = Off, // the contractor's setting that shares no upload, as the uploader reads it
+        Visible = On, // shared, as the uploader sends it and the back-end reads it
+        VisibleFalse = 6,
+        VisibleTrue = 7
     }
 }

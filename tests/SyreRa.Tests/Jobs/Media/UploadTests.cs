@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Android.App;
 using Android.Content;
+using Microsoft.Extensions.DependencyInjection;
+using SyreRa.Api;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
@@ -12,6 +14,7 @@ using SyreRa.UI.Pages.MainTabs.Projects.Shared;
 using SyreRa.Android.Platform;
 using SyreRa.UI.Entities.DisplayModels.Communications;
 using SyreRa.UI.Pages.DeadEnds;
+using Newtonsoft.Json.Linq;
 using Plugin.Media;
 using Xunit;
 using Uri = Android.Net.Uri;
@@ -36,11 +39,15 @@ namespace SyreRa.Tests.Jobs.Media
             picked.ClipData.AddItem(new ClipData.Item(Uri.Parse("file://" + Photo(run, "b.jpg"))));
             run.Activity.PerformActivityResult(4, Result.Ok, picked);
             Assert.Equal(2, uploader.MediaDisplayList.Count);
+            // The contractor shares uploads with the client and none with partners.
+            Assert.True(uploader.IsShareSettingsNotAvailableToPartner);
 
             AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
 
             await run.WaitForPageAsync<AddEditChangeOrderPage>();
             await MediaSteps.Until(() => editor.PhotoAttachmentDisplayList.Count == 2);
+            JObject stored = run.Server.Services.GetRequiredService<Store>().Where("files", f => Store.Int(f, "AssociationId") == 0).First();
+            Assert.Equal((MediaVisibilityType.On, MediaVisibilityType.Off), (stored["ClientUserFileVisibilityType"].ToObject<MediaVisibilityType>(), stored["PartnerUserFileVisibilityType"].ToObject<MediaVisibilityType>()));
 
             // Fresh uploads are not yet attached (no ids of their own), so the carousel opens on the first.
             editor.HandleMediaAttachmentSelected.Execute(editor.PhotoAttachmentDisplayList[1]);
