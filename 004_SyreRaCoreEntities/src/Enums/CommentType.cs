@@ -23,15 +23,15 @@ namespace SyreRa.Core.Entities.Enums
         PurchaseOrder,
 
         // Names the callers use, each with a value of its own after the original members.
-        Bid,
-        BidQuestion,
-        Conversation,
-        Messages,
-        PunchItem,
-        QuestionAnswerThreadEntire,
-        ScheduleTask,
-        ScheduleTaskUpdate,
-        SpecsAndSelections,
-        question
+        Bid = Bidder, // a bidder's conversation, as the conversation lists and the thread page read it
+        BidQuestion = 16,
+        Conversation = Message, // the project's messages thread, as the conversations page opens it
+        Messages = Message, // the same thread, as the compose and move-comment pages name it
+        PunchItem = 19,
+        QuestionAnswerThreadEntire = 20,
+        ScheduleTask = PublishedTask, // a schedule task's thread, as its details page opens it
+        ScheduleTaskUpdate = 22,
+        SpecsAndSelections = Selection, // a selection's thread, as its details page opens it
+        question = 24
     }
 }

@@ -89,13 +89,15 @@ namespace SyreRa.Tests.Jobs.Communications
         public async Task TheProjectConversationOfTheMenuOpensTheProjectsMessages()
         {
             using var run = new AppRun();
-            var conversations = await OpenConversationsAsync(run);
+            var conversations = await OpenConversationsAsync(run, "device-token-1");
 
             conversations.NavigateToMoreConversations.Execute(ItemType.ProjectConversation);
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
 
             Assert.Equal("Park Residence", thread.PageTitle);
             Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(run));
+            // Its notifications are turned off as the project messages' own.
+            Assert.Equal(NotificationAssociationType.Message, await TurnOffNotificationsAsync(run, thread));
         }
 
         [Theory]
@@ -285,7 +287,7 @@ namespace SyreRa.Tests.Jobs.Communications
         public async Task ABiddersConversationOpensFromTheProjectAndTakesAReply()
         {
             using var run = new AppRun(data => Comments(data).Add(Comment(20, 10, 1, "Bidder", "Can you start in March?", "2026-12-13T09:00:00", 1)));
-            var conversations = await OpenConversationsAsync(run);
+            var conversations = await OpenConversationsAsync(run, "device-token-1");
 
             conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.Bid));
             var bids = Model<BidConversationsPageViewModel>(await SettleAsync<BidConversationsPage>(run));
@@ -299,6 +301,7 @@ namespace SyreRa.Tests.Jobs.Communications
             await WaitAsync(() => Texts(run).Length == 2);
 
             Assert.Equal(new[] { "Can you start in March?", "March works for us." }, Texts(run));
+            Assert.Equal(NotificationAssociationType.Bidder, await TurnOffNotificationsAsync(run, thread));
             var partners = await SignOutAndOpenTheConversationsAsync(run, "ace@acepower.example", "wire-up");
             Assert.Equal("March works for us.", partners.ProjectConversations.Single(c => c.CType == CommentType.Bid).CommentText);
         }
@@ -510,6 +513,19 @@ namespace SyreRa.Tests.Jobs.Communications
         private static Task WaitAsync(Func<bool> condition) => AppRun.Until(condition, seconds: 10);
 
         /// <summary>
+        /// Turns the thread's notifications off and gives the kind of item the back-end keeps that
+        /// setting for.
+        /// </summary>
+        internal static async Task<NotificationAssociationType> TurnOffNotificationsAsync(AppRun run, ConversationThreadPageViewModel thread)
+        {
+            var saved = ((Store)run.Server.Services.GetService(typeof(Store))).Items("customNotifications");
+            await WaitAsync(() => thread.IsNotificationToolbarItemVisible);
+            thread.ToggleNotification.Execute(null);
+            await WaitAsync(() => saved.Count > 0);
+            return saved.Single()["NotificationAssociationType"].ToObject<NotificationAssociationType>();
+        }
+
+        /// <summary>
         /// Waits for the page and for the load its appearing starts.
         /// </summary>
         private static async Task<T> SettleAsync<T>(AppRun run) where T : Page
@@ -607,6 +623,8 @@ namespace SyreRa.Tests.Jobs.Communications
 
             visibility.NavigateToMoveComment.Execute(null);
             var move = Model<MoveCommentTopicPageViewModel>(await SettleAsync<MoveCommentTopicPage>(run));
+            // A message is not offered a move into the messages it is already in.
+            Assert.DoesNotContain(ItemType.Messages, move.MenuItems);
             move.NavigateToMoreConversations.Execute(ItemType.To_Dos);
             var topics = Model<CommunicationSelectableItemsPageViewModel>(await SettleAsync<CommunicationSelectableItemsPage>(run));
             topics.NavigateToConversation.Execute(topics.CommunicationItems.Single(i => i.ItemName == "Order window trim"));

@@ -3,7 +3,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
+using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Tests.Jobs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
@@ -82,13 +85,16 @@ namespace SyreRa.Tests.Jobs.Schedule
         public async Task ATasksCommentsOpenFromItsDetails()
         {
             using var run = new AppRun(Dated);
-            var details = await DetailsAsync(run, "Electrical rough-in");
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            new FcmListenerService().OnNewToken("device-token-1");
+            var details = await OpenDetailsAsync(run, "Electrical rough-in");
             Assert.EndsWith("(1)", details.ViewCommentsText);
 
             run.Tap("viewCommentsAction");
             var thread = await run.ModelAsync<ConversationThreadPage, ConversationThreadPageViewModel>();
 
             await ScheduleOpen.Until(() => thread.Comments.SelectMany(g => g).Select(c => c.CommentText).SequenceEqual(new[] { "Panel upgrade needs the utility shut-off scheduled." }));
+            Assert.Equal(NotificationAssociationType.Publishedtask, await CommunicationsJobsTests.TurnOffNotificationsAsync(run, thread));
         }
 
         [Theory]

@@ -5,7 +5,9 @@ using Newtonsoft.Json.Linq;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Tests.Jobs.Financials;
+using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
+using SyreRa.UI.Pages.MainTabs.Communications;
 using SyreRa.UI.Pages.MainTabs.Projects.Selections;
 using Xamarin.Forms;
 using Xunit;
@@ -18,11 +20,18 @@ namespace SyreRa.Tests.Jobs.Selections
         [Fact]
         public async Task SelectionsShowByCategoryWithTheirOptionsFilesAndOptionDetails()
         {
-            using var run = new AppRun(data => ((JArray)data["files"]).Add(JObject.FromObject(new
+            using var run = new AppRun(data =>
             {
-                UserFileOId = 50, ProjectId = 10, AssociationId = 1, FileAssociationType = "Selection", UserOId = 1, FileAttachmentName = "fixture-spec.pdf",
-                FileAttachmentUrl = "files/50/fixture-spec.pdf", IsPhoto = false, UploadDate = "2026-12-02T09:00:00", ClientUserFileVisibilityType = "On", PartnerUserFileVisibilityType = "Off"
-            })));
+                ((JArray)data["files"]).Add(JObject.FromObject(new
+                {
+                    UserFileOId = 50, ProjectId = 10, AssociationId = 1, FileAssociationType = "Selection", UserOId = 1, FileAttachmentName = "fixture-spec.pdf",
+                    FileAttachmentUrl = "files/50/fixture-spec.pdf", IsPhoto = false, UploadDate = "2026-12-02T09:00:00", ClientUserFileVisibilityType = "On", PartnerUserFileVisibilityType = "Off"
+                }));
+                ((JArray)data["comments"]).Add(JObject.FromObject(new
+                {
+                    CommentOId = 30, ProjectId = 10, CommentFK = 1, CommentTypeId = "Selection", CommentText = "Which finish?", CommentDateTime = "2026-12-02T10:00:00", UserOId = 3, IsVisibleToClient = true
+                }));
+            });
             await run.OpenFeatureAsync("dana@harborline.example", "build-it", "Park Residence", MenuItemType.Selections);
             var list = await run.ModelAsync<SpecAndSelectionsPage, SpecAndSelectionsPageViewModel>();
             await FinancialsRun.Until(() => list.AccordionItems?.Count == 2);
@@ -33,6 +42,14 @@ namespace SyreRa.Tests.Jobs.Selections
             Assert.Equal("Bath fixtures", details.SelectionName);
             Assert.Equal(new[] { "fixture-spec.pdf" }, details.FileAttachmentDisplayList.Select(f => f.PrimaryText));
             Assert.Equal(2, details.SelectionOptionDisplayList.Count(o => !o.IsDeclinedOption));
+
+            // Its comments open on the selection's own thread.
+            run.Tap("commentsAction");
+            var thread = await run.ModelAsync<ConversationThreadPage, ConversationThreadPageViewModel>();
+            await FinancialsRun.Until(() => thread.Comments.SelectMany(g => g).Any());
+            Assert.Equal(new[] { "Which finish?" }, thread.Comments.SelectMany(g => g).Select(c => c.CommentText));
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
 
             details.NavigateToSelectionOptionDetailsPage.Execute(details.SelectionOptionDisplayList.First(o => o.SecondaryText == "Matte black set"));
             var option = await run.ModelAsync<SelectionOptionDetailsPage, SelectionOptionDetailsPageViewModel>();
