@@ -11,7 +11,7 @@ namespace SyreRa.Core.Entities.Enums
         Accepted = 6,
         All = 7,
         HasBeenDeclinedOrVoid = 8,
-        Pending = 9,
+        Pending = AwaitingApproval, // the list's filter for the orders awaiting approval
         PendingReview = 10,
         Requested = 11,
         Void = 12

@@ -26,6 +26,6 @@ namespace SyreRa.Core.Entities.Enums
         PAID = 3,
 
         // Names the callers use, each with a value of its own after the original members.
-        Draft = 4
+        Draft = DRAFT // a draft invoice, as the change-order list reads it
     }
 }

@@ -36,7 +36,6 @@ namespace SyreRa.UI.Converters
 				case ChangeOrderStatusType.HasBeenDeclinedOrVoid:
 					return DeclinedValue;
 				case ChangeOrderStatusType.AwaitingApproval:
-				case ChangeOrderStatusType.Pending:
 				case ChangeOrderStatusType.PendingReview:
 				case ChangeOrderStatusType.Requested:
 					return PendingValue;

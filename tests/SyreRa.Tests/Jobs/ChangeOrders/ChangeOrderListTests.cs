@@ -1,8 +1,11 @@
 using System.Linq;
 using System.Threading.Tasks;
+using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Pages.Shared;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.ChangeOrders
@@ -13,11 +16,12 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         [Fact]
         public async Task TheListOpensEachChangeOrdersDetailsAndItsLineItems()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(data => data["changeOrders"][1]["InvoiceNumberInfo"] = "7");
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
             var list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
             var rows = list.ChangeOrderList.SelectMany(g => g).ToList();
             Assert.Equal(3, rows.Count);
+            Assert.Equal("Approved (Draft invoice 7)", rows.Single(r => r.ItemId == 2).SecondLabelText);
 
             var details = Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, rows.First(r => r.ItemId == 1)));
             Assert.Equal("Change Order #1 - Skylight", details.DisplayModel.Name);
@@ -54,6 +58,15 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             await Task.Delay(1000);
             Assert.Equal(("$", 3), (list.ProjectCurrencySymbol, list.ChangeOrderList.SelectMany(g => g).Count()));
             Assert.NotEmpty(list.CStatusTypes);
+
+            // The Pending filter, named as the status it stands for, keeps the order awaiting approval.
+            int pending = list.CStatusTypes.FindIndex(s => s.TypeId == (int)ChangeOrderStatusType.Pending);
+            Assert.Equal("Awaiting approval", list.CStatusTypes[pending].Description);
+            list.NavigateToFilterPage.Execute(null);
+            await run.WaitForPageAsync<DefaultFilterPage>();
+            AppRun.OnMain(() => ((ListView)run.Find("filterItemsDisplayList")).NotifyRowTapped(pending));
+            await run.WaitForPageAsync<ChangeOrderListPage>();
+            Assert.True(await Open.WaitAsync(() => list.ChangeOrderList.SelectMany(g => g).Select(r => r.ItemId).SequenceEqual(new[] { 1 })));
         }
 
         [Fact]
