@@ -8,9 +8,9 @@ namespace SyreRa.Core.Entities.Enums
         Overdue, Upcoming, AllOpen, AllCompleted,
 
         // Names the callers use, each with a value of its own after the original members.
-        Complete,
-        DueToday,
-        None,
-        Scheduled
+        Complete = AllCompleted, // a finished task, as the tasks list reads it
+        DueToday = 5,
+        None = 6,
+        Scheduled = 7
     }
 }
