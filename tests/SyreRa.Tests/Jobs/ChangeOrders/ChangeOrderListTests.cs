@@ -2,10 +2,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using SyreRa.Components.RowDisplays;
+using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages;
-using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages.DeadEnds;
+using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Pages.Shared;
 using Xamarin.Forms;
 using Xunit;
 
@@ -21,12 +23,14 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             {
                 foreach (var (id, name, photo) in new[] { (90, "skylight.pdf", false), (91, "skylight-site.jpg", true) })
                     ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = id, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, FileAttachmentName = name, FileAttachmentUrl = $"files/{id}/{name}", IsPhoto = photo, SizeKB = 2048, UploadDate = "2026-12-09T09:00:00" }));
+                data["changeOrders"][1]["InvoiceNumberInfo"] = "7";
                 ((JArray)data["changeOrders"][1]["ApprovalList"]).Add(JObject.FromObject(new { ActionDate = "2026-11-03T10:00:00", Status = "Voided", Name = "Dana Reyes", UserOId = 1 }));
             });
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
             var list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
             var rows = list.ChangeOrderList.SelectMany(g => g).ToList();
             Assert.Equal(3, rows.Count);
+            Assert.Equal("Approved (Draft invoice 7)", rows.Single(r => r.ItemId == 2).SecondLabelText);
 
             var details = Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, rows.First(r => r.ItemId == 1)));
             Assert.Equal("Change Order #1 - Skylight", details.DisplayModel.Name);
@@ -78,6 +82,15 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             await Task.Delay(1000);
             Assert.Equal(("$", 3), (list.ProjectCurrencySymbol, list.ChangeOrderList.SelectMany(g => g).Count()));
             Assert.NotEmpty(list.CStatusTypes);
+
+            // The Pending filter, named as the status it stands for, keeps the order awaiting approval.
+            int pending = list.CStatusTypes.FindIndex(s => s.TypeId == (int)ChangeOrderStatusType.Pending);
+            Assert.Equal("Awaiting approval", list.CStatusTypes[pending].Description);
+            list.NavigateToFilterPage.Execute(null);
+            await run.WaitForPageAsync<DefaultFilterPage>();
+            AppRun.OnMain(() => ((ListView)run.Find("filterItemsDisplayList")).NotifyRowTapped(pending));
+            await run.WaitForPageAsync<ChangeOrderListPage>();
+            Assert.True(await Open.WaitAsync(() => list.ChangeOrderList.SelectMany(g => g).Select(r => r.ItemId).SequenceEqual(new[] { 1 })));
         }
 
         [Fact]

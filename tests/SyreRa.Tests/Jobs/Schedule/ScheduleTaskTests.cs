@@ -5,9 +5,12 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Android.Content;
 using Newtonsoft.Json.Linq;
+using SyreRa.Android.GoogleServices;
 using SyreRa.Android.Platform;
 using SyreRa.Api;
 using SyreRa.Components.RowDisplays;
+using SyreRa.Core.Entities.Enums;
+using SyreRa.Tests.Jobs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
@@ -108,13 +111,16 @@ namespace SyreRa.Tests.Jobs.Schedule
         public async Task ATasksCommentsOpenFromItsDetails()
         {
             using var run = new AppRun(Dated);
-            var details = await DetailsAsync(run, "Electrical rough-in");
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            new FcmListenerService().OnNewToken("device-token-1");
+            var details = await OpenDetailsAsync(run, "Electrical rough-in");
             Assert.EndsWith("(1)", details.ViewCommentsText);
 
             run.Tap("viewCommentsAction");
             var thread = await run.ModelAsync<ConversationThreadPage, ConversationThreadPageViewModel>();
 
             await ScheduleOpen.Until(() => thread.Comments.SelectMany(g => g).Select(c => c.CommentText).SequenceEqual(new[] { "Panel upgrade needs the utility shut-off scheduled." }));
+            Assert.Equal(NotificationAssociationType.Publishedtask, await CommunicationsJobsTests.TurnOffNotificationsAsync(run, thread));
         }
 
         [Theory]

@@ -7,9 +7,11 @@ using SyreRa.Api;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Tests.Jobs.Financials;
+using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
 using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Communications;
 using SyreRa.UI.Pages.MainTabs.Projects;
 using SyreRa.UI.Pages.MainTabs.Projects.Selections;
 using Xamarin.Forms;
@@ -31,6 +33,10 @@ namespace SyreRa.Tests.Jobs.Selections
                     FileAttachmentUrl = "files/50/fixture-spec.pdf", IsPhoto = false, UploadDate = "2026-12-02T09:00:00", ClientUserFileVisibilityType = "On", PartnerUserFileVisibilityType = "Off"
                 }));
                 SelectionRun.AddChargesAndCostLines(data);
+                ((JArray)data["comments"]).Add(JObject.FromObject(new
+                {
+                    CommentOId = 30, ProjectId = 10, CommentFK = 1, CommentTypeId = "Selection", CommentText = "Which finish?", CommentDateTime = "2026-12-02T10:00:00", UserOId = 3, IsVisibleToClient = true
+                }));
             });
             await run.OpenFeatureAsync("dana@harborline.example", "build-it", "Park Residence", MenuItemType.Selections);
             var list = await run.ModelAsync<SpecAndSelectionsPage, SpecAndSelectionsPageViewModel>();
@@ -44,6 +50,14 @@ namespace SyreRa.Tests.Jobs.Selections
             Assert.Equal(2, details.SelectionOptionDisplayList.Count(o => !o.IsDeclinedOption));
             await AppRun.Until(() => Amounts(run.CurrentPage, "chargeDisplay") == "Overhead $287.35|Permit fee $73.25", "The selection's charges");
             Assert.Equal("$3,597.44", ((Label)run.Find("totalBudgetPriceDisplay")).Text);
+
+            // Its comments open on the selection's own thread.
+            run.Tap("commentsAction");
+            var thread = await run.ModelAsync<ConversationThreadPage, ConversationThreadPageViewModel>();
+            await FinancialsRun.Until(() => thread.Comments.SelectMany(g => g).Any());
+            Assert.Equal(new[] { "Which finish?" }, thread.Comments.SelectMany(g => g).Select(c => c.CommentText));
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
 
             details.NavigateToSelectionOptionDetailsPage.Execute(details.SelectionOptionDisplayList.First(o => o.SecondaryText == "Matte black set"));
             var option = await run.ModelAsync<SelectionOptionDetailsPage, SelectionOptionDetailsPageViewModel>();
