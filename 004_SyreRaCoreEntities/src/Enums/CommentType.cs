@@ -32,6 +32,6 @@ namespace SyreRa.Core.Entities.Enums
         ScheduleTask = PublishedTask, // a schedule task's thread, as its details page opens it
         ScheduleTaskUpdate = 22,
         SpecsAndSelections = Selection, // a selection's thread, as its details page opens it
-        question = 24
+        question = Question // a question's thread, as a notification opens it
     }
 }

@@ -188,7 +188,7 @@ namespace SyreRa.Api.Controllers
                             CommentFK = Store.Int(m, "CommentFK"),
                             CommentOrQuestionId = Type(m) == CommentType.Question ? Store.Int(m, "CommentFK") : Store.Int(m, "CommentOId"),
                             CommentText = (string)m["CommentText"],
-                            CommentType = Type(m) == CommentType.Bidder ? CommentType.Bid : Type(m),
+                            CommentType = Type(m),
                             IsQuestion = Type(m) == CommentType.Question,
                             UserFirstName = (string)author?["FirstName"],
                             UserLastName = (string)author?["LastName"]
@@ -220,10 +220,10 @@ namespace SyreRa.Api.Controllers
             });
 
             app.Post<ConversationThreadRequest>(C + "GetConversationPartnerList", (r, c) =>
-                Partners(c, r.AssociationId, Kind(r.CommentType)).Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList());
+                Partners(c, r.AssociationId, r.CommentType).Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList());
 
             app.Post<ConversationThreadRequest>(C + "GetConversationThread", (r, c) =>
-                Thread(c, r.AssociationId, Kind(r.CommentType))
+                Thread(c, r.AssociationId, r.CommentType)
                     .Where(m => !r.ExcludeSystemGeneratedComments || !((bool?)m["IsSystemGenerated"] ?? false))
                     .Select(m => ToComment(c, m)).ToList());
 
@@ -260,7 +260,7 @@ namespace SyreRa.Api.Controllers
                         : new List<AssignableUser>(),
                     ClientConversationVisibilityType = Visibility(clients, "ClientConversationVisibilityType"),
                     PartnerConversationVisibilityType = Visibility(partners, "PartnerConversationVisibilityType"),
-                    ConversationPartnerList = ThreadPartners(c, project, r.AssociationId < 0 && Kind(r.CommentType) == CommentType.Message ? r.ProjectId : r.AssociationId, Kind(r.CommentType))
+                    ConversationPartnerList = ThreadPartners(c, project, r.AssociationId < 0 && r.CommentType == CommentType.Message ? r.ProjectId : r.AssociationId, r.CommentType)
                         .Select(id => new ConversationPartner { ContractorPartnerOId = id }).ToList()
                 };
             });
@@ -292,7 +292,6 @@ namespace SyreRa.Api.Controllers
                 if (string.IsNullOrWhiteSpace(r.CommentText) && (r.FileAttachmentList == null || !r.FileAttachmentList.Any()))
                     return new UpdateCommentOperationResult { ValidationError = true, ValidationErrorList = new List<int>() };
                 bool toClient = c.IsClient || r.IsVisibleToClient, toPartner = c.IsPartner || r.IsVisibleToPartner;
-                r.CommentType = Kind(r.CommentType);
                 if (r.AssociationId < 0 && r.CommentType == CommentType.Message) r.AssociationId = r.ProjectId;
                 int commentId = AddComment(c, r.ProjectId, r.AssociationId, r.CommentType, r.CommentText,
                     r.CommentDateTime == default ? DateTime.Now : r.CommentDateTime, toClient, toPartner, r.FileAttachmentList?.Select(f => f.FileName), r.AtMentionedUserList);
@@ -314,7 +313,6 @@ namespace SyreRa.Api.Controllers
             {
                 c.Project(r.ProjectId);
                 if (!c.IsContractorUser) return new UpdateCommentPartnersResult { ValidationError = true, ValidationErrorList = new List<int>() };
-                r.CommentType = Kind(r.CommentType);
                 foreach (int partnerId in r.CommentContractorPartnerIdToAddList ?? new List<int>())
                     AddPartner(c, r.AssociationId, r.CommentType, partnerId);
                 c.Store.Items("threadPartners").OfType<JObject>().Where(p => Store.Int(p, "AssociationId") == r.AssociationId && Type(p) == r.CommentType
@@ -366,14 +364,6 @@ namespace SyreRa.Api.Controllers
         /// The comment type of a stored comment.
         /// </summary>
         public static CommentType Type(JObject comment) => comment["CommentTypeId"]?.ToObject<CommentType>() ?? comment["CommentType"]?.ToObject<CommentType>() ?? default;
-
-        /// <summary>
-        /// The stored type of a thread the app names otherwise: Messages and Conversation are the
-        /// project's Message thread (a new one, id -1, is that thread), Bid a bidder's thread,
-        /// ScheduleTask a published task's thread.
-        /// </summary>
-        static CommentType Kind(CommentType type) => type is CommentType.Messages or CommentType.Conversation ? CommentType.Message : type == CommentType.Bid ? CommentType.Bidder
-            : type == CommentType.ScheduleTask ? CommentType.PublishedTask : type;
 
         /// <summary>
         /// The comments of one item (thread) that the caller may see, oldest first.

@@ -10,7 +10,9 @@ using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Android;
 using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
+using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Communications;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.Android
@@ -114,6 +116,20 @@ namespace SyreRa.Tests.Jobs.Android
             Assert.Equal(typeof(MainActivity).FullName, opened.Component.ClassName);
             Assert.Equal("10", opened.GetStringExtra("projectId"));
             Assert.Equal("10", opened.GetStringExtra("commentFK"));
+        }
+
+        [Fact]
+        public async Task AQuestionsNotificationOpensTheQuestionsThread()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+
+            using (new Background(run))
+                run.Activity.PerformNewIntent(new Intent().PutExtra("projectId", "10").PutExtra("commentFK", "0").PutExtra("questionId", "1"));
+
+            var thread = (ConversationThreadPageViewModel)(await run.WaitForPageAsync<ConversationThreadPage>()).Model;
+            await Until(() => thread.Comments.SelectMany(g => g).Any());
+            Assert.Equal("We'd prefer the matte black fixtures.", thread.Comments.SelectMany(g => g).Single().CommentText);
         }
     }
 }
