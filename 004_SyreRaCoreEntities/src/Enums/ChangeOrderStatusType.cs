@@ -7,7 +7,8 @@ namespace SyreRa.Core.Entities.Enums
     {
         None = 0, Approved, AwaitingApproval, Draft, Declined, Voided,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: one that spells an original member takes its value, the others have
+        // values of their own after the original members.
         Accepted = 6,
         All = 7,
         HasBeenDeclinedOrVoid = 8,

@@ -22,7 +22,8 @@ namespace SyreRa.Core.Entities.Enums
         Bidder,
         PurchaseOrder,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: one that spells an original member takes its value, the others have
+        // values of their own after the original members.
         Bid = Bidder, // a bidder's conversation, as the conversation lists and the thread page read it
         BidQuestion = 16,
         Conversation = Message, // the project's messages thread, as the conversations page opens it

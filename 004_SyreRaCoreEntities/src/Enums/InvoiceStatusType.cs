@@ -25,7 +25,8 @@ namespace SyreRa.Core.Entities.Enums
         /// </summary>
         PAID = 3,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: one that spells an original member takes its value, the others have
+        // values of their own after the original members.
         Draft = DRAFT // a draft invoice, as the change-order list reads it
     }
 }

@@ -10,7 +10,8 @@ namespace SyreRa.Core.Entities.Enums
         ViewOnly,
         NotAvailable,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: one that spells an original member takes its value, the others have
+        // values of their own after the original members.
         Hidden = Off, // the contractor's setting that shares no upload, as the uploader reads it
         Visible = On, // shared, as the uploader sends it and the back-end reads it
         VisibleFalse = 6,

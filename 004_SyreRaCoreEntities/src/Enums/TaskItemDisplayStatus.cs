@@ -16,7 +16,8 @@ namespace SyreRa.Core.Entities.Enums
 
         Complete = 3,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: one that spells an original member takes its value, the others have
+        // values of their own after the original members.
         Completed = Complete, // a finished task, as the schedule list's template selector and text style read it
         OverdueActive = 5,
         OverdueCompleted = 6

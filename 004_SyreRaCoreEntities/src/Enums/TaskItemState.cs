@@ -7,7 +7,8 @@ namespace SyreRa.Core.Entities.Enums
         /// </summary>
         Overdue, Upcoming, AllOpen, AllCompleted,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: one that spells an original member takes its value, the others have
+        // values of their own after the original members.
         Complete = AllCompleted, // a finished task, as the tasks list reads it
         DueToday = 5,
         None = 6,

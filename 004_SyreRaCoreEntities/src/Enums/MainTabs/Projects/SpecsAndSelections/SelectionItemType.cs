@@ -11,7 +11,8 @@ namespace SyreRa.Core.Entities.Enums.MainTabs.Projects.SpecsAndSelections
 
         PreDefined = 3,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: one that spells an original member takes its value, the others have
+        // values of their own after the original members.
         BasicSelection = 4,
         FreeFormSelection = FreeForm, // the free-form item, as the option details read its type
         FreeformChoice = FreeForm, // the free-form item, as the selection details read its type
