@@ -284,6 +284,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
 
         private async Task LoadDataAsync(int secondsToRefresh)
         {
+            int selectionId = _selectionId;
             try
             {
                 // A single suppression is consumed: the flag is reset here and the next appearing
@@ -314,6 +315,14 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
                 // LastRefreshTime. Here raiseException is false, so a server failure is only
                 // logged and never undoes LoadCompleted or the cached view already shown.
                 await LoadSelectionDetailsFromServer(false, secondsToRefresh);
+            }
+
+            // A selection opened while this load ran found Load busy, so it is loaded now, with
+            // the refresh window the load of the previous one stamped cleared again.
+            if (selectionId != _selectionId)
+            {
+                LastRefreshTime = DateTime.MinValue;
+                await LoadDataAsync(secondsToRefresh);
             }
         }
 
