@@ -134,7 +134,7 @@ namespace SyreRa.Tests.Jobs.Media
             await MediaSteps.Until(() => list.ChangeOrderList.SelectMany(g => g).Any(r => r.ItemId == 4));
             list.NavigateToChangeOrderDetails.Execute(list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 4));
             await run.WaitForPageAsync<AddEditChangeOrderPage>();
-            await MediaSteps.Until(() => editor.FileAndPhotoAttachmentDisplayList.Count == 1 && !editor.ShowErrorScreen);
+            await MediaSteps.Until(() => editor.LoadCompleted && editor.FileAndPhotoAttachmentDisplayList.Count == 1 && !editor.ShowErrorScreen);
             run.Tap("addFilesAction");
             uploader = (await run.WaitForPageAsync<MediaUploaderPage>()).Model<MediaUploaderPageViewModel>();
             Context.StartedActivities.Clear();
@@ -152,7 +152,7 @@ namespace SyreRa.Tests.Jobs.Media
             await run.WaitForPageAsync<ChangeOrderListPage>();
             list.NavigateToChangeOrderDetails.Execute(list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 4));
             await run.WaitForPageAsync<AddEditChangeOrderPage>();
-            await MediaSteps.Until(() => editor.FileAndPhotoAttachmentDisplayList.Count == 2);
+            await MediaSteps.Until(() => editor.LoadCompleted && editor.FileAndPhotoAttachmentDisplayList.Count == 2);
             Assert.Equal(new[] { true, false }, editor.FileAndPhotoAttachmentDisplayList.Select(f => f.IsPhoto).OrderByDescending(p => p));
             Assert.Contains("plan.pdf", editor.FileAndPhotoAttachmentDisplayList.Select(f => f.PrimaryText));
         }
@@ -163,6 +163,9 @@ namespace SyreRa.Tests.Jobs.Media
             var list = (await run.WaitForPageAsync<ChangeOrderListPage>()).Model<ChangeOrderListPageViewModel>();
             list.AddChangeOrder.Execute(null);
             var editor = (await run.WaitForPageAsync<AddEditChangeOrderPage>()).Model<AddEditChangeOrderPageViewModel>();
+            // The wait above reads IsBusy from the binding context, which is not this page's model,
+            // so the editor is acted on once its own load has ended, as a user sees it filled.
+            await MediaSteps.Until(() => editor.LoadCompleted);
             command(editor).Execute(null);
             return editor;
         }
