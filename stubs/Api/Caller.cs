@@ -61,6 +61,12 @@ namespace SyreRa.Api
         /// <summary>Every other type is a client of the projects it is listed on.</summary>
         public bool IsClient => !IsContractorUser && !IsPartner;
 
+        /// <summary>
+        /// Whether an item of the contractor's project menu shows to the caller: staff see every
+        /// item, clients and partners those not hidden from them.
+        /// </summary>
+        public bool SeesMenuItem(JObject menuItem) => IsContractorUser || (bool?)menuItem[IsPartner ? "PartnerVisible" : "ClientVisible"] != false;
+
         /// <summary>The contractor's record.</summary>
         public JObject Contractor => Store.Find("contractors", "ContractorId", ContractorId) ?? new JObject();
 

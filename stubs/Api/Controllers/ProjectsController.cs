@@ -147,7 +147,7 @@ namespace SyreRa.Api.Controllers
                 UserPermissions permissions = c.Permissions;
                 List<int> features = FeatureFlagController.Features(c).Where(f => f.IsEnabled).Select(f => f.FeatureId).ToList();
                 var menu = (c.Contractor["ProjectMenu"] as JArray ?? new JArray()).OfType<JObject>().Where(m =>
-                    (c.IsContractorUser || (bool?)m[c.IsPartner ? "PartnerVisible" : "ClientVisible"] != false)
+                    c.SeesMenuItem(m)
                     && (!((bool?)m["NeedsFinancials"] ?? false) || permissions.CanViewFinancials || (c.IsClient && ((bool?)project["IsBudgetVisibleToClients"] ?? false)))
                     && (m["FeatureId"] == null || features.Contains(Store.Int(m, "FeatureId"))));
                 return new ProjectOverview
