@@ -11,10 +11,10 @@ namespace SyreRa.Core.Entities.Enums
 
         Confirmed = 2,
 
-        // Names the callers use: the two spellings of UnConfirmed share its value, the others
-        // have values of their own after the original members.
+        // Names the callers use: the two spellings of UnConfirmed share its value, and
+        // NotApplicable is None, the contact's type; None has a value of its own.
         None = 3,
-        NotApplicable = 4,
+        NotApplicable = None,
         NotConfirmed = UnConfirmed,
         Unconfirmed = UnConfirmed
     }

@@ -29,7 +29,7 @@ namespace SyreRa.Api.Controllers
                     AssignableUser partner = Caller.AssignableOf(u);
                     partner.CoConUserType = UserType.TradePartner;
                     return partner;
-                })).ToList());
+                })).Concat(c.Users(u => Caller.TypeOf(u) == UserType.Contact && ((bool?)u["IsActive"] ?? true)).Select(Caller.AssignableOf)).ToList());
 
             app.Post<BaseRequest>(B + "GetAssignableTradePartnerUsers", (r, c) =>
                 c.Users(u => Caller.TypeOf(u) == UserType.Partner && ((bool?)u["IsActive"] ?? true)).Select(Caller.AssignableOf).ToList());

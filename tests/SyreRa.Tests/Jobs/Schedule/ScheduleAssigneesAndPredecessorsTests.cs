@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using SyreRa.Components.RowDisplays;
+using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks;
 using SyreRa.UI.Pages.MainTabs.Projects.Schedule;
@@ -17,7 +18,7 @@ namespace SyreRa.Tests.Jobs.Schedule
         [Fact]
         public async Task AnAddedAssigneeAndANewAnchorAreSavedWithTheTask()
         {
-            using var run = new AppRun(ScheduleTaskTests.Dated);
+            using var run = new AppRun(data => { ScheduleTaskTests.Dated(data); ((JArray)data["users"]).Add(JObject.FromObject(new { UserOId = 9, ContractorId = 1, CoConUserType = "Contact", FirstName = "Morgan", LastName = "Hale" })); });
             var details = await ScheduleTaskTests.DetailsAsync(run, "Drywall");
             details.NavigateToAddEditScheduleTask.Execute(null);
             var edit = await run.ModelAsync<AddEditScheduleTaskPage, AddEditScheduleTaskPageViewModel>();
@@ -27,9 +28,10 @@ namespace SyreRa.Tests.Jobs.Schedule
             var assignees = await run.ModelAsync<EditScheduleTaskAssigneesPage, EditScheduleTaskAssigneesPageViewModel>();
             await ScheduleOpen.Until(() => assignees.AssignableUserList.SelectMany(g => g).Any(u => u.Description == "Ace Electric"));
             assignees.AssigneeSelected.Execute(assignees.AssignableUserList.SelectMany(g => g).First(u => u.Description == "Ace Electric"));
+            Rows.Tap(Rows.Of(run.CurrentPage.Descendants().OfType<ListView>().First()).Cast<DefaultOneRowDisplay>().First(r => r.PrimaryText == "Morgan Hale"));
             assignees.PopoutToEditSchedule.Execute(null);
             await run.WaitForPageAsync<AddEditScheduleTaskPage>();
-            await ScheduleOpen.Until(() => edit.AssignedUsers.Any(u => u.Description == "Ace Electric"));
+            await ScheduleOpen.Until(() => edit.AssignedUsers.Any(u => u.Description == "Ace Electric") && edit.AssignedUsers.Any(u => u.Description == "Morgan Hale"));
 
             edit.NavigateToMoveScheduleTaskSequencePage.Execute(null);
             var move = await run.ModelAsync<MoveScheduleTaskSequencePage, MoveScheduleTaskSequencePageViewModel>();
@@ -42,6 +44,7 @@ namespace SyreRa.Tests.Jobs.Schedule
             edit.SaveScheduleTask.Execute(null);
             await ScheduleOpen.Until(() => ScheduleTaskTests.Stored(run, 102)["TaskAssignmentList"].Any(a => (int)a["AssigneeOId"] == 4));
             Assert.Equal(2, (int)ScheduleTaskTests.Stored(run, 102)["SequenceNumber"]);
+            Assert.Equal(UserType.Contact, ScheduleTaskTests.Stored(run, 102)["TaskAssignmentList"].First(a => (int)a["AssigneeOId"] == 9)["AssigneeType"].ToObject<UserType>());
         }
 
         [Fact]
