@@ -51,16 +51,17 @@ namespace SyreRa.Core.Entities.Enums
         /// </summary>
         ProjectOverview = 23,
 
-        // Names the callers use, each with a value of its own after the original members.
-        Budget = 24,
-        ChangeOrder = 25,
+        // Names the callers use: each spelling of an original member takes its value, and Info
+        // has a value of its own after the original members.
+        Budget = Financials,
+        ChangeOrder = ApprovalDocument,
         Info = 26,
-        Media = 27,
-        Messages = 28,
-        PurchaseOrders = 29,
-        Questions = 30,
-        Selections = 31,
-        ToDo = 32,
-        Warranty = 33
+        Media = Photos,
+        Messages = Communications,
+        PurchaseOrders = PurchaseOrder,
+        Questions = Question,
+        Selections = SelectionItem,
+        ToDo = ToDoItem,
+        Warranty = WarrantyItem
     }
 }

@@ -197,7 +197,7 @@ namespace SyreRa.Api.Controllers
                 // Questions that have no comment yet show as their own conversation to callers whose
                 // project menu holds the questions.
                 bool seesQuestions = c.IsContractorUser || (c.Contractor["ProjectMenu"] as JArray ?? new JArray()).OfType<JObject>()
-                    .Any(m => m["MenuItemType"]?.ToObject<MenuItemType>() == MenuItemType.Questions && c.SeesMenuItem(m));
+                    .Any(m => m["MenuItemType"]?.ToObject<MenuItemType>() == MenuItemType.Question && c.SeesMenuItem(m));
                 conversations.AddRange(c.Store.Where("questions", q => seesQuestions && Store.Int(q, "ProjectId") == r.ProjectId
                         && !conversations.Any(v => v.IsQuestion && v.CommentFK == Store.Int(q, "QuestionId")))
                     .Select(q =>
