@@ -8,13 +8,14 @@ namespace SyreRa.Core.Entities.Enums
         None = 0,
         ThreeSixtyPhoto,
 
-        // Names the callers use, each with a value of its own after the original members.
-        Default = 2,
-        IsProvisional360Panorama = 3,
+        // Names the callers use: the 360 photo's names take ThreeSixtyPhoto's value and Default
+        // is None; PDF has a value of its own after the original members.
+        Default = None,
+        IsProvisional360Panorama = ThreeSixtyPhoto,
         PDF = 4,
-        Pano = 5,
-        PhotoSphere = 6,
-        Progress360 = 7,
-        ThreeSixty = 8
+        Pano = ThreeSixtyPhoto,
+        PhotoSphere = ThreeSixtyPhoto,
+        Progress360 = ThreeSixtyPhoto,
+        ThreeSixty = ThreeSixtyPhoto
     }
 }

@@ -38,10 +38,9 @@ namespace SyreRa.Tests.Components
         }
 
         [Theory]
-        [InlineData(SpecialFileType.ThreeSixty, "ThreeSixtyOverlay.png")]
         [InlineData(SpecialFileType.None, "")]
         [InlineData(SpecialFileType.PDF, "")]
-        [InlineData(SpecialFileType.Pano, "")]
+        [InlineData(SpecialFileType.Pano, "ThreeSixtyOverlay.png")]
         public void OnlyThreeSixtyMediaGetsAnOverlay(SpecialFileType fileType, string expected)
         {
             var converter = new SpecialFileTypeToOverlayImageConverter();
