@@ -15,6 +15,6 @@ namespace SyreRa.Core.Entities.Enums
         Pending = AwaitingApproval, // the list's filter for the orders awaiting approval
         PendingReview = 10,
         Requested = 11,
-        Void = 12
+        Void = Voided // the list's "Declined or voided" filter and its group header
     }
 }

@@ -32,7 +32,6 @@ namespace SyreRa.UI.Converters
 					return ApprovedValue;
 				case ChangeOrderStatusType.Declined:
 				case ChangeOrderStatusType.Voided:
-				case ChangeOrderStatusType.Void:
 				case ChangeOrderStatusType.HasBeenDeclinedOrVoid:
 					return DeclinedValue;
 				case ChangeOrderStatusType.AwaitingApproval:

@@ -64,7 +64,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         [Fact]
         public async Task TheListKeepsItsCurrencyAndStatusFilterAfterADraftsApproversPickerIsOpened()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(data => ((JArray)data["changeOrders"]).Add(JObject.FromObject(new { ChangeOrderOId = 4, ProjectId = 10, Name = "Change Order #4 - Shed", ChangeOrderStatus = "Voided", DocumentDate = "2026-10-01T00:00:00", ChangeOrderLineItemList = new object[0], ApprovalList = new object[0] })));
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
             // As the device stores it when its offline-storage toggle is on.
             Autofac.ResolutionExtensions.Resolve<SyreRa.Core.Entities.Interfaces.Data.IPersistedDataWrapper>(SyreRa.Core.Initializers.CoreInitializer.Container).PersistObject("IsOfflineStorageEnabled", true);
@@ -80,7 +80,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
 
             await run.WaitForPageAsync<ChangeOrderListPage>();
             await Task.Delay(1000);
-            Assert.Equal(("$", 3), (list.ProjectCurrencySymbol, list.ChangeOrderList.SelectMany(g => g).Count()));
+            Assert.Equal(("$", 4), (list.ProjectCurrencySymbol, list.ChangeOrderList.SelectMany(g => g).Count()));
             Assert.NotEmpty(list.CStatusTypes);
 
             // The Pending filter, named as the status it stands for, keeps the order awaiting approval.
@@ -91,6 +91,15 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             AppRun.OnMain(() => ((ListView)run.Find("filterItemsDisplayList")).NotifyRowTapped(pending));
             await run.WaitForPageAsync<ChangeOrderListPage>();
             Assert.True(await Open.WaitAsync(() => list.ChangeOrderList.SelectMany(g => g).Select(r => r.ItemId).SequenceEqual(new[] { 1 })));
+
+            // The Declined or voided filter lists the voided order, under its group's header.
+            int declinedOrVoided = list.CStatusTypes.FindIndex(s => s.TypeId == (int)ChangeOrderStatusType.HasBeenDeclinedOrVoid);
+            list.NavigateToFilterPage.Execute(null);
+            await run.WaitForPageAsync<DefaultFilterPage>();
+            AppRun.OnMain(() => ((ListView)run.Find("filterItemsDisplayList")).NotifyRowTapped(declinedOrVoided));
+            await run.WaitForPageAsync<ChangeOrderListPage>();
+            Assert.True(await Open.WaitAsync(() => list.ChangeOrderList.SelectMany(g => g).Select(r => r.ItemId).SequenceEqual(new[] { 4 })));
+            Assert.Equal("DECLINED AND VOIDED", list.ChangeOrderList.Single().Key);
         }
 
         [Fact]
