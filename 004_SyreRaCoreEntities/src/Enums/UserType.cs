@@ -19,7 +19,7 @@ namespace SyreRa.Core.Entities.Enums
         Administrator = 4,
         AppUser = 5,
         Builder = Contractor, // the contractor's staff, as the change-order and overview code name them
-        ClientContact = 7,
+        ClientContact = Client, // the client, whose budget line notes show only when visible to clients
         ClientPortalUser = 8,
         ClientTeam = 9,
         ClientViewer = 10,
@@ -28,7 +28,7 @@ namespace SyreRa.Core.Entities.Enums
         Cotractor = 13,
         Field = 14,
         HomeOwner = Contractor, // the contractor's users, who always see the schedule calendar
-        Homeowner = 16,
+        Homeowner = Client, // the client, as the conversations menu and the change-order memo name it
         Individual = 17,
         InvitedClient = 18,
         MetropolitanTeam = 19,

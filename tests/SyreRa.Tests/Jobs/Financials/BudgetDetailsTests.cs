@@ -80,6 +80,23 @@ namespace SyreRa.Tests.Jobs.Financials
             Assert.Equal("$450,000.00", BasePrice(run));
         }
 
+        [Fact]
+        public async Task TheClientSeesALinesNotesOnlyWhenTheyAreVisibleToClients()
+        {
+            using var run = new AppRun(data =>
+            {
+                data["budgetLines"][0]["Note"] = "Crew rates";
+                data["budgetLines"][1]["Note"] = "Panel upgrade included";
+                data["budgetLines"][1]["IsNoteVisibleToClients"] = true;
+            });
+            ProjectFinancialsBudgetViewModel budget = await OpenBudgetAsync(run, "lee.client@mail.example", "our-house");
+            await OpenLineAsync(run, budget, "Framing");
+            Assert.False(AppRun.Shows(run.Find("budgetNotesEditor")));
+            await run.CurrentPage.Navigation.PopAsync();
+            await OpenLineAsync(run, budget, "Electrical");
+            Assert.True(AppRun.Shows(run.Find("budgetNotesEditor")));
+        }
+
         static DefaultOneRowDisplay Row(AppRun run, string automationId) => (DefaultOneRowDisplay)run.Find(automationId);
 
         static string BasePrice(AppRun run)
@@ -100,9 +117,10 @@ namespace SyreRa.Tests.Jobs.Financials
             ((JArray)data["budgetActuals"]).Add(JObject.FromObject(new { ProjectCostId = 3, ProjectOId = 10, AccountingCodeId = 100, Amount = 1200, Description = "Lumber top-up", TransactionDate = "2026-12-05" }));
         }
 
-        static async Task<ProjectFinancialsBudgetViewModel> OpenBudgetAsync(AppRun run)
+        static async Task<ProjectFinancialsBudgetViewModel> OpenBudgetAsync(AppRun run, string email = "dana@harborline.example", string password = "build-it")
         {
-            await run.OpenFeatureAsync("dana@harborline.example", "build-it", "Park Residence", MenuItemType.Budget);
+            await run.SignInAsync<SyreRa.UI.Pages.MainTabPage>(email, password);
+            await ChangeOrders.Open.FeatureAsync(run, 10, MenuItemType.Budget);
             var landing = await run.ModelAsync<ProjectFinancialsLandingPage, ProjectFinancialsLandingPageViewModel>();
             await FinancialsRun.Until(() => landing.TabsList.Count == 2);
             run.TapTab("Budget");

@@ -460,7 +460,6 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
                 case UserType.Contractor:
                     return new List<ItemType> { ItemType.ProjectConversation, ItemType.SelectableHomeowners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Contract };
 
-                case UserType.Homeowner:
                 case UserType.OneTimeClient:
                     return new List<ItemType> { ItemType.SelectableHomeowners, ItemType.SelectableTradePartners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Quotes, ItemType.DailyJournal };
 
