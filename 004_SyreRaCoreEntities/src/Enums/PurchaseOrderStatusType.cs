@@ -16,7 +16,8 @@ namespace SyreRa.Core.Entities.Enums
         Declined,
         CreditUsed,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: one that means an original member takes its value, the others have
+        // values of their own after the original members.
         Any = 9,
         ChangesRequested = 10,
         Completed = 11,
@@ -27,7 +28,7 @@ namespace SyreRa.Core.Entities.Enums
         OpenMailed = 16,
         OpenNotMailedConsideredSent = 17,
         PartiallyClosed = 18,
-        Rejected = 19,
+        Rejected = Declined, // a declined order, as the purchase-order details name it
         SecurityRestricted = 20,
         SourceOnly = 21
     }

@@ -124,7 +124,12 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
         [Fact]
         public async Task DetailsOfEachOrderShowItsBillsAndPayments()
         {
-            using var run = new AppRun(WithAPaidOrder);
+            using var run = new AppRun(data =>
+            {
+                WithAPaidOrder(data);
+                var declined = (JObject)data["purchaseOrders"][1];
+                (declined["PurchaseOrderStatusType"], declined["IssuedTo"], declined["DeclinedDate"]) = ("Declined", "Ace Electric", "2026-12-12T00:00:00");
+            });
             var list = await ListAsync(run, 3);
 
             var details = await DetailsAsync(run, list, 1);
@@ -143,6 +148,14 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             run.Activity.OnBackPressed();
             await run.WaitForPageAsync<PurchaseOrderDetailsPage>();
 
+            // A declined order shows its Declined row with the date, and offers neither Accept nor Void.
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<PurchaseOrdersPage>();
+            await DetailsAsync(run, list, 2);
+            var accept = (View)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "acceptPurchaseOrderAction");
+            var row = ((Layout<View>)accept.Parent).Children.OfType<DefaultTwoRowDisplay>().Single();
+            await AppRun.Until(() => AppRun.Shows(row) && Text(row) == "Ace Electric Declined Sat, Dec 12 2026", "The Declined row: " + Text(row));
+            Assert.False(AppRun.Shows(accept) || AppRun.Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, "voidPurchaseOrderAction")));
         }
     }
 }
