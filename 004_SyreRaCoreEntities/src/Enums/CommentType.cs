@@ -22,10 +22,10 @@ namespace SyreRa.Core.Entities.Enums
         Bidder,
         PurchaseOrder,
 
-        // Names the callers use: one that spells an original member takes its value, the others have
+        // Names the callers use: one that means an original member takes its value, the others have
         // values of their own after the original members.
         Bid = Bidder, // a bidder's conversation, as the conversation lists and the thread page read it
-        BidQuestion = 16,
+        BidQuestion = Bidder, // a bidder's thread, as a reply is sent through the bid endpoint
         Conversation = Message, // the project's messages thread, as the conversations page opens it
         Messages = Message, // the same thread, as the compose and move-comment pages name it
         PunchItem = 19,

@@ -301,13 +301,17 @@ namespace SyreRa.Tests.Jobs.Communications
         [Fact]
         public async Task ABiddersConversationOpensFromTheProjectAndTakesAReply()
         {
-            using var run = new AppRun(data => Comments(data).Add(Comment(20, 10, 1, "Bidder", "Can you start in March?", "2026-12-13T09:00:00", 1)));
+            using var run = new AppRun(data =>
+            {
+                Comments(data).Add(Comment(20, 10, 1, "Bidder", "Can you start in March?", "2026-12-13T09:00:00", 1));
+                AddVoltBros(data);
+                ((JArray)data["bidders"]).Add(new JObject { ["BidderId"] = 2, ["BidRequestId"] = 1, ["BidderDisplayName"] = "Volt Bros", ["UserOId"] = 5 });
+            });
             var conversations = await OpenConversationsAsync(run, "device-token-1");
 
             conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.Bid));
             var bids = Model<BidConversationsPageViewModel>(await SettleAsync<BidConversationsPage>(run));
-            var bidder = bids.BidConversations.SelectMany(g => g).Single();
-            Assert.Equal("Ace Electric", bidder.BidderDisplayName);
+            var bidder = bids.BidConversations.SelectMany(g => g).Single(b => b.BidderDisplayName == "Ace Electric");
             Assert.Equal("Can you start in March?", bidder.ConversationDescription);
             bids.NavigateToConversation.Execute(bidder);
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
@@ -317,8 +321,23 @@ namespace SyreRa.Tests.Jobs.Communications
 
             Assert.Equal(new[] { "Can you start in March?", "March works for us." }, Texts(run));
             Assert.Equal(NotificationAssociationType.Bidder, await TurnOffNotificationsAsync(run, thread));
+
+            // A second answer goes to all the bid's bidders: each bidder's thread shows what was sent to it.
+            var toAll = (Switch)run.Find("sendToAllBiddersSwitch");
+            Assert.True(AppRun.Shows(toAll) && !toAll.IsToggled);
+            AppRun.OnMain(() => toAll.IsToggled = true);
+            thread.MessageText = "Site walk is Friday.";
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(run).Length == 3);
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            await SettleAsync<BidConversationsPage>(run);
+            bids.NavigateToConversation.Execute(bids.BidConversations.SelectMany(g => g).Single(b => b.BidderDisplayName == "Volt Bros"));
+            await SettleAsync<ConversationThreadPage>(run);
+            await WaitAsync(() => Texts(run).SequenceEqual(new[] { "Site walk is Friday." }));
+            Assert.False(thread.SendToAllBidders);
+
             var partners = await SignOutAndOpenTheConversationsAsync(run, "ace@acepower.example", "wire-up");
-            Assert.Equal("March works for us.", partners.ProjectConversations.Single(c => c.CType == CommentType.Bid).CommentText);
+            Assert.Equal("Site walk is Friday.", partners.ProjectConversations.Single(c => c.CType == CommentType.Bid).CommentText);
         }
 
         [Theory]
