@@ -31,7 +31,7 @@ namespace SyreRa.Core.Entities.Enums
         PunchItem = 19,
         QuestionAnswerThreadEntire = 20,
         ScheduleTask = PublishedTask, // a schedule task's thread, as its details page opens it
-        ScheduleTaskUpdate = 22,
+        ScheduleTaskUpdate = PublishedTask, // a schedule task's thread, as a posted comment refreshes the task's details
         SpecsAndSelections = Selection, // a selection's thread, as its details page opens it
         question = Question // a question's thread, as a notification opens it
     }

@@ -121,6 +121,14 @@ namespace SyreRa.Tests.Jobs.Schedule
 
             await ScheduleOpen.Until(() => thread.Comments.SelectMany(g => g).Select(c => c.CommentText).SequenceEqual(new[] { "Panel upgrade needs the utility shut-off scheduled." }));
             Assert.Equal(NotificationAssociationType.Publishedtask, await CommunicationsJobsTests.TurnOffNotificationsAsync(run, thread));
+
+            // A comment posted there shows in the task's comment count on return.
+            thread.MessageText = "Shut-off is booked for Monday.";
+            thread.SendNewMessage.Execute(null);
+            await ScheduleOpen.Until(() => thread.Comments.SelectMany(g => g).Count() == 2);
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            await run.ModelAsync<NewScheduleTaskDetailsPage, NewScheduleTaskDetailsPageViewModel>();
+            await ScheduleOpen.Until(() => details.ViewCommentsText.EndsWith("(2)"));
         }
 
         [Theory]
