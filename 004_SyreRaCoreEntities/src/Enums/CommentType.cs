@@ -29,7 +29,7 @@ namespace SyreRa.Core.Entities.Enums
         Conversation = Message, // the project's messages thread, as the conversations page opens it
         Messages = Message, // the same thread, as the compose and move-comment pages name it
         PunchItem = 19,
-        QuestionAnswerThreadEntire = 20,
+        QuestionAnswerThreadEntire = Question, // a question's thread, as the thread page loads it with its answer
         ScheduleTask = PublishedTask, // a schedule task's thread, as its details page opens it
         ScheduleTaskUpdate = PublishedTask, // a schedule task's thread, as a posted comment refreshes the task's details
         SpecsAndSelections = Selection, // a selection's thread, as its details page opens it

@@ -232,6 +232,8 @@ namespace SyreRa.Api.Controllers
                 JObject question = c.Store.Find("questions", "QuestionId", r.QuestionId) ?? throw new ApiException(404);
                 c.Project(Store.Int(question, "ProjectId"));
                 QuestionAndAnswer answer = question.ToObject<QuestionAndAnswer>();
+                // An unanswered question has an empty answer text, which the thread page leaves out.
+                answer.AnswerText ??= string.Empty;
                 answer.QuestionUserInfo = c.InfoOf(answer.QuestionUserInfo?.UserOId ?? 0) ?? answer.QuestionUserInfo;
                 answer.AnswerUserInfo = c.InfoOf(answer.AnswerUserInfo?.UserOId ?? 0) ?? answer.AnswerUserInfo;
                 answer.CommentMobileList = Thread(c, r.QuestionId, CommentType.Question)

@@ -10,6 +10,7 @@ using Microsoft.Extensions.DependencyInjection;
 using SyreRa.Android;
 using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
+using SyreRa.Tests.Jobs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.Communications;
@@ -121,7 +122,7 @@ namespace SyreRa.Tests.Jobs.Android
         [Fact]
         public async Task AQuestionsNotificationOpensTheQuestionsThread()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(CommunicationsJobsTests.Answered);
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
 
             using (new Background(run))
@@ -129,7 +130,7 @@ namespace SyreRa.Tests.Jobs.Android
 
             var thread = (ConversationThreadPageViewModel)(await run.WaitForPageAsync<ConversationThreadPage>()).Model;
             await Until(() => thread.Comments.SelectMany(g => g).Any());
-            Assert.Equal("We'd prefer the matte black fixtures.", thread.Comments.SelectMany(g => g).Single().CommentText);
+            Assert.Equal(CommunicationsJobsTests.QuestionThread, thread.Comments.SelectMany(g => g).Select(c => c.CommentText));
         }
     }
 }

@@ -75,10 +75,17 @@ namespace SyreRa.Tests.Jobs.Communications
         [Fact]
         public async Task AProjectsConversationsAreListedNewestFirstAndSearchKeepsTheMatchingThreads()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(Answered);
             var conversations = await OpenConversationsAsync(run);
             Assert.False(conversations.ShowErrorScreen);
             Assert.Equal(new[] { CommentType.Question, CommentType.PublishedTask, CommentType.Message }, conversations.ProjectConversations.Select(c => c.CType));
+
+            // The question's thread shows the question, then its answer, then the follow-ups.
+            conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations[0]);
+            await SettleAsync<ConversationThreadPage>(run);
+            await WaitAsync(() => Texts(run).SequenceEqual(QuestionThread));
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            await SettleAsync<ConversationsPage>(run);
 
             conversations.SearchConversations.Execute("inspection");
             await WaitAsync(() => !conversations.IsRefreshing);
@@ -477,6 +484,18 @@ namespace SyreRa.Tests.Jobs.Communications
         #region Helpers
 
         private static JArray Comments(JObject data) => (JArray)data["comments"];
+
+        /// <summary>
+        /// The sample's question, answered by the client, and the client's follow-up.
+        /// </summary>
+        internal static readonly string[] QuestionThread = { "Which finish do you want for the bath fixtures?", "Matte black, please.", "We'd prefer the matte black fixtures." };
+
+        internal static void Answered(JObject data)
+        {
+            data["questions"][0]["AnswerText"] = QuestionThread[1];
+            data["questions"][0]["AnswerDate"] = "2026-12-10T08:00:00";
+            data["questions"][0]["AnswerUserInfo"] = new JObject { ["UserOId"] = 3 };
+        }
 
         private static JObject Comment(int id, int projectId, int threadId, string type, string text, string date, int userId) => new JObject
         {
