@@ -75,10 +75,17 @@ namespace SyreRa.Tests.Jobs.Communications
         [Fact]
         public async Task AProjectsConversationsAreListedNewestFirstAndSearchKeepsTheMatchingThreads()
         {
-            using var run = new AppRun();
+            using var run = new AppRun(Answered);
             var conversations = await OpenConversationsAsync(run);
             Assert.False(conversations.ShowErrorScreen);
             Assert.Equal(new[] { CommentType.Question, CommentType.PublishedTask, CommentType.Message }, conversations.ProjectConversations.Select(c => c.CType));
+
+            // The question's thread shows the question, then its answer, then the follow-ups.
+            conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations[0]);
+            await SettleAsync<ConversationThreadPage>(run);
+            await WaitAsync(() => Texts(run).SequenceEqual(QuestionThread));
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            await SettleAsync<ConversationsPage>(run);
 
             conversations.SearchConversations.Execute("inspection");
             await WaitAsync(() => !conversations.IsRefreshing);
@@ -301,13 +308,17 @@ namespace SyreRa.Tests.Jobs.Communications
         [Fact]
         public async Task ABiddersConversationOpensFromTheProjectAndTakesAReply()
         {
-            using var run = new AppRun(data => Comments(data).Add(Comment(20, 10, 1, "Bidder", "Can you start in March?", "2026-12-13T09:00:00", 1)));
+            using var run = new AppRun(data =>
+            {
+                Comments(data).Add(Comment(20, 10, 1, "Bidder", "Can you start in March?", "2026-12-13T09:00:00", 1));
+                AddVoltBros(data);
+                ((JArray)data["bidders"]).Add(new JObject { ["BidderId"] = 2, ["BidRequestId"] = 1, ["BidderDisplayName"] = "Volt Bros", ["UserOId"] = 5 });
+            });
             var conversations = await OpenConversationsAsync(run, "device-token-1");
 
             conversations.NavigateToConversationThread.Execute(conversations.ProjectConversations.Single(c => c.CType == CommentType.Bid));
             var bids = Model<BidConversationsPageViewModel>(await SettleAsync<BidConversationsPage>(run));
-            var bidder = bids.BidConversations.SelectMany(g => g).Single();
-            Assert.Equal("Ace Electric", bidder.BidderDisplayName);
+            var bidder = bids.BidConversations.SelectMany(g => g).Single(b => b.BidderDisplayName == "Ace Electric");
             Assert.Equal("Can you start in March?", bidder.ConversationDescription);
             bids.NavigateToConversation.Execute(bidder);
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
@@ -317,8 +328,23 @@ namespace SyreRa.Tests.Jobs.Communications
 
             Assert.Equal(new[] { "Can you start in March?", "March works for us." }, Texts(run));
             Assert.Equal(NotificationAssociationType.Bidder, await TurnOffNotificationsAsync(run, thread));
+
+            // A second answer goes to all the bid's bidders: each bidder's thread shows what was sent to it.
+            var toAll = (Switch)run.Find("sendToAllBiddersSwitch");
+            Assert.True(AppRun.Shows(toAll) && !toAll.IsToggled);
+            AppRun.OnMain(() => toAll.IsToggled = true);
+            thread.MessageText = "Site walk is Friday.";
+            thread.SendNewMessage.Execute(null);
+            await WaitAsync(() => Texts(run).Length == 3);
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            await SettleAsync<BidConversationsPage>(run);
+            bids.NavigateToConversation.Execute(bids.BidConversations.SelectMany(g => g).Single(b => b.BidderDisplayName == "Volt Bros"));
+            await SettleAsync<ConversationThreadPage>(run);
+            await WaitAsync(() => Texts(run).SequenceEqual(new[] { "Site walk is Friday." }));
+            Assert.False(thread.SendToAllBidders);
+
             var partners = await SignOutAndOpenTheConversationsAsync(run, "ace@acepower.example", "wire-up");
-            Assert.Equal("March works for us.", partners.ProjectConversations.Single(c => c.CType == CommentType.Bid).CommentText);
+            Assert.Equal("Site walk is Friday.", partners.ProjectConversations.Single(c => c.CType == CommentType.Bid).CommentText);
         }
 
         [Theory]
@@ -458,6 +484,18 @@ namespace SyreRa.Tests.Jobs.Communications
         #region Helpers
 
         private static JArray Comments(JObject data) => (JArray)data["comments"];
+
+        /// <summary>
+        /// The sample's question, answered by the client, and the client's follow-up.
+        /// </summary>
+        internal static readonly string[] QuestionThread = { "Which finish do you want for the bath fixtures?", "Matte black, please.", "We'd prefer the matte black fixtures." };
+
+        internal static void Answered(JObject data)
+        {
+            data["questions"][0]["AnswerText"] = QuestionThread[1];
+            data["questions"][0]["AnswerDate"] = "2026-12-10T08:00:00";
+            data["questions"][0]["AnswerUserInfo"] = new JObject { ["UserOId"] = 3 };
+        }
 
         private static JObject Comment(int id, int projectId, int threadId, string type, string text, string date, int userId) => new JObject
         {
