@@ -132,7 +132,7 @@ namespace SyreRa.Tests.Jobs.Schedule
             var details = await DetailsAsync(run, "Drywall", email, password);
             Assert.Equal(canEdit, details.CanEditScheduleTask);
             Assert.True(details.CanMarkScheduleTasksComplete);
-            await ScheduleOpen.Until(() => run.CurrentPage.ToolbarItems.Any(t => t.AutomationId == "scheduleTaskOptionsToolbarItem") == canEdit);
+            Assert.Equal(canEdit, AppRun.Shows(run.Find("scheduleTaskOptionsAction")));
         }
 
         [Fact]
@@ -140,10 +140,9 @@ namespace SyreRa.Tests.Jobs.Schedule
         {
             using var run = new AppRun(Dated);
             await DetailsAsync(run, "Drywall");
-            await ScheduleOpen.Until(() => run.CurrentPage.ToolbarItems.Any(t => t.AutomationId == "scheduleTaskOptionsToolbarItem"));
             var dialogs = (UserDialogs)UserDialogs.Instance;
             dialogs.Answers.Enqueue("Attach file");
-            AppRun.OnMain(() => ((IMenuItemController)run.CurrentPage.ToolbarItems.Single(t => t.AutomationId == "scheduleTaskOptionsToolbarItem")).Activate());
+            run.Tap("scheduleTaskOptionsAction");
             var uploader = await run.ModelAsync<MediaUploaderPage, MediaUploaderPageViewModel>();
             Assert.Contains("Task options: Edit details | Add predecessor task | Attach file | Attach photo", dialogs.Shown);
 
