@@ -120,7 +120,8 @@ namespace SyreRa.Api.Controllers
 
         /// <summary>
         /// Staff with financial rights may change a selection; anyone who sees the project may
-        /// choose one of its options, by its id or by marking it in the selection sent.
+        /// choose one of its options, by its id or by marking it in the selection sent, and attach
+        /// new files to it where the contractor allows uploads on selections.
         /// </summary>
         static UpdateSelectionItemResponse Update(Caller c, UpdateSelectionItemRequest r)
         {
@@ -164,6 +165,8 @@ namespace SyreRa.Api.Controllers
                     if (freeForm && sent?.IsSelected == true) option["Description"] = sent.Description;
                 }
                 stored["IsDeclined"] = item.IsDeclined;
+                if ((bool?)c.Contractor["AllowFileUploadOnSelections"] ?? true)
+                    FilesServiceController.Attach(c, item.FileAttachmentList.Where(f => f.UserFileOId <= 0).Concat(r.NewFilesForSelection ?? new List<FileAttachment>()), r.ProjectId, MediaAssociationType.Selection, Store.Int(stored, "SelectionId"));
             }
 
             return new UpdateSelectionItemResponse { ItemId = Store.Int(stored, "SelectionId"), ValidationErrorList = new int[0], UpdatedSelectionItem = Detail(c, stored) };

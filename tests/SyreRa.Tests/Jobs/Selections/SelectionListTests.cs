@@ -1,8 +1,12 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Android.Content;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
+using SyreRa.Android.Platform;
 using SyreRa.Api;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
@@ -10,10 +14,12 @@ using SyreRa.Tests.Jobs.Financials;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.Communications;
 using SyreRa.UI.Pages.MainTabs.Projects;
 using SyreRa.UI.Pages.MainTabs.Projects.Selections;
+using SyreRa.UI.Pages.MainTabs.Projects.Shared;
 using Xamarin.Forms;
 using Xunit;
 
@@ -33,6 +39,7 @@ namespace SyreRa.Tests.Jobs.Selections
                     FileAttachmentUrl = "files/50/fixture-spec.pdf", IsPhoto = false, UploadDate = "2026-12-02T09:00:00", ClientUserFileVisibilityType = "On", PartnerUserFileVisibilityType = "Off"
                 }));
                 SelectionRun.AddChargesAndCostLines(data);
+                data["contractors"][0]["AllowFileUploadOnSelections"] = false;
                 ((JArray)data["comments"]).Add(JObject.FromObject(new
                 {
                     CommentOId = 30, ProjectId = 10, CommentFK = 1, CommentTypeId = "Selection", CommentText = "Which finish?", CommentDateTime = "2026-12-02T10:00:00", UserOId = 3, IsVisibleToClient = true
@@ -50,6 +57,8 @@ namespace SyreRa.Tests.Jobs.Selections
             Assert.Equal(2, details.SelectionOptionDisplayList.Count(o => !o.IsDeclinedOption));
             await AppRun.Until(() => Amounts(run.CurrentPage, "chargeDisplay") == "Overhead $287.35|Permit fee $73.25", "The selection's charges");
             Assert.Equal("$3,597.44", ((Label)run.Find("totalBudgetPriceDisplay")).Text);
+            // The contractor allows no uploads on selections, so none is offered.
+            Assert.False(AppRun.Shows(run.Find("attachFilesAction")));
 
             // Its comments open on the selection's own thread.
             run.Tap("commentsAction");
@@ -82,6 +91,13 @@ namespace SyreRa.Tests.Jobs.Selections
             var details = await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
             await AppRun.Until(() => Rows(details, "selectionOptionAction").Any(), "The free-form option");
             Assert.False(AppRun.Shows(run.Find("totalBudgetPriceDisplay")));
+            // From the header the client attaches a file, then a photo; both are listed and kept on the selection.
+            await AttachAsync(run, "Files", "hinge-spec.pdf");
+            await AttachAsync(run, "Photos", "door.jpg");
+            await AppRun.Until(() => Rows(details, "fileAttachmentAction").Count() == 2, "The attached file and photo");
+            var kept = run.Server.Services.GetRequiredService<Store>().Where("files", f => Store.Int(f, "AssociationId") == 3 && f["FileAssociationType"].ToObject<MediaAssociationType>() == MediaAssociationType.Selection);
+            Assert.Equal(kept.Select(f => (string)f["FileAttachmentName"]).OrderBy(n => n), Rows(details, "fileAttachmentAction").Select(r => r.PrimaryText).OrderBy(n => n));
+            Assert.Equal(new[] { false, true }, kept.Select(f => (bool)f["IsPhoto"]).OrderBy(p => p));
             Jobs.Rows.Tap(Rows(details, "selectionOptionAction").First());
             await run.WaitForPageAsync<SelectionOptionDetailsPage>();
             await AppRun.Until(() => AppRun.Shows(run.Find("optionDescriptionEditor")), "The description's field");
@@ -98,6 +114,38 @@ namespace SyreRa.Tests.Jobs.Selections
 
             run.Tap("clearSelectionAction");
             await AppRun.Until(() => !(bool)Stored()["IsSelected"], "The choice cleared");
+        }
+
+        /// <summary>
+        /// Taps Attach in the selection's header, picks the kind, then a file (or a gallery photo), and uploads it.
+        /// </summary>
+        static async Task AttachAsync(AppRun run, string kind, string name)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "jselection", name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
+            ((UserDialogs)UserDialogs.Instance).Answers.Enqueue(kind);
+            run.Tap("attachFilesAction");
+            var uploader = await run.ModelAsync<MediaUploaderPage, MediaUploaderPageViewModel>();
+            Context.StartedActivities.Clear();
+            if (kind == "Photos")
+                ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Choose picture");
+            uploader.AddMedia.Execute(null);
+            if (kind == "Photos")
+            {
+                await AppRun.Until(() => run.Activity.PendingResults.ContainsKey(4), "The gallery");
+                run.Activity.PerformActivityResult(4, global::Android.App.Result.Ok, new Intent { ClipData = ClipData.NewRawUri("", global::Android.Net.Uri.Parse("file://" + path)) });
+            }
+            else
+            {
+                await AppRun.Until(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true), "The file picker");
+                var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
+                picker.PerformCreate(null);
+                picker.PerformActivityResult(1, global::Android.App.Result.Ok, new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("file://" + path)));
+            }
+            await AppRun.Until(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null), "The picked " + name);
+            AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
+            await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
         }
         [Fact]
         public async Task EachSelectionShowsItsFilesAndPricedOptionsWithTheChosenOneAndBackReturnsToTheList()
