@@ -114,6 +114,8 @@ namespace SyreRa.Tests.Jobs.Selections
 
             run.Tap("clearSelectionAction");
             await AppRun.Until(() => !(bool)Stored()["IsSelected"], "The choice cleared");
+            await AppRun.Until(() => AppRun.TapIf(() => AppRun.Shows(run.Find("makeSelectionAction")) && ((Button)run.Find("makeSelectionAction")).IsEnabled, () => run.Tap("makeSelectionAction")), "The make tap after clearing");
+            await AppRun.Until(() => (bool)Stored()["IsSelected"], "The choice made again");
         }
 
         /// <summary>
