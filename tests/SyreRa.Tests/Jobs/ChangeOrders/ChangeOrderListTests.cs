@@ -4,9 +4,11 @@ using Newtonsoft.Json.Linq;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Entities.PageModels.Settings;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
+using SyreRa.UI.Pages.Settings;
 using SyreRa.UI.Pages.Shared;
 using Xamarin.Forms;
 using Xunit;
@@ -24,6 +26,8 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
                 foreach (var (id, name, photo) in new[] { (90, "skylight.pdf", false), (91, "skylight-site.jpg", true) })
                     ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = id, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, FileAttachmentName = name, FileAttachmentUrl = $"files/{id}/{name}", IsPhoto = photo, SizeKB = 2048, UploadDate = "2026-12-09T09:00:00" }));
                 data["changeOrders"][1]["InvoiceNumberInfo"] = "7";
+                data["projects"][0]["CurrencySymbol"] = "£";
+                ((JObject)data["changeOrders"][0]).Merge(JObject.FromObject(new { TaxName = "Sales tax", TaxRate = 8, InternalMemo = "Crane booked", ContractDate = "2026-12-01", PriorCompletionDate = "2027-05-28", NewCompletionDate = "2027-06-04", EffectOnCompletion = "One more week" }));
                 ((JArray)data["changeOrders"][1]["ApprovalList"]).Add(JObject.FromObject(new { ActionDate = "2026-11-03T10:00:00", Status = "Voided", Name = "Dana Reyes", UserOId = 1 }));
             });
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
@@ -34,7 +38,10 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
 
             var details = Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, rows.First(r => r.ItemId == 1)));
             Assert.Equal("Change Order #1 - Skylight", details.DisplayModel.Name);
-            Assert.Equal(2750m, details.DisplayModel.ChangeOrderTotalAmount);
+            var header = Projects.ProjectOverviewTests.InHeaderOrFooter(run, "changeOrderNameDisplay").Parent;
+            string Shown() => string.Join("|", header.Descendants().OfType<Label>().Where(AppRun.Shows).Select(l => l.Text));
+            await AppRun.Until(() => Shown().Contains("|Subtotal|£2,750.00|Sales tax|Extra charge (8.0%)|£220.00|Total from this Change Order|£2,970.00|Other approved Change Orders|£640.00|Total from all Change Orders|£3,610.00|"), "The totals");
+            Assert.Contains("|CHANGE ORDER TOTALS|||Tue, Dec 01 2026|Fri, May 28 2027|Fri, Jun 04 2027|One more week|Crane booked|", Shown());
             var files = (Layout<View>)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "fileAndPhotoAttachmentList");
             await AppRun.Until(() => files.Children.Count == 2, "The change order's file and photo");
             DefaultTwoRowDisplay File(string name) => files.Children.OfType<DefaultTwoRowDisplay>().Single(r => r.PrimaryText == name);
@@ -59,6 +66,16 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             Assert.Equal("Change Order #2 - Outlets", details.DisplayModel.Name);
             var voided = (DefaultTwoRowDisplay)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "voidedChangeOrderDisplay");
             await AppRun.Until(() => AppRun.Shows(voided) && voided.PrimaryText == "Dana Reyes", "The voided approval's row");
+
+            await ((NavigationPage)Application.Current.MainPage).PopToRootAsync();
+            var tabs = (MainTabPage)((NavigationPage)Application.Current.MainPage).RootPage;
+            tabs.CurrentPage = tabs.Children.Last();
+            await AppRun.TapWhenEnabledAsync(Open.Vm<AppSettingsPageViewModel>(await run.WaitForPageAsync<AppSettingsPage>()).SignOut);
+            await run.SignInAsync<SyreRa.UI.Pages.MainTabs.Projects.ProjectOverviewPage>("lee.client@mail.example", "our-house");
+            list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
+            details = Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 1)));
+            await AppRun.Until(() => details.DisplayModel.EffectOnCompletionNotes == "One more week", "The client's change order");
+            Assert.False(AppRun.Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, "memoNotesDisplay")));
         }
 
         [Fact]
