@@ -53,8 +53,10 @@ namespace SyreRa.UI.Pages
             NavigationPage.SetHasNavigationBar(this, false);
             NavigationPage.SetBackButtonTitle(this, string.Empty);
 
-            // Tabs are built only from the names collection changing; no build happens here.
+            // Tabs are built from the names the shared model already holds (a notification's new
+            // app keeps them), then each time the names collection changes.
             Model.TabPageNames.CollectionChanged += OnCollectionChanged;
+            OnCollectionChanged(this, null);
             Model.PropertyChanged += OnModelPropertyChanged;
         }
 

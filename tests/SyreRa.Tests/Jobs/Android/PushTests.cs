@@ -11,8 +11,10 @@ using SyreRa.Android;
 using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.Communications;
+using SyreRa.UI.Pages.MainTabs.Projects;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.Android
@@ -130,6 +132,10 @@ namespace SyreRa.Tests.Jobs.Android
             var thread = (ConversationThreadPageViewModel)(await run.WaitForPageAsync<ConversationThreadPage>()).Model;
             await Until(() => thread.Comments.SelectMany(g => g).Any());
             Assert.Equal("We'd prefer the matte black fixtures.", thread.Comments.SelectMany(g => g).Single().CommentText);
+
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            var projects = (ProjectsPageViewModel)(await run.WaitForPageAsync<ProjectsPage>()).Model;
+            await Until(() => projects.Projects.Any());
         }
     }
 }
