@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Linq;
+using SyreRa.Components.DisplayModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -98,15 +100,17 @@ namespace SyreRa.Components.DataEntry
         public string PickerTitle { set => FieldPicker.Title = value; }
 
         /// <summary>
-        /// The picker shows the selected item where its items hold it, and nothing otherwise (an
-        /// item kept apart from the list, such as a "none" entry, stays selected).
+        /// The picker shows the item of its list that stands for the selected item (the same one, or
+        /// one of its TypeId), and nothing otherwise (an item kept apart from the list, such as a
+        /// "none" entry, stays selected).
         /// </summary>
         private static void OnSelectionChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var cell = (PickerFieldCell)bindable;
             cell._showingSelection = true;
             cell.FieldPicker.ItemsSource = cell.PickerSource;
-            cell.FieldPicker.SelectedIndex = cell.PickerSource?.IndexOf(cell.SelectedItem) ?? -1;
+            var selected = cell.SelectedItem as SelectableItemDisplayModel;
+            cell.FieldPicker.SelectedIndex = cell.PickerSource?.IndexOf(cell.PickerSource.OfType<SelectableItemDisplayModel>().FirstOrDefault(i => i.TypeId == selected?.TypeId) ?? cell.SelectedItem) ?? -1;
             cell._showingSelection = false;
         }
 

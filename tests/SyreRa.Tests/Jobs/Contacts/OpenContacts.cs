@@ -23,7 +23,7 @@ namespace SyreRa.Tests.Jobs.Contacts
         {
             ((JArray)data["contractors"][0]["Features"]).Add(new JObject { ["FeatureId"] = 31, ["IsEnabled"] = true });
             ((JArray)data["contactActivities"]).Add(new JObject { ["ContactActivityId"] = 2, ["ContactId"] = 1, ["Description"] = "Call about budget", ["ActivityDateTime"] = "2026-12-18T09:00:00" });
-            ((JArray)data["opportunities"]).Add(new JObject { ["OpportunityId"] = 2, ["ContactId"] = 1, ["Title"] = "Deck", ["LeadStageId"] = 1, ["OpenedDate"] = "2026-12-01T00:00:00" });
+            ((JArray)data["opportunities"]).Add(new JObject { ["OpportunityId"] = 2, ["ContactId"] = 1, ["Title"] = "Deck", ["LeadStageId"] = 1, ["OwnedByUserId"] = 1, ["OpenedDate"] = "2026-12-01T00:00:00" });
         }
 
         public static async Task<ContactsPageViewModel> ListAsync(AppRun run)
