@@ -63,6 +63,7 @@ namespace SyreRa.Tests.Jobs.Auth
 
             run.Relaunch();
             var page = await run.WaitForPageAsync<ForceAppUpdatePage>();
+            Assert.Equal(new[] { "Update required", "A new version of the app is available. Please update to keep using it." }, new[] { "upgradeTextDisplay1", "upgradeTextDisplay2" }.Select(id => ((Label)run.Find(id)).Text));
             Launcher.Opened.Clear();
             Vm<ForceAppUpdatePageViewModel>(page).OpenStore.Execute(null);
 

@@ -120,7 +120,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             form.Description = charge;
             if (tax)
             {
-                form.SelectedTaxCalculation = form.TaxCalculations.First(t => t.Description == "Amount tax type");
+                form.SelectedTaxCalculation = form.TaxCalculations.First(t => t.Description == "Amount");
                 form.TaxAmount = amount;
             }
             else

@@ -26,7 +26,7 @@ namespace SyreRa.Tests.Jobs.Media
             await run.OpenProjectFeatureAsync("dana@harborline.example", "build-it", 10, MenuItemType.Media);
             var labels = (await run.WaitForPageAsync<NewMediaLabelsPage>()).Model<NewMediaLabelsPageViewModel>();
             await MediaSteps.Until(() => labels.Labels.Any());
-            Assert.Equal(new[] { "Framing", "Finishes", "Default label name" }, labels.Labels.Select(l => l.Description));
+            Assert.Equal(new[] { "Framing", "Finishes", "Unlabeled" }, labels.Labels.Select(l => l.Description));
 
             labels.LabelSelected.Execute(1);
             var photos = (await run.WaitForPageAsync<NewPhotosListPage>()).Model<NewPhotosListPageViewModel>();
@@ -51,7 +51,7 @@ namespace SyreRa.Tests.Jobs.Media
             await run.OpenProjectFeatureAsync("dana@harborline.example", "build-it", 11, MenuItemType.Media);
 
             var photos = (await run.WaitForPageAsync<NewPhotosListPage>()).Model<NewPhotosListPageViewModel>();
-            await MediaSteps.Until(() => photos.LabelName != "Default label name");
+            await MediaSteps.Until(() => photos.LabelName != "Unlabeled");
             Assert.Empty(photos.ProjectPhotos);
             Assert.Equal("There are no photos on this project.", photos.LabelName);
             Assert.DoesNotContain(run.PagesOnScreen(), p => p is NewMediaLabelsPage);
