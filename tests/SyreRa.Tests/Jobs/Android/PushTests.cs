@@ -12,8 +12,10 @@ using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
 using SyreRa.Tests.Jobs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.MainTabs.Communications;
+using SyreRa.UI.Pages.MainTabs.Projects;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.Android
@@ -131,6 +133,10 @@ namespace SyreRa.Tests.Jobs.Android
             var thread = (ConversationThreadPageViewModel)(await run.WaitForPageAsync<ConversationThreadPage>()).Model;
             await Until(() => thread.Comments.SelectMany(g => g).Any());
             Assert.Equal(CommunicationsJobsTests.QuestionThread, thread.Comments.SelectMany(g => g).Select(c => c.CommentText));
+
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            var projects = (ProjectsPageViewModel)(await run.WaitForPageAsync<ProjectsPage>()).Model;
+            await Until(() => projects.Projects.Any());
         }
     }
 }
