@@ -29,7 +29,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         static async Task<AddEditChangeOrderPageViewModel> EditorAsync(AppRun run, System.Windows.Input.ICommand command, object parameter = null)
         {
             var editor = Open.Vm<AddEditChangeOrderPageViewModel>(await Open.TapAsync<AddEditChangeOrderPage>(run, command, parameter));
-            Assert.True(await Open.WaitAsync(() => !string.IsNullOrEmpty(editor.DisplayModel.Name)));
+            Assert.True(await Open.WaitAsync(() => editor.LoadCompleted && !string.IsNullOrEmpty(editor.DisplayModel.Name)));
             return editor;
         }
 

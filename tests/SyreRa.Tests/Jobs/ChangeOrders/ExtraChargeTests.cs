@@ -22,7 +22,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
             var list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
             var editor = Open.Vm<AddEditChangeOrderPageViewModel>(await Open.TapAsync<AddEditChangeOrderPage>(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 3)));
-            Assert.True(await Open.WaitAsync(() => !string.IsNullOrEmpty(editor.DisplayModel.Name)));
+            Assert.True(await Open.WaitAsync(() => editor.LoadCompleted && !string.IsNullOrEmpty(editor.DisplayModel.Name)));
             var charge = Open.Vm<COAddEditExtraChargePageViewModel>(await Open.TapAsync<COAddEditExtraChargePage>(run, editor.NavigateToAddExtraChargePage, fee));
             Assert.True(await Open.WaitAsync(() => charge.AvailableChargeTypes.Any() || !charge.IsBudgetTrackingOn));
             return (editor, charge);

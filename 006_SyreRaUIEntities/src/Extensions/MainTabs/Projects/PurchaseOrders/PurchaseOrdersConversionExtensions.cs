@@ -16,8 +16,7 @@ namespace SyreRa.UI.Entities.Extensions.MainTabs.Projects.PurchaseOrders
     {
         /// <summary>
         /// Builds a purchase order list row. Status text is the enum name run through GetValue, so
-        /// every status member needs a matching resource key. Declined is named outright: Rejected
-        /// shares its value, and the enum's name for that value may be either.
+        /// every status member needs a matching resource key.
         /// </summary>
         public static PurchaseOrderListItemDisplayModel GetPurchaseOrderListItemDisplayModel(
             this PurchaseOrderBasicInfo purchaseOrderBasicInfo)
@@ -26,8 +25,7 @@ namespace SyreRa.UI.Entities.Extensions.MainTabs.Projects.PurchaseOrders
             {
                 FirstLabelText = purchaseOrderBasicInfo.DisplayName,
                 SecondLabelText = purchaseOrderBasicInfo.IssuedTo,
-                ThirdLabelText = TranslateExtension.GetValue(purchaseOrderBasicInfo.PurchaseOrderStatusType == PurchaseOrderStatusType.Declined
-                    ? nameof(PurchaseOrderStatusType.Declined) : purchaseOrderBasicInfo.PurchaseOrderStatusType.ToString()),
+                ThirdLabelText = TranslateExtension.GetValue(purchaseOrderBasicInfo.PurchaseOrderStatusType.ToString()),
                 ShowChevron = true,
                 PurchaseOrderTotal = purchaseOrderBasicInfo.Total,
                 ItemType = purchaseOrderBasicInfo.PurchaseOrderStatusType != PurchaseOrderStatusType.Declined
