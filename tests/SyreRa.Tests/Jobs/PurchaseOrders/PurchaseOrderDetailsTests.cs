@@ -151,6 +151,7 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             // A declined order shows its Declined row with the date, and offers neither Accept nor Void.
             run.Activity.OnBackPressed();
             await run.WaitForPageAsync<PurchaseOrdersPage>();
+            Assert.Equal("Declined", list.PurchaseOrdersDisplayList.SelectMany(g => g).First(p => p.ItemId == 2).ThirdLabelText);
             await DetailsAsync(run, list, 2);
             var accept = (View)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "acceptPurchaseOrderAction");
             var row = ((Layout<View>)accept.Parent).Children.OfType<DefaultTwoRowDisplay>().Single();
