@@ -4,11 +4,9 @@ using Newtonsoft.Json.Linq;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
-using SyreRa.UI.Entities.PageModels.Settings;
 using SyreRa.UI.Pages;
 using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
-using SyreRa.UI.Pages.Settings;
 using SyreRa.UI.Pages.Shared;
 using Xamarin.Forms;
 using Xunit;
@@ -67,10 +65,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             var voided = (DefaultTwoRowDisplay)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "voidedChangeOrderDisplay");
             await AppRun.Until(() => AppRun.Shows(voided) && voided.PrimaryText == "Dana Reyes", "The voided approval's row");
 
-            await ((NavigationPage)Application.Current.MainPage).PopToRootAsync();
-            var tabs = (MainTabPage)((NavigationPage)Application.Current.MainPage).RootPage;
-            tabs.CurrentPage = tabs.Children.Last();
-            await AppRun.TapWhenEnabledAsync(Open.Vm<AppSettingsPageViewModel>(await run.WaitForPageAsync<AppSettingsPage>()).SignOut);
+            await Communications.CommunicationsJobsTests.SignOutAsync(run);
             await run.SignInAsync<SyreRa.UI.Pages.MainTabs.Projects.ProjectOverviewPage>("lee.client@mail.example", "our-house");
             list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
             details = Open.Vm<ChangeOrderDetailsPageViewModel>(await Open.TapAsync<ChangeOrderDetailsPage>(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 1)));

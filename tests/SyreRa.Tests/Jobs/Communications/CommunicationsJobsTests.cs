@@ -604,16 +604,24 @@ namespace SyreRa.Tests.Jobs.Communications
         }
 
         /// <summary>
-        /// Goes back to the main tabs, signs out through the settings tab, then signs in as another
-        /// user and opens the conversations of that user's one project.
+        /// Goes back to the main tabs and signs out through the settings tab.
         /// </summary>
-        private static async Task<ConversationsPageViewModel> SignOutAndOpenTheConversationsAsync(AppRun run, string email, string password)
+        internal static async Task SignOutAsync(AppRun run)
         {
             var main = (NavigationPage)Application.Current.MainPage;
             await main.PopToRootAsync();
             var tabs = (MainTabPage)main.RootPage;
             tabs.CurrentPage = tabs.Children.Last();
             await AppRun.TapWhenEnabledAsync(Model<AppSettingsPageViewModel>(await run.WaitForPageAsync<AppSettingsPage>()).SignOut);
+        }
+
+        /// <summary>
+        /// Signs out, then signs in as another user and opens the conversations of that user's one
+        /// project.
+        /// </summary>
+        private static async Task<ConversationsPageViewModel> SignOutAndOpenTheConversationsAsync(AppRun run, string email, string password)
+        {
+            await SignOutAsync(run);
             var inbox = await OpenInboxAsync(run, null, email, password);
             inbox.NavigateToProjectConversations.Execute(inbox.LatestProjectConversations.Single());
             return Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));

@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Android.Content;
+using SyreRa.Android.Platform;
 using SyreRa.Core.Entities.Enums;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Pages;
@@ -32,6 +35,19 @@ namespace SyreRa.Tests.Jobs.Media
             var overview = (await run.WaitForPageAsync<ProjectOverviewPage>()).Model<ProjectOverviewPageViewModel>();
             await Until(() => overview.MenuItems.Any(m => m.MenuItemType == item));
             overview.NavigateToProjectFeature.Execute(overview.MenuItems.First(m => m.MenuItemType == item));
+        }
+
+        /// <summary>
+        /// Taps the uploader's add, then picks the file at the path in the file picker it starts.
+        /// </summary>
+        public static async Task PickFileAsync(MediaUploaderPageViewModel uploader, string path)
+        {
+            Context.StartedActivities.Clear();
+            uploader.AddMedia.Execute(null);
+            await Until(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true));
+            var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
+            picker.PerformCreate(null);
+            picker.PerformActivityResult(1, global::Android.App.Result.Ok, new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("file://" + path)));
         }
     }
 }

@@ -11,7 +11,6 @@ using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages.MainTabs.Projects.Shared;
-using SyreRa.Android.Platform;
 using SyreRa.UI.Entities.DisplayModels.Communications;
 using SyreRa.UI.Pages.DeadEnds;
 using Newtonsoft.Json.Linq;
@@ -65,13 +64,8 @@ namespace SyreRa.Tests.Jobs.Media
             var uploader = (await run.WaitForPageAsync<MediaUploaderPage>()).Model<MediaUploaderPageViewModel>();
             var dialogs = (UserDialogs)UserDialogs.Instance;
             dialogs.Shown.Clear();
-            Context.StartedActivities.Clear();
 
-            uploader.AddMedia.Execute(null);
-            await MediaSteps.Until(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true));
-            var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
-            picker.PerformCreate(null);
-            picker.PerformActivityResult(1, Result.Ok, new Intent(Intent.ActionView, Uri.Parse("file://" + Photo(run, name))));
+            await MediaSteps.PickFileAsync(uploader, Photo(run, name));
 
             await MediaSteps.Until(() => uploader.MediaDisplayList.Count == listed.Length && (message == null || dialogs.Shown.Any()));
             Assert.Equal(listed, uploader.MediaDisplayList.Select(f => f.FileAttachmentName));
@@ -137,12 +131,7 @@ namespace SyreRa.Tests.Jobs.Media
             await MediaSteps.Until(() => editor.LoadCompleted && editor.FileAndPhotoAttachmentDisplayList.Count == 1 && !editor.ShowErrorScreen);
             run.Tap("addFilesAction");
             uploader = (await run.WaitForPageAsync<MediaUploaderPage>()).Model<MediaUploaderPageViewModel>();
-            Context.StartedActivities.Clear();
-            uploader.AddMedia.Execute(null);
-            await MediaSteps.Until(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true));
-            var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
-            picker.PerformCreate(null);
-            picker.PerformActivityResult(1, Result.Ok, new Intent(Intent.ActionView, Uri.Parse("file://" + Photo(run, "plan.pdf"))));
+            await MediaSteps.PickFileAsync(uploader, Photo(run, "plan.pdf"));
             await MediaSteps.Until(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null));
             AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
             await run.WaitForPageAsync<AddEditChangeOrderPage>();

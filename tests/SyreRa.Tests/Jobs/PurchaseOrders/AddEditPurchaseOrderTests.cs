@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Android.App;
-using Android.Content;
 using Plugin.Media;
-using SyreRa.Android.Platform;
 using SyreRa.Components.RowDisplays;
 using SyreRa.UI.Entities.DisplayModels.Projects.PurchaseOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
@@ -154,12 +151,7 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
                 }
                 else
                 {
-                    Context.StartedActivities.Clear();
-                    uploader.AddMedia.Execute(null);
-                    Assert.True(await Open.WaitAsync(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true)));
-                    var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
-                    picker.PerformCreate(null);
-                    picker.PerformActivityResult(1, Result.Ok, new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("file://" + path)));
+                    await Media.MediaSteps.PickFileAsync(uploader, path);
                 }
                 Assert.True(await Open.WaitAsync(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null)));
                 CrossMedia.PhotoPath = null;

@@ -3,10 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using Android.Content;
 using Newtonsoft.Json.Linq;
 using SyreRa.Android.GoogleServices;
-using SyreRa.Android.Platform;
 using SyreRa.Api;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
@@ -157,12 +155,7 @@ namespace SyreRa.Tests.Jobs.Schedule
             string path = Path.Combine(Path.GetTempPath(), "jschedule", "drywall-spec.pdf");
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
-            Context.StartedActivities.Clear();
-            uploader.AddMedia.Execute(null);
-            await ScheduleOpen.Until(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true));
-            var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
-            picker.PerformCreate(null);
-            picker.PerformActivityResult(1, global::Android.App.Result.Ok, new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("file://" + path)));
+            await Media.MediaSteps.PickFileAsync(uploader, path);
             await ScheduleOpen.Until(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null));
             AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
 

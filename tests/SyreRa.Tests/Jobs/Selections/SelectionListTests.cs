@@ -6,7 +6,6 @@ using Acr.UserDialogs;
 using Android.Content;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
-using SyreRa.Android.Platform;
 using SyreRa.Api;
 using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
@@ -129,22 +128,15 @@ namespace SyreRa.Tests.Jobs.Selections
             ((UserDialogs)UserDialogs.Instance).Answers.Enqueue(kind);
             run.Tap("attachFilesAction");
             var uploader = await run.ModelAsync<MediaUploaderPage, MediaUploaderPageViewModel>();
-            Context.StartedActivities.Clear();
-            if (kind == "Photos")
-                ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Choose picture");
-            uploader.AddMedia.Execute(null);
             if (kind == "Photos")
             {
+                ((UserDialogs)UserDialogs.Instance).Answers.Enqueue("Choose picture");
+                uploader.AddMedia.Execute(null);
                 await AppRun.Until(() => run.Activity.PendingResults.ContainsKey(4), "The gallery");
                 run.Activity.PerformActivityResult(4, global::Android.App.Result.Ok, new Intent { ClipData = ClipData.NewRawUri("", global::Android.Net.Uri.Parse("file://" + path)) });
             }
             else
-            {
-                await AppRun.Until(() => Context.StartedActivities.Any(i => i.Component?.ClassName?.EndsWith("FilePickerActivity") == true), "The file picker");
-                var picker = new FilePickerActivity { Intent = Context.StartedActivities.Last() };
-                picker.PerformCreate(null);
-                picker.PerformActivityResult(1, global::Android.App.Result.Ok, new Intent(Intent.ActionView, global::Android.Net.Uri.Parse("file://" + path)));
-            }
+                await Media.MediaSteps.PickFileAsync(uploader, path);
             await AppRun.Until(() => uploader.MediaDisplayList.Count == 1 && uploader.UploadMedia.CanExecute(null), "The picked " + name);
             AppRun.OnMain(() => uploader.UploadMedia.Execute(null));
             await run.WaitForPageAsync<SpecAndSelectionDetailsPage>();
