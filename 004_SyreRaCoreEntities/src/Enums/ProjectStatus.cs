@@ -13,7 +13,9 @@ namespace SyreRa.Core.Entities.Enums
 
         Archived = 2,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use, each with a value of its own after the original members, but
+        // Unknown, which takes Prospect's value (the purchase-order list reads a prospect project
+        // by it).
         Accepted = 3,
         All = 4,
         Bid = 5,
@@ -28,6 +30,6 @@ namespace SyreRa.Core.Entities.Enums
         PreConstruction = 14,
         Prospective = 15,
         Template = 16,
-        Unknown = 17
+        Unknown = Prospect
     }
 }

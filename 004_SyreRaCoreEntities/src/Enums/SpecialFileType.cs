@@ -8,11 +8,11 @@ namespace SyreRa.Core.Entities.Enums
         None = 0,
         ThreeSixtyPhoto,
 
-        // Names the callers use: the 360 photo's names take ThreeSixtyPhoto's value and Default
-        // is None; PDF has a value of its own after the original members.
+        // Names the callers use: the 360 photo's names, PDF among them (the project's photos list
+        // marks a 360 photo by it), take ThreeSixtyPhoto's value and Default is None.
         Default = None,
         IsProvisional360Panorama = ThreeSixtyPhoto,
-        PDF = 4,
+        PDF = ThreeSixtyPhoto,
         Pano = ThreeSixtyPhoto,
         PhotoSphere = ThreeSixtyPhoto,
         Progress360 = ThreeSixtyPhoto,

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using SyreRa.Components.RowDisplays;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.PageModels.DeadEnds;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Photos;
@@ -8,6 +9,7 @@ using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared;
 using SyreRa.UI.Pages.DeadEnds;
 using SyreRa.UI.Pages.MainTabs.Projects.Photos;
 using SyreRa.UI.Pages.MainTabs.Projects.Shared;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SyreRa.Tests.Jobs.Media
@@ -20,7 +22,7 @@ namespace SyreRa.Tests.Jobs.Media
         {
             using var run = new AppRun(data => Add((JArray)data["files"],
                 new { UserFileOId = 3, ProjectId = 10, AssociationId = 10, FileAssociationType = "Project", UserOId = 1, FileAttachmentName = "framing-west.jpg",
-                    FileAttachmentUrl = "files/3/framing-west.jpg", IsPhoto = true, UploadDate = "2026-12-11T09:00:00", MobileLabelDtoList = new[] { new { LabelOId = 1, Name = "Framing" } } },
+                    FileAttachmentUrl = "files/3/framing-west.jpg", IsPhoto = true, SpecialFileType = "ThreeSixtyPhoto", UploadDate = "2026-12-11T09:00:00", MobileLabelDtoList = new[] { new { LabelOId = 1, Name = "Framing" } } },
                 new { UserFileOId = 4, ProjectId = 10, AssociationId = 10, FileAssociationType = "Project", UserOId = 1, FileAttachmentName = "tile.jpg",
                     FileAttachmentUrl = "files/4/tile.jpg", IsPhoto = true, UploadDate = "2026-12-12T09:00:00", MobileLabelDtoList = new[] { new { LabelOId = 2, Name = "Finishes" } } }));
             await run.OpenProjectFeatureAsync("dana@harborline.example", "build-it", 10, MenuItemType.Media);
@@ -29,9 +31,13 @@ namespace SyreRa.Tests.Jobs.Media
             Assert.Equal(new[] { "Framing", "Finishes", "Unlabeled" }, labels.Labels.Select(l => l.Description));
 
             labels.LabelSelected.Execute(1);
-            var photos = (await run.WaitForPageAsync<NewPhotosListPage>()).Model<NewPhotosListPageViewModel>();
+            var photosPage = await run.WaitForPageAsync<NewPhotosListPage>();
+            var photos = photosPage.Model<NewPhotosListPageViewModel>();
             await MediaSteps.Until(() => photos.ProjectPhotos.Any());
             Assert.Equal(new[] { "framing-west.jpg", "framing-east.jpg" }, photos.ProjectPhotos.Select(p => p.FirstLabelText));
+            // The 360 photo's row shows the 360 overlay over its picture, the plain photo's none.
+            var rows = Rows.Of(photosPage.Descendants().OfType<ListView>().First()).Cast<DefaultThreeRowDisplay>();
+            Assert.Equal(new[] { "framing-west.jpg True", "framing-east.jpg False" }, rows.Select(r => r.FirstLabelText + " " + r.ShowLayeredImage));
 
             photos.PhotoSelected.Execute(3);
             var viewer = (await run.WaitForPageAsync<PhotoDisplayPage>()).Model<PhotoDisplayPageViewModel>();

@@ -58,6 +58,20 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
         }
 
         [Fact]
+        public async Task AProspectProjectsEmptyListReadsItsSentenceAndOffersNoAdd()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            await Open.FeatureAsync(run, 12, MenuItemType.PurchaseOrders);
+            var page = await run.WaitForPageAsync<PurchaseOrdersPage>();
+            var sentence = (Xamarin.Forms.Label)run.Find("noPurchaseOrdersDisplay");
+            await AppRun.Until(() => AppRun.Shows(sentence), "The empty list's sentence");
+
+            Assert.Equal("There are no purchase orders while the project is at the prospect stage.", sentence.Text);
+            Assert.DoesNotContain(page.ToolbarItems, t => t.AutomationId == "addPurchaseOrderToolbarItem");
+        }
+
+        [Fact]
         public async Task ASearchThatMatchesNothingShowsTheNoResultsScreenUntilItIsCleared()
         {
             using var run = new AppRun();
