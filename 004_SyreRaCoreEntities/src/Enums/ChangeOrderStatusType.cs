@@ -7,14 +7,14 @@ namespace SyreRa.Core.Entities.Enums
     {
         None = 0, Approved, AwaitingApproval, Draft, Declined, Voided,
 
-        // Names the callers use: one that spells an original member takes its value, the others have
-        // values of their own after the original members.
+        // Names the callers use: one that spells or means an original member takes its value, the
+        // others have values of their own after the original members.
         Accepted = 6,
         All = 7,
         HasBeenDeclinedOrVoid = 8,
         Pending = AwaitingApproval, // the list's filter for the orders awaiting approval
-        PendingReview = 10,
-        Requested = 11,
+        PendingReview = AwaitingApproval, // an order awaiting the client's approval (its PayPal link)
+        Requested = AwaitingApproval, // an approver's entry awaiting that user's approval
         Void = Voided // the list's "Declined or voided" filter and its group header
     }
 }

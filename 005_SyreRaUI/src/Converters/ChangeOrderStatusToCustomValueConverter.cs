@@ -35,8 +35,6 @@ namespace SyreRa.UI.Converters
 				case ChangeOrderStatusType.HasBeenDeclinedOrVoid:
 					return DeclinedValue;
 				case ChangeOrderStatusType.AwaitingApproval:
-				case ChangeOrderStatusType.PendingReview:
-				case ChangeOrderStatusType.Requested:
 					return PendingValue;
 				default:
 					return OtherValue;

@@ -98,7 +98,7 @@ namespace SyreRa.Api.Controllers
                 details.ApprovalList = (details.ApprovalList ?? new List<ChangeOrderApproval>()).Select(a =>
                 {
                     JObject user = c.Store.Find("users", "UserOId", a.UserOId);
-                    return new ChangeOrderApproval { UserOId = a.UserOId, UserDisplayName = Caller.NameOf(user), ApprovalUserType = ApproverType(user), Status = r.ShouldReleaseChangeOrder ? ChangeOrderStatusType.Requested : a.Status };
+                    return new ChangeOrderApproval { UserOId = a.UserOId, UserDisplayName = Caller.NameOf(user), ApprovalUserType = ApproverType(user), Status = r.ShouldReleaseChangeOrder ? ChangeOrderStatusType.AwaitingApproval : a.Status };
                 }).ToList();
                 JObject saved = c.Store.Save("changeOrders", "ChangeOrderOId", details, new { r.ProjectId });
                 int id = Store.Int(saved, "ChangeOrderOId");
@@ -225,7 +225,7 @@ namespace SyreRa.Api.Controllers
             order["ChangeOrderStatus"] = (int)decision;
             if (signature != null) order["SignatureFileContent"] = signature;
             var approvals = order["ApprovalList"] as JArray ?? new JArray();
-            approvals.Where(a => Store.Int((JObject)a, "UserOId") == c.UserId && a["Status"]?.ToObject<ChangeOrderStatusType>() == ChangeOrderStatusType.Requested).ToList().ForEach(a => a.Remove());
+            approvals.Where(a => Store.Int((JObject)a, "UserOId") == c.UserId && a["Status"]?.ToObject<ChangeOrderStatusType>() == ChangeOrderStatusType.AwaitingApproval).ToList().ForEach(a => a.Remove());
             approvals.Add(JObject.FromObject(new ChangeOrderApproval
             {
                 ActionDate = DateTime.Now,

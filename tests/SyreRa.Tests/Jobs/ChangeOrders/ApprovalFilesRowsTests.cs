@@ -22,7 +22,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         /// </summary>
         static void TwoFilesToApprove(JObject data)
         {
-            data["changeOrders"][0]["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 1, Status = "Requested", UserDisplayName = "Dana Reyes" } });
+            data["changeOrders"][0]["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 1, Status = "AwaitingApproval", UserDisplayName = "Dana Reyes" } });
             foreach (var (id, name) in new[] { (90, "skylight.pdf"), (91, "skylight-detail.pdf") })
                 ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = id, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, FileAttachmentName = name, FileAttachmentUrl = $"files/{id}/{name}", UploadDate = "2026-12-09T09:00:00" }));
         }

@@ -25,7 +25,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         /// </summary>
         static void DanaIsAskedToApprove(JObject data)
         {
-            data["changeOrders"][0]["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 1, Status = "Requested", UserDisplayName = "Dana Reyes" } });
+            data["changeOrders"][0]["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 1, Status = "AwaitingApproval", UserDisplayName = "Dana Reyes" } });
             ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = 90, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, FileAttachmentName = "skylight.pdf", FileAttachmentUrl = "files/90/skylight.pdf", UploadDate = "2026-12-09T09:00:00" }));
         }
 
@@ -74,10 +74,11 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             {
                 data["projects"][0]["CurrencySymbol"] = "£";
                 var skylight = (JObject)data["changeOrders"][0];
-                skylight["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 3, Status = "Requested", UserDisplayName = "Lee Park" } });
+                skylight["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 3, Status = "AwaitingApproval", UserDisplayName = "Lee Park" } });
                 skylight["InternalMemo"] = "Margin 18%";
                 skylight["ChangeOrderLineItemList"][0]["Allowance"] = 300;
                 skylight["TaxRate"] = 10;
+                skylight["PayPalLink"] = "https://pay.example/co/1";
                 var gutters = (JObject)skylight.DeepClone();
                 gutters["ChangeOrderOId"] = 4;
                 gutters["Name"] = "Change Order #4 - Gutters";
@@ -102,6 +103,8 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             Assert.Equal(("£2,450.00", "£2,695.00"), (Amount("changeOrderSubtotalDisplay"), Amount("changeOrderTotalDisplay")));
             bool Shown(string action) => AppRun.Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, action));
             await AppRun.Until(() => Shown("changeOrderApprovalsAction") && Shown("declineChangeOrderAction"), "Approvals and Decline");
+            // The order awaiting her approval offers its PayPal link.
+            Assert.True(Shown("payPalPaymentAction"));
             Assert.Equal("skylight.pdf", details.FileAttachmentDisplayList.Single().PrimaryText);
             Assert.Equal((false, ""), (details.DisplayModel.IsMemoNotesVisible, details.DisplayModel.MemoNotes));
             var files = Open.Vm<ChangeOrderApprovalFilesPageViewModel>(await Open.TapAsync<ChangeOrderApprovalFilesPage>(run, details.NavigateToChangeOrderApprovalsPage));

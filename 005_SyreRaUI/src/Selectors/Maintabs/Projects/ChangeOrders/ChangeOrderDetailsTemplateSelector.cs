@@ -29,7 +29,7 @@ namespace SyreRa.UI.Selectors.Maintabs.Projects.ChangeOrders
             return changeOrder.ChangeOrderStatus switch
             {
                 ChangeOrderStatusType.Approved or ChangeOrderStatusType.Accepted or ChangeOrderStatusType.Declined => ApprovedChangeOrderGridTemplate,
-                ChangeOrderStatusType.AwaitingApproval or ChangeOrderStatusType.PendingReview => PendingChangeOrderGridTemplate,
+                ChangeOrderStatusType.AwaitingApproval => PendingChangeOrderGridTemplate,
                 _ => SubChangeOrderGridTemplate,
             };
         }
