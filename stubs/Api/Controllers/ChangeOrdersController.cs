@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
+using SyreRa.Core.Entities.Constants;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Core.Entities.Requests.Projects;
 using SyreRa.Core.Entities.Requests.Projects.ChangeOrders;
@@ -156,11 +157,15 @@ namespace SyreRa.Api.Controllers
         /// <summary>
         /// The total of an approved or pending change order: its subtotal (its line items' differences
         /// and the extra charge, or the stored subtotal when it has no line items) plus the tax; each
-        /// line's difference is its price less its allowance.
+        /// line's difference is its price less its allowance. A date the order doesn't hold goes as
+        /// the app's no-date value (GlobalAppConstants.MinDateValue).
         /// </summary>
         public static ChangeOrderDetails Details(JObject order)
         {
             ChangeOrderDetails details = order.ToObject<ChangeOrderDetails>();
+            if (details.ContractDate == default) details.ContractDate = GlobalAppConstants.MinDateValue;
+            if (details.PriorSubstantialCompletionDate == default) details.PriorSubstantialCompletionDate = GlobalAppConstants.MinDateValue;
+            if (details.NewSubstantialCompletionDate == default) details.NewSubstantialCompletionDate = GlobalAppConstants.MinDateValue;
             details.ChangeOrderLineItemList.ForEach(l => l.Difference = l.Price - l.Allowance);
             if (details.ChangeOrderLineItemList.Any()) details.SubTotal = details.ChangeOrderLineItemList.Sum(l => l.Difference) + details.ExtraChargeAmount;
             if (details.TaxRate != 0) details.TaxAmount = Math.Round(details.SubTotal * details.TaxRate / 100m, 2);

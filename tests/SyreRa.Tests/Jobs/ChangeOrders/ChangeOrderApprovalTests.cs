@@ -82,6 +82,9 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
                 var gutters = (JObject)skylight.DeepClone();
                 gutters["ChangeOrderOId"] = 4;
                 gutters["Name"] = "Change Order #4 - Gutters";
+                gutters["ContractDate"] = "2026-06-01T00:00:00";
+                gutters["PriorCompletionDate"] = "2027-05-28T00:00:00";
+                gutters["NewCompletionDate"] = "2027-06-04T00:00:00";
                 ((JArray)data["changeOrders"]).Add(gutters);
                 ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = 90, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, ClientUserFileVisibilityType = "On", FileAttachmentName = "skylight.pdf", FileAttachmentUrl = "files/90/skylight.pdf", UploadDate = "2026-12-09T09:00:00" }));
             });
@@ -103,8 +106,9 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             Assert.Equal(("£2,450.00", "£2,695.00"), (Amount("changeOrderSubtotalDisplay"), Amount("changeOrderTotalDisplay")));
             bool Shown(string action) => AppRun.Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, action));
             await AppRun.Until(() => Shown("changeOrderApprovalsAction") && Shown("declineChangeOrderAction"), "Approvals and Decline");
-            // The order awaiting her approval offers its PayPal link.
+            // The order awaiting her approval offers its PayPal link; it holds no dates, so its date rows are blank.
             Assert.True(Shown("payPalPaymentAction"));
+            Assert.Equal(("", "", ""), (Amount("contractDateDisplay"), Amount("priorCompletionDateDisplay"), Amount("newCompletionDateDisplay")));
             Assert.Equal("skylight.pdf", details.FileAttachmentDisplayList.Single().PrimaryText);
             Assert.Equal((false, ""), (details.DisplayModel.IsMemoNotesVisible, details.DisplayModel.MemoNotes));
             var files = Open.Vm<ChangeOrderApprovalFilesPageViewModel>(await Open.TapAsync<ChangeOrderApprovalFilesPage>(run, details.NavigateToChangeOrderApprovalsPage));
@@ -123,6 +127,8 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             Rows.Tap(Row("Change Order #4 - Gutters"));
             details = Open.Vm<ChangeOrderDetailsPageViewModel>(await run.WaitForPageAsync<ChangeOrderDetailsPage>());
             await AppRun.Until(() => details.CanUserApproveOrDeclineChangeOrder, "The second approval request");
+            // The gutters order holds its dates, and its date rows show them.
+            Assert.Equal(("Mon, Jun 01 2026", "Fri, May 28 2027", "Fri, Jun 04 2027"), (Amount("contractDateDisplay"), Amount("priorCompletionDateDisplay"), Amount("newCompletionDateDisplay")));
             var decline = Open.Vm<ChangeOrderDeclineReasonPageViewModel>(await Open.TapAsync<ChangeOrderDeclineReasonPage>(run, details.DeclineChangeOrder));
             decline.DeclineReason = "Not this year";
             await AppRun.TapWhenEnabledAsync(decline.DeclineChangeOrder);
