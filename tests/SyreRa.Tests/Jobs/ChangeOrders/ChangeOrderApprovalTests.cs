@@ -25,7 +25,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
         /// </summary>
         static void DanaIsAskedToApprove(JObject data)
         {
-            data["changeOrders"][0]["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 1, Status = "Requested", UserDisplayName = "Dana Reyes" } });
+            data["changeOrders"][0]["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 1, Status = "AwaitingApproval", UserDisplayName = "Dana Reyes" } });
             ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = 90, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, FileAttachmentName = "skylight.pdf", FileAttachmentUrl = "files/90/skylight.pdf", UploadDate = "2026-12-09T09:00:00" }));
         }
 
@@ -74,13 +74,17 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             {
                 data["projects"][0]["CurrencySymbol"] = "£";
                 var skylight = (JObject)data["changeOrders"][0];
-                skylight["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 3, Status = "Requested", UserDisplayName = "Lee Park" } });
+                skylight["ApprovalList"] = JArray.FromObject(new[] { new { UserOId = 3, Status = "AwaitingApproval", UserDisplayName = "Lee Park" } });
                 skylight["InternalMemo"] = "Margin 18%";
                 skylight["ChangeOrderLineItemList"][0]["Allowance"] = 300;
                 skylight["TaxRate"] = 10;
+                skylight["PayPalLink"] = "https://pay.example/co/1";
                 var gutters = (JObject)skylight.DeepClone();
                 gutters["ChangeOrderOId"] = 4;
                 gutters["Name"] = "Change Order #4 - Gutters";
+                gutters["ContractDate"] = "2026-06-01T00:00:00";
+                gutters["PriorCompletionDate"] = "2027-05-28T00:00:00";
+                gutters["NewCompletionDate"] = "2027-06-04T00:00:00";
                 ((JArray)data["changeOrders"]).Add(gutters);
                 ((JArray)data["files"]).Add(JObject.FromObject(new { UserFileOId = 90, ProjectId = 10, AssociationId = 1, FileAssociationType = "ChangeOrder", UserOId = 1, ClientUserFileVisibilityType = "On", FileAttachmentName = "skylight.pdf", FileAttachmentUrl = "files/90/skylight.pdf", UploadDate = "2026-12-09T09:00:00" }));
             });
@@ -102,6 +106,9 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             Assert.Equal(("£2,450.00", "£2,695.00"), (Amount("changeOrderSubtotalDisplay"), Amount("changeOrderTotalDisplay")));
             bool Shown(string action) => AppRun.Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, action));
             await AppRun.Until(() => Shown("changeOrderApprovalsAction") && Shown("declineChangeOrderAction"), "Approvals and Decline");
+            // The order awaiting her approval offers its PayPal link; it holds no dates, so its date rows are blank.
+            Assert.True(Shown("payPalPaymentAction"));
+            Assert.Equal(("", "", ""), (Amount("contractDateDisplay"), Amount("priorCompletionDateDisplay"), Amount("newCompletionDateDisplay")));
             Assert.Equal("skylight.pdf", details.FileAttachmentDisplayList.Single().PrimaryText);
             Assert.Equal((false, ""), (details.DisplayModel.IsMemoNotesVisible, details.DisplayModel.MemoNotes));
             var files = Open.Vm<ChangeOrderApprovalFilesPageViewModel>(await Open.TapAsync<ChangeOrderApprovalFilesPage>(run, details.NavigateToChangeOrderApprovalsPage));
@@ -120,6 +127,8 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             Rows.Tap(Row("Change Order #4 - Gutters"));
             details = Open.Vm<ChangeOrderDetailsPageViewModel>(await run.WaitForPageAsync<ChangeOrderDetailsPage>());
             await AppRun.Until(() => details.CanUserApproveOrDeclineChangeOrder, "The second approval request");
+            // The gutters order holds its dates, and its date rows show them.
+            Assert.Equal(("Mon, Jun 01 2026", "Fri, May 28 2027", "Fri, Jun 04 2027"), (Amount("contractDateDisplay"), Amount("priorCompletionDateDisplay"), Amount("newCompletionDateDisplay")));
             var decline = Open.Vm<ChangeOrderDeclineReasonPageViewModel>(await Open.TapAsync<ChangeOrderDeclineReasonPage>(run, details.DeclineChangeOrder));
             decline.DeclineReason = "Not this year";
             await AppRun.TapWhenEnabledAsync(decline.DeclineChangeOrder);
