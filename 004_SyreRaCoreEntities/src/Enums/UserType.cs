@@ -15,7 +15,8 @@ namespace SyreRa.Core.Entities.Enums
 
         Admin = 3,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use: one that means an original member takes its value, the others have
+        // values of their own after the original members.
         Administrator = 4,
         AppUser = 5,
         Builder = Contractor, // the contractor's staff, as the change-order and overview code name them
@@ -23,7 +24,7 @@ namespace SyreRa.Core.Entities.Enums
         ClientPortalUser = 8,
         ClientTeam = 9,
         ClientViewer = 10,
-        Company = TradePartner, // a trade partner's company, as the purchase-order code names it
+        Company = Partner, // a trade partner's company, as the purchase-order code names it
         Contact = 12,
         Cotractor = 13,
         Field = 14,
@@ -37,11 +38,11 @@ namespace SyreRa.Core.Entities.Enums
         PMO = 22,
         Pro = Contractor,
         ProjectClient = Client,
-        ProjectTeamMember = 25,
+        ProjectTeamMember = Contractor, // the contractor's staff, as the change-order approvals name them
         Subcontractor = Client, // the client, as the change-order list and schedule task name it
         SuperAdmin = 27,
         TeamMember = 28,
-        TradePartner = 29,
+        TradePartner = Partner, // a trade partner, as the purchase-order, change-order and conversations code name it
         TradePartnerPortalUser = 30
     }
 }

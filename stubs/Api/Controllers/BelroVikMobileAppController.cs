@@ -24,12 +24,8 @@ namespace SyreRa.Api.Controllers
         public static void Map(WebApplication app)
         {
             app.Post<BaseRequest>(B + "GetAssignableUsers", (r, c) => Staff(c).Select(Caller.AssignableOf).Concat(
-                c.Users(u => Caller.TypeOf(u) == UserType.Partner && ((bool?)u["IsActive"] ?? true)).Select(u =>
-                {
-                    AssignableUser partner = Caller.AssignableOf(u);
-                    partner.CoConUserType = UserType.TradePartner;
-                    return partner;
-                })).Concat(c.Users(u => Caller.TypeOf(u) == UserType.Contact && ((bool?)u["IsActive"] ?? true)).Select(Caller.AssignableOf)).ToList());
+                c.Users(u => Caller.TypeOf(u) == UserType.Partner && ((bool?)u["IsActive"] ?? true)).Select(Caller.AssignableOf))
+                .Concat(c.Users(u => Caller.TypeOf(u) == UserType.Contact && ((bool?)u["IsActive"] ?? true)).Select(Caller.AssignableOf)).ToList());
 
             app.Post<BaseRequest>(B + "GetAssignableTradePartnerUsers", (r, c) =>
                 c.Users(u => Caller.TypeOf(u) == UserType.Partner && ((bool?)u["IsActive"] ?? true)).Select(Caller.AssignableOf).ToList());

@@ -169,10 +169,9 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// How an approver is grouped: the contractor's staff as project team members, others as
-        /// clients.
+        /// How an approver is grouped: by the user's own type.
         /// </summary>
-        static UserType ApproverType(JObject user) => Caller.TypeOf(user) is UserType.Contractor or UserType.Admin ? UserType.ProjectTeamMember : UserType.Client;
+        static UserType ApproverType(JObject user) => Caller.TypeOf(user);
 
         static JObject Find(Caller c, int changeOrderId)
         {

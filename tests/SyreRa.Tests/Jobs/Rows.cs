@@ -22,6 +22,18 @@ namespace SyreRa.Tests.Jobs
         }
 
         /// <summary>
+        /// Each group of a grouped list of one-row displays as it reads: its header's label, a colon
+        /// and the primary texts of its rows, groups joined by "|".
+        /// </summary>
+        public static string Groups(ListView list)
+        {
+            var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            return string.Join("|", Enumerable.Range(0, items.Count).Select(items.GetGroup).Select(group =>
+                ((ViewCell)group.HeaderContent).View.Descendants().OfType<Label>().First().Text + ": "
+                + string.Join(", ", Enumerable.Range(0, group.Count).Select(i => ((SyreRa.Components.RowDisplays.DefaultOneRowDisplay)((ViewCell)group[i]).View).PrimaryText))));
+        }
+
+        /// <summary>
         /// The view of every item of the collection view, group by group where it is grouped, each
         /// made from the item's template and set in the view as the platform does.
         /// </summary>

@@ -59,6 +59,17 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
 
             var editor = await EditorAsync(run, list.AddChangeOrder);
             Assert.Equal("Change Order #4", editor.DisplayModel.Name);
+            // The approvers and the people to notify are grouped by the type each user arrives with.
+            foreach (var (action, groups) in new[] { ("selectApprovalsAction", "CLIENTS: Lee Park|TEAM MEMBERS: Dana Reyes, Sam Okafor"),
+                ("selectNotificationRecipientsAction", "CLIENTS: Lee Park|TEAM MEMBERS: Dana Reyes, Sam Okafor|TRADE PARTNERS: Ace Electric") })
+            {
+                run.Tap(action);
+                await run.WaitForPageAsync<DefaultOneRowMultiSelectableItemsListPage>();
+                var people = (ListView)run.Find("oneRowDisplayGenericGroupedList");
+                await AppRun.Until(() => Rows.Groups(people) == groups, "The groups: " + Rows.Groups(people));
+                run.Activity.OnBackPressed();
+                await run.WaitForPageAsync<AddEditChangeOrderPage>();
+            }
             await PickApproversAsync(run, editor, 1, 3);
             editor.ReleaseChangeOrder.Execute(null);
 

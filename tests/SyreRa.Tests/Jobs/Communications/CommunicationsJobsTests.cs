@@ -99,6 +99,7 @@ namespace SyreRa.Tests.Jobs.Communications
             using var run = new AppRun();
             var conversations = await OpenConversationsAsync(run, "device-token-1");
 
+            Assert.Equal(new[] { ItemType.ProjectConversation, ItemType.SelectableHomeowners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Contract }, conversations.MenuItems);
             conversations.NavigateToMoreConversations.Execute(ItemType.ProjectConversation);
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
 
@@ -109,9 +110,11 @@ namespace SyreRa.Tests.Jobs.Communications
         }
 
         [Theory]
-        [InlineData("lee.client@mail.example", "our-house", CommentType.Message, CommentType.PublishedTask, true)]
-        [InlineData("ace@acepower.example", "wire-up", CommentType.PublishedTask, CommentType.Message, false)]
-        public async Task ClientsAndPartnersSeeTheConversationsSharedWithThem(string email, string password, CommentType shared, CommentType notShared, bool questions)
+        [InlineData("lee.client@mail.example", "our-house", CommentType.Message, CommentType.PublishedTask, true,
+            new[] { ItemType.SelectableHomeowners, ItemType.SelectableTradePartners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Quotes, ItemType.DailyJournal })]
+        [InlineData("ace@acepower.example", "wire-up", CommentType.PublishedTask, CommentType.Message, false,
+            new[] { ItemType.ProjectConversation, ItemType.SelectableHomeowners, ItemType.SelectableTradePartners, ItemType.Divider, ItemType.ProjectGallery })]
+        public async Task ClientsAndPartnersSeeTheConversationsSharedWithThem(string email, string password, CommentType shared, CommentType notShared, bool questions, ItemType[] menu)
         {
             using var run = new AppRun();
             var inbox = await OpenInboxAsync(run, null, email, password);
@@ -122,6 +125,8 @@ namespace SyreRa.Tests.Jobs.Communications
             Assert.Contains(shared, conversations.ProjectConversations.Select(c => c.CType));
             Assert.DoesNotContain(notShared, conversations.ProjectConversations.Select(c => c.CType));
             Assert.Equal(questions, conversations.ProjectConversations.Any(c => c.CType == CommentType.Question));
+            // The menu below the conversations is the one for the user's type.
+            Assert.Equal(menu, conversations.MenuItems);
         }
 
         [Theory]

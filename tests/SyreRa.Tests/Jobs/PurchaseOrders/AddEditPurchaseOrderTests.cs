@@ -75,14 +75,25 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
         [Fact]
         public async Task AStoredDraftWithoutAPartnerAndWithALongNumberGetsOneAndIsReleased()
         {
-            using var run = new AppRun(data => data["purchaseOrders"][1]["Number"] = 9876543210L);
+            using var run = new AppRun(data =>
+            {
+                data["purchaseOrders"][1]["Number"] = 9876543210L;
+                data["contractors"][0]["PurchaseOrderNotifications"] = true;
+            });
             var editor = await OpenDraftAsync(run, await PurchaseOrderDetailsTests.ListAsync(run, 2));
             run.Tap("assigneeFilterAction");
             var partners = Open.Vm<PurchaseOrdersAssigneeFilterPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersAssigneeFilterPage>());
             Assert.True(await Open.WaitAsync(() => partners.AssignableUsersDisplayList.Any(u => u.AssigneeId == 4)));
             partners.PopoutToPurchaseOrdersFilterPage.Execute(partners.AssignableUsersDisplayList.First(u => u.AssigneeId == 4));
             await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
-            await AppRun.Until(() => editor.TradePartner?.AssigneeOId == 4, "The partner picked");
+            await AppRun.Until(() => editor.TradePartner?.AssigneeOId == 4 && ((Button)run.Find("assigneeFilterAction")).Text == "Ace Electric", "The partner picked");
+            // The people to notify: the trade partner under its group.
+            run.Tap("selectNotificationRecipientsAction");
+            await run.WaitForPageAsync<SyreRa.UI.Pages.Shared.DefaultOneRowMultiSelectableItemsListPage>();
+            var people = (ListView)run.Find("oneRowDisplayGenericGroupedList");
+            await AppRun.Until(() => Rows.Groups(people) == "TRADE PARTNERS: Ace Electric", "The groups: " + Rows.Groups(people));
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
             run.Tap("assigneeFilterAction");
             partners = Open.Vm<PurchaseOrdersAssigneeFilterPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersAssigneeFilterPage>());
             await AppRun.Until(() => partners.AssignableUsersDisplayList.Any(u => u.AssigneeId == 4 && u.IsSelected), "The order's partner selected in the picker");

@@ -127,6 +127,8 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             using var run = new AppRun(data =>
             {
                 WithAPaidOrder(data);
+                var accepted = (JObject)data["purchaseOrders"][0];
+                (accepted["PurchaseOrderStatusType"], accepted["AcceptedByUserType"], accepted["ApprovedDate"]) = ("Accepted", "Partner", "2026-11-20T00:00:00");
                 var declined = (JObject)data["purchaseOrders"][1];
                 (declined["PurchaseOrderStatusType"], declined["IssuedTo"], declined["DeclinedDate"]) = ("Declined", "Ace Electric", "2026-12-12T00:00:00");
             });
@@ -134,6 +136,9 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
 
             var details = await DetailsAsync(run, list, 1);
             Assert.Contains("Electrical rough-in", details.PurchaseOrderTitle);
+            // The order its trade partner accepted reads the partner and the date.
+            var acceptance = ((Layout<View>)((View)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "acceptPurchaseOrderAction")).Parent).Children.OfType<DefaultTwoRowDisplay>().Single();
+            await AppRun.Until(() => AppRun.Shows(acceptance) && Text(acceptance) == "Ace Electric Fri, Nov 20 2026", "The acceptance row: " + Text(acceptance));
             var bills = Open.Vm<PurchaseOrderBillsPageViewModel>(await Open.TapAsync<PurchaseOrderBillsPage>(run, details.NavigateToPurchaseOrderBills));
             Assert.True(await Open.WaitAsync(() => bills.BillsDisplayList.Count == 1));
             run.Activity.OnBackPressed();

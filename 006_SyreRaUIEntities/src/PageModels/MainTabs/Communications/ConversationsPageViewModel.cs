@@ -460,11 +460,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
                 case UserType.Contractor:
                     return new List<ItemType> { ItemType.ProjectConversation, ItemType.SelectableHomeowners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Contract };
 
-                case UserType.OneTimeClient:
+                case UserType.Homeowner:
                     return new List<ItemType> { ItemType.SelectableHomeowners, ItemType.SelectableTradePartners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Quotes, ItemType.DailyJournal };
 
                 case UserType.TradePartner:
-                case UserType.Partner:
                     var items = new List<ItemType>
                     {
                         ItemType.ProjectConversation,
