@@ -51,8 +51,8 @@ namespace SyreRa.Core.Entities.Enums
         /// </summary>
         ProjectOverview = 23,
 
-        // Names the callers use: each spelling of an original member takes its value, and Info
-        // has a value of its own after the original members.
+        // Names the callers use: each that means an original member (another spelling or another
+        // name for it) takes its value, and Info has a value of its own after the original members.
         Budget = Financials,
         ChangeOrder = ApprovalDocument,
         Info = 26,

@@ -119,9 +119,10 @@ namespace SyreRa.Api.Controllers
         }
 
         /// <summary>
-        /// Staff with financial rights may change a selection; anyone who sees the project may
-        /// choose one of its options, by its id or by marking it in the selection sent, and attach
-        /// new files to it where the contractor allows uploads on selections.
+        /// Staff with financial rights may change a selection and attach its files; anyone who sees
+        /// the project may choose one of its options by its id, attaching the files sent for the
+        /// option, or by marking it in the selection sent, with its declined state and the caller's
+        /// new files, attached where the contractor allows uploads on selections.
         /// </summary>
         static UpdateSelectionItemResponse Update(Caller c, UpdateSelectionItemRequest r)
         {
@@ -156,7 +157,7 @@ namespace SyreRa.Api.Controllers
             }
             else if (!edit)
             {
-                // Only the marks, the declined state and the description of a chosen free-form option are taken.
+                // Only the marks, the declined state, the description of a chosen free-form option and the new files are taken.
                 bool freeForm = stored.ToObject<EstimateSpecAndSelectionItem>().SelectionItemType == SelectionItemType.FreeForm;
                 foreach (JObject option in stored["SelectionOptionList"] as JArray ?? new JArray())
                 {
