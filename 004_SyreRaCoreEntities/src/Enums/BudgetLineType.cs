@@ -35,7 +35,8 @@ namespace SyreRa.Core.Entities.Enums
         /// </summary>
         SelectionOptionBudgetLine,
 
-        // Names the callers use, each with a value of its own after the original members.
-        ChangeOrder = 5
+        // The name the callers use for an original member takes its value: a change order is an
+        // approval document.
+        ChangeOrder = ApprovalDocBudgetLine
     }
 }

@@ -2,12 +2,14 @@ namespace SyreRa.UI.Converters
 {
 	using System;
 	using System.Globalization;
+	using SyreRa.Components.MarkupExtensions;
 	using SyreRa.Core.Entities.Enums;
 	using Xamarin.Forms;
 
 	/// <summary>
-	/// The caption of a selection item or selection option budget line is the text of the label
-	/// passed as the parameter; other lines have none.
+	/// The caption of a selection item or selection option budget line says whether it is a
+	/// specification or a selection, as the label passed as the parameter holds
+	/// IsSpecificationSelectionItem; other lines have none.
 	/// </summary>
 	public class BudgetLineTypeToTextConverter : IValueConverter
 	{
@@ -15,7 +17,7 @@ namespace SyreRa.UI.Converters
 		{
 			if (value is BudgetLineType type
 				&& (type == BudgetLineType.SelectionItemBudgetLine || type == BudgetLineType.SelectionOptionBudgetLine))
-				return (parameter as Label)?.Text ?? parameter as string ?? string.Empty;
+				return TranslateExtension.GetValue((parameter as Label)?.Text == bool.TrueString ? "Specification" : "Selection");
 
 			return string.Empty;
 		}

@@ -7,7 +7,9 @@ using Newtonsoft.Json.Linq;
 using SyreRa.Api;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.UI.Entities.DisplayModels.Projects.Financials;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials;
+using SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders;
 using SyreRa.UI.Pages.MainTabs.Projects.Financials.Pages;
 using Xamarin.Forms;
 using SyreRa.Components.RowDisplays;
@@ -28,7 +30,13 @@ namespace SyreRa.Tests.Jobs.Financials
             Assert.Equal((60000m, 39450.5m, 59450.5m, 549.5m), (details.OriginalBudget, details.ActualAmount, details.ProjectedTotalAmount, details.DifferenceAmount));
             details.NavigateToMoreDetailsPage.Execute(null);
             var more = await run.ModelAsync<BudgetMoreDetailsPage, BudgetMoreDetailsPageViewModel>();
-            Assert.Equal(new[] { "Base contract", "CO #2" }, more.BudgetLineItemsList.Select(l => l.DisplayName));
+            Assert.Equal(new[] { "Base contract", "CO #2", "Deck boards", "Stair rail" }, more.BudgetLineItemsList.Select(l => l.DisplayName));
+            var subLines = Descendants(run.CurrentPage).OfType<ListView>().Distinct().Single();
+            Assert.Equal(new[] { "", "", "Specification", "Selection" }, Rows.Of(subLines).Select(r => Descendants(r).OfType<Label>().Single(l => l.AutomationId == "SecondaryTextDisplay").Text));
+            AppRun.OnMain(() => subLines.NotifyRowTapped(1));
+            var order = ChangeOrders.Open.Vm<ChangeOrderDetailsPageViewModel>(await run.WaitForPageAsync<ChangeOrderDetailsPage>());
+            await FinancialsRun.Until(() => order.DisplayModel.PageTitle?.StartsWith("Change Order #2 - Outlets") == true);
+            await run.CurrentPage.Navigation.PopAsync();
             await run.CurrentPage.Navigation.PopAsync();
             details.NavigateToBudgetActuals.Execute(null);
             var actuals = await run.ModelAsync<BudgetActualsPage, BudgetActualsPageViewModel>();
@@ -109,10 +117,12 @@ namespace SyreRa.Tests.Jobs.Financials
 
         static void AddSubLines(JObject data)
         {
-            data["budgetLines"][0]["BudgetLineList"] = JArray.FromObject(new[]
+            data["budgetLines"][0]["BudgetLineList"] = JArray.FromObject(new object[]
             {
-                new { DisplayName = "CO #2", BudgetLineType = "ChangeOrder", RevisedBudgetAmount = 640 },
-                new { DisplayName = "Base contract", BudgetLineType = "OtherBudgetLine", RevisedBudgetAmount = 59360 }
+                new { DisplayName = "CO #2", BudgetLineType = "ApprovalDocBudgetLine", AssociationId = 2, RevisedBudgetAmount = 640 },
+                new { DisplayName = "Base contract", BudgetLineType = "OtherBudgetLine", RevisedBudgetAmount = 57360 },
+                new { DisplayName = "Stair rail", BudgetLineType = "SelectionOptionBudgetLine", IsSpecificationSelectionItem = false, RevisedBudgetAmount = 1200 },
+                new { DisplayName = "Deck boards", BudgetLineType = "SelectionItemBudgetLine", IsSpecificationSelectionItem = true, RevisedBudgetAmount = 800 }
             });
             ((JArray)data["budgetActuals"]).Add(JObject.FromObject(new { ProjectCostId = 3, ProjectOId = 10, AccountingCodeId = 100, Amount = 1200, Description = "Lumber top-up", TransactionDate = "2026-12-05" }));
         }
