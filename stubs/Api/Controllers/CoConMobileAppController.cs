@@ -57,8 +57,11 @@ namespace SyreRa.Api.Controllers
                 return data;
             }, false);
 
+            // A token the server doesn't hold (an unknown or expired session) gets a rejection
+            // reply, not 401: the app then signs out and leads to sign-in.
             app.Post<BaseRequest>(C + "UpdateUserLogin/{userId}", (r, c) =>
             {
+                if (c.User == null) return new UpdateUserLastLoginDateTimeResponse { ValidationError = true, ValidationErrorList = new int[0] };
                 if (c.RouteId("userId") != c.UserId) throw new ApiException(403);
                 c.User["LastLoginDate"] = DateTime.Now;
                 c.Token = c.Store.IssueToken(c.UserId);
@@ -70,7 +73,7 @@ namespace SyreRa.Api.Controllers
                     IsClosedForMaintenance = (bool?)c.Store.Value("maintenance") ?? false,
                     ValidationErrorList = new int[0]
                 };
-            });
+            }, false);
 
             app.Post<object>(C + "IsSiteUnderMaintenanceMode", (r, c) => (bool?)c.Store.Value("maintenance") ?? false, false);
 

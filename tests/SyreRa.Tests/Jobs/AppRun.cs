@@ -33,8 +33,9 @@ namespace SyreRa.Tests.Jobs
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "syrera-job-" + Guid.NewGuid().ToString("N"));
         private readonly string _previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        private readonly string _dataFile;
 
-        public WebApplication Server { get; }
+        public WebApplication Server { get; private set; }
 
         public MainActivity Activity { get; private set; }
 
@@ -47,12 +48,12 @@ namespace SyreRa.Tests.Jobs
             Directory.CreateDirectory(_folder);
             JObject data = JObject.Parse(File.ReadAllText(Path.Combine(RepositoryRoot(), "stubs", "Api", "sample-data.json")));
             editData?.Invoke(data);
-            string dataFile = Path.Combine(_folder, "data.json");
-            File.WriteAllText(dataFile, data.ToString());
+            _dataFile = Path.Combine(_folder, "data.json");
+            File.WriteAllText(_dataFile, data.ToString());
 
             // Polling instead of one inotify instance per server start, which the machine caps.
             Environment.SetEnvironmentVariable("DOTNET_USE_POLLING_FILE_WATCHER", "1");
-            Server = ApiServer.Start(new[] { "--urls", "http://127.0.0.1:0", "--data", dataFile });
+            Server = ApiServer.Start(new[] { "--urls", "http://127.0.0.1:0", "--data", _dataFile });
             Environment.SetEnvironmentVariable("SYRERA_API_URL", Server.Urls.First());
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
             Connectivity.NetworkAccess = NetworkAccess.Internet;
@@ -67,6 +68,21 @@ namespace SyreRa.Tests.Jobs
         public void Relaunch()
         {
             Close();
+            Launch();
+        }
+
+        /// <summary>
+        /// Closes the app, restarts the server on its address as a new instance of the data it was
+        /// started with (the tokens it issued are gone), and starts the app again, keeping what the
+        /// app stored.
+        /// </summary>
+        public void RelaunchWithARestartedServer()
+        {
+            Close();
+            string url = Server.Urls.First();
+            Server.StopAsync().GetAwaiter().GetResult();
+            Server.DisposeAsync().AsTask().GetAwaiter().GetResult();
+            Server = ApiServer.Start(new[] { "--urls", url, "--data", _dataFile });
             Launch();
         }
 

@@ -8,6 +8,7 @@ using SyreRa.Android.GoogleServices;
 using SyreRa.Api;
 using SyreRa.Core.Entities.Interfaces.Data;
 using SyreRa.Core.Initializers;
+using SyreRa.Tests.Jobs.Projects;
 using SyreRa.UI.Entities.Interfaces;
 using SyreRa.UI.Entities.PageModels;
 using SyreRa.UI.Entities.PageModels.DeadEnds;
@@ -68,6 +69,18 @@ namespace SyreRa.Tests.Jobs.Auth
             Vm<ForceAppUpdatePageViewModel>(page).OpenStore.Execute(null);
 
             Assert.Contains(Launcher.Opened, uri => uri.Host == "play.google.com");
+        }
+
+        [Fact]
+        public async Task AStoredSessionTheRestartedServerNoLongerHoldsLeadsToSignInAndSigningInAgainListsTheProjects()
+        {
+            using var run = new AppRun();
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+
+            run.RelaunchWithARestartedServer();
+
+            var projects = await ProjectTabTests.SignInToProjectsAsync(run, "dana@harborline.example", "build-it");
+            Assert.Equal("Active: Cedar St Kitchen, Park Residence | Prospect: Hillside ADU", ProjectTabTests.Listed(projects));
         }
 
         [Fact]
