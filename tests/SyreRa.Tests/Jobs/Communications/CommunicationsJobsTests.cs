@@ -48,6 +48,17 @@ namespace SyreRa.Tests.Jobs.Communications
             var inbox = await OpenInboxAsync(run);
             Assert.Equal(new[] { "Cedar St Kitchen", "Park Residence" }, inbox.LatestProjectConversations.Select(c => c.ProjectName));
             Assert.Equal("You", inbox.LatestProjectConversations[0].UserDisplayName);
+            // Each row reads its thread's type as a word, by the type's value, whichever name it prints.
+            Assert.Equal(new[] { "You · Message · Messages", "Lee Park · Question · Which finish do you want for the bath fixtures?" }, InboxRows(run));
+            var list = (ListView)run.Find("ProjectConversationsDisplay");
+            foreach (var (type, word) in new[] { ("PublishedTask", "Schedule task"), ("Selection", "Selection"), ("ToDo", "To-do"), ("Warranty", "Warranty"), ("Bidder", "Bid"), ("PurchaseOrder", "Purchase order") })
+            {
+                Stored(run, "comments", "CommentOId", 20)["CommentTypeId"] = type;
+                // A pull to refresh fetches again once a second has passed since the last load.
+                await Task.Delay(1100);
+                await AppRun.Until(() => AppRun.TapIf(() => list.RefreshCommand.CanExecute(null), ((IListViewController)list).SendRefreshing), "the pull to refresh");
+                await WaitAsync(() => InboxRows(run)[0].Split(" · ")[1] == word);
+            }
 
             inbox.NavigateToFilterProjects.Execute(null);
             var filter = Model<ProjectsFilterPageViewModel>(await SettleAsync<ProjectsFilterPage>(run));
@@ -523,6 +534,13 @@ namespace SyreRa.Tests.Jobs.Communications
             ((Store)run.Server.Services.GetService(typeof(Store))).Where(collection, item => item[key]?.ToString() == value.ToString()).Single();
 
         private static T Model<T>(Page page) => (T)page.BindingContext;
+
+        /// <summary>
+        /// The line under each inbox row's project name (author · type · item), as the list's
+        /// template makes the rows.
+        /// </summary>
+        private static string[] InboxRows(AppRun run) => Rows.Of((ListView)run.Find("ProjectConversationsDisplay"))
+            .Select(row => string.Concat(AllOf(row).OfType<Label>().Single(l => l.FormattedText != null).FormattedText.Spans.Select(s => s.Text))).ToArray();
 
         /// <summary>
         /// The comment bubbles of the thread on screen, one per row of its list, as the list's

@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Input;
+using SyreRa.Components.MarkupExtensions;
+using SyreRa.Core.Entities.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -19,7 +21,8 @@ namespace SyreRa.UI.ContentViews.MainTabs.Communications
             nameof(CommentDateTime), typeof(DateTime), typeof(ProjectConversationItemDisplay), default(DateTime));
 
         public static readonly BindableProperty CommentTypeDisplayProperty = BindableProperty.Create(
-            nameof(CommentTypeDisplay), typeof(object), typeof(ProjectConversationItemDisplay));
+            nameof(CommentTypeDisplay), typeof(object), typeof(ProjectConversationItemDisplay),
+            coerceValue: (bindable, value) => value is CommentType type ? TypeText(type) : value);
 
         public static readonly BindableProperty PrimaryPhotoUriProperty = BindableProperty.Create(
             nameof(PrimaryPhotoUri), typeof(string), typeof(ProjectConversationItemDisplay));
@@ -60,7 +63,8 @@ namespace SyreRa.UI.ContentViews.MainTabs.Communications
         }
 
         /// <summary>
-        /// Gets or sets the type of the latest comment, shown by its name.
+        /// Gets or sets the type of the latest comment; a CommentType is held and shown as its word
+        /// from the strings.
         /// </summary>
         public object CommentTypeDisplay
         {
@@ -111,6 +115,25 @@ namespace SyreRa.UI.ContentViews.MainTabs.Communications
         {
             get => GetValue(CommandParameterProperty);
             set => SetValue(CommandParameterProperty, value);
+        }
+
+        /// <summary>
+        /// The word for a thread's type, chosen by its value (a value may have several names).
+        /// </summary>
+        static string TypeText(CommentType type)
+        {
+            switch (type)
+            {
+                case CommentType.Message: return TranslateExtension.GetValue("Message");
+                case CommentType.PublishedTask: return TranslateExtension.GetValue("ScheduleTask");
+                case CommentType.Question: return TranslateExtension.GetValue("Question");
+                case CommentType.Selection: return TranslateExtension.GetValue("Selection");
+                case CommentType.ToDo: return TranslateExtension.GetValue("ToDo");
+                case CommentType.Warranty: return TranslateExtension.GetValue("Warranty");
+                case CommentType.Bidder: return TranslateExtension.GetValue("Bid");
+                case CommentType.PurchaseOrder: return TranslateExtension.GetValue("PurchaseOrder");
+                default: return string.Empty;
+            }
         }
     }
 }
