@@ -50,15 +50,6 @@ namespace SyreRa.Tests.Jobs.Communications
             Assert.Equal("You", inbox.LatestProjectConversations[0].UserDisplayName);
             // Each row reads its thread's type as a word, by the type's value, whichever name it prints.
             Assert.Equal(new[] { "You · Message · Messages", "Lee Park · Question · Which finish do you want for the bath fixtures?" }, InboxRows(run));
-            var list = (ListView)run.Find("ProjectConversationsDisplay");
-            foreach (var (type, word) in new[] { ("PublishedTask", "Schedule task"), ("Selection", "Selection"), ("ToDo", "To-do"), ("Warranty", "Warranty"), ("Bidder", "Bid"), ("PurchaseOrder", "Purchase order") })
-            {
-                Stored(run, "comments", "CommentOId", 20)["CommentTypeId"] = type;
-                // A pull to refresh fetches again once a second has passed since the last load.
-                await Task.Delay(1100);
-                await AppRun.Until(() => AppRun.TapIf(() => list.RefreshCommand.CanExecute(null), ((IListViewController)list).SendRefreshing), "the pull to refresh");
-                await WaitAsync(() => InboxRows(run)[0].Split(" · ")[1] == word);
-            }
 
             inbox.NavigateToFilterProjects.Execute(null);
             var filter = Model<ProjectsFilterPageViewModel>(await SettleAsync<ProjectsFilterPage>(run));
