@@ -75,9 +75,11 @@ namespace SyreRa.Core.Entities.Enums
         /// </summary>
         PurchaseOrder = 13,
 
-        // Names the callers use, each with a value of its own after the original members.
+        // Names the callers use. Contact, Issue, Schedule and ToDo name the work items that arrive as
+        // ContactActivity, WarrantyItem, PublishedTask and ToDoItem, so each takes that member's value;
+        // the others each have a value of their own after the original members.
         Bid = 14,
-        Contact = 15,
+        Contact = ContactActivity,
         Contract = 16,
         Cost_Map = 17,
         Current_Selections = 18,
@@ -86,19 +88,19 @@ namespace SyreRa.Core.Entities.Enums
         Drawings = 21,
         Event = 22,
         Follow_Up = 23,
-        Issue = 24,
+        Issue = WarrantyItem,
         Messages = 25,
         ProjectConversation = 26,
         ProjectGallery = 27,
         Purchase_Orders = 28,
         Quotes = 29,
-        Schedule = 30,
+        Schedule = PublishedTask,
         ScheduleTask = 31,
         Scheduler = 32,
         SelectableHomeowners = 33,
         SelectableTradePartners = 34,
         Task = 35,
-        ToDo = 36,
+        ToDo = ToDoItem,
         To_Do = 37,
         To_Dos = 38,
         Warranty = 39,

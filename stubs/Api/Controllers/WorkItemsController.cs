@@ -57,7 +57,7 @@ namespace SyreRa.Api.Controllers
                         {
                             ItemId = item.Id, ItemName = item.Name, ProjectId = projectId, ProjectName = (string)project["Name"],
                             StartDate = item.StartDate, FinishDate = item.FinishDate, PercentComplete = item.PercentComplete,
-                            TaskItemType = ItemType.Schedule, TaskItemStateType = item.TaskState,
+                            TaskItemType = ItemType.PublishedTask, TaskItemStateType = item.TaskState,
                             ElapsedDaysFromTaskCreatedDay = (DateTime.Today - ((DateTime?)task["PublishedDate"] ?? DateTime.Today).Date).Days
                         });
                     }
@@ -70,7 +70,7 @@ namespace SyreRa.Api.Controllers
                         {
                             ItemId = Store.Int(todo, "ToDoItemId"), ItemName = (string)todo["Name"], ProjectId = projectId, ProjectName = (string)project["Name"],
                             StartDate = created, FinishDate = due, PercentComplete = done ? 100 : 0,
-                            TaskItemType = todo["ToDoItemType"]?.ToObject<ToDoItemType>() == ToDoItemType.Warranty ? ItemType.Issue : ItemType.ToDo,
+                            TaskItemType = todo["ToDoItemType"]?.ToObject<ToDoItemType>() == ToDoItemType.Warranty ? ItemType.WarrantyItem : ItemType.ToDoItem,
                             TaskItemStateType = done ? TaskItemState.AllCompleted : due.Date < DateTime.Today ? TaskItemState.Overdue : TaskItemState.AllOpen,
                             ElapsedDaysFromTaskCreatedDay = (DateTime.Today - created.Date).Days
                         });
