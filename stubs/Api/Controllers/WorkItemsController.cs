@@ -1,5 +1,6 @@
-// Stand-in for the back-end server's WorkItems controller: the caller's tasks (schedule tasks and
-// to-dos assigned to a user) and a project's schedule task list, filtered by due date.
+// Stand-in for the back-end server's WorkItems controller: the caller's tasks (schedule tasks,
+// to-dos and contact activities assigned to a user) and a project's schedule task list, filtered
+// by due date.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,6 +76,23 @@ namespace SyreRa.Api.Controllers
                             ElapsedDaysFromTaskCreatedDay = (DateTime.Today - created.Date).Days
                         });
                     }
+                }
+
+                // The contractor's contact activities, each with its contact in the project's place,
+                // as the app's page address for an activity takes the contact's id there.
+                foreach (JObject activity in c.Store.Where("contactActivities", a => c.IsContractorUser && (r.AssigneeId <= 0 || Store.Ints(a, "AssigneeIds").Contains(r.AssigneeId))))
+                {
+                    JObject contact = c.Store.Where("contacts", k => Store.Int(k, "ContractorId") == c.ContractorId && Store.Int(k, "ContactId") == Store.Int(activity, "ContactId")).FirstOrDefault();
+                    if (contact == null) continue;
+                    DateTime when = (DateTime?)activity["ActivityDateTime"] ?? DateTime.Today;
+                    bool done = activity["CompletedDate"] != null;
+                    items.Add(new TaskItem
+                    {
+                        ItemId = Store.Int(activity, "ContactActivityId"), ItemName = (string)activity["Description"], ProjectId = Store.Int(contact, "ContactId"),
+                        ProjectName = $"{contact["FirstName"]} {contact["LastName"]}", StartDate = when, FinishDate = when, PercentComplete = done ? 100 : 0,
+                        TaskItemType = ItemType.ContactActivity,
+                        TaskItemStateType = done ? TaskItemState.AllCompleted : when.Date < DateTime.Today ? TaskItemState.Overdue : TaskItemState.AllOpen
+                    });
                 }
 
                 return new TaskItemsResponse

@@ -19,7 +19,7 @@ namespace SyreRa.Tests.Jobs.Tasks
     public class TasksTests
     {
         /// <summary>
-        /// Dana's drywall task (40% done), gutter warranty issue and tile to-do fall in the next days, Sam's window to-do is overdue; the cabinets to-do is done.
+        /// Dana's drywall task (40% done), gutter warranty issue, tile to-do and site walk with a contact fall in the next days, Sam's window to-do is overdue; the cabinets to-do is done.
         /// </summary>
         static void Dated(JObject data)
         {
@@ -29,6 +29,7 @@ namespace SyreRa.Tests.Jobs.Tasks
             drywall["PercentComplete"] = 40;
             ((JArray)data["todos"]).Add(JObject.FromObject(new { ToDoItemId = 4, ProjectId = 10, Name = "Fix gutter leak", ToDoItemType = "Warranty", Status = "Open",
                 DueDate = DateTime.Today.AddDays(1), CreatedDate = DateTime.Today.AddDays(-6), AssigneeIds = new[] { 1 } }));
+            data["contactActivities"][0]["ActivityDateTime"] = DateTime.Today.AddDays(2).AddHours(14);
             data["scheduleTasks"].First(t => (int)t["TaskOID"] == 101)["FinishDate"] = DateTime.Today.AddDays(4);
             data["todos"].First(t => (int)t["ToDoItemId"] == 2)["DueDate"] = DateTime.Today.AddDays(3);
             data["todos"].First(t => (int)t["ToDoItemId"] == 1)["DueDate"] = DateTime.Today.AddDays(-1);
@@ -58,7 +59,7 @@ namespace SyreRa.Tests.Jobs.Tasks
         {
             using var run = new AppRun(Dated);
             var tasks = await OpenTasksAsync(run);
-            Assert.Equal(new[] { "Fix gutter leak", "Confirm tile delivery", "Drywall" }, tasks.TasksDisplayList.Select(t => t.FirstLabelText));
+            Assert.Equal(new[] { "Fix gutter leak", "Site walk for ADU", "Confirm tile delivery", "Drywall" }, tasks.TasksDisplayList.Select(t => t.FirstLabelText));
 
             // Each kind of work item, as the back-end sends it, shows its icon and its date; a schedule task also its percent done.
             var list = (await run.WaitForPageAsync<TasksPage>()).FindByName<ListView>("TasksListView");
@@ -66,13 +67,19 @@ namespace SyreRa.Tests.Jobs.Tasks
             DefaultThreeRowDisplay Row(string name) => Rows.Of(list).Cast<DefaultThreeRowDisplay>().Single(r => r.FirstLabelText == name);
             Assert.Equal(new[]
             {
-                $"icon-warranty.svg|{Day(1)}|", $"icon-to-dos.svg|{Day(3)}|", $"icon-schedule.svg|{Day(2, years)} To {Day(5, years)}|40%"
-            }, new[] { "Fix gutter leak", "Confirm tile delivery", "Drywall" }.Select(Row)
+                $"icon-warranty.svg|{Day(1)}|", $"icon-contacts.svg|{Day(2)} At 2:00PM|", $"icon-to-dos.svg|{Day(3)}|", $"icon-schedule.svg|{Day(2, years)} To {Day(5, years)}|40%"
+            }, new[] { "Fix gutter leak", "Site walk for ADU", "Confirm tile delivery", "Drywall" }.Select(Row)
                 .Select(r => $"{r.PrimaryImageSource?.Replace("resource://SyreRa.UI.Resources.", string.Empty)}|{r.ThirdLabelText}|{r.ChevronText}"));
 
             Rows.Tap(Row("Fix gutter leak"));
             var issue = await run.ModelAsync<TaskDetailsPage, TaskDetailsPageViewModel>();
             Assert.Contains(System.Net.WebUtility.UrlEncode("shared/addwarranty.aspx?id=4&projectOID=10"), issue.TaskDetailsPageUrl);
+            await run.CurrentPage.Navigation.PopAsync();
+            await run.WaitForPageAsync<TasksPage>();
+
+            Rows.Tap(Row("Site walk for ADU"));
+            var activity = await run.ModelAsync<TaskDetailsPage, TaskDetailsPageViewModel>();
+            Assert.Contains(System.Net.WebUtility.UrlEncode("contractor/contactactivity.aspx?contactid=1&activityid=1"), activity.TaskDetailsPageUrl);
             await run.CurrentPage.Navigation.PopAsync();
             await run.WaitForPageAsync<TasksPage>();
 
