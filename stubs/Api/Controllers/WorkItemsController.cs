@@ -72,7 +72,7 @@ namespace SyreRa.Api.Controllers
                             ItemId = Store.Int(todo, "ToDoItemId"), ItemName = (string)todo["Name"], ProjectId = projectId, ProjectName = (string)project["Name"],
                             StartDate = created, FinishDate = due, PercentComplete = done ? 100 : 0,
                             TaskItemType = todo["ToDoItemType"]?.ToObject<ToDoItemType>() == ToDoItemType.Warranty ? ItemType.WarrantyItem : ItemType.ToDoItem,
-                            TaskItemStateType = done ? TaskItemState.AllCompleted : due.Date < DateTime.Today ? TaskItemState.Overdue : TaskItemState.AllOpen,
+                            TaskItemStateType = State(done, due),
                             ElapsedDaysFromTaskCreatedDay = (DateTime.Today - created.Date).Days
                         });
                     }
@@ -80,18 +80,19 @@ namespace SyreRa.Api.Controllers
 
                 // The contractor's contact activities, each with its contact in the project's place,
                 // as the app's page address for an activity takes the contact's id there.
-                foreach (JObject activity in c.Store.Where("contactActivities", a => c.IsContractorUser && (r.AssigneeId <= 0 || Store.Ints(a, "AssigneeIds").Contains(r.AssigneeId))))
+                List<JObject> contacts = c.IsContractorUser ? c.Store.Where("contacts", k => Store.Int(k, "ContractorId") == c.ContractorId) : new List<JObject>();
+                foreach (JObject activity in c.Store.Where("contactActivities", a => r.AssigneeId <= 0 || Store.Ints(a, "AssigneeIds").Contains(r.AssigneeId)))
                 {
-                    JObject contact = c.Store.Where("contacts", k => Store.Int(k, "ContractorId") == c.ContractorId && Store.Int(k, "ContactId") == Store.Int(activity, "ContactId")).FirstOrDefault();
+                    JObject contact = contacts.FirstOrDefault(k => Store.Int(k, "ContactId") == Store.Int(activity, "ContactId"));
                     if (contact == null) continue;
                     DateTime when = (DateTime?)activity["ActivityDateTime"] ?? DateTime.Today;
                     bool done = activity["CompletedDate"] != null;
                     items.Add(new TaskItem
                     {
                         ItemId = Store.Int(activity, "ContactActivityId"), ItemName = (string)activity["Description"], ProjectId = Store.Int(contact, "ContactId"),
-                        ProjectName = $"{contact["FirstName"]} {contact["LastName"]}", StartDate = when, FinishDate = when, PercentComplete = done ? 100 : 0,
+                        ProjectName = Caller.NameOf(contact), StartDate = when, FinishDate = when, PercentComplete = done ? 100 : 0,
                         TaskItemType = ItemType.ContactActivity,
-                        TaskItemStateType = done ? TaskItemState.AllCompleted : when.Date < DateTime.Today ? TaskItemState.Overdue : TaskItemState.AllOpen
+                        TaskItemStateType = State(done, when)
                     });
                 }
 
@@ -102,6 +103,11 @@ namespace SyreRa.Api.Controllers
                 };
             });
         }
+
+        /// <summary>
+        /// The state of a to-do or contact activity: done, overdue or open.
+        /// </summary>
+        static TaskItemState State(bool done, DateTime due) => done ? TaskItemState.AllCompleted : due.Date < DateTime.Today ? TaskItemState.Overdue : TaskItemState.AllOpen;
 
         /// <summary>
         /// Whether an item due on the given date (complete or not) falls in the due-date filter.

@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using SyreRa.UI.Pages.Shared;
 using Xamarin.Forms;
 
 namespace SyreRa.Tests.Jobs
@@ -19,6 +21,19 @@ namespace SyreRa.Tests.Jobs
             var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
             var groups = list.IsGroupingEnabled ? Enumerable.Range(0, items.Count).Select(items.GetGroup) : new[] { items };
             return groups.SelectMany(group => Enumerable.Range(0, group.Count).Select(i => ((ViewCell)group[i]).View)).ToList();
+        }
+
+        /// <summary>
+        /// Opens the people picker from the action's button, waits until its groups read as given
+        /// (see <see cref="Groups"/>) and goes back to the page that opened it.
+        /// </summary>
+        public static async Task PickerGroupsReadAsync(AppRun run, string action, string groups)
+        {
+            run.Tap(action);
+            await run.WaitForPageAsync<DefaultOneRowMultiSelectableItemsListPage>();
+            var people = (ListView)run.Find("oneRowDisplayGenericGroupedList");
+            await AppRun.Until(() => Groups(people) == groups, "The groups: " + Groups(people));
+            run.Activity.OnBackPressed();
         }
 
         /// <summary>

@@ -63,11 +63,7 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             foreach (var (action, groups) in new[] { ("selectApprovalsAction", "CLIENTS: Lee Park|TEAM MEMBERS: Dana Reyes, Sam Okafor"),
                 ("selectNotificationRecipientsAction", "CLIENTS: Lee Park|TEAM MEMBERS: Dana Reyes, Sam Okafor|TRADE PARTNERS: Ace Electric") })
             {
-                run.Tap(action);
-                await run.WaitForPageAsync<DefaultOneRowMultiSelectableItemsListPage>();
-                var people = (ListView)run.Find("oneRowDisplayGenericGroupedList");
-                await AppRun.Until(() => Rows.Groups(people) == groups, "The groups: " + Rows.Groups(people));
-                run.Activity.OnBackPressed();
+                await Rows.PickerGroupsReadAsync(run, action, groups);
                 await run.WaitForPageAsync<AddEditChangeOrderPage>();
             }
             await PickApproversAsync(run, editor, 1, 3);

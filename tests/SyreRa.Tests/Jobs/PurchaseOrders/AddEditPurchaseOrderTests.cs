@@ -88,11 +88,7 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
             await AppRun.Until(() => editor.TradePartner?.AssigneeOId == 4 && ((Button)run.Find("assigneeFilterAction")).Text == "Ace Electric", "The partner picked");
             // The people to notify: the trade partner under its group.
-            run.Tap("selectNotificationRecipientsAction");
-            await run.WaitForPageAsync<SyreRa.UI.Pages.Shared.DefaultOneRowMultiSelectableItemsListPage>();
-            var people = (ListView)run.Find("oneRowDisplayGenericGroupedList");
-            await AppRun.Until(() => Rows.Groups(people) == "TRADE PARTNERS: Ace Electric", "The groups: " + Rows.Groups(people));
-            run.Activity.OnBackPressed();
+            await Rows.PickerGroupsReadAsync(run, "selectNotificationRecipientsAction", "TRADE PARTNERS: Ace Electric");
             await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
             run.Tap("assigneeFilterAction");
             partners = Open.Vm<PurchaseOrdersAssigneeFilterPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersAssigneeFilterPage>());
