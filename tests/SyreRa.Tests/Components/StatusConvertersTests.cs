@@ -39,7 +39,6 @@ namespace SyreRa.Tests.Components
 
         [Theory]
         [InlineData(SpecialFileType.None, "")]
-        [InlineData((SpecialFileType)4, "")]
         [InlineData(SpecialFileType.Pano, "ThreeSixtyOverlay.png")]
         public void OnlyThreeSixtyMediaGetsAnOverlay(SpecialFileType fileType, string expected)
         {

@@ -65,6 +65,16 @@ namespace SyreRa.Tests.Jobs
         }
 
         /// <summary>
+        /// Taps the list's row at the index as Android's list passes a tap on: to an enabled cell only.
+        /// </summary>
+        public static void Tap(ListView list, int index)
+        {
+            var cell = ((ITemplatedItemsView<Cell>)list).TemplatedItems[index];
+            if (cell.IsEnabled)
+                AppRun.OnMain(() => list.NotifyRowTapped(index, cell));
+        }
+
+        /// <summary>
         /// Taps the row where the user's finger meets its tap gesture.
         /// </summary>
         public static void Tap(View row)

@@ -101,22 +101,26 @@ namespace SyreRa.Tests.Jobs.Communications
             using var run = new AppRun();
             var conversations = await OpenConversationsAsync(run, "device-token-1");
 
-            Assert.Equal(new[] { ItemType.ProjectConversation, ItemType.SelectableHomeowners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Contract }, conversations.MenuItems);
-            conversations.NavigateToMoreConversations.Execute(ItemType.ProjectConversation);
+            Assert.Equal("Project Conversation >|Selectable Homeowners >|—|Project Gallery >|Contract >", MenuRows(run));
+            // A tap on the divider opens nothing: back from the thread is the conversations page.
+            Rows.Tap(MenuList(run), 2);
+            Rows.Tap(MenuList(run), 0);
             var thread = Model<ConversationThreadPageViewModel>(await SettleAsync<ConversationThreadPage>(run));
 
             Assert.Equal("Park Residence", thread.PageTitle);
             Assert.Equal(new[] { "Framing inspection passed this morning.", "Great news, thanks!" }, Texts(run));
             // Its notifications are turned off as the project messages' own.
             Assert.Equal(NotificationAssociationType.Message, await TurnOffNotificationsAsync(run, thread));
+            AppRun.OnMain(run.Activity.OnBackPressed);
+            await SettleAsync<ConversationsPage>(run);
         }
 
         [Theory]
         [InlineData("lee.client@mail.example", "our-house", CommentType.Message, CommentType.PublishedTask, true,
-            new[] { ItemType.SelectableHomeowners, ItemType.SelectableTradePartners, ItemType.Divider, ItemType.ProjectGallery, ItemType.Quotes, ItemType.DailyJournal })]
+            "Selectable Homeowners >|Selectable Trade Partners >|—|Project Gallery >|Quotes >|Daily Journal >")]
         [InlineData("ace@acepower.example", "wire-up", CommentType.PublishedTask, CommentType.Message, false,
-            new[] { ItemType.ProjectConversation, ItemType.SelectableHomeowners, ItemType.SelectableTradePartners, ItemType.Divider, ItemType.ProjectGallery })]
-        public async Task ClientsAndPartnersSeeTheConversationsSharedWithThem(string email, string password, CommentType shared, CommentType notShared, bool questions, ItemType[] menu)
+            "Project Conversation >|Selectable Homeowners >|Selectable Trade Partners >|—|Project Gallery >")]
+        public async Task ClientsAndPartnersSeeTheConversationsSharedWithThem(string email, string password, CommentType shared, CommentType notShared, bool questions, string menu)
         {
             using var run = new AppRun();
             var inbox = await OpenInboxAsync(run, null, email, password);
@@ -128,7 +132,7 @@ namespace SyreRa.Tests.Jobs.Communications
             Assert.DoesNotContain(notShared, conversations.ProjectConversations.Select(c => c.CType));
             Assert.Equal(questions, conversations.ProjectConversations.Any(c => c.CType == CommentType.Question));
             // The menu below the conversations is the one for the user's type.
-            Assert.Equal(menu, conversations.MenuItems);
+            Assert.Equal(menu, MenuRows(run));
         }
 
         [Theory]
@@ -539,6 +543,20 @@ namespace SyreRa.Tests.Jobs.Communications
             .Select(row => string.Concat(AllOf(row).OfType<Label>().Single(l => l.FormattedText != null).FormattedText.Spans.Select(s => s.Text))).ToArray();
 
         /// <summary>
+        /// The page's menu of item types: the list in the conversations' footer, or the move targets.
+        /// </summary>
+        private static ListView MenuList(AppRun run) => AllOf(run.CurrentPage).OfType<ListView>().Distinct()
+            .SelectMany(list => list.Footer is Element footer ? AllOf(footer).OfType<ListView>().Prepend(list) : new[] { list })
+            .Single(l => l.ItemsSource is IEnumerable<ItemType>);
+
+        /// <summary>
+        /// Each row of the menu as it shows, rows joined by "|": its words, "&gt;" for its chevron and
+        /// "—" for a line.
+        /// </summary>
+        private static string MenuRows(AppRun run) => string.Join("|", Rows.Of(MenuList(run)).Select(row => string.Join(" ",
+            AllOf(row).Where(AppRun.Shows).Select(e => e switch { Label l => l.Text, Image => ">", BoxView => "—", _ => null }).Where(t => t != null))));
+
+        /// <summary>
         /// The comment bubbles of the thread on screen, one per row of its list, as the list's
         /// template makes them.
         /// </summary>
@@ -699,7 +717,7 @@ namespace SyreRa.Tests.Jobs.Communications
             visibility.NavigateToMoveComment.Execute(null);
             var move = Model<MoveCommentTopicPageViewModel>(await SettleAsync<MoveCommentTopicPage>(run));
             // A message is not offered a move into the messages it is already in.
-            Assert.DoesNotContain(ItemType.Messages, move.MenuItems);
+            Assert.Equal("Drawings >|To Dos >|Current Selections >|Work Orders >", MenuRows(run));
             move.NavigateToMoreConversations.Execute(ItemType.To_Dos);
             var topics = Model<CommunicationSelectableItemsPageViewModel>(await SettleAsync<CommunicationSelectableItemsPage>(run));
             topics.NavigateToConversation.Execute(topics.CommunicationItems.Single(i => i.ItemName == "Order window trim"));

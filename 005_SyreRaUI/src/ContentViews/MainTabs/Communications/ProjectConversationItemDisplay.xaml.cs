@@ -120,7 +120,7 @@ namespace SyreRa.UI.ContentViews.MainTabs.Communications
         /// <summary>
         /// The word for a thread's type, chosen by its value (a value may have several names).
         /// </summary>
-        static string TypeText(CommentType type)
+        private static string TypeText(CommentType type)
         {
             switch (type)
             {
