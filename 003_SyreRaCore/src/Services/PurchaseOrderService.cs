@@ -55,8 +55,8 @@ namespace SyreRa.Core.Services
         }
 
         /// <summary>
-        /// Only ChangesRequested and Draft are sent; lastUpdatedDate goes with the request to the
-        /// server.
+        /// Only ChangesRequested, Draft, Accepted and Voided are sent; lastUpdatedDate goes with the
+        /// request to the server.
         /// </summary>
         public async Task<UpdatePurchaseOrderResponse> UpdatePurchaseOrderStatusAsync(int purchaseOrderId,
             PurchaseOrderStatusType purchaseOrderStatusType, DateTime lastUpdatedDate)
@@ -66,14 +66,16 @@ namespace SyreRa.Core.Services
             request.PurchaseOrderUpdatedStatusType = purchaseOrderStatusType;
             request.LastUpdatedDate = lastUpdatedDate;
             if (purchaseOrderStatusType == PurchaseOrderStatusType.ChangesRequested ||
-                purchaseOrderStatusType == PurchaseOrderStatusType.Draft)
+                purchaseOrderStatusType == PurchaseOrderStatusType.Draft ||
+                purchaseOrderStatusType == PurchaseOrderStatusType.Accepted ||
+                purchaseOrderStatusType == PurchaseOrderStatusType.Voided)
                 return
                     await
                         _httpHelper
                             .SendRequest<UpdatePurchaseOrderResponse, UpdatePurchaseOrderStatusRequest>(request,
                                 $"{ControllerName}/UpdatePurchaseOrderStatus");
-            // Any other status throws NotSupportedException without sending a request, so callers
-            // must restrict the statuses they offer.
+            // Any other status, which no caller sends, throws NotSupportedException without sending
+            // a request.
             throw new NotSupportedException();
         }
 

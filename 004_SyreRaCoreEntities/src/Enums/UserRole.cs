@@ -13,8 +13,8 @@ namespace SyreRa.Core.Entities.Enums
 
         AccessFinancials = 3,
 
-        // Names the callers use, each with a value of its own after the original members.
-        Owner = 4,
-        ProjectManager = 5
+        // Names the callers use: each means an original member and takes its value.
+        Owner = ContractorAdmin,
+        ProjectManager = AccessFinancials
     }
 }

@@ -30,7 +30,7 @@ namespace SyreRa.Core.Entities.Enums
         Field = 14,
         HomeOwner = Contractor, // the contractor's users, who always see the schedule calendar
         Homeowner = Client, // the client, as the conversations menu and the change-order memo name it
-        Individual = 17,
+        Individual = Contractor, // the contractor's staff accepting a purchase order on its partner's behalf, as its details name them
         InvitedClient = 18,
         MetropolitanTeam = 19,
         OneTimeClient = Client, // the client, as the main tabs and financials name it
@@ -41,7 +41,7 @@ namespace SyreRa.Core.Entities.Enums
         ProjectTeamMember = Contractor, // the contractor's staff, as the change-order approvals name them
         Subcontractor = Client, // the client, as the change-order list and schedule task name it
         SuperAdmin = 27,
-        TeamMember = 28,
+        TeamMember = Contractor, // the contractor's staff, as the purchase-order notification list names them
         TradePartner = Partner, // a trade partner, as the purchase-order, change-order and conversations code name it
         TradePartnerPortalUser = 30
     }

@@ -209,6 +209,11 @@ namespace SyreRa.Api.Controllers
                 order["PurchaseOrderStatusType"] = (int)r.PurchaseOrderUpdatedStatusType;
                 order["UpdatedDate"] = DateTime.Now;
                 order["UpdatedById"] = c.UserId;
+                // An acceptance records who accepted and when: a partner's user for the partner, the
+                // contractor's staff on the partner's behalf.
+                if (r.PurchaseOrderUpdatedStatusType == PurchaseOrderStatusType.Accepted)
+                    (order["IsPOAccepted"], order["ApprovedDate"], order["AcceptedByFirstName"], order["AcceptedByLastName"], order["AcceptedByUserType"])
+                        = (true, DateTime.Now, (string)c.User["FirstName"], (string)c.User["LastName"], (int)(c.IsPartner ? UserType.Partner : UserType.Contractor));
                 return new UpdatePurchaseOrderResponse { OperationResult = Replies.Ok(r.PurchaseOrderId) };
             });
 

@@ -25,7 +25,9 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
                 return await run.WaitForPageAsync<ProjectOverviewPage>();
             var projects = await run.WaitForPageAsync<ProjectsPage>();
             var vm = Vm<ProjectsPageViewModel>(projects);
-            for (int i = 0; i < 100 && !vm.Projects.SelectMany(g => g).Any(p => p.ProjectId == projectId); i++) await Task.Delay(100);
+            // Signed in after another user, the list can show a project while it loads, and a tap
+            // then does nothing: wait until it has loaded.
+            for (int i = 0; i < 100 && (vm.IsBusy || !vm.Projects.SelectMany(g => g).Any(p => p.ProjectId == projectId)); i++) await Task.Delay(100);
             vm.NavigateToProjectDetails.Execute(vm.Projects.SelectMany(g => g).First(p => p.ProjectId == projectId));
             return await run.WaitForPageAsync<ProjectOverviewPage>();
         }

@@ -87,8 +87,8 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             partners.PopoutToPurchaseOrdersFilterPage.Execute(partners.AssignableUsersDisplayList.First(u => u.AssigneeId == 4));
             await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
             await AppRun.Until(() => editor.TradePartner?.AssigneeOId == 4 && ((Button)run.Find("assigneeFilterAction")).Text == "Ace Electric", "The partner picked");
-            // The people to notify: the trade partner under its group.
-            await Rows.PickerGroupsReadAsync(run, "selectNotificationRecipientsAction", "TRADE PARTNERS: Ace Electric");
+            // The people to notify: the trade partner and the staff who view financials, each under its group.
+            await Rows.PickerGroupsReadAsync(run, "selectNotificationRecipientsAction", "TEAM MEMBERS: Dana Reyes|TRADE PARTNERS: Ace Electric");
             await run.WaitForPageAsync<AddEditPurchaseOrdersPage>();
             run.Tap("assigneeFilterAction");
             partners = Open.Vm<PurchaseOrdersAssigneeFilterPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersAssigneeFilterPage>());

@@ -31,9 +31,9 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             ((JArray)data["purchaseOrders"]).Add(order);
         }
 
-        internal static async Task<PurchaseOrdersPageViewModel> ListAsync(AppRun run, int count)
+        internal static async Task<PurchaseOrdersPageViewModel> ListAsync(AppRun run, int count, string email = "dana@harborline.example", string password = "build-it")
         {
-            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            await run.SignInAsync<MainTabPage>(email, password);
             await Open.FeatureAsync(run, 10, MenuItemType.PurchaseOrders);
             var list = Open.Vm<PurchaseOrdersPageViewModel>(await run.WaitForPageAsync<PurchaseOrdersPage>());
             Assert.True(await Open.WaitAsync(() => list.PurchaseOrdersDisplayList.SelectMany(g => g).Count() == count));
@@ -162,6 +162,62 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
             var row = ((Layout<View>)accept.Parent).Children.OfType<DefaultTwoRowDisplay>().Single();
             await AppRun.Until(() => AppRun.Shows(row) && Text(row) == "Ace Electric Declined Sat, Dec 12 2026", "The Declined row: " + Text(row));
             Assert.False(AppRun.Shows(accept) || AppRun.Shows(Projects.ProjectOverviewTests.InHeaderOrFooter(run, "voidPurchaseOrderAction")));
+        }
+
+        /// <summary>
+        /// Taps the order's Accept or Void once it is enabled, confirms the dialog and waits until
+        /// the order reads as given.
+        /// </summary>
+        static async Task ChangeStatusAsync(AppRun run, string action, string status, string acceptance)
+        {
+            var button = (Button)Projects.ProjectOverviewTests.InHeaderOrFooter(run, action);
+            ((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).Answers.Enqueue(true);
+            // The page reloads after the change only once its last load is a second old, as it is
+            // by the time a user has read the order.
+            await Task.Delay(1100);
+            await AppRun.Until(() => AppRun.TapIf(() => AppRun.Shows(button) && button.IsEnabled, () => ((IButtonController)button).SendClicked()), "The tap on " + action);
+            await StatusReadsAsync(run, status, acceptance);
+        }
+
+        /// <summary>
+        /// Waits until the order reads the status and the acceptance row (null: hidden). The header's
+        /// status label is the one the page names purchaseOrderIssuedToDisplay.
+        /// </summary>
+        static async Task StatusReadsAsync(AppRun run, string status, string acceptance)
+        {
+            var label = (Label)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "purchaseOrderIssuedToDisplay");
+            var row = ((Layout<View>)((View)Projects.ProjectOverviewTests.InHeaderOrFooter(run, "acceptPurchaseOrderAction")).Parent).Children.OfType<DefaultTwoRowDisplay>().Single();
+            string Reads() => $"{label.Text}: " + (AppRun.Shows(row) ? $"{row.PrimaryText}|{row.SecondaryText}|{row.DecorationText}" : null);
+            Assert.True(await Open.WaitAsync(() => Reads() == $"{status}: {acceptance}"), "The status and acceptance: " + Reads() + "; shown: " + string.Join("|", Open.Shown));
+        }
+
+        static string Today => System.DateTime.Today.ToString("ddd, MMM dd yyyy", System.Globalization.CultureInfo.InvariantCulture);
+
+        [Fact]
+        public async Task APartnersAcceptanceReadsThePartnerAndTheDateForThePartnerAndTheContractor()
+        {
+            using var run = new AppRun();
+            var list = await ListAsync(run, 1, "ace@acepower.example", "wire-up");
+            await DetailsAsync(run, list, 1);
+            await ChangeStatusAsync(run, "acceptPurchaseOrderAction", "Accepted", $"Ace Electric||{Today}");
+
+            await Communications.CommunicationsJobsTests.SignOutAsync(run);
+            await DetailsAsync(run, await ListAsync(run, 2), 1);
+            await StatusReadsAsync(run, "Accepted", $"Ace Electric||{Today}");
+        }
+
+        [Fact]
+        public async Task TheContractorAcceptsAnOrderOnThePartnersBehalfAndVoidsAnother()
+        {
+            using var run = new AppRun(WithAPaidOrder);
+            var list = await ListAsync(run, 3);
+            await DetailsAsync(run, list, 1);
+            await ChangeStatusAsync(run, "acceptPurchaseOrderAction", "Accepted", $"Dana Reyes|on behalf of Ace Electric|{Today}");
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<PurchaseOrdersPage>();
+
+            await DetailsAsync(run, list, 3);
+            await ChangeStatusAsync(run, "voidPurchaseOrderAction", "Voided", null);
         }
     }
 }

@@ -3,8 +3,10 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using SyreRa.Core.Entities.Enums;
 using SyreRa.Tests.Jobs.ChangeOrders;
+using SyreRa.UI.Entities.PageModels.MainTabs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders;
 using SyreRa.UI.Pages;
+using SyreRa.UI.Pages.MainTabs.Projects;
 using SyreRa.UI.Pages.MainTabs.Projects.PurchaseOrders;
 using Xunit;
 
@@ -69,6 +71,23 @@ namespace SyreRa.Tests.Jobs.PurchaseOrders
 
             Assert.Equal("There are no purchase orders while the project is at the prospect stage.", sentence.Text);
             Assert.DoesNotContain(page.ToolbarItems, t => t.AutomationId == "addPurchaseOrderToolbarItem");
+
+            // An open project's empty list, opened next, offers Add and reads no sentence. Each
+            // overview is left once it has loaded, its counts too, as a user reads it first.
+            run.Activity.OnBackPressed();
+            var overview = Open.Vm<ProjectOverviewPageViewModel>(await run.WaitForPageAsync<ProjectOverviewPage>());
+            await AppRun.Until(() => overview.Load.CanExecute(null), "The prospect's overview");
+            bool loaded = false;
+            overview.PropertyChanged += (_, e) => loaded |= e.PropertyName == nameof(overview.IsBusy) && !overview.IsBusy && overview.ProjectBasicInfo?.ProjectId == 11;
+            run.Activity.OnBackPressed();
+            await run.WaitForPageAsync<ProjectsPage>();
+            await Open.ProjectAsync(run, 11);
+            await AppRun.Until(() => loaded, "The open project's overview");
+            await Open.FeatureAsync(run, 11, MenuItemType.PurchaseOrders);
+            page = await run.WaitForPageAsync<PurchaseOrdersPage>();
+            sentence = (Xamarin.Forms.Label)run.Find("noPurchaseOrdersDisplay");
+            Assert.True(await Open.WaitAsync(() => page.ToolbarItems.Any(t => t.AutomationId == "addPurchaseOrderToolbarItem") && AppRun.Shows(sentence)), "The open project's empty list with Add");
+            Assert.Equal("", sentence.Text);
         }
 
         [Fact]

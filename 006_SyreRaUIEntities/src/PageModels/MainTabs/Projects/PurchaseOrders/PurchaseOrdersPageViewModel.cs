@@ -409,8 +409,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
                 IsNoResultsScreenVisible = false;
                 IsPurchaseOrderListEmpty = true;
 
-                // Only Lead, Bid and Unknown set a message; for other statuses the previous text
-                // is left unchanged.
+                // Only Lead, Bid and Unknown set a message; other statuses clear the previous text.
                 switch (_currentProjectHelper.ProjectStatus)
                 {
                     case ProjectStatus.Lead:
@@ -419,6 +418,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
                         break;
                     case ProjectStatus.Unknown:
                         NoPurchaseOrdersTextByProjectStatus = GetTranslation("NoPurchaseOrdersProspectStage", false);
+                        break;
+                    default:
+                        NoPurchaseOrdersTextByProjectStatus = string.Empty;
                         break;
                 }
             }
