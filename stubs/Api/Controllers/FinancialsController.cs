@@ -212,8 +212,13 @@ namespace SyreRa.Api.Controllers
                 // An acceptance records who accepted and when: a partner's user for the partner, the
                 // contractor's staff on the partner's behalf.
                 if (r.PurchaseOrderUpdatedStatusType == PurchaseOrderStatusType.Accepted)
-                    (order["IsPOAccepted"], order["ApprovedDate"], order["AcceptedByFirstName"], order["AcceptedByLastName"], order["AcceptedByUserType"])
-                        = (true, DateTime.Now, (string)c.User["FirstName"], (string)c.User["LastName"], (int)(c.IsPartner ? UserType.Partner : UserType.Contractor));
+                {
+                    order["IsPOAccepted"] = true;
+                    order["ApprovedDate"] = DateTime.Now;
+                    order["AcceptedByFirstName"] = (string)c.User["FirstName"];
+                    order["AcceptedByLastName"] = (string)c.User["LastName"];
+                    order["AcceptedByUserType"] = (int)(c.IsPartner ? UserType.Partner : UserType.Contractor);
+                }
                 return new UpdatePurchaseOrderResponse { OperationResult = Replies.Ok(r.PurchaseOrderId) };
             });
 
