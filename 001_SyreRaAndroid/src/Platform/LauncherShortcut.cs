@@ -91,7 +91,7 @@ namespace SyreRa.Android.Platform
                     // Falls back to the app's manifest icon when no image could be decoded.
                     Icon icon = imageBitmap == null ? Icon.CreateWithResource(Context, Application.Context.ApplicationInfo.Icon) : Icon.CreateWithBitmap(imageBitmap);
 
-                    var pinShortcutInfo = new ShortcutInfo.Builder(Context, "#1").SetIntent(
+                    var pinShortcutInfo = new ShortcutInfo.Builder(Context, "#" + label).SetIntent(
                         new Intent(Context, typeof(MainActivity))
                             .SetAction(Intent.ActionMain))
                             .SetShortLabel(label)
