@@ -109,7 +109,7 @@ namespace SyreRa.Android.GoogleServices
                         // message. With UpdateCurrent, a repeated code would overwrite the extras
                         // of an earlier notification.
                         int id = (int)DateTimeOffset.Now.Ticks;
-                        pendingIntent = PendingIntent.GetBroadcast(this, id, refreshIntent, PendingIntentFlags.UpdateCurrent);
+                        pendingIntent = PendingIntent.GetBroadcast(this, id, refreshIntent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Mutable);
                     }
                     else
                     {

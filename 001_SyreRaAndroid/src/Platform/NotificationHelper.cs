@@ -55,7 +55,7 @@ namespace SyreRa.Android.Platform
             // PendingIntents that differ only in extras count as the same one. A new request code
             // per notification stops UpdateCurrent from overwriting earlier notifications' title
             // and message.
-            var pendingIntent = PendingIntent.GetActivity(Application.Context, _pendingIntentId++, intent, PendingIntentFlags.UpdateCurrent);
+            var pendingIntent = PendingIntent.GetActivity(Application.Context, _pendingIntentId++, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 
             // Ongoing notifications cannot be swiped away. Priority and defaults take effect below
             // API 26; from API 26 the channel settings apply.

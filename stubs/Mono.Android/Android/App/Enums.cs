@@ -61,7 +61,11 @@ namespace Android.App
     public enum PendingIntentFlags
     {
         /// <summary>An existing equal pending intent keeps its token and gets the new extras.</summary>
-        UpdateCurrent = 0x08000000
+        UpdateCurrent = 0x08000000,
+        /// <summary>The pending intent's intent can't be changed by the app that sends it.</summary>
+        Immutable = 0x04000000,
+        /// <summary>The pending intent's intent can be filled in by the app that sends it, e.g. with a typed reply.</summary>
+        Mutable = 0x02000000
     }
 
     /// <summary>
