@@ -86,7 +86,8 @@ namespace SyreRa.Components.DataEntry
             // Captures Format before UpdateDate can replace it with the placeholder.
             if (BindingContext != null)
             {
-                OriginalFormat = Format;
+                if (OriginalFormat == null || Format != PlaceHolder)
+                    OriginalFormat = Format;
                 UpdateDate();
             }
         }
@@ -114,6 +115,8 @@ namespace SyreRa.Components.DataEntry
                     UpdateDate();
                 }
             }
+            else if (propertyName == NullableDateProperty.PropertyName)
+                UpdateDate();
         }
 
         /// <summary>
