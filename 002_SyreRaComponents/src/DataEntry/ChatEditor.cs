@@ -105,14 +105,14 @@ namespace SyreRa.Components.DataEntry
             if (Height > 150)
             {
                 AutoSize = EditorAutoSizeOption.Disabled;
-                if (_messageLength > Text.Length)
+                if (_messageLength > (Text?.Length ?? 0))
                 {
                     InvalidateMeasure();
                 }
             }
             else
             {
-                _messageLength = Text.Length;
+                _messageLength = Text?.Length ?? 0;
                 AutoSize = EditorAutoSizeOption.TextChanges;
             }
 
