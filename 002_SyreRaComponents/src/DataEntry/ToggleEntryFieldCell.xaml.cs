@@ -49,7 +49,7 @@ namespace SyreRa.Components.DataEntry
 		/// <summary>
 		/// Main text style property
 		/// </summary>
-		public static readonly BindableProperty MainTextStyleProperty = BindableProperty.Create("MainTextStyleProperty", typeof(Style), typeof(ToggleEntryFieldCell),
+		public static readonly BindableProperty MainTextStyleProperty = BindableProperty.Create("MainTextStyle", typeof(Style), typeof(ToggleEntryFieldCell),
 					defaultValue: default(Style)
 				);
 
