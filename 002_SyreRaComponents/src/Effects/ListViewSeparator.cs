@@ -23,13 +23,13 @@ namespace SyreRa.Components.Effects
             // Only views carry an Effects collection.
             if (bindable is View view == false) return;
 
-            if (newValue is Thickness)
+            if (newValue is Thickness == false)
             {
                 var toRemove = view.Effects.FirstOrDefault(e => e is ListViewSeparatorEffect);
                 // Only the first matching effect is removed.
                 if (toRemove != null) view.Effects.Remove(toRemove);
             }
-            else
+            else if (!view.Effects.Any(e => e is ListViewSeparatorEffect))
                 view.Effects.Add(new ListViewSeparatorEffect());
         }
 
