@@ -35,13 +35,13 @@ namespace SyreRa.Components.Labels
         }
 
         /// <summary>
-        /// Text is rebuilt only when ChatText is not blank and the property that changed is
+        /// Text is rebuilt only when the property that changed is
         /// ChatText or MentionList.
         /// </summary>
         protected override void OnPropertyChanged(string propertyName = null)
         {
             base.OnPropertyChanged(propertyName);
-            if (StringExtensions.IsNotBlank(ChatText) && StringExtensions.IsNotBlank(propertyName) && (propertyName == nameof(ChatText) || propertyName == nameof(MentionList)))
+            if (StringExtensions.IsNotBlank(propertyName) && (propertyName == nameof(ChatText) || propertyName == nameof(MentionList)))
             {
                 UpdateTextWithAtMentions();
             }
@@ -49,7 +49,11 @@ namespace SyreRa.Components.Labels
 
         private void UpdateTextWithAtMentions()
         {
-            if (StringExtensions.IsBlank(ChatText)) return;
+            if (StringExtensions.IsBlank(ChatText))
+            {
+                Text = ChatText;
+                return;
+            }
             // Encoding first means characters such as < in the message appear as literal text
             // rather than being read as tags.
             var finalText = WebUtility.HtmlEncode(ChatText);
