@@ -31,7 +31,7 @@ public class Expander : ContentView
         });
 
         HeaderContainer = new Grid();
-        InnerContentContainer = new Grid();
+        InnerContentContainer = new Grid() { IsVisible = false };
 
         Grid.SetRow(HeaderContainer, 0);
         ContentGrid.Children.Add(HeaderContainer);
@@ -96,7 +96,8 @@ public class Expander : ContentView
     {
         var ctrl = (Expander)bindable;
         ctrl.HeaderContainer.Children.Clear();
-        ctrl.HeaderContainer.Children.Add((View)newValue);
+        if (newValue != null)
+            ctrl.HeaderContainer.Children.Add((View)newValue);
     }
 
     public View InnerContent
@@ -116,6 +117,7 @@ public class Expander : ContentView
     {
         var ctrl = (Expander)bindable;
         ctrl.InnerContentContainer.Children.Clear();
-        ctrl.InnerContentContainer.Children.Add((View)newValue);
+        if (newValue != null)
+            ctrl.InnerContentContainer.Children.Add((View)newValue);
     }
 }
