@@ -37,7 +37,7 @@ public class ItemsStack : StackLayout
     }
 
     public static readonly BindableProperty ItemTemplateProperty =
-        BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(ItemsStack), null, BindingMode.TwoWay);
+        BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(ItemsStack), null, BindingMode.TwoWay, null, OnItemsSourceChanged);
 
 
     private static void OnItemSelectedCommandChanged(BindableObject bindable, object oldValue, object newValue)
