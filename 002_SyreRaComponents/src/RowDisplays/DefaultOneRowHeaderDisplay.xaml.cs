@@ -90,6 +90,7 @@ namespace SyreRa.Components.RowDisplays
             }
             catch (System.Exception)
             {
+                throw;
             }
         }
 
