@@ -119,8 +119,8 @@ namespace SyreRa.Components.Search
             if (CancelSearch == null)
                 return;
 
-            CancelSearch.CanExecute(null);
-            CancelSearch.Execute(null);
+            if (CancelSearch.CanExecute(null))
+                CancelSearch.Execute(null);
         }
 
         private void SearchBar_FocusChanged(object sender, EventArgs e)
