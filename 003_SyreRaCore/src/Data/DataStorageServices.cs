@@ -432,7 +432,7 @@ namespace SyreRa.Core.Data
                     request.DocumentId, request.RetrievalTask);
 
                 // A null server result keeps the local content and DidFetchFromServer stays unset.
-                if (!result.IsNull())
+                if (!result.IsNull() && !result.ObjectToSave.IsNull())
                 {
                     request.DidFetchFromServer = true;
 
@@ -483,7 +483,8 @@ namespace SyreRa.Core.Data
 
         /// <summary>
         /// This runs fire-and-forget from Retrieve. It captures the fields first so it works on the
-        /// request's values at the time of the call. Only CustomHttpException is caught here.
+        /// request's values at the time of the call. CustomHttpException updates the request; other
+        /// exceptions are only logged.
         /// </summary>
         private async void FetchAndStoreSync(DocumentBase documentBase)
         {
@@ -524,6 +525,10 @@ namespace SyreRa.Core.Data
                 documentBase.IsNewDataAvailableFromFetchSync = false;
                 documentBase.StatusDataFromServer = ex.StatusCode;
                 DocumentsChangeStatus?.Invoke(this, documentBase);
+            }
+            catch (Exception ex)
+            {
+                _analyticsService.LogException(ex);
             }
         }
 
