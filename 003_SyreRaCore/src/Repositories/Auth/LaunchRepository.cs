@@ -90,9 +90,8 @@ namespace SyreRa.Core.Repositories.Auth
             }
             
             var response = DeserializeRawContent<GetReleaseToggleEnabledResponse>(result);
-            // Reading the flag assumes deserialization returned an object; an empty response
-            // leaves that to DeserializeRawContent.
-            return response.IsReleaseToggleEnabled;
+            // A response that does not deserialize to an object is read as a disabled toggle.
+            return response?.IsReleaseToggleEnabled ?? false;
         }
         
         async Task<string> GetFeaturesInternal(int contractorId)
