@@ -102,7 +102,7 @@ namespace SyreRa.Core.Services
                     typeof(Microsoft.AppCenter.Crashes.Crashes));
 
                 // The flags are read back after Start, then each disabled feature is switched on;
-                // the flags stay false for this call even after enabling.
+                // both flags are set to true once enabling completes.
                 IsAnalyticsEnabled = await Analytics.IsEnabledAsync();
                 IsCrashReportingEnabled = await Crashes.IsEnabledAsync();
 
@@ -114,6 +114,9 @@ namespace SyreRa.Core.Services
 
                 if (!IsCrashReportingEnabled)
                     await Crashes.SetEnabledAsync(true);
+
+                IsAnalyticsEnabled = true;
+                IsCrashReportingEnabled = true;
             }
             catch (Exception ex)
             {
@@ -136,6 +139,9 @@ namespace SyreRa.Core.Services
             IsCrashReportingEnabled = await Crashes.IsEnabledAsync();
             if (IsCrashReportingEnabled)
                 await Crashes.SetEnabledAsync(false);
+
+            IsAnalyticsEnabled = false;
+            IsCrashReportingEnabled = false;
         }
 
         public void UpdateUserDimensions(IDictionary<string, string> dimensions)
