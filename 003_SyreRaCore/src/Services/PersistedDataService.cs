@@ -182,7 +182,7 @@ namespace SyreRa.Core.Services
                     // account.
                     var authData = JsonConvert.DeserializeObject<UserData>(accountInfo.Properties["ACV"]);
                     
-                    PersistAuthData(authData);
+                    await _secureAccountStorageMigrationService.SaveAsync(authData, ServiceId);
                     _analyticsService.LogEvent("Secured Storage Migration", "UserId", authData.UserId.ToString());
                 }
                 
