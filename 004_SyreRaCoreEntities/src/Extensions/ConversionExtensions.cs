@@ -79,7 +79,7 @@ namespace SyreRa.Core.Entities.Extensions
         /// </summary>
         public static string GetCurrencyString(this decimal amount, string currencySymbol)
         {
-            var amountString = decimal.Parse(amount.ToString(CultureInfo.InvariantCulture)).ToString("N");
+            var amountString = decimal.Parse(amount.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).ToString("N");
             if (currencySymbol.IsBlank()) return amountString;
 
             if (amount < 0)

@@ -74,6 +74,14 @@ namespace SyreRa.Tests.Entities
             Assert.Equal(expected, InCulture(CultureInfo.InvariantCulture, () => amount.GetCurrencyString(symbol)));
         }
 
+        [Fact]
+        public void ACommaDecimalCultureKeepsTheAmount()
+        {
+            var german = new CultureInfo("de-DE");
+
+            Assert.Equal(1234.5m.ToString("N", german), InCulture(german, () => 1234.5m.GetCurrencyString("")));
+        }
+
         [Theory]
         [InlineData(null, NotificationSourceType.All)]
         [InlineData(0, NotificationSourceType.None)]
