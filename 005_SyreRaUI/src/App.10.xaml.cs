@@ -65,8 +65,8 @@ namespace SyreRa.UI
                 
                 // Tag and project caches hold language-dependent text, so they are cleared before
                 // the refresh messages ask for fresh data.
-                _tagsCache.DeleteAllAsync();
-                _projectsCache.DeleteAllAsync();
+                await _tagsCache.DeleteAllAsync();
+                await _projectsCache.DeleteAllAsync();
 
                 // Onboarded users get tags, projects and explore refreshed in place; a signed-in
                 // user still onboarding has the current page reloaded instead, and with no user
