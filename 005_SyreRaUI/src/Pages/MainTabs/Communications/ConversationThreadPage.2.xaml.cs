@@ -27,7 +27,7 @@ namespace SyreRa.UI.Pages.MainTabs.Communications
 
             // Comments are grouped, so the target is the last item of the last group; with no
             // groups or an empty last group this passes null.
-            CommentsListView.ScrollTo(lastComment, Xamarin.Forms.ScrollToPosition.End, false);
+            CommentsListView.ScrollTo(lastComment, lastGroup, Xamarin.Forms.ScrollToPosition.End, false);
         }
 
         private DataTemplate CreateMentionUserItemTemplate()
