@@ -116,6 +116,10 @@ namespace SyreRa.UI.Pages.MainTabs.Contacts
                 phoneDisplay.TapCommandParameter = phoneNumberInformation.PhoneNumber;
                 phoneDisplay.LongPressCommandParameter = phoneNumberInformation.PhoneNumber;
             }
+
+            // Rows past the current count are hidden so numbers removed since the last fill do not linger.
+            for (int i = phoneNumbers.Count; ContactLayout.Children.FirstOrDefault(c => c.AutomationId == $"phoneLayout{i + 1}") is StackLayout extraLayout; i++)
+                extraLayout.IsVisible = false;
         }
 
         /// <summary>
