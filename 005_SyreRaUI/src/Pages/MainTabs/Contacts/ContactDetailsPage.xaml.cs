@@ -30,16 +30,15 @@ namespace SyreRa.UI.Pages.MainTabs.Contacts
                 {
                     // Each view is detached from its old parent before it is added below, so it
                     // only ever has one parent.
-                    ContactLayout.Children.Remove(layout);
                     layout.Children.Remove(label1);
                     layout.Children.Remove(display);
                     layout.Children.Remove(box);
-                    phone1Layout.Children.Add(label1);
+                    layout.Children.Add(label1);
                     // For example, the label "Mobile Phone" gives "MobilePhoneDisplay". A null
                     // label text gives just "Display".
-                    phone1Display.AutomationId = $"{label1.Text?.Replace(" ", "")}Display";
-                    phone1Layout.Children.Add(display);
-                    phone1Layout.Children.Add(box);
+                    display.AutomationId = $"{label1.Text?.Replace(" ", "")}Display";
+                    layout.Children.Add(display);
+                    layout.Children.Add(box);
                 }
             }
         }
