@@ -50,6 +50,7 @@ namespace SyreRa.UI.Pages.MainTabs.TimeClock.Views
         {
             // Cleared before the null check so stale pins go away even when there is no model.
             timeClockLandingPageMap.CustomPins.Clear();
+            timeClockLandingPageMap.Pins.Clear();
 
             if (Model.IsNull()) return;
 
