@@ -154,7 +154,8 @@ namespace SyreRa.UI.Pages.Shared
 
             Device.BeginInvokeOnMainThread(() =>
             {                
-                CalendarStackLayout.Children.Add(_calendarView);
+                if (_calendarView == calendarView)
+                    CalendarStackLayout.Children.Add(calendarView);
             });
 
             return Task.FromResult(true);
