@@ -326,10 +326,10 @@ namespace SyreRa.UI.Entities.PageModels.Auth
                     return;
                 }
 
-                // The forced-update check runs only while this flag is set and the environment
-                // selector is visible; ReceiveData clears the flag once the update page reports
-                // false.
-                if (_checkForForceAppUpdate && ClientConstants.IsEnvironmentSelectorVisible)
+                // The forced-update check runs only while this flag is set; ReceiveData clears
+                // the flag once the update page reports false while the environment selector is
+                // visible.
+                if (_checkForForceAppUpdate)
                 {
                     // If the user is connected to the internet, and the site is NOT in maintenance mode,
                     // the app will check if the current version is breaking and force the user to update the app, if necessary
