@@ -130,6 +130,7 @@ namespace SyreRa.UI.Entities.PageModels.DeadEnds
 			{
 				ShowErrorMessage("Please check your connection or try again later.");
 				ShowErrorScreen = true;
+				IsBusy = false;
 				return;
 			}
 
