@@ -316,8 +316,8 @@ namespace SyreRa.UI.Entities.PageModels
         }
 
         /// <summary>
-        /// Clients always get the same three tabs. SingleProjectInfo is read from index 0, so an
-        /// empty project list throws here and ends the load in the catch block.
+        /// Clients always get the same three tabs. SingleProjectInfo is the first project, or null
+        /// when the project list is empty.
         /// </summary>
         async Task LoadForClientAsync(bool shouldFetchFromService)
         {
@@ -332,7 +332,7 @@ namespace SyreRa.UI.Entities.PageModels
             var projects = await
                 _projectService.GetProjectsWithContractor(statusFilters, shouldFetchFromService);
             IsASingleProjectClient = projects.Count == 1;
-            SingleProjectInfo = projects[0];
+            SingleProjectInfo = projects.FirstOrDefault();
 
             TabPageNames.ReplaceRange(new[]
             {
@@ -386,12 +386,7 @@ namespace SyreRa.UI.Entities.PageModels
 
             pageNames.Add("Settings");
 
-            // If the number of tabs changed, the stored position may point at a different tab or
-            // past the end, so it falls back to the first tab.
-            if (DefaultPosition != 0 && pageNames.Count != TabPageNames.Count)
-            {
-                DefaultPosition = 0;
-            }
+            MoreItems.Clear();
 
             // With five or more tabs, only the first four stay and the rest move behind a More
             // tab. For example, Projects, TimeClock, Communications, Task, Contacts, Settings
@@ -400,18 +395,26 @@ namespace SyreRa.UI.Entities.PageModels
             {
                 if (hasCeoDashboardSubscription || (hasContactsAccess && hasProjectAccess))
                 {
-                    // Whatever follows the first four is dropped from the tab bar. Only Contacts
-                    // and the CEO dashboard are added to MoreItems.
+                    // Whatever follows the first four is dropped from the tab bar; the More tab is
+                    // the settings page. Contacts, when it left the tab bar, and the CEO dashboard
+                    // are added to MoreItems.
+                    var overflowPages = pageNames.Skip(4).ToList();
                     pageNames = pageNames.Take(4).ToList();
                     pageNames.Add("MoreTabsPage");
 
-                    // MoreItems is appended to, never cleared here, so it is emptied only by
-                    // ClearModelData.
-                    if (hasContactsAccess)
+                    // MoreItems is cleared above on each contractor load, then filled here.
+                    if (overflowPages.Contains("ContactsPage"))
                         MoreItems.Add("ContactsPage");
                     if (hasCeoDashboardSubscription)
                         MoreItems.Add("CeoDashboardPage");
                 }
+            }
+
+            // If the number of tabs changed, the stored position may point at a different tab or
+            // past the end, so it falls back to the first tab.
+            if (DefaultPosition != 0 && pageNames.Count != TabPageNames.Count)
+            {
+                DefaultPosition = 0;
             }
 
             TabPageNames.ReplaceRange(pageNames);
