@@ -71,9 +71,15 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.CeoDashboard
         private async Task RetryLoadDataAsync()
         {
             // The token is cleared before reloading. If the last refresh was under one second ago,
-            // the reload returns early and the token stays null.
+            // the reload returns early and the token is set again here.
+            var lastRefreshTime = LastRefreshTime;
             ValidationToken = null;
             await LoadDataInternalAsync(1);
+            if (LastRefreshTime == lastRefreshTime)
+            {
+                ValidationToken = UserData.ValidationToken;
+                await SetPageErrorState();
+            }
         }
 
         private async Task LoadDataInternalAsync(int secondsToRefresh)
