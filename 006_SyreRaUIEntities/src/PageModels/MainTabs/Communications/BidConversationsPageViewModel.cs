@@ -243,6 +243,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
             // instance with _allBidConversations.
             _filteredBidConversations = new List<BidBidderConversation>();
 
+            if (_allBidConversations == null)
+            {
+                return;
+            }
+
             if (searchText.IsBlank())
             {
                 _filteredBidConversations.AddRange(_allBidConversations);
