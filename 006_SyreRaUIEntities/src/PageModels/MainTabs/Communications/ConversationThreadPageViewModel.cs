@@ -247,7 +247,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
             // While making the transition between page and the page is loading / reloading, the iOS check for empty will result in an error
             // if we do not do this comparison first and re-initialize the Comments variable
             if (Device.RuntimePlatform is Device.iOS && Comments.Any() is false)
+            {
                 Comments = new();
+                OnPropertyChanged(nameof(Comments));
+            }
         }
 
         private async Task<List<Comment>> LoadQuestionAndAnswerThreadAsync()
