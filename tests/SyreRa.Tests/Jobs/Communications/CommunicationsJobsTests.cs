@@ -14,6 +14,7 @@ using SyreRa.Components.Image;
 using SyreRa.Components.Labels;
 using SyreRa.Components.Layouts;
 using SyreRa.Core.Entities.Enums;
+using SyreRa.Tests.Jobs.Projects;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.MoveComment;
 using SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage;
@@ -113,6 +114,22 @@ namespace SyreRa.Tests.Jobs.Communications
             Assert.Equal(NotificationAssociationType.Message, await TurnOffNotificationsAsync(run, thread));
             AppRun.OnMain(run.Activity.OnBackPressed);
             await SettleAsync<ConversationsPage>(run);
+        }
+
+        [Fact]
+        public async Task AProjectWithNoConversationsYetStillOffersItsMenu()
+        {
+            using var run = new AppRun();
+            var projects = await ProjectTabTests.SignInToProjectsAsync(run, "dana@harborline.example", "build-it");
+            projects.NavigateToProjectDetails.Execute(projects.Projects.SelectMany(g => g).Single(p => p.ProjectName == "Cedar St Kitchen"));
+            var overview = Auth.Poll.Vm<ProjectOverviewPageViewModel>(await run.WaitForPageAsync<ProjectOverviewPage>());
+            await WaitAsync(() => overview.MenuItems.Any(m => m.MenuItemType == MenuItemType.Messages));
+
+            overview.NavigateToProjectFeature.Execute(overview.MenuItems.First(m => m.MenuItemType == MenuItemType.Messages));
+            var conversations = Model<ConversationsPageViewModel>(await SettleAsync<ConversationsPage>(run));
+            await WaitAsync(() => conversations.IsConversationsListEmpty);
+
+            Assert.Equal("Project Conversation >|Selectable Homeowners >|—|Project Gallery >|Contract >", MenuRows(run));
         }
 
         [Theory]

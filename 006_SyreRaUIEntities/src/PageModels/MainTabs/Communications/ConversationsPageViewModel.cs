@@ -205,10 +205,12 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
                 _latestConversations = conversations.OrderByDescending(i => i.CommentDateTime).ToList();
 
                 // The list was already ordered one line up, so an empty server result is what
-                // reaches this branch; the reset also clears the menu just filled above.
+                // reaches this branch; the menu and notification item are restored after the reset.
                 if (_latestConversations == null || !_latestConversations.Any())
                 {
                     await ResetUIAsync();
+                    MenuItems.ReplaceRange(menuItems);
+                    IsNotificationToolbarItemVisible = _preferencesHelper.RegisteredMobileDevice.HasDeviceToken;
                     IsConversationsListEmpty = true;
                 }
                 else
