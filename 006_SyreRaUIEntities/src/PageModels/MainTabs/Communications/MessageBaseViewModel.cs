@@ -525,6 +525,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications
 
                     // The text is cleared after every accepted send, even when attachments failed.
                     MessageText = string.Empty;
+                    _mentionedUsers.Clear();
 
                     // When attachments failed, the images are kept so the user can send them
                     // again. They are cleared only after a full success.
