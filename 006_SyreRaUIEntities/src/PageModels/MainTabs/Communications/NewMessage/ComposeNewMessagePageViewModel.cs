@@ -79,7 +79,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage
                     // This compares against the previous id before overwriting it. Reopening the
                     // same project keeps the loaded menu within the refresh window, while a
                     // different project forces a full reload.
-                    _isProjectIdInMemory = _projectId == projectId;
+                    _isProjectIdInMemory = _isProjectIdInMemory && _projectId == projectId;
                     _projectId = projectId;
                     ProjectId = _projectId;
                     CType = CommentType.Messages;
