@@ -242,7 +242,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Communications.NewMessage
             // test on Name. For example, "oak" matches "Oak Street Remodel".
             if (searchText.IsBlank())
             {
-                _filteredProjects.AddRange(_allProjects);
+                _filteredProjects.AddRange(_allProjects ?? Enumerable.Empty<ProjectBasicInfo>());
 
                 return;
             }
