@@ -261,7 +261,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
                     _updatedContact.ContactId = result.ItemId;
 	            _updatedContact.DetailsHaveBeenSet = true;
 	          
-	            _contactHelper.UpdateCurrent(updatedContact);
+	            _contactHelper.UpdateCurrent(_mapper.Map<FullContact>(_updatedContact));
 	            _contactHelper.HasBeenUpdatedByAddEdit = true;
 	            // The edited model is pushed to the details page before navigating, so that page
 	            // shows the saved values.
@@ -493,6 +493,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
             get => ContactTypes.FirstOrDefault(c => c.TypeId == _updatedContact.ContactTypeId);
             set
             {
+	            if (value == null) return;
 	            // A non-positive id, including the "None" entry (-8888), is stored as no type
 	            // (-1).
 	            if (value.TypeId > 0)
