@@ -1,3 +1,5 @@
+using System.Globalization;
+using SyreRa.Core.Entities.Resources;
 using SyreRa.UI.Entities.DisplayModels.Defaults;
 using Xamarin.Forms;
 
@@ -24,8 +26,8 @@ namespace SyreRa.UI.Selectors
 
             return displayModel.ItemType switch
             {
-                "Activities" => ActivityTemplate,
-                "Opportunities" => displayModel.ItemId == -9999 ? ExtraBottomSpacingTemplate : OpportunityTemplate,
+                var type when type == TranslateHelper.GetValue(CultureInfo.CurrentUICulture, "ContactActivitiesHeaderText") => ActivityTemplate,
+                var type when type == TranslateHelper.GetValue(CultureInfo.CurrentUICulture, "ContactOpportunitiesHeaderText") => displayModel.ItemId == -9999 ? ExtraBottomSpacingTemplate : OpportunityTemplate,
                 _ => null,
             };
         }

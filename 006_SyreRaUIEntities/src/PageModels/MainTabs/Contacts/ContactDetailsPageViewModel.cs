@@ -349,11 +349,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
         {
             switch (model.ItemType)
             {
-                case "Activities":
+                case var activitiesType when activitiesType == GetTranslation("ContactActivitiesHeaderText"):
                     var activity = CurrentContact.Activities.FirstOrDefault(i => i.ActivityId == model.ItemId);
                     await ContactActivitySelectedAsync(activity);
                     break;
-                case "Opportunities":
+                case var opportunitiesType when opportunitiesType == GetTranslation("ContactOpportunitiesHeaderText"):
                     var opportunity = CurrentContact.Opportunities.FirstOrDefault(i => i.OpportunityId == model.ItemId);
                     await ContactOpportunitySelectedAsync(opportunity);
                     break;
@@ -526,7 +526,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
 
 
                 //if contact helper empty, set it
-                if (_contactHelper.CurrentContact.ContactId == -1)
+                if (_contactHelper.CurrentContact.IsNull() || _contactHelper.CurrentContact.ContactId == -1)
                 {
                     _contactHelper.CurrentContact = _mapper.Map<FullContactDisplayModel, FullContact>(CurrentContact);
                 }
@@ -575,8 +575,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
 
             if (CurrentContact.IsNull() || CurrentContact.ContactId.IsNull())
             {
-                ErrorHappened(new ArgumentException("Current Contact must be valid."));
-                return;
+                throw new ArgumentException("Current Contact must be valid.");
             }
 
             CurrentContact.HasBeenUpdatedByAddEdit = false;
