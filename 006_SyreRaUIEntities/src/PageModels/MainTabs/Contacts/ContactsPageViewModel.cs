@@ -154,8 +154,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
 
         public bool ShowNoResultsScreen
         {
-            // This reads false while busy. The value is only re-read when this setter raises a
-            // notification.
+            // This reads false while busy. The value is re-read when this setter raises a
+            // notification and when a load finishes.
             get => _showNoResults && !IsBusy;
             set
             {
@@ -408,6 +408,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Contacts
             finally
             {
                 IsBusy = false;
+                OnPropertyChanged(nameof(ShowNoResultsScreen));
             }
         }
 
