@@ -314,10 +314,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
             SetChangeOrderDetailUIElements(_changeOrderDetailsResponse, false);
             SetupFileAndPhotoDisplayList(_changeOrderDetailsResponse.FileAttachmentList);
 
-            // _changeOrderDetailsToSave is not rebuilt here; it must already exist from an earlier
-            // load, and its line items are pointed at the empty response's list.
-            _changeOrderDetailsToSave.ChangeOrderLineItemList =
-                _changeOrderDetailsResponse.ChangeOrderDetails.ChangeOrderLineItemList;
+            // _changeOrderDetailsToSave is not rebuilt here; when it exists from an earlier
+            // load, its line items are pointed at the empty response's list.
+            if (_changeOrderDetailsToSave != null)
+                _changeOrderDetailsToSave.ChangeOrderLineItemList =
+                    _changeOrderDetailsResponse.ChangeOrderDetails.ChangeOrderLineItemList;
 
             await Task.CompletedTask;
         }
