@@ -53,6 +53,22 @@ namespace SyreRa.Tests.Jobs.ChangeOrders
             Assert.Equal(1, (int)stored["ExtraChargeTypeAssociationId"]);
         }
 
+        [Fact]
+        public async Task ATaxKeptAsAnAmountReopensWithThatAmountAsItsTotal()
+        {
+            using var run = new AppRun(data => { data["changeOrders"][2]["TaxName"] = "Sales tax"; data["changeOrders"][2]["TaxAmount"] = 45; data["changeOrders"][2]["TaxRate"] = 0; });
+            await run.SignInAsync<MainTabPage>("dana@harborline.example", "build-it");
+            var list = Open.Vm<ChangeOrderListPageViewModel>(await Open.ChangeOrderListAsync(run, 10));
+            var editor = Open.Vm<AddEditChangeOrderPageViewModel>(await Open.TapAsync<AddEditChangeOrderPage>(run, list.NavigateToChangeOrderDetails, list.ChangeOrderList.SelectMany(g => g).First(r => r.ItemId == 3)));
+            Assert.True(await Open.WaitAsync(() => editor.LoadCompleted && !string.IsNullOrEmpty(editor.DisplayModel.Name)));
+
+            var tax = Open.Vm<COAddEditExtraChargePageViewModel>(await Open.TapAsync<COAddEditExtraChargePage>(run, editor.NavigateToEditExtraChargePage, false));
+            Assert.True(await Open.WaitAsync(() => tax.LoadCompleted && tax.Description == "Sales tax"));
+
+            Assert.True(tax.IsAmountCalculationSelected);
+            Assert.Equal(45m, tax.ExtraChargeTotal);
+        }
+
         [Theory]
         [InlineData(true, true, new[] { "Description", "Client price", "Accounting code" }, new[] { "Charge type" })]
         [InlineData(true, false, new[] { "Description", "Accounting code" }, new[] { "Client price", "Charge type" })]

@@ -410,7 +410,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
                 }
                 _projectEstimateInfoResponse = await _financialServiceRepository.GetProjectEstimateInfo(_currentProjectHelper.ProjectId, secondsToRefresh);
                 IsBudgetTrackingOn = _projectEstimateInfoResponse.UsesCostCodes;
-                SetUIElements();
+                await SetUIElements();
 
                 MessagingCenter.Instance.Send(this, "ChargeTypesReady");
 
@@ -427,8 +427,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
         {
             // The descriptions of the current selections are blanked before those objects are
             // replaced below.
-            Description = ClientPriceText = UserCurrencySymbol = SelectedTaxCalculation.Description =
+            Description = ClientPriceText = UserCurrencySymbol =
                 SelectedChargeType.Description = PageTitle = string.Empty;
+            if (SelectedTaxCalculation != null) SelectedTaxCalculation.Description = string.Empty;
 
             // Setting these while LoadCompleted is still true can trigger total recalculation on
             // the way to zero.
@@ -455,7 +456,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
         /// Visibility flags must be set before the Create or Edit branches, because editing reads
         /// IsRevisedBudgetRowVisible and the total calculation depends on IsFromExtraChargeFee.
         /// </summary>
-        private async void SetUIElements()
+        private async Task SetUIElements()
         {
             IsRevisedBudgetRowVisible = _currentProjectHelper.FinancialStructure == ProjectFinancialStructure.Cost;
             // In the estimated profit structure the price row is labelled as revised budget.
@@ -526,6 +527,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
             // Only the id is needed here. It drives which accounting code and enabled rows apply
             // before the charge type list exists.
             SetSelectedChargeTypeUIVisibility(new SelectableItemDisplayModel { TypeId = selectedChargeTypeId });
+            IsAmountCalculationSelected = _changeOrderDetails.TaxRate == decimal.Zero;
             CalculateExtraChargeTotal();
         }
 
@@ -548,15 +550,15 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
                     break;
                 case ChangeOrderExtraChargeState.Edit:
                     // A stored association id of 0 means no type was set, so the empty model is
-                    // selected. A non-zero id not present in the list yields null.
+                    // selected. A non-zero id not present in the list also yields the empty model.
                     SelectedChargeType = _extraChargeDataTransfer.IsFromExtraChargeFee
                         ? _changeOrderDetails.ExtraChargeTypeAssociationId != 0
                             ? AvailableChargeTypes.FirstOrDefault(c =>
-                                c.TypeId == _changeOrderDetails.ExtraChargeTypeAssociationId)
+                                c.TypeId == _changeOrderDetails.ExtraChargeTypeAssociationId) ?? new SelectableItemDisplayModel()
                             : new SelectableItemDisplayModel()
                         : _changeOrderDetails.TaxTypeAssociationId != 0
                             ? AvailableChargeTypes.FirstOrDefault(c =>
-                                c.TypeId == _changeOrderDetails.TaxTypeAssociationId)
+                                c.TypeId == _changeOrderDetails.TaxTypeAssociationId) ?? new SelectableItemDisplayModel()
                             : new SelectableItemDisplayModel();
                     break;
             }
