@@ -360,7 +360,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
                 _allChangeOrders = changeOrderResponse.ChangeOrderList;
 
                 // An empty server list shows the empty state rather than the error or no-results
-                // screen. ResetUI also clears the filter items and sets the status back to All.
+                // screen. ResetUI also rebuilds the filter items and sets the status back to All.
                 if (!_allChangeOrders.Any())
                 {
                     ShowErrorScreen = false;
@@ -495,9 +495,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
             _filteredChangeOrders.Clear();
             _searchResults.Clear();
             CurrentChangeOrderStatusType = ChangeOrderStatusType.All;
-            // CStatusTypes is only created when the project changes. Clearing it empties the list
-            // the filter page shows until a different project is opened.
-            CStatusTypes.Clear();
+            // The filter items are rebuilt with All selected, so the filter page keeps its choices.
+            SetChangeOrderFilterItems();
             CanPerformSearch = false;
             ChangeOrderList.Clear();
             IsNoResultsScreenVisible = false;
