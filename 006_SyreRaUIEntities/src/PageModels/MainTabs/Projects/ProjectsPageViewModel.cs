@@ -403,7 +403,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
                 return;
             }
 
-            List<ProjectBasicInfo> projects = _ungroupedProjects.Where(ProjectNameMatches).ToList();
+            List<ProjectBasicInfo> projects = _ungroupedProjects?.Where(ProjectNameMatches).ToList() ?? new List<ProjectBasicInfo>();
             SetupProjectsList(projects);
 
             await Task.CompletedTask;
