@@ -303,10 +303,12 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
 
         private async Task ResetDataAsync()
         {
-            // This chained assignment clears the description on the current SelectedUnitType and
-            // VarianceCode objects, so it needs both to be non-null. AccountingCode is left as it
+            // This clears the description on the current SelectedUnitType and VarianceCode
+            // objects when they have been assigned. AccountingCode is left as it
             // is.
-            SelectedUnitType.Description = VarianceCode.Description = LineItemDescription = UserCurrencySymbol = string.Empty;
+            if (SelectedUnitType != null) SelectedUnitType.Description = string.Empty;
+            if (VarianceCode != null) VarianceCode.Description = string.Empty;
+            LineItemDescription = UserCurrencySymbol = string.Empty;
             PageTitle = string.Empty;
             // UnitPrice and Quantity recompute Total as they are set, and Total is then zeroed
             // explicitly.
