@@ -75,7 +75,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
         private List<DayOfWeek> _projectWorkDays;
         /// <summary>
         /// True when the incoming transfer names the project already loaded. In that case the
-        /// work-day schedule is not fetched again. ResetUIAsync clears the cached work days and
+        /// work-day schedule is not fetched again unless the cached work days are empty. ResetUIAsync clears the cached work days and
         /// holidays but leaves _projectId as it is, so these lists can be empty after a reset while
         /// this flag is true.
         /// </summary>
@@ -387,7 +387,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
                 // retry reloads almost at once.
                 if (NeedsToRefresh(TimeSpan.FromSeconds(secondsToRefresh)))
                 {
-                    if (!_isProjectIdInMemory)
+                    if (!_isProjectIdInMemory || !_projectWorkDays.Any())
                     {
                         var workDaySchedule = await _scheduleService.GetProjectWorkDaySchedule(_projectId);
                         _projectContractorHolidayList = workDaySchedule.ContractorHolidayList;
@@ -630,9 +630,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
         /// <summary>
         /// Counts the start date as day 1 and steps forward only over project work days that are
         /// not holidays. Example: start Friday, WorkDays 3, Monday to Friday project gives Friday,
-        /// Monday, Tuesday, so the finish is Tuesday. WorkDays 0 leaves finish equal to start. The
-        /// loop only ends when duration equals WorkDays, so a negative count, or an empty work-day
-        /// list, never ends.
+        /// Monday, Tuesday, so the finish is Tuesday. WorkDays 0 leaves finish equal to start, as
+        /// does a negative count or an empty work-day list.
         /// </summary>
         private async Task CalculateFinishDateBasedOnChangedWorkDaysAsync()
         {
@@ -640,7 +639,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
 
             await Task.Run(() =>
             {
-                if (WorkDays != 0)
+                if (WorkDays > 0 && _projectWorkDays.Any())
                 {
                     var duration = 1;
                     while (duration != WorkDays)
