@@ -56,9 +56,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
         {
             AssignableUserList.Clear();
             _allAssignees.Clear();
-            // _searchedAssigneesList is only set by a search, so this throws if the model is
+            // _searchedAssigneesList is only set by a search, so it is still null if the model is
             // cleared before any load or search has run.
-            _searchedAssigneesList.Clear();
+            _searchedAssigneesList?.Clear();
 
             SearchBarText = string.Empty;
             _selectedAssignees.Clear();
