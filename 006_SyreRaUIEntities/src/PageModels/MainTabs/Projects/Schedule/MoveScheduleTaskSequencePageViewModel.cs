@@ -148,7 +148,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
         protected override async Task CancelSearchAsync()
         {
             SearchBarText = string.Empty;
-            BuildScheduleTasks(_allScheduleResults);
+            if (_allScheduleResults != null)
+                BuildScheduleTasks(_allScheduleResults);
 
             await Task.CompletedTask;
         }
@@ -160,7 +161,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
 
         private async Task NavigateToAddEditScheduleTaskAsync()
         {
-            var existingSelectedTask = ScheduleTasksList.FirstOrDefault(x => x.ItemId == _selectedTaskId);
+            var existingSelectedTask = _allScheduleResults?.FirstOrDefault(x => x.Id == _selectedTaskId)?.GetScheduleTaskDetailListItemDisplayModel(isSelected: true, dateFormat: UserInfo.DateFormat);
             // If nothing is chosen, an empty model is sent back instead of null. The editor can
             // then tell "no anchor chosen" by its default ItemId.
             var selectedModel = new ScheduleTaskDetailListItemDisplayModel();
