@@ -39,6 +39,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTa
         private readonly IMessageDialogService _dialogService;
         private ScheduleTaskDetailItem _scheduleTaskToEdit;
         private int _projectId;
+        private bool _hasUnsavedEdit;
         private readonly IValidationHelper _validationHelper;
         private string _title, _subTitle;
         //Public
@@ -109,6 +110,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTa
             _projectId = transferData.ProjectId;
             _scheduleTaskToEdit = transferData.ScheduleTaskToEdit;
             _predecessorToEdit = transferData.PredecessorToAddEdit;
+            _hasUnsavedEdit = false;
             // A PredecessorId of -1 marks a link that has not been saved yet, so there is nothing
             // to delete and the delete button stays hidden.
             IsDeletePredecessorButtonVisible = _predecessorToEdit.PredecessorId != -1;
@@ -210,7 +212,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTa
         {
             // When nothing changed, the page navigates back without calling the service, which
             // avoids a republish.
-            if (!CheckIfPredecessorHasChanged())
+            if (!_hasUnsavedEdit && !CheckIfPredecessorHasChanged())
             {
                 await NavigationHelper.PopToAsync<INewScheduleTaskDetailsPageViewModel>(Navigation, false, ParentPage);
                 return;
@@ -225,6 +227,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTa
             // unsaved entries that also carry -1.
             _scheduleTaskToEdit.PredecessorList.RemoveAll(pd => pd.PredecessorId == _predecessorToEdit.PredecessorId);
             _scheduleTaskToEdit.PredecessorList.Add(_predecessorToEdit);
+            _hasUnsavedEdit = true;
 
             await SaveScheduleTaskWithUpdatedPredecessorsAsync();
         }
