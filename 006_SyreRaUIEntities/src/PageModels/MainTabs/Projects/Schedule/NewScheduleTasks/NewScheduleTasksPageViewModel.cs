@@ -25,6 +25,7 @@ using SyreRa.UI.Entities.Interfaces.MainTabs.Tasks;
 using SyreRa.UI.Entities.Interfaces.Navigation;
 using MvvmHelpers;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTasks
 {
@@ -170,7 +171,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule.NewScheduleTa
             // The reload runs without being awaited so the refresh command returns at once.
             // IsRefreshing is cleared only at the end of this task, and that end is reached
             // because LoadDataInternalAsync catches its own exceptions.
-            _ = Task.Run(async () =>
+            _ = Device.InvokeOnMainThreadAsync(async () =>
             {
                 await LoadDataInternalAsync(1, true);
                 await SetToolBarItemsAsync();
