@@ -243,7 +243,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
         {
             // The list is cleared before leaving because this page is removed from the navigation
             // stack.
-            ScheduleTaskItemsList.Clear();
+            ScheduleTaskItemsList?.Clear();
             await NavigationHelper.NavigateAndRemovePreviousAsync<INewScheduleTasksPageViewModel>(Navigation, _projectId);
         }
 
