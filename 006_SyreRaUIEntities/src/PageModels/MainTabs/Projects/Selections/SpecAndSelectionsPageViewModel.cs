@@ -120,10 +120,21 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
         public ICommand RefreshAccordion { get; }
         private async Task RefreshAccordionItems()
         {
-            await LoadDataInternalAsync(1);
-            // The pull-to-refresh indicator is cleared only when the load completes without
-            // throwing, since nothing here catches its exceptions.
-            IsAccordionRefreshing = false;
+            try
+            {
+                await LoadDataInternalAsync(1);
+            }
+            catch (Exception ex)
+            {
+                ResetUI();
+                LogEvent("SpecsAndSelectionsPageFailed", $"{UserData.UserId}/n{ex.Message}");
+                ErrorHappened(ex);
+            }
+            finally
+            {
+                // The pull-to-refresh indicator is cleared whether or not the load succeeds.
+                IsAccordionRefreshing = false;
+            }
         }
         private async Task LoadDataAsync()
         {
@@ -213,8 +224,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
         }
 
         /// <summary>
-        /// Retry sets the busy and completed flags without a catch, so an exception here leaves
-        /// IsBusy true and LoadCompleted false.
+        /// Retry sets the busy and completed flags and restores them whether or not the load
+        /// succeeds; failures are reported like those of the normal load.
         /// </summary>
         private async Task RetryLoadDataAsync()
         {
@@ -223,10 +234,21 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
             LoadCompleted = false;
             IsBusy = true;
 
-            await LoadDataInternalAsync(1);
-
-            LoadCompleted = true;
-            IsBusy = false;
+            try
+            {
+                await LoadDataInternalAsync(1);
+            }
+            catch (Exception ex)
+            {
+                ResetUI();
+                LogEvent("SpecsAndSelectionsPageFailed", $"{UserData.UserId}/n{ex.Message}");
+                ErrorHappened(ex);
+            }
+            finally
+            {
+                LoadCompleted = true;
+                IsBusy = false;
+            }
         }
 
         protected override async Task PerformSearchAsync(string searchBarText)
@@ -240,6 +262,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
         }
         protected override async Task CancelSearchAsync()
         {
+            if (_allSpecAndSelectionCategories.IsNull()) return;
+
             await FilterSelectionsBySearchStringAsync(string.Empty);
             await SetupSelectionsForDisplay();
         }
