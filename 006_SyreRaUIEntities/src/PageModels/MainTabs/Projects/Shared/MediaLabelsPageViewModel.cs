@@ -144,9 +144,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
 
         private void BuildLabelDisplayList()
         {
-            // The selection is rebuilt from only the current search results, so labels ticked
-            // earlier but filtered out by this search drop out of what gets sent back.
-            _selectedLabels = _searchedMediaLabelResults.Where(c => c.IsSelected).ToList();
+            // The selection is rebuilt from the full label set, so labels ticked earlier but
+            // filtered out by this search stay in what gets sent back.
+            _selectedLabels = _allMediaLabels.Where(c => c.IsSelected).ToList();
 
             // Labels are sorted by Description, then groups are ordered by descending key, so the
             // "Labels" group of ticked items appears before the empty-named group of unticked
