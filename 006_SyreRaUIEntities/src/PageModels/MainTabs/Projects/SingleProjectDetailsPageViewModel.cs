@@ -105,10 +105,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
 			var projectDetails = string.Format(CultureInfo.InvariantCulture,
 												"ProjectOverview?projectoid={0}&name={1}&status={2}",
 												_projectBasicInfo.ProjectId,
-												_projectBasicInfo.Name,
+												Uri.EscapeDataString(_projectBasicInfo.Name ?? string.Empty),
 												(int)_projectBasicInfo.Status);
 
-			// Only the relative page path is escaped, so the name and other values become part of
+			// The relative page path is escaped as a whole, so the name and other values become part of
 			// one encoded segment appended to the base URL.
 			return baseUrl + Uri.EscapeDataString(projectDetails);
 		}
