@@ -473,6 +473,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                 case TimeClockSelectableItemType.Employee:
                     _currentEntry.UserFirstName = selectedItem.Description;
                     _currentEntry.UserLastName = string.Empty;
+                    hasChangedSelectedItem = _currentEntry.UserId != selectedItem.TypeId;
                     _currentEntry.UserId = selectedItem.TypeId;
                     UpdateCurrentEmployeeLocalVariable();
                     break;
