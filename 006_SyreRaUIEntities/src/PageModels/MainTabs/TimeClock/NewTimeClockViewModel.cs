@@ -362,7 +362,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
             // is not temporarily null; Load.CanExecute throws if Load is null.
             if (statusConstants is string offlineConstants
                 && offlineConstants == "Online"
-                && Load.CanExecute(null)
+                && Load?.CanExecute(null) == true
                 && _currentTimeClockData.IsNull())
             {
                 Load.Execute(null);
@@ -1187,7 +1187,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                        .GetValueOrDefault(
                             "LastSavedNotes",
                             _currentTimeClockData.CurrentEntry.Note)
-                       .Trim();
+                       ?.Trim() ?? string.Empty;
 
             // This placeholder key differs from the "Add Notes" one used on load and in
             // ReceiveData.
@@ -1299,7 +1299,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
         private void SetSelectedProject(int projectId, string projectName = "")
         {
             SelectableItemDisplayModel selectedProject = _timeClockDataTransfer.AvailableProjects
-                                                                                .FirstOrDefault(i =>
+                                                                                ?.FirstOrDefault(i =>
                                                                                                     i.
                                                                                                      TypeId ==
                                                                                                     projectId);
