@@ -188,9 +188,9 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
             {
                 case SelectableItemDisplayModel filter:
                     // _filterChanged lets LoadEntriesInternalAsync rebuild the list from cached
-                    // data when no server refresh is due. This dereferences _currentEntryFilter,
-                    // so it assumes a load has already set it.
-                    _filterChanged = filter.TypeId != _currentEntryFilter.TypeId;
+                    // data when no server refresh is due. A missing current filter counts as a
+                    // change.
+                    _filterChanged = filter.TypeId != _currentEntryFilter?.TypeId;
                     _currentEntryFilter = filter;
                     // As on the return from the details page, the list is redrawn right away.
                     LoadTabDataAsync()
@@ -442,17 +442,19 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 
                 DateTime startDate = endDate.Subtract(TimeSpan.FromDays(30));
 
-                _timeClockDayEntries = await _timeClockService.GetTimeClockDayEntries(startDate: startDate,
+                TimeClockDayEntries loadedDayEntries = await _timeClockService.GetTimeClockDayEntries(startDate: startDate,
                                                                                       endDate: endDate,
                                                                                       new List<int>());
 
                 // Offline with nothing returned: the existing display is kept and LastRefreshTime
                 // is not advanced, so the load is retried later, for example when the app goes
                 // online again.
-                if (_timeClockDayEntries.IsNull() && IsAppOffline)
+                if (loadedDayEntries.IsNull() && IsAppOffline)
                 {
                     return;
                 }
+
+                _timeClockDayEntries = loadedDayEntries;
 
                 // The current search text is applied to the new data, so a pending search survives
                 // a refresh. With blank text everything is shown.
