@@ -265,8 +265,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 			}
 
 			// Matching is case-insensitive on Description. A recent row whose Description is null
-			// throws here, and the error escapes this command.
-			List<SelectableItemDisplayModel> itemsToFilter = _selectableTimeClockList.Where(item => item.Description.ToLowerInvariant().Contains(searchString.ToLowerInvariant()))?.ToList();
+			// never matches.
+			List<SelectableItemDisplayModel> itemsToFilter = _selectableTimeClockList.Where(item => item.Description != null && item.Description.ToLowerInvariant().Contains(searchString.ToLowerInvariant()))?.ToList();
 
 			// An empty result hides the "No Project" row as well, so that row is never shown
 			// beside the "no results" screen.
