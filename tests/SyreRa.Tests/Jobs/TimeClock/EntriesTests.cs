@@ -97,6 +97,43 @@ namespace SyreRa.Tests.Jobs.TimeClock
         }
 
         [Fact]
+        public async Task ClockingOutAnOpenEntryAfterViewingAnotherKeepsItsOwnNote()
+        {
+            Geolocation.DeviceLocation = new Location(45.52, -122.68);
+            using var run = new AppRun(data =>
+            {
+                Data(data);
+                data["timeEntries"].Single(e => (int)e["TimeEntryId"] == 21)["Note"] = "North wall framed";
+                var kai = (JObject)data["users"][1].DeepClone();
+                kai["UserOId"] = 5; kai["Email"] = "kai@harborline.example"; kai["FirstName"] = "Kai"; kai["LastName"] = "Moana"; kai["AvatarText"] = "KM";
+                ((JArray)data["users"]).Add(kai);
+                ((JArray)data["timeEntries"]).Add(new JObject
+                {
+                    ["TimeEntryId"] = 22, ["UserId"] = 5, ["ContractorId"] = 1, ["ProjectId"] = 10, ["ProjectName"] = "Park Residence", ["StartTime"] = DateTime.Now.AddHours(-1),
+                    ["EntryDate"] = DateTime.Today, ["AreHoursCalculated"] = true, ["UserFirstName"] = "Kai", ["UserLastName"] = "Moana", ["Note"] = "Hall tiled"
+                });
+            });
+            var entries = await EntriesAsync(run, "dana@harborline.example", "build-it");
+
+            entries.NavigateToEntryDetails.Execute(Rows(entries).First(r => r.TimeEntryId == 21));
+            var details = await ModelAsync<TimeEntryDetailsPage, TimeEntryDetailsPageViewModel>(run);
+            await UntilAsync(() => details.LoadCompleted && !details.IsBusy && details.IsClockOutButtonVisible);
+            Assert.Equal("North wall framed", details.Note);
+            await run.CurrentPage.Navigation.PopAsync();
+            await run.WaitForPageAsync<TimeClockLandingPage>();
+
+            entries.NavigateToEntryDetails.Execute(Rows(entries).First(r => r.TimeEntryId == 22));
+            await UntilAsync(() => run.CurrentPage is TimeEntryDetailsPage && details.LoadCompleted && !details.IsBusy && details.EmployeeName.StartsWith("Kai"));
+            Assert.Equal("Hall tiled", details.Note);
+            details.ClockOut.Execute(null);
+
+            await UntilAsync(() => !details.IsClockOutButtonVisible && !details.IsBusy);
+            var stored = Store(run).Find("timeEntries", "TimeEntryId", 22);
+            Assert.NotNull((DateTime?)stored["EndTime"]);
+            Assert.Equal("Hall tiled", (string)stored["Note"]);
+        }
+
+        [Fact]
         public async Task EditingTheClockOutWithAReasonSavesItAndTheDetailsShowIt()
         {
             using var run = new AppRun(Data);

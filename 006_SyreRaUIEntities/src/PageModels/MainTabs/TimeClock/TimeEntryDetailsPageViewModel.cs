@@ -595,14 +595,14 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
         }
 
         /// <summary>
-        /// Seeds the persisted note from the entry the first time, so later calls return the user's
-        /// saved text. The result is always trimmed, and a null note here would throw.
+        /// Returns the entry's own note unless a note has been saved, in which case the user's
+        /// saved text is returned. The result is always trimmed; a null note gives an empty string.
         /// </summary>
         private string GetClockOutNotes()
         {
             if (!_persistedData.Contains("LastSavedNotes"))
             {
-                _persistedData.PersistValue("LastSavedNotes", _currentEntry.Note);
+                return _currentEntry.Note?.Trim() ?? string.Empty;
             }
 
             return _persistedData.GetValueOrDefault("LastSavedNotes", _currentEntry.Note).Trim();
