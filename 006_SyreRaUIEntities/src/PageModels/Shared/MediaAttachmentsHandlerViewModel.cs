@@ -132,6 +132,8 @@ namespace SyreRa.UI.Entities.PageModels.Shared
             {
                 FileAttachmentDisplayList = new ObservableRangeCollection<DefaultMediaAttachmentDisplayModel>();
                 PhotoAttachmentDisplayList = new ObservableRangeCollection<DefaultMediaAttachmentDisplayModel>();
+                FileAndPhotoAttachmentDisplayList = new ObservableRangeCollection<DefaultMediaAttachmentDisplayModel>();
+                _mediaAttachments = new List<FileAttachment>();
                 return;
             }
             
