@@ -175,18 +175,13 @@ namespace SyreRa.UI.Entities.Implementations.Location
         }
 
         /// <summary>
-        /// Coordinates are passed to the proxy in degrees exactly as stored, despite the variable
-        /// names. The proxy's argument order is start latitude, start longitude, end latitude, end
-        /// longitude.
+        /// Coordinates are passed to the proxy in degrees exactly as stored. The proxy's argument
+        /// order is start latitude, start longitude, end latitude, end longitude.
         /// </summary>
         public double GetDistanceTo(Position start, Position end,
             DistanceUnits units = DistanceUnits.Miles)
         {
-            var latitudeInRadiants = end.Latitude;
-            var lat1InRadiants = start.Latitude;
-            var out2 = end.Longitude;
-            var in1 = start.Longitude;
-            return _geoLocationProxy.CalculateDistance(lat1InRadiants, in1, latitudeInRadiants, out2, units);
+            return _geoLocationProxy.CalculateDistance(start.Latitude, start.Longitude, end.Latitude, end.Longitude, units);
         }
 
         /// <summary>

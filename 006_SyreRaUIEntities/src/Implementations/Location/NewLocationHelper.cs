@@ -8,7 +8,7 @@ using SyreRa.Core.Entities.Interfaces.Proxies.GeoLocationService;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.UI.Entities.Interfaces.Location;
 using Xamarin.Essentials;
-using PositionStruct = SyreRa.Core.Entities.Responses.Position;
+using ResponsePosition = SyreRa.Core.Entities.Responses.Position;
 using Position = Xamarin.Forms.Maps.Position;
 using Xamarin.Forms.Maps;
 using SyreRa.UI.Entities.Constants;
@@ -31,7 +31,7 @@ namespace SyreRa.UI.Entities.Implementations.Location
             _geoLocationProxy = geoLocationProxy;
         }
 
-        public Position CalculateMidPoint(PositionStruct start, PositionStruct end)
+        public Position CalculateMidPoint(ResponsePosition start, ResponsePosition end)
         {
             var deltaLat = (start.Latitude + end.Latitude) / 2;
             var deltaLong = (start.Longitude + end.Longitude) / 2;
@@ -61,7 +61,7 @@ namespace SyreRa.UI.Entities.Implementations.Location
             }
         }
 
-        public async Task<PositionStruct> GetCurrentUserLocation()
+        public async Task<ResponsePosition> GetCurrentUserLocation()
         {
             try
             {
@@ -79,7 +79,7 @@ namespace SyreRa.UI.Entities.Implementations.Location
                     accuracy = (double)devicePosition.Accuracy.Value;
                 }
 
-                return new PositionStruct(devicePosition.Latitude, devicePosition.Longitude) { Accuracy = accuracy };
+                return new ResponsePosition(devicePosition.Latitude, devicePosition.Longitude) { Accuracy = accuracy };
             }
             catch (Exception)
             {
@@ -92,7 +92,7 @@ namespace SyreRa.UI.Entities.Implementations.Location
             return miles * MileToMeterConversion;
         }
 
-        public CustomPinDisplayModel GetCustomPin(object pinId, string pinName, PositionStruct pinPosition, string pinImageSource)
+        public CustomPinDisplayModel GetCustomPin(object pinId, string pinName, ResponsePosition pinPosition, string pinImageSource)
         {
             return new CustomPinDisplayModel
             {
@@ -100,22 +100,18 @@ namespace SyreRa.UI.Entities.Implementations.Location
                 Id = pinId?.ToString(),
                 ImageSource = pinImageSource,
                 Label = pinName,
-                Position = new PositionStruct(pinPosition.Latitude, pinPosition.Longitude),
+                Position = new ResponsePosition(pinPosition.Latitude, pinPosition.Longitude),
                 Type = CustomPinType.Regular
             };
         }
 
         /// <summary>
-        /// Coordinates are passed in degrees despite the variable names. The argument order is
-        /// start latitude, start longitude, end latitude, end longitude.
+        /// Coordinates are passed in degrees. The argument order is start latitude, start
+        /// longitude, end latitude, end longitude.
         /// </summary>
-        public double GetDistanceTo(PositionStruct start, PositionStruct end, DistanceUnits units = DistanceUnits.Miles)
+        public double GetDistanceTo(ResponsePosition start, ResponsePosition end, DistanceUnits units = DistanceUnits.Miles)
         {
-            var latitudeInRadiants = end.Latitude;
-            var lat1InRadiants = start.Latitude;
-            var out2 = end.Longitude;
-            var in1 = start.Longitude;
-            return _geoLocationProxy.CalculateDistance(lat1InRadiants, in1, latitudeInRadiants, out2, units);
+            return _geoLocationProxy.CalculateDistance(start.Latitude, start.Longitude, end.Latitude, end.Longitude, units);
         }
 
         /// <summary>
@@ -135,11 +131,11 @@ namespace SyreRa.UI.Entities.Implementations.Location
             {
                 foreach (var stopStart in pins)
                 {
-                    var pos1 = new PositionStruct(stopStart.Position.Latitude, stopStart.Position.Longitude);
+                    var pos1 = new ResponsePosition(stopStart.Position.Latitude, stopStart.Position.Longitude);
 
                     foreach (var stopEnd in pins)
                     {
-                        var pos2 = new PositionStruct(stopEnd.Position.Latitude, stopEnd.Position.Longitude);
+                        var pos2 = new ResponsePosition(stopEnd.Position.Latitude, stopEnd.Position.Longitude);
                         var dist = GetDistanceTo(pos1, pos2);
 
                         if (dist > high)
@@ -158,7 +154,7 @@ namespace SyreRa.UI.Entities.Implementations.Location
             return MapSpan.FromCenterAndRadius(center, Distance.FromMiles(distance));
         }
 
-        public bool IsPositionValid(PositionStruct position)
+        public bool IsPositionValid(ResponsePosition position)
         {
             if (position == null)
             {
