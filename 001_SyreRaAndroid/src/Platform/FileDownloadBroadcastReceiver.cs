@@ -20,10 +20,10 @@ namespace SyreRa.Android.Platform
             var downloadManager = (DownloadManager)Xamarin.Essentials.Platform.AppContext.GetSystemService(Context.DownloadService);
             var downloadedFileUri = downloadManager.GetUriForDownloadedFile(downloadId);
             var mimeType = downloadManager.GetMimeTypeForDownloadedFile(downloadId);
-            var intent1 = new Intent(DownloadManager.ActionViewDownloads);
+            var viewDownloadsIntent = new Intent(DownloadManager.ActionViewDownloads);
             // A receiver context is not an activity, so starting one needs NewTask.
-            intent1.AddFlags(ActivityFlags.NewTask);
-            context.StartActivity(intent1);
+            viewDownloadsIntent.AddFlags(ActivityFlags.NewTask);
+            context.StartActivity(viewDownloadsIntent);
         }
     }
 }

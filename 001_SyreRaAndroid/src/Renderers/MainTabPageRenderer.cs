@@ -71,8 +71,8 @@ namespace SyreRa.Android.Renderers
                 var child = vg.GetChildAt(i);
                 var viewList = new System.Collections.Generic.List<View>() { child };
 
-                var gc = GetAllChildViews(child);
-                viewList.AddRange(gc);
+                var descendants = GetAllChildViews(child);
+                viewList.AddRange(descendants);
 
                 result.AddRange(viewList);
             }

@@ -44,18 +44,18 @@ namespace SyreRa.Components.ListViews
             get
             {
                 // Shows the bar at the top of the list or after scrolling back towards the start.
-                var showShearBar = AtStartOfList || LastScrollDirection == ScrollToStart;
+                var showSearchBar = AtStartOfList || LastScrollDirection == ScrollToStart;
 
                 // The first read always takes the computed value. After that a new value is only
                 // accepted 250 ms after the previous change, so rapid scrolling cannot make the
                 // bar flicker. For example, a change at t=0 blocks a flip at t=100 ms but allows
                 // one at t=300 ms. A flip that is blocked is not retried until the property is
                 // read again.
-                if (_lastShowValue == null || (_lastShowValue.Value != showShearBar && _nextShowChange < DateTime.Now))
+                if (_lastShowValue == null || (_lastShowValue.Value != showSearchBar && _nextShowChange < DateTime.Now))
                 {
-                    _lastShowValue = showShearBar;
+                    _lastShowValue = showSearchBar;
                     _nextShowChange = DateTime.Now.AddMilliseconds(250);
-                    return showShearBar;
+                    return showSearchBar;
                 }
                 else
                 {

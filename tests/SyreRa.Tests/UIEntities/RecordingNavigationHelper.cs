@@ -48,8 +48,8 @@ namespace SyreRa.Tests.UIEntities
         public Task PopToAsync<T>(INavigation navigation, bool isAnimated = true, bool useMainPageNavigation = false) where T : class, INavigatingViewModel => Task.CompletedTask;
         public Task PopToAsync<T>(INavigation navigation, bool isAnimated, ParentPageKey parentPage, bool useMainPageNavigation = false) where T : class, INavigatingViewModel => Task.CompletedTask;
         public Task PopToRootAndNavigateAsync<T>(INavigation navigation, object commandParameter = null, bool isAnalyticsTracked = false, object loadParameter = null) where T : class, INavigatingViewModel => Task.CompletedTask;
-        public void Register<T, T2, T3>() where T : class, INavigatingViewModel where T2 : IBaseAppView<T> where T3 : T { }
-        public void RegisterReadOnlyPage<T, T2>() where T : ObservableObject where T2 : Page { }
+        public void Register<T, TView, TModel>() where T : class, INavigatingViewModel where TView : IBaseAppView<T> where TModel : T { }
+        public void RegisterReadOnlyPage<T, TPage>() where T : ObservableObject where TPage : Page { }
         public Task RemovePreviousPageAsync(INavigation navigation) => Task.CompletedTask;
         public IBaseAppView<T> SetupModelAndGetView<T>(object commandParameter = null, object loadParameter = null, bool preload = false, ParentPageKey pageKey = default) where T : class, INavigatingViewModel => throw new NotSupportedException();
     }

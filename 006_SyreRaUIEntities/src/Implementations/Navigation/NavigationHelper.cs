@@ -546,18 +546,18 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
         /// T must be an interface, otherwise ArgumentException. Registering T again replaces both
         /// its page and its model type.
         /// </summary>
-        public void Register<T, T2, T3>() where T : class, INavigatingViewModel where T2 : IBaseAppView<T> where T3 : T
+        public void Register<T, TView, TModel>() where T : class, INavigatingViewModel where TView : IBaseAppView<T> where TModel : T
         {
             Type viewModelType = typeof(T);
             if (!viewModelType.IsInterface)
                 throw new ArgumentException();
 
-            Type pageType = typeof(T2);
+            Type pageType = typeof(TView);
             if (_pageRegistrations.ContainsKey(viewModelType))
                 _pageRegistrations[viewModelType] = pageType;
             else _pageRegistrations.Add(viewModelType, pageType);
 
-            Type modelType = typeof(T3);
+            Type modelType = typeof(TModel);
             if (_modelRegistrations.ContainsKey(viewModelType))
                 _modelRegistrations[viewModelType] = modelType;
             else _modelRegistrations.Add(viewModelType, modelType);
@@ -569,11 +569,11 @@ namespace SyreRa.UI.Entities.Implementations.Navigation
         /// Shares the page map with Register, so a type registered here overwrites the page for any
         /// view model using the same key.
         /// </summary>
-        public void RegisterReadOnlyPage<T, T2>() where T : ObservableObject where T2 : Page
+        public void RegisterReadOnlyPage<T, TPage>() where T : ObservableObject where TPage : Page
         {
             Type viewModelType = typeof(T);
 
-            Type pageType = typeof(T2);
+            Type pageType = typeof(TPage);
             if (_pageRegistrations.ContainsKey(viewModelType))
                 _pageRegistrations[viewModelType] = pageType;
             else _pageRegistrations.Add(viewModelType, pageType);

@@ -51,11 +51,11 @@ namespace SyreRa.UI.Entities.Interfaces.Navigation
         Task PopToAsync<T>(Xamarin.Forms.INavigation navigation, bool isAnimated, ParentPageKey parentPage, bool useMainPageNavigation = false) where T : class, INavigatingViewModel;
         Task PopToRootAndNavigateAsync<T>(Xamarin.Forms.INavigation navigation, object commandParameter = null, bool isAnalyticsTracked = false, object loadParameter = null) where T : class, INavigatingViewModel;
         /// <summary>
-        /// Registration ties a view model contract T to its view T2 and its concrete class T3,
+        /// Registration ties a view model contract T to its view TView and its concrete class TModel,
         /// which must implement T; navigation to T needs this registration.
         /// </summary>
-        void Register<T, T2, T3>() where T : class, INavigatingViewModel where T2 : IBaseAppView<T> where T3 : T;
-        void RegisterReadOnlyPage<T, T2>() where T : ObservableObject where T2 : Page;
+        void Register<T, TView, TModel>() where T : class, INavigatingViewModel where TView : IBaseAppView<T> where TModel : T;
+        void RegisterReadOnlyPage<T, TPage>() where T : ObservableObject where TPage : Page;
         Task RemovePreviousPageAsync(INavigation navigation);
         /// <summary>
         /// Hands data from one view model to another; the type arguments pick both ends, so both

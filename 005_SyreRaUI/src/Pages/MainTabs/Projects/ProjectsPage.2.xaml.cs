@@ -29,7 +29,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
-        private void OnOnItemDestroyed(object sender, EventArgs e)
+        private void OnItemDestroyed(object sender, EventArgs e)
         {
             // Destroying an item tears down the whole page through Cleanup, not just the one item.
             Cleanup();
