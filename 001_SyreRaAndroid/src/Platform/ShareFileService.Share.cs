@@ -6,8 +6,8 @@ namespace SyreRa.Android.Platform
     public partial class ShareFileService
     {
         /// <summary>
-        /// Sharing a file has no implementation in the first commit (ShareFileService is an empty
-        /// class there), so the returned task fails with NotImplementedException.
+        /// Sharing a file is not implemented, so the returned task fails with
+        /// NotImplementedException.
         /// </summary>
         public Task ShareFileAsync(string contentDisposition, string url, bool shouldParseFileName = false)
         {
