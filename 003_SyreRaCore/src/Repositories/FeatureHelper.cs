@@ -37,8 +37,6 @@ namespace SyreRa.Core.Repositories
 
         public async Task<bool> IsFeatureEnabled(FeatureType featureType, int contractorId)
         {
-            var fs = false;
-
             // Loads only when this contractor has no entry yet, so after one load the cached
             // answer is reused even if it came back empty.
             if (_features.IsEmpty() || _features.All(f => f.RelatedContractorId != contractorId)) await LoadFeatureData(contractorId);
@@ -48,9 +46,7 @@ namespace SyreRa.Core.Repositories
 
             // A missing entry, a null feature list or no matching enabled feature all read as
             // disabled.
-            fs = featureStatuses?.MobileFeatures?.Any(status => status.FeatureId == featureId && status.IsEnabled) ?? false;
-
-            return fs;
+            return featureStatuses?.MobileFeatures?.Any(status => status.FeatureId == featureId && status.IsEnabled) ?? false;
         }
 
         public async Task<bool> IsReleaseToggleEnabled(GetReleaseToggleEnabledRequest request, bool skipCallToDeviceStorage = false)
