@@ -27,7 +27,7 @@ namespace SyreRa.UI.Entities.Implementations.Common
 
         public string GetTimeClockErroMessages(List<int> errorCodes)
         {
-            return _resourcesHelper.GetErrorMessage(errorCodes, "ErrorCodeTC", -2001);
+            return _resourcesHelper.GetErrorMessage(errorCodes, "ErrorCodeTC", Constants.PresentationConstants.ErrorCodes.GeneralExceptionErrorCode);
         }
 
         public string GetSpecsAndSelectionsErrorMessages(List<int> errorCodes)
@@ -74,15 +74,15 @@ namespace SyreRa.UI.Entities.Implementations.Common
             var validationResult = GetDefaultErrorMessage();
             // Code -2001 short-circuits to the default message, ignoring every other code in the
             // list.
-            if (errorCodes.Contains(-2001)) return validationResult;
+            if (errorCodes.Contains(Constants.PresentationConstants.ErrorCodes.GeneralExceptionErrorCode)) return validationResult;
 
             var hasSubConCostLineError = false;
             foreach (int code in errorCodes)
             {
                 // The flag keeps the header from being added twice when more than one of -2206,
                 // -2207 and -2208 is present.
-                if ((code == -2208 || code == -2207
-                    || code == -2206) && !hasSubConCostLineError)
+                if ((code == Constants.PresentationConstants.ErrorCodes.PurchaseOrderLineItemVarianceCodeRequired || code == Constants.PresentationConstants.ErrorCodes.PurchaseOrderLineItemAcctCodeRequired
+                    || code == Constants.PresentationConstants.ErrorCodes.PurchaseOrderLineItemDescriptionRequired) && !hasSubConCostLineError)
                 {
                     messageBodyPrefix = Device.RuntimePlatform == Device.Android ? messageBodyPrefix + " \n\t● " + TranslateExtension.GetValue("Complete_CostLines", false, false) : messageBodyPrefix + " \n• " + TranslateExtension.GetValue("Complete_CostLines", false, false);
                     hasSubConCostLineError = true;
@@ -121,16 +121,16 @@ namespace SyreRa.UI.Entities.Implementations.Common
             var validationResult = GetDefaultErrorMessage();
             foreach (int code in errorCodes)
             {
-                if (code == -1604) continue;
+                if (code == Constants.PresentationConstants.ErrorCodes.EstimatingMarkupValueCannotExceed7Point2Digits) continue;
                 string body = TranslateExtension.GetValue(string.Format("{0}{1}", "ErrorCodeSpecsAndSels", code), false, false);
                 messageBodyPrefix = GetFormattedValidationBodyMessage(messageBodyPrefix, body);
             }
 
-            if (errorCodes.Contains(-1604))
+            if (errorCodes.Contains(Constants.PresentationConstants.ErrorCodes.EstimatingMarkupValueCannotExceed7Point2Digits))
             {
                 foreach (var invalidMarkupMarginName in invalidMarkupMarginTaxNames)
                 {
-                    var body = string.Format(TranslateExtension.GetValue(string.Format("{0}{1}", "ErrorCodeSpecsAndSels", -1604), false, false), invalidMarkupMarginName);
+                    var body = string.Format(TranslateExtension.GetValue(string.Format("{0}{1}", "ErrorCodeSpecsAndSels", Constants.PresentationConstants.ErrorCodes.EstimatingMarkupValueCannotExceed7Point2Digits), false, false), invalidMarkupMarginName);
                     messageBodyPrefix = GetFormattedValidationBodyMessage(messageBodyPrefix, body);
                 }
             }
@@ -171,11 +171,11 @@ namespace SyreRa.UI.Entities.Implementations.Common
 
             // -2001 wins over -1617, and -1617 replaces the whole body with its own title and text
             // rather than adding a bullet.
-            if (errorCodes.Contains(-2001)) return validationResult;
-            if (errorCodes.Contains(-1617))
+            if (errorCodes.Contains(Constants.PresentationConstants.ErrorCodes.GeneralExceptionErrorCode)) return validationResult;
+            if (errorCodes.Contains(Constants.PresentationConstants.ErrorCodes.EstimatingColumnConfigChangedWhileEditingEstimate))
             {
                 validationResult.Title = TranslateExtension.GetValue("MarkupConfigHasChanged", false, false);
-                validationResult.Content = TranslateExtension.GetValue(string.Format("{0}{1}", "ErrorCodeSpecsAndSels", -1617), false, false);
+                validationResult.Content = TranslateExtension.GetValue(string.Format("{0}{1}", "ErrorCodeSpecsAndSels", Constants.PresentationConstants.ErrorCodes.EstimatingColumnConfigChangedWhileEditingEstimate), false, false);
                 return validationResult;
             }
             foreach (var errorCode in errorCodes)

@@ -645,7 +645,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                     // save again with overlaps allowed. The retry passes true, so it cannot prompt
                     // a second time. IsBusy is cleared first so the dialog is not covered by the
                     // busy state.
-                    if (operationResult.ValidationErrorList.Length == 1 && operationResult.ValidationErrorList.Contains(-1712) && !shouldOverlapTimeEntries)
+                    if (operationResult.ValidationErrorList.Length == 1 && operationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.OverlappingTimeEntryExists) && !shouldOverlapTimeEntries)
                     {
                         IsBusy = false;
                         if (await ConfirmAsync($"{GetTranslation("Adjust_Other_Entries_Title")}?", GetTranslation("Adjust_Other_Entries_Body"), GetTranslation("Yes"), GetTranslation("No")))
@@ -653,7 +653,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                     }
                     else
                     {
-                        if (operationResult.ValidationErrorList.Contains(-1716))
+                        if (operationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.AdjustingOverlappingTimeEntryNotAllowed))
                             LogEvent("TimeClockFutureOverlappingEntryExists");
 
                         var validationErrorMessages = _validationHelper.GetTimeClockErroMessages(operationResult.ValidationErrorList.ToList());
@@ -662,7 +662,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 
                         // When -1717 comes back, the lists and the details page are told to
                         // refresh and this page closes after the message is shown.
-                        if (operationResult.ValidationErrorList.Contains(-1717))
+                        if (operationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.TimeEntryOutDated))
                         {
                             NavigationHelper.SendDataToModel<IAddEditTimeEntryPageViewModel, ITimeClockEntriesViewModel>(true);
                             NavigationHelper.SendDataToModel<IAddEditTimeEntryPageViewModel, INewTimeClockViewModel>(true);

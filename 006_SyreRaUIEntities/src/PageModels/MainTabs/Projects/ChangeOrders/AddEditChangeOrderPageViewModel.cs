@@ -481,7 +481,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
 
             // -403 is checked before the draft, release and -4001 branches, so this result always
             // returns to the project overview and skips every later outcome.
-            if (operationalResult.ValidationErrorList.Contains(-403))
+            if (operationalResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.UserLostViewFinancialsPermissions))
             {
                 NavigationHelper.SendDataToModel<IAddEditChangeOrderPageViewModel,
                     IChangeOrderListPageViewModel>(true);
@@ -499,8 +499,8 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
             // The && binds tighter than ||, so this pops back to the list for a successful draft
             // save or whenever the result carries -4002 or -402, even alongside other validation
             // errors.
-            if (!operationalResult.ValidationError && !shouldReleaseChangeOrder || operationalResult.ValidationErrorList.Contains(-4002) || 
-                operationalResult.ValidationErrorList.Contains(-402))
+            if (!operationalResult.ValidationError && !shouldReleaseChangeOrder || operationalResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.ChangeOrderDoesNotExist) || 
+                operationalResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.UserLostEditFinancialsPermissions))
             {
                 NavigationHelper.SendDataToModel<IAddEditChangeOrderPageViewModel,
                     IChangeOrderListPageViewModel>(true);
@@ -519,7 +519,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
 
             // With -4001 the details page opens for the id held locally, since the result may
             // carry no usable item id.
-            if (operationalResult.ValidationError && operationalResult.ValidationErrorList.Contains(-4001))
+            if (operationalResult.ValidationError && operationalResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.ChangeOrderAlreadyReleased))
             {
                 await NavigateToChangeOrderDetails(_changeOrderDetailsToSave.ChangeOrderOId);
             }
@@ -638,7 +638,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
                         _currentProjectHelper.ProjectId);
                 // -402 sends the user back to the project overview instead of the change order
                 // list.
-                if (deleteChangeOrderOperationResult.ValidationErrorList.Contains(-402))
+                if (deleteChangeOrderOperationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.UserLostEditFinancialsPermissions))
                 {
                     NavigationHelper.SendDataToModel<IAddEditChangeOrderPageViewModel,
                         IProjectOverviewPageViewModel>(true);
@@ -721,13 +721,13 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
             // -4003 and -4004 are collected together so one message can list both problems.
             if (_changeOrderDetailsToSave.Name.IsBlank())
             {
-                validationErrorCodes.Add(-4003);
+                validationErrorCodes.Add(Constants.PresentationConstants.ErrorCodes.ChangeOrderTitleRequired);
             }
             // The team member check applies only to release; a draft can be saved with no team
             // member approver.
             if (shouldReleaseChangeOrder && !_isContractorSelectedForApproval)
             {
-                validationErrorCodes.Add(-4004);
+                validationErrorCodes.Add(Constants.PresentationConstants.ErrorCodes.ReleasingChangeOrderRequiresAtleastOneBuilderUserApprovalSelection);
             }
 
             if (!validationErrorCodes.Any()) return true;

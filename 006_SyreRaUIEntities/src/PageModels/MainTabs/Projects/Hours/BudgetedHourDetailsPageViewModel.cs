@@ -242,15 +242,15 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Hours
                 NavigationHelper.SendDataToModel<IBudgetedHourDetailsPageViewModel, IBudgetedHoursPageViewModel>(true);
                 await NavigationHelper.PopAsync(Navigation, false);
             }
-            else if (result.ValidationErrorList.Any(i => i == -2001))
+            else if (result.ValidationErrorList.Any(i => i == Constants.PresentationConstants.ErrorCodes.GeneralExceptionErrorCode))
             {
                 await DisplayGenericAlertMessageAsync();
             }
-            else if (result.ValidationErrorList.Any(i => i == -3201))
+            else if (result.ValidationErrorList.Any(i => i == Constants.PresentationConstants.ErrorCodes.ProjectIsArchivedErrorCode))
             {
                 var alertMessageTitle = GetTranslation(nameof(Texts.Oops_Error_Title));
                 // The message text is looked up by key, here ErrorCodeBH-3201.
-                var alertMessageBody = GetTranslation(string.Format("ErrorCodeBH{0}", -3201));
+                var alertMessageBody = GetTranslation(string.Format("ErrorCodeBH{0}", Constants.PresentationConstants.ErrorCodes.ProjectIsArchivedErrorCode));
                 await DisplayMessage(alertMessageTitle, alertMessageBody, GetTranslation(nameof(Texts.Ok)));
 
                 // After -3201 the user is sent back to the projects page, which is told to

@@ -884,7 +884,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
                     // orders page after the message. With any other combination, the user stays to
                     // correct the form.
                     if (result.OperationResult.ValidationErrorList.Length == 1 && result.OperationResult.ValidationErrorList.FirstOrDefault() ==
-                        -801)
+                        Constants.PresentationConstants.ErrorCodes.ExceptionOccuredSavingFile)
                     {
                         await NavigationHelper.PopAsync<IPurchaseOrdersPageViewModel>(Navigation);
                     }
@@ -953,7 +953,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
 
                 // Error -2001 closes the page and refreshes the list, the same as a success.
                 if (deletePurchaseOrderOperationResult.OperationResult.ValidationErrorList.Contains(
-                   -2001))
+                   Constants.PresentationConstants.ErrorCodes.GeneralExceptionErrorCode))
                 {
                     NavigationHelper.SendDataToModel<IAddEditPurchaseOrderPageViewModel, IPurchaseOrdersPageViewModel>(
                                           true);

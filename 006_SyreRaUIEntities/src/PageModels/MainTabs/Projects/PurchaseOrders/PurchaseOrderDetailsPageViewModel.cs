@@ -564,7 +564,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
                 // The -403 code leaves this order and the purchase order list out of date. Both
                 // the list page and the project overview are flagged to refresh, and navigation
                 // pops back to the overview.
-                if (operationalResult.OperationResult.ValidationErrorList.Contains(-403))
+                if (operationalResult.OperationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.UserLostViewFinancialsPermissions))
                 {
                     LastRefreshTime = DateTime.MinValue;
                     NavigationHelper.SendDataToModel<IPurchaseOrderDetailsPageViewModel, IPurchaseOrdersPageViewModel>(true);
@@ -576,7 +576,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
 
                 // The -2240 code only flags the purchase order list and pops back to it. The
                 // project overview is left as it was.
-                if (operationalResult.OperationResult.ValidationErrorList.Contains(-2240))
+                if (operationalResult.OperationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.PurchaseOrderOutdatedRefreshPage))
                 {
                     LastRefreshTime = DateTime.MinValue;
                     NavigationHelper.SendDataToModel<IPurchaseOrderDetailsPageViewModel, IPurchaseOrdersPageViewModel>(true);
@@ -589,11 +589,11 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.PurchaseOrders
                 // state and shows no message. Any other error code falls through to the message
                 // below, which is built from the first code in the list only.
                 if (!operationalResult.OperationResult.ValidationError || 
-                    operationalResult.OperationResult.ValidationErrorList.Contains(-2233) ||
-                    operationalResult.OperationResult.ValidationErrorList.Contains(-2234) ||
-                    operationalResult.OperationResult.ValidationErrorList.Contains(-2235) ||
-                    operationalResult.OperationResult.ValidationErrorList.Contains(-402) || 
-                    operationalResult.OperationResult.ValidationErrorList.Contains(-2242))
+                    operationalResult.OperationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.PurchaseOrderAlreadyVoided) ||
+                    operationalResult.OperationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.PurchaseOrderAlreadyDeclined) ||
+                    operationalResult.OperationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.PurchaseOrderAlreadyAccepted) ||
+                    operationalResult.OperationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.UserLostEditFinancialsPermissions) || 
+                    operationalResult.OperationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.PurchaseOrderOutDatedRedirectToPODetails))
                 {
                     await RefreshPurchaseOrderDetailsPage(); 
                     return;

@@ -558,7 +558,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Schedule
 
                     // A null result and error code -2001 both show the generic save error and keep
                     // the page open.
-                    if (result == null || result.ValidationErrorList.Any(i => i == -2001))
+                    if (result == null || result.ValidationErrorList.Any(i => i == Constants.PresentationConstants.ErrorCodes.GeneralExceptionErrorCode))
                     {
                         await DisplayErrorAlert();
                         return;

@@ -369,7 +369,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
                     var errorModel = _validationHelper.GetSpecsAndSelectionSaveErrorMessage(result.ValidationErrorList.ToList());
                     // For this code the user chooses whether to keep the entries; choosing discard
                     // resets the whole form to empty.
-                    if (result.ValidationErrorList.Contains(-1617))
+                    if (result.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.EstimatingColumnConfigChangedWhileEditingEstimate))
                     {
                         var shouldWaitBeforeDiscardingChanged = await ConfirmAsync(errorModel.Title, errorModel.Content, GetTranslation("WaitLetMeWriteDown"), GetTranslation("DiscardChangedNow"));
                         if (!shouldWaitBeforeDiscardingChanged)
@@ -417,15 +417,15 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
             var validationErrorCodes = new List<int>();
             if (StringExtensions.IsBlank(_selectionItemToSave.Name))
             {
-                validationErrorCodes.Add(-1623);
+                validationErrorCodes.Add(Constants.PresentationConstants.ErrorCodes.EstimatingSelectionNameCannotBeBlank);
             }
             if (_selectionItemToSave.CategoryId == -1)
             {
-                validationErrorCodes.Add(-1624);
+                validationErrorCodes.Add(Constants.PresentationConstants.ErrorCodes.EstimatingSelectionCategoryCannotBeBlank);
             }
             if (StringExtensions.IsBlank(_selectionOptionToSave.Description))
             {
-                validationErrorCodes.Add(-1625);
+                validationErrorCodes.Add(Constants.PresentationConstants.ErrorCodes.EstimatingPredefinedOptionDescriptionCannotBeBlank);
             }
 
 

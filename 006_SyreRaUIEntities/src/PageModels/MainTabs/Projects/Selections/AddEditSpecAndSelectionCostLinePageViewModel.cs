@@ -401,10 +401,10 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
             // Validation codes are added in this order and passed unchanged to the validation
             // helper, which builds a single combined message.
             if (costLineToSave.Description.IsBlank())
-                listOfValidationErrors.Add(-1602);
+                listOfValidationErrors.Add(Constants.PresentationConstants.ErrorCodes.EstimatingLineDescriptionRequired);
 
             if (costLineToSave.CostCodeOId == -1)
-                listOfValidationErrors.Add(-1601);
+                listOfValidationErrors.Add(Constants.PresentationConstants.ErrorCodes.EstimatingCostCodeRequired);
 
             // The estimate will not accept or show the new sales price until the values in the columns that are marked as markup or margin
             // add up to between 0% and 99%, inclusive. If markup and margin do not add up to within that range.
@@ -413,14 +413,14 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
                 .Sum(x => x.Multiplier) <= 0.99m;
 
             if (!hasValidCumulativeMultiplierForMargins)
-                listOfValidationErrors.Add(-1605);
+                listOfValidationErrors.Add(Constants.PresentationConstants.ErrorCodes.EstimatingCombinedSellPriceMarkupMultipliersCannotExceed99Percent);
 
             // The charge names of columns over 9,999,999.99 are collected so the message can list
             // them.
             List<string> inValidTotalEstimateUserColumnAmounts = costLineToSave.EstimateUserColumnList.FindAll(x => x.Amount > 9999999.99m).Select(x => x.ChargeName).ToList();
 
             if (inValidTotalEstimateUserColumnAmounts.Any())
-                listOfValidationErrors.Add(-1604);
+                listOfValidationErrors.Add(Constants.PresentationConstants.ErrorCodes.EstimatingMarkupValueCannotExceed7Point2Digits);
 
             string messagePrefix = GetTranslation("SaveSpecsAndSelsCostLineValidationMessageBodyPrefix");
 

@@ -698,7 +698,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Shared
                 var response = await _filesService.UploadMediaFiles(mediaRequest);
                 // A -801 entry stops the upload flow with a generic error. No callback runs and
                 // the page stays open.
-                if (response.OperationResult.ValidationErrorList.Contains(-801))
+                if (response.OperationResult.ValidationErrorList.Contains(Constants.PresentationConstants.ErrorCodes.ExceptionOccuredSavingFile))
                 {
                     var errorTitle = GetTranslation("Default_Error_Title");
 
