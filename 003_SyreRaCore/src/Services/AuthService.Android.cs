@@ -19,6 +19,7 @@ using SyreRa.Core.Entities.Requests.Notifications;
 using SyreRa.Core.Entities.Responses;
 using SyreRa.Core.Entities.Responses.Authentication;
 using Newtonsoft.Json;
+using SyreRa.Core.Entities.Constants.Repository;
 
 namespace SyreRa.Core.Services
 {
@@ -260,7 +261,7 @@ namespace SyreRa.Core.Services
             // task supplies the server JSON when the store calls it.
             var baseDocument = new DocumentBase
             {
-                DocumentId = "lc_002",
+                DocumentId = LaunchRepositoryConstants.UserInfoDocumentId,
                 DocumentKey = "ContractorUserInfo",
                 RetrievalTask = async () => await UpdateContractorUserInfoInternal()
             };
@@ -283,7 +284,7 @@ namespace SyreRa.Core.Services
             {
                 var baseDocument = new DocumentBase
                 {
-                    DocumentId = "lc_002",
+                    DocumentId = LaunchRepositoryConstants.UserInfoDocumentId,
                     DocumentKey = "UserInfo",
                     RetrievalTask = async () => await UpdateUserInfoInternal()
                 };

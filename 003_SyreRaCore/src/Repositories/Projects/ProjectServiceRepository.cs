@@ -35,7 +35,7 @@ namespace SyreRa.Core.Repositories.Projects
             // and only DocumentKey separates this entry from the totals count.
             var baseDocument = new DocumentBase
             {
-                DocumentId = "pl_001",
+                DocumentId = ProjectServiceRepoConstants.ContractorProjectListDocumentId,
                 RetrievalTask = async () => await GetProjectsForUserInternal(projectGroupIdToFilter, projectStatusFilters),
                 DocumentKey = "ProjectList"
             };
@@ -49,7 +49,7 @@ namespace SyreRa.Core.Repositories.Projects
             // DocumentKey. The projectIds passed in are not part of the id.
             var baseDocument = new DocumentBase
             {
-                DocumentId = "pl_001",
+                DocumentId = ProjectServiceRepoConstants.ContractorProjectListDocumentId,
                 RetrievalTask = async () => await GetProjectsForUserTotalsCountInternal(projectIds),
                 DocumentKey = "ProjectStatusCount"
             };
@@ -62,7 +62,7 @@ namespace SyreRa.Core.Repositories.Projects
             // The contractor list uses its own fixed id, also independent of projectStatusFilters.
             var baseDocument = new DocumentBase
             {
-                DocumentId = "pl_002",
+                DocumentId = ProjectServiceRepoConstants.NonContractorProjectListDocumentId,
                 RetrievalTask = async () => await GetProjectsWithContractorInternal(projectStatusFilters),
                 DocumentKey = "ProjectListByContractor"
             };

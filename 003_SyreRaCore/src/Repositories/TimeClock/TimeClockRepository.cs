@@ -38,7 +38,7 @@ namespace SyreRa.Core.Repositories.TimeClock
         {
             var baseDocument = new DocumentBase
             {
-                DocumentId = "tc_001",
+                DocumentId = TimeClockRepositoryConstants.TimeClockDataDocumentId,
                 DocumentKey = "TimeClockData",
                 RetrievalTask = async () => await GetTimeClockDataInternal()
             };
@@ -54,7 +54,7 @@ namespace SyreRa.Core.Repositories.TimeClock
         {
             var baseDocument = new DocumentBase
             {
-                DocumentId = "tc_001",
+                DocumentId = TimeClockRepositoryConstants.TimeClockDataDocumentId,
                 RetrievalTask = async () => await GetTimeClockUsersInternal(),
                 DocumentKey = "TimeClockUsers"
             };
@@ -68,7 +68,7 @@ namespace SyreRa.Core.Repositories.TimeClock
         {
             var baseDocument = new DocumentBase
             {
-                DocumentId = "tc_002",
+                DocumentId = TimeClockRepositoryConstants.TimeClockEntriesDocumentId,
                 RetrievalTask = async () => await GetTimeClockDayEntriesInternal(startDate, endDate, employeeIdList),
                 DocumentKey = "TimeClockDayEntries"
             };
@@ -82,7 +82,7 @@ namespace SyreRa.Core.Repositories.TimeClock
         {
             var baseDocument = new DocumentBase
             {
-                DocumentId = "tc_003",
+                DocumentId = TimeClockRepositoryConstants.TimeEntryDetailsDocumentId,
                 RetrievalTask = async () => await GetTimeEntryDetailsInternal(timeEntryId),
                 DocumentKey = TimeClockRepositoryConstants.GetTimeClockEntryDetailsDocument(timeEntryId)
             };
@@ -96,7 +96,7 @@ namespace SyreRa.Core.Repositories.TimeClock
         {
             var baseDocument = new DocumentBase
             {
-                DocumentId = "tc_004",
+                DocumentId = TimeClockRepositoryConstants.TimeEntryHistoryDocumentId,
                 RetrievalTask = async () => await GetTimeEntryHistoryInternal(entryId),
                 DocumentKey = TimeClockRepositoryConstants.GetTimeEntryChangeHistorysDocument(entryId)
             };
@@ -499,12 +499,12 @@ namespace SyreRa.Core.Repositories.TimeClock
             || x.Status == QueueMessageStatus.Retrying
             || x.Status == QueueMessageStatus.Pending).ToList();
 
-            await _dataStorageServices.Save("tc_006", "TimeClockQueueMessages", timeClockQueuedMessages);
+            await _dataStorageServices.Save(TimeClockRepositoryConstants.TimeClockQueueMessagesDocumentId, "TimeClockQueueMessages", timeClockQueuedMessages);
 
             //Clean up temp local entries that no longer have a queued message
             entries = entries.Where(c => timeClockQueuedMessages.Any(x => x.EntryGUID == c.EntryGUID)).ToList();
 
-            await _dataStorageServices.Save("tc_005", "OfflineTimeClockDayEntries", entries);
+            await _dataStorageServices.Save(TimeClockRepositoryConstants.OfflineTimeClockEntriesDocumentId, "OfflineTimeClockDayEntries", entries);
 
             //Cleanup time entries and extend summary
             await UpdateTimeClockDataAndEntries();
@@ -577,7 +577,7 @@ namespace SyreRa.Core.Repositories.TimeClock
                 timeClockData.LoggedTimeForTheWeek = CalculateLoggedTime(existingLoggedTimeForTheWeek, durationToExtendLoggedHours, DurationPeriod.Week);
             }
 
-            await _dataStorageServices.Save("tc_001", "TimeClockData", timeClockData);
+            await _dataStorageServices.Save(TimeClockRepositoryConstants.TimeClockDataDocumentId, "TimeClockData", timeClockData);
         }
 
         /// <summary>
@@ -675,7 +675,7 @@ namespace SyreRa.Core.Repositories.TimeClock
                 timeClockQueueMessages.Add(entryQueueMessage);
             }
 
-            await _dataStorageServices.Save("tc_006", "TimeClockQueueMessages", timeClockQueueMessages);
+            await _dataStorageServices.Save(TimeClockRepositoryConstants.TimeClockQueueMessagesDocumentId, "TimeClockQueueMessages", timeClockQueueMessages);
 
             // Returns the operation actually stored. After a merge this is UpdateTimeEntry, and
             // the callers use it to decide how local display entries change.
@@ -706,7 +706,7 @@ namespace SyreRa.Core.Repositories.TimeClock
                 entries.Add(entry);
             }
 
-            await _dataStorageServices.Save("tc_005", "OfflineTimeClockDayEntries", entries);
+            await _dataStorageServices.Save(TimeClockRepositoryConstants.OfflineTimeClockEntriesDocumentId, "OfflineTimeClockDayEntries", entries);
             await Task.CompletedTask;
         }
 
@@ -787,7 +787,7 @@ namespace SyreRa.Core.Repositories.TimeClock
                 }
             }
 
-            await _dataStorageServices.Save("tc_002", "TimeClockDayEntries", dayEntries);
+            await _dataStorageServices.Save(TimeClockRepositoryConstants.TimeClockEntriesDocumentId, "TimeClockDayEntries", dayEntries);
         }
 
         private bool IsTimeEntryClockOutOnDifferentDate(DateTime? startTimeUtc, DateTime? endTimeUtc, long actualGmtOffsetMilliseconds)
@@ -1026,7 +1026,7 @@ namespace SyreRa.Core.Repositories.TimeClock
         {
             var baseDocument = new DocumentBase()
             {
-                DocumentId = "tc_002",
+                DocumentId = TimeClockRepositoryConstants.TimeClockEntriesDocumentId,
                 DocumentKey = "TimeClockDayEntries"
             };
 
@@ -1042,7 +1042,7 @@ namespace SyreRa.Core.Repositories.TimeClock
         {
             var offlineEntriesBaseDocument = new DocumentBase
             {
-                DocumentId = "tc_005",
+                DocumentId = TimeClockRepositoryConstants.OfflineTimeClockEntriesDocumentId,
                 DocumentKey = "OfflineTimeClockDayEntries"
             };
 
@@ -1055,7 +1055,7 @@ namespace SyreRa.Core.Repositories.TimeClock
         {
             var timeClockQueueMessagesBaseDocument = new DocumentBase
             {
-                DocumentId = "tc_006",
+                DocumentId = TimeClockRepositoryConstants.TimeClockQueueMessagesDocumentId,
                 DocumentKey = "TimeClockQueueMessages"
             };
 

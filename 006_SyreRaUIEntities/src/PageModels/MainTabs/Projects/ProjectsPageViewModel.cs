@@ -25,6 +25,7 @@ using SyreRa.Core.Entities.Extensions;
 
 using SyreRa.UI.Entities.DataTransfer.MainTabs.Projects;
 using SyreRa.UI.Entities.DisplayModels.Projects;
+using SyreRa.Core.Entities.Constants.Repository;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
 {
@@ -64,7 +65,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects
             Retry = BaseCommand.FromTask(RetryAsync);
             TextChanged = BaseCommand.FromTask(TextChangedAsync);
 
-            LocalStorageDocuments = new List<string> { "pl_001", "pl_002" };
+            LocalStorageDocuments = new List<string> { ProjectServiceRepoConstants.ContractorProjectListDocumentId, ProjectServiceRepoConstants.NonContractorProjectListDocumentId };
         }
 
         public ICommand CancelSearch { get; }        

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using SyreRa.Core.Entities.Constants.Repository;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 {
@@ -91,7 +92,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 			_persistedData = persistedData;
 			Load = BaseCommand.FromAction(_ => LoadUserInterfaceElements());
 			SaveNotes = BaseCommand.FromTask(async () => await SaveNotesAsync());
-			LocalStorageDocuments = new List<string> { "tc_001", "tc_002" };
+			LocalStorageDocuments = new List<string> { TimeClockRepositoryConstants.TimeClockDataDocumentId, TimeClockRepositoryConstants.TimeClockEntriesDocumentId };
 		}
 
 		protected override Task ClearModelData()

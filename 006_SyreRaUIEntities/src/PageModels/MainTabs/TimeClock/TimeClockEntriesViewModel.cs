@@ -24,6 +24,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using SyreRa.Core.Entities.Constants.Repository;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 {
@@ -88,7 +89,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 
             LocalStorageDocuments = new List<string>
             {
-                "tc_002"
+                TimeClockRepositoryConstants.TimeClockEntriesDocumentId
             };
         }
 

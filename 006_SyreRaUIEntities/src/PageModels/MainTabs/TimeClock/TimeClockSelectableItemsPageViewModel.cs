@@ -14,6 +14,7 @@ using SyreRa.UI.Entities.Interfaces.Navigation;
 using SyreRa.UI.Entities.PageModels.Base;
 using MvvmHelpers;
 using SyreRa.Components.DisplayModels;
+using SyreRa.Core.Entities.Constants.Repository;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 {
@@ -63,7 +64,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 			// Names the local storage document this page relies on.
 			LocalStorageDocuments = new List<string>()
 			{
-				"tc_001"
+				TimeClockRepositoryConstants.TimeClockDataDocumentId
 			};
 		}
 

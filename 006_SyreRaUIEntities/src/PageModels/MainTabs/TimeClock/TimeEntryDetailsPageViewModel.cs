@@ -31,6 +31,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Position = SyreRa.Core.Entities.Responses.Position;
+using SyreRa.Core.Entities.Constants.Repository;
 
 namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
 {
@@ -95,7 +96,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
             ChangeHistoryList = new MvvmHelpers.ObservableRangeCollection<TimeEntryHistoryDisplayModel>();
             ClockOut = BaseCommand.FromTask(async () => await ClockOutAsync());
             NavigateToEditEntry = BaseCommand.FromTask(async () => await NavigateToEditEntryAsync());
-            LocalStorageDocuments = new List<string>() { "tc_003", "tc_004" };
+            LocalStorageDocuments = new List<string>() { TimeClockRepositoryConstants.TimeEntryDetailsDocumentId, TimeClockRepositoryConstants.TimeEntryHistoryDocumentId };
         }
 
         /// <summary>
