@@ -36,7 +36,7 @@ namespace SyreRa.Android.Platform
             intent.PutExtra(RecognizerIntent.ExtraMaxResults, 1);
             intent.PutExtra(RecognizerIntent.ExtraLanguage, Locale.Default);
 
-            ((Activity)MainActivity.Instance).StartActivityForResult(intent, 0);
+            MainActivity.Instance.StartActivityForResult(intent, 0);
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace SyreRa.Components.Accordion
             // closed, over 150 ms.
             var header = (Grid)expander.Header;
 
-            ((View)header.Children[1]).RotateTo(expander.IsExpanded ? 180 : 0, 150);
+            header.Children[1].RotateTo(expander.IsExpanded ? 180 : 0, 150);
         }
     }
 }

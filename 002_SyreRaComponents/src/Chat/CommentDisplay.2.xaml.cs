@@ -177,7 +177,7 @@ namespace SyreRa.Components.Chat
 			UserDisplayNameLabel = new Label
 			{
 				AutomationId = "userDisplayNameDisplay",
-				Text = (string)((IMarkupExtension)new TranslateExtension { Key = "You" }).ProvideValue(null),
+				Text = (string)new TranslateExtension { Key = "You" }.ProvideValue(null),
 				Style = (Style)GetAppResource("Typo21"),
 				LineBreakMode = LineBreakMode.TailTruncation,
 				HorizontalOptions = LayoutOptions.Fill,

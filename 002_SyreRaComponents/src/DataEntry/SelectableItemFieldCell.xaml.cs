@@ -48,6 +48,6 @@ namespace SyreRa.Components.DataEntry {
         public string DisplayValueLabelText { get => GetValue(DisplayValueLabelTextProperty) as string; set => SetValue(DisplayValueLabelTextProperty, value); }
         public Style DisplayValueLabelStyle { get => GetValue(DisplayValueLabelStyleProperty) as Style; set => SetValue(DisplayValueLabelStyleProperty, value); }
         public ICommand Command { get => GetValue(CommandProperty) as ICommand; set => SetValue(CommandProperty, value); }
-        public object CommandParameter { get => GetValue(CommandParameterProperty) as object; set => SetValue(CommandParameterProperty, value); }
+        public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
     }
 }

@@ -225,7 +225,7 @@ public class DynamicStackLayout : StackLayout
         if (ItemsSource == null || ItemSelectedCommand == null) return;
         foreach (var view in Children)
         {
-            var newLogicalChildren = view.LogicalChildren.Where(x => ((Element)x).AutomationId != LineSeperatorAutomationId);
+            var newLogicalChildren = view.LogicalChildren.Where(x => x.AutomationId != LineSeperatorAutomationId);
             foreach (var child in newLogicalChildren)
             {
                 if (child is View childView)

@@ -57,15 +57,11 @@ namespace SyreRa.Core.Services
             request.ChangeOrderId = changeOrderId;
             return await _httpHelper.SendRequest(request, $"{ControllerName}/GetChangeOrderDetailsForNoViewFinancialUsers");
         }
-        /// <summary>
-        /// ProjectId is set through a cast to ProjectBaseRequest, so the value lands on the base
-        /// class member even if the request type declares a member of the same name.
-        /// </summary>
         public async Task<ChangeOrderDetailsResponse> GetChangeOrderDetailsForAddEdit(int changeOrderId, int projectId)
         {
             var request = _httpHelper.GetBaseRequest<ChangeOrderDetailsRequest>();
             request.ChangeOrderId = changeOrderId;
-            ((ProjectBaseRequest)request).ProjectId = projectId;
+            request.ProjectId = projectId;
             return await _httpHelper.SendRequest<ChangeOrderDetailsResponse, ChangeOrderDetailsRequest>(request, $"{ControllerName}/GetChangeOrderDetailsForAddEdit");
         }
         public async Task<OperationResult> DeclineChangeOrderAsync(int changeOrderId, int projectId, string declineReason)
@@ -106,13 +102,12 @@ namespace SyreRa.Core.Services
         }
         /// <summary>
         /// The update can carry file attachments, so it goes through SendRequestWithMaxTimeOut
-        /// rather than the default timeout. ProjectId is assigned through the base class cast, as
-        /// in GetChangeOrderDetailsForAddEdit.
+        /// rather than the default timeout.
         /// </summary>
         public async Task<OperationResult> UpdateChangeOrder(int projectId, Entities.Responses.Projects.ChangeOrders.ChangeOrderDetails changeOrderDetails, List<Entities.Responses.Comments.FileAttachment> fileAttachmentToSave, bool shouldReleaseChangeOrder)
         {
             var request = _httpHelper.GetBaseRequest<UpdateChangeOrderRequest>();
-            ((ProjectBaseRequest)request).ProjectId = projectId;
+            request.ProjectId = projectId;
             request.ChangeOrderDetails = changeOrderDetails;
             request.ShouldReleaseChangeOrder = shouldReleaseChangeOrder;
             request.FileAttachmentList = fileAttachmentToSave;
@@ -127,7 +122,7 @@ namespace SyreRa.Core.Services
         public async Task<OperationResult> ClearChoiceAndDeleteChangeOrderLineItems(int projectId, int changeOrderId, List<int> lineItemsToDelete, bool shouldClearLineItemChoices, bool shouldDeleteSelectionItems)
         {
             var request = _httpHelper.GetBaseRequest<ClearChoiceAndDeleteChangeOrderLineItemsRequest>();
-            ((ProjectBaseRequest)request).ProjectId = projectId;
+            request.ProjectId = projectId;
             request.ChangeOrderId = changeOrderId;
             request.ShouldClearLineItemChoices = shouldClearLineItemChoices;
             request.ShouldDeleteSelectionItems = shouldDeleteSelectionItems;

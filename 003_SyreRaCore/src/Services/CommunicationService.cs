@@ -152,17 +152,16 @@ namespace SyreRa.Core.Services
 
         /// <summary>
         /// The caller builds this request, so only the identity fields ContractorId, CurrentUserId
-        /// and CurrentUserType are copied from a fresh base request. They are written through
-        /// BaseRequest casts so the base class members are set. Any other base request fields stay
+        /// and CurrentUserType are copied from a fresh base request. Any other base request fields stay
         /// exactly as the caller left them. The longer timeout is used because the request may
         /// carry attachments.
         /// </summary>
         public async Task<UpdateCommentOperationResult> UpdateComment(UpdateCommentRequest request)
         {
             var baseRequest = _httpHelper.GetBaseRequest<UpdateCommentRequest>();
-            ((BaseRequest)request).ContractorId = ((BaseRequest)baseRequest).ContractorId;
-            ((BaseRequest)request).CurrentUserId = ((BaseRequest)baseRequest).CurrentUserId;
-            ((BaseRequest)request).CurrentUserType = ((BaseRequest)baseRequest).CurrentUserType;
+            request.ContractorId = baseRequest.ContractorId;
+            request.CurrentUserId = baseRequest.CurrentUserId;
+            request.CurrentUserType = baseRequest.CurrentUserType;
 
             return await _httpHelper.SendRequestWithMaxTimeOut<UpdateCommentOperationResult, UpdateCommentRequest>(request, $"{ControllerName}/UpdateComment");
         }

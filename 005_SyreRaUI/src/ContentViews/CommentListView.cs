@@ -23,7 +23,7 @@ namespace SyreRa.UI.ContentViews
         /// </summary>
         public void ScrollToComment(int commentIndex, int groupIndex)
         {
-            var group = (ItemsSource as IEnumerable)?.Cast<object>().ElementAtOrDefault(groupIndex);
+            var group = ItemsSource?.Cast<object>().ElementAtOrDefault(groupIndex);
             var comment = (group as IEnumerable)?.Cast<object>().ElementAtOrDefault(commentIndex);
 
             if (comment == null)

@@ -466,7 +466,7 @@ namespace SyreRa.UI.Pages
             var newPageNames = Model.TabPageNames.ToList();
             // List.Sort is unstable, so names the comparer treats as equal may come out in any
             // order.
-            newPageNames.Sort((IComparer<string>)this);
+            newPageNames.Sort(this);
 
             // Skips the rebuild when the sorted names match the current set and the tab count
             // still agrees. The Children check forces a rebuild if a previous attempt left the

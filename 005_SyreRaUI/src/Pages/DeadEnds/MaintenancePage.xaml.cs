@@ -23,7 +23,7 @@ namespace SyreRa.UI.Pages.DeadEnds
 
     public Task OnResumeApplicationAsync()
     {
-      ((INavigatingViewModel)Model).Retry?.Execute(null);
+      Model.Retry?.Execute(null);
       return Task.CompletedTask;
     }
 

@@ -41,7 +41,7 @@ namespace SyreRa.UI.Pages.Settings
 		private void InitializeComponent()
 		{
 			object Resource(string key) => Application.Current.Resources[key];
-			string Translate(string key) => (string)((IMarkupExtension)new TranslateExtension { Key = key }).ProvideValue(null);
+			string Translate(string key) => (string)new TranslateExtension { Key = key }.ProvideValue(null);
 
 			var templatedContentView = new TemplatedContentView();
 			var scrollView = new ScrollView();

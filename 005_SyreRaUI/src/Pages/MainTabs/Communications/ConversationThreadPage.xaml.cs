@@ -25,7 +25,7 @@ namespace SyreRa.UI.Pages.MainTabs.Communications
             Model.Comments.CollectionChanged += Comments_CollectionChanged;
             SizeChanged += ConversationThreadPage_SizeChanged;
 
-            ((INavigatingViewModel)Model).PropertyChanged += Model_PropertyChanged;
+            Model.PropertyChanged += Model_PropertyChanged;
 
         }
 

@@ -180,7 +180,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects
         {
             // ProvideValue is called with a null service provider, so the extension must translate
             // from Key alone without any XAML context.
-            return (string)((IMarkupExtension)new TranslateExtension { Key = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Key = key }.ProvideValue(null);
         }
     }
 }

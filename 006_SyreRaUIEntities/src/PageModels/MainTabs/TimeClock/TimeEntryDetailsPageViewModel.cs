@@ -435,7 +435,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.TimeClock
                     // The entry stays local, so the user's GMT offset is added to EndTime here.
                     // For example, an offset of -5 moves 17:00 to 12:00. If EndTime is null, the
                     // offset is added to DateTime.MinValue.
-                    _currentEntry.EndTime = _currentEntry.EndTime.GetValueOrDefault().AddHours((double)UserInfo.GMTOffset);
+                    _currentEntry.EndTime = _currentEntry.EndTime.GetValueOrDefault().AddHours(UserInfo.GMTOffset);
                 }
 
                 TotalHoursDisplay = _dateTimeHelper.GetTimeClockFormattedHoursAndMinutes(_currentEntry.StartTime.GetValueOrDefault(), _currentEntry.EndTime.GetValueOrDefault());

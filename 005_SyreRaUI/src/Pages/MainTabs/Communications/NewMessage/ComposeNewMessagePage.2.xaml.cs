@@ -313,6 +313,6 @@ public partial class ComposeNewMessagePage : ScrollableListContentPage<IComposeN
 
     private static string Translate(string key)
     {
-        return (string)((IMarkupExtension)new TranslateExtension { Key = key }).ProvideValue(null);
+        return (string)new TranslateExtension { Key = key }.ProvideValue(null);
     }
 }

@@ -245,7 +245,7 @@ namespace SyreRa.UI.Pages.MainTabs.Communications.Visibility
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Key = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Key = key }.ProvideValue(null);
         }
     }
 }

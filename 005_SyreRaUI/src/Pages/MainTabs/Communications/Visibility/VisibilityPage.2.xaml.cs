@@ -234,7 +234,7 @@ namespace SyreRa.UI.Pages.MainTabs.Communications.Visibility
         private static string Translate(string key)
         {
             // ProvideValue gets a null service provider, so translation must not depend on one.
-            return (string)((IMarkupExtension)new TranslateExtension { Key = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Key = key }.ProvideValue(null);
         }
     }
 }

@@ -48,9 +48,9 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders
                 {
                     // The casts assume the view model exposes ObservableCollection instances; any
                     // other collection type throws InvalidCastException here.
-                    chargeTypePicker.PickerSource = (ObservableCollection<SelectableItemDisplayModel>)Model.AvailableChargeTypes;
+                    chargeTypePicker.PickerSource = Model.AvailableChargeTypes;
                     chargeTypePicker.SelectedItem = Model.SelectedChargeType;
-                    taxCalculationsPicker.PickerSource = (ObservableCollection<SelectableItemDisplayModel>)Model.TaxCalculations;
+                    taxCalculationsPicker.PickerSource = Model.TaxCalculations;
                     taxCalculationsPicker.SelectedItem = Model.SelectedTaxCalculation;
                 });
             });

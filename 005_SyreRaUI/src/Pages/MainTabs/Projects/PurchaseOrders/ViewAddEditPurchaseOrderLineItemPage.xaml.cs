@@ -53,7 +53,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.PurchaseOrders
                 (s, e) =>
                 {
                     if (e.AppState == AppState.BackgroundApp)
-                        ((INavigatingViewModel)Model).BlockExecutingAppearingCommand = true;
+                        Model.BlockExecutingAppearingCommand = true;
                 }
             );
 
@@ -63,7 +63,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.PurchaseOrders
                     // A blank tab name or the projects tab leaves the flag alone, so the page
                     // still reloads when the user stays on or returns to projects.
                     if (tabName.IsBlank() || tabName == "ProjectsPage") return;
-                    ((INavigatingViewModel)Model).BlockExecutingAppearingCommand = true;
+                    Model.BlockExecutingAppearingCommand = true;
                 }
             );
         }

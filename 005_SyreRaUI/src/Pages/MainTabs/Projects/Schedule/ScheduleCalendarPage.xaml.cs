@@ -23,7 +23,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Schedule
             var titleView = new SyreRaTitleView
             {
                 Title = Model.PageTitle,
-                SubTitle = ((IScheduleBaseViewModel)Model).PageSubTitle,
+                SubTitle = Model.PageSubTitle,
                 AdjustLeftMargin = true
             };
 

@@ -52,10 +52,10 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Selections
                 {
                     // The casts expect the display model to hold ObservableCollection instances;
                     // any other collection type throws InvalidCastException.
-                    unitTypePicker.PickerSource = (ObservableCollection<SelectableItemDisplayModel>)Model.CostLineDisplayModel.AvailableUnitTypes;
+                    unitTypePicker.PickerSource = Model.CostLineDisplayModel.AvailableUnitTypes;
                     unitTypePicker.SelectedItem = Model.CostLineDisplayModel.SelectedUnitType;
 
-                    costTypePicker.PickerSource = (ObservableCollection<SelectableItemDisplayModel>)Model.CostLineDisplayModel.AvailableCostTypes;
+                    costTypePicker.PickerSource = Model.CostLineDisplayModel.AvailableCostTypes;
                     costTypePicker.SelectedItem = Model.CostLineDisplayModel.SelectedCostType;
 
                     // Markup, margin and tax editors are built only when the extended cost is
@@ -105,7 +105,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Selections
                         PickerAutomationId = "calculationTypeSelector",
                         Margin = new Thickness(-5,0,0,0),
                         PickerItemDisplayPropertyName = "Description",
-                        PickerSource = (ObservableCollection<SelectableItemDisplayModel>)estimateUserColumn.AvailableCalculationTypes
+                        PickerSource = estimateUserColumn.AvailableCalculationTypes
                     };
                     // The binding is set first and the selected item is then assigned directly, so
                     // the picker shows the current type straight away.
@@ -115,7 +115,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Selections
                     var estimateUserColumnPercenentNumericEntry = new NumericEntryFieldCell()
                     {
                         PromptLabelText = "Value",
-                        MaxValue = estimateUserColumn.MarkupMarginCalculationType != MarkupMarginType.FlatFee ? (decimal)999999.999 : (decimal)99,
+                        MaxValue = estimateUserColumn.MarkupMarginCalculationType != MarkupMarginType.FlatFee ? (decimal)999999.999 : 99,
                         RoundPlacesTo = 3,
                         DecimalFormat = "0.###",
                         Margin = new Thickness(-5,0,0,0),

@@ -136,7 +136,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.ChangeOrders
                 // cannot be left stuck in a busy state.
                 IsBusy = true;
                 LoadCompleted = false;
-                var result = await (_changeOrdersService as IChangeOrdersService)!.DeclineChangeOrderAsync(_changeOrderId, _projectId, DeclineReason);
+                var result = await _changeOrdersService.DeclineChangeOrderAsync(_changeOrderId, _projectId, DeclineReason);
                 if (!result.ValidationError)
                 {
                     DeclineReason = string.Empty;

@@ -276,7 +276,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
             else if (inputDecimal > 0)
                 return (Color)Application.Current.Resources["Green700"];
             else
-                return (Color)(Color)Application.Current.Resources["DarkTextGrayColor"];
+                return (Color)Application.Current.Resources["DarkTextGrayColor"];
         }
 
         private Color SetColorCoding(decimal inputDecimal)
@@ -289,7 +289,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Financials
             else if (inputDecimal > 0)
                 return (Color)Application.Current.Resources["Red700"];
             else
-                return (Color)(Color)Application.Current.Resources["DarkTextGrayColor"];
+                return (Color)Application.Current.Resources["DarkTextGrayColor"];
         }
 
     }

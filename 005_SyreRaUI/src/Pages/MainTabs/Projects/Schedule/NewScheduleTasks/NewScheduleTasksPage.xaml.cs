@@ -27,8 +27,8 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks
             SyreRaTitleView titleView =
                 new SyreRaTitleView()
                 {
-                    Title = ((IScheduleBaseViewModel)Model).PageTitle,
-                    SubTitle = ((IScheduleBaseViewModel)Model).PageSubTitle,
+                    Title = Model.PageTitle,
+                    SubTitle = Model.PageSubTitle,
                     AdjustLeftMargin = true,
                 };
 
@@ -42,8 +42,8 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Schedule.NewScheduleTasks
         {
             base.OnDisappearing();
 
-            ((IScheduleBaseViewModel)Model).AddToolbarItemImageSource = string.Empty;
-            ((IScheduleBaseViewModel)Model).CalendarToolbarItemImageSource = string.Empty;
+            Model.AddToolbarItemImageSource = string.Empty;
+            Model.CalendarToolbarItemImageSource = string.Empty;
         }
     }
 }
