@@ -14,7 +14,7 @@ namespace SyreRa.UI.Pages.MainTabs.Contacts
     {
         #region Named elements
 
-        // The elements AddEditContactPage.2.xaml.cs builds in InitializeComponent.
+        // The elements AddEditContactPage.Layout.cs builds in InitializeComponent.
         private AddEditContactPage AddEditContactsContentPage;
         private StackLayout MainLayout;
         private PickerFieldCell ContactTypePicker;

@@ -14,7 +14,7 @@ namespace SyreRa.UI.Pages.MainTabs.Communications.NewMessage
     {
         #region Named elements
 
-        // The elements ComposeNewMessagePage.2 builds in InitializeComponent and this page uses.
+        // The elements ComposeNewMessagePage.Layout.cs builds in InitializeComponent and this page uses.
         private ComposeNewMessagePage ComposeNewMessageContentPage;
         private StackLayout InputZone;
         private ListView MentionUserListView;

@@ -11,7 +11,7 @@ namespace SyreRa.UI.Pages.MainTabs.Communications.Visibility
     {
         #region Named elements
 
-        // The elements CommentVisibilityPage.2.xaml.cs builds in InitializeComponent.
+        // The elements CommentVisibilityPage.Layout.cs builds in InitializeComponent.
         private CommentVisibilityPage CommentVisibilityContentPage;
         private CommentDisplay ChatDisplay;
         private ItemsStack PartnerItemStack;

@@ -11,7 +11,7 @@ namespace SyreRa.UI.Pages.MainTabs.Communications.Visibility
     {
         #region Named elements
 
-        // The elements VisibilityPage.2.xaml.cs builds in InitializeComponent.
+        // The elements VisibilityPage.Layout.cs builds in InitializeComponent.
         private VisibilityPage VisibilityContentPage;
         private ItemsStack PartnerItemStack;
 

@@ -18,7 +18,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.ChangeOrders
     {
         #region Named elements
 
-        // The elements COAddEditExtraChargePage.2.xaml.cs builds in InitializeComponent.
+        // The elements COAddEditExtraChargePage.Layout.cs builds in InitializeComponent.
         private COAddEditExtraChargePage COAddEditExtraChargeContentPage;
         private Label CurrencyLabel;
         private PickerFieldCell taxCalculationsPicker;

@@ -25,7 +25,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Selections
     {
         #region Named elements
 
-        // The elements AddEditSpecAndSelectionCostLinePage.2.xaml.cs builds in InitializeComponent.
+        // The elements AddEditSpecAndSelectionCostLinePage.Layout.cs builds in InitializeComponent.
         private AddEditSpecAndSelectionCostLinePage AddEditSpecAndSelectionCostLineContentPage;
         private Label currencySymbol;
         private PickerFieldCell unitTypePicker;

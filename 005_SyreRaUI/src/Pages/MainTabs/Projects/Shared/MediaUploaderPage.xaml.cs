@@ -15,7 +15,7 @@ namespace SyreRa.UI.Pages.MainTabs.Projects.Shared
     {
         #region Named elements
 
-        // The elements MediaUploaderPage.2.xaml.cs builds in InitializeComponent.
+        // The elements MediaUploaderPage.Layout.cs builds in InitializeComponent.
         private MediaUploaderPage MediaUploaderContentPage;
         private Button DoneButton;
         private StackLayout labelsSection;
