@@ -48,7 +48,7 @@ namespace SyreRa.Tests.Entities
         public void EveryKeyThePagesAndTheCodeUseHasItsText()
         {
             string root = Path.GetFullPath(Path.Combine(ThisFolder(), "..", "..", ".."));
-            var files = Directory.GetDirectories(root, "00?_*").SelectMany(part => Directory.GetFiles(part, "*.*", SearchOption.AllDirectories))
+            var files = Directory.GetDirectories(root, "SyreRa.*").SelectMany(part => Directory.GetFiles(part, "*.*", SearchOption.AllDirectories))
                 .Where(f => (f.EndsWith(".xaml") || f.EndsWith(".cs")) && !Regex.IsMatch(f, @"[\\/](obj|bin)[\\/]"));
             var strings = new ResourceManager(typeof(SyreRa.Core.Entities.Resources.Strings.Resources));
             var missing = from file in files
