@@ -126,9 +126,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
             }
             catch (Exception ex)
             {
-                ResetUI();
-                LogEvent("SpecsAndSelectionsPageFailed", $"{UserData.UserId}/n{ex.Message}");
-                ErrorHappened(ex);
+                ReportLoadFailure(ex);
             }
             finally
             {
@@ -148,11 +146,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
             }
             catch (Exception ex)
             {
-                // The UI is cleared before the error is reported so stale items and search do not
-                // stay usable behind the error screen.
-                ResetUI();
-                LogEvent("SpecsAndSelectionsPageFailed", $"{UserData.UserId}/n{ex.Message}");
-                ErrorHappened(ex);
+                ReportLoadFailure(ex);
             }
             finally
             {
@@ -162,6 +156,15 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
                 // failures are only logged and never reach the error screen.
                 await LoadSelectionDetailsList();
             }
+        }
+
+        private void ReportLoadFailure(Exception ex)
+        {
+            // The UI is cleared before the error is reported so stale items and search do not
+            // stay usable behind the error screen.
+            ResetUI();
+            LogEvent("SpecsAndSelectionsPageFailed", $"{UserData.UserId}/n{ex.Message}");
+            ErrorHappened(ex);
         }
 
         private async Task LoadSelectionDetailsList()
@@ -240,9 +243,7 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Selections
             }
             catch (Exception ex)
             {
-                ResetUI();
-                LogEvent("SpecsAndSelectionsPageFailed", $"{UserData.UserId}/n{ex.Message}");
-                ErrorHappened(ex);
+                ReportLoadFailure(ex);
             }
             finally
             {
