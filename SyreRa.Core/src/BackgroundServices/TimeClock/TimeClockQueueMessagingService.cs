@@ -8,6 +8,7 @@ namespace SyreRa.Core.BackgroundServices.TimeClock
     using System.Threading;
     using Shiny.Jobs;
     using SyreRa.Core.SyncJobs.TimeClock;
+    using NLog;
     using Xamarin.Forms;
 
     public class TimeClockQueueMessagingService : ITimeClockQueueMessagingService
@@ -47,13 +48,22 @@ namespace SyreRa.Core.BackgroundServices.TimeClock
                 PeriodicTime = TimeSpan.FromMinutes(15)
             };
 
-            await _jobManager.Schedule(job);
-
-            // On iOS the job is also run immediately after scheduling, without waiting for the
-            // first period.
-            if (Device.RuntimePlatform == Device.iOS)
+            try
             {
-                await _jobManager.Run("TimeClockSyncJob", CancellationToken.None);
+                await _jobManager.Schedule(job);
+
+                // On iOS the job is also run immediately after scheduling, without waiting for the
+                // first period.
+                if (Device.RuntimePlatform == Device.iOS)
+                {
+                    await _jobManager.Run("TimeClockSyncJob", CancellationToken.None);
+                }
+            }
+            catch (Exception ex)
+            {
+                // Nothing awaits this method, so a refused job is logged here; the next time the
+                // app is back online it is scheduled again.
+                LogManager.GetCurrentClassLogger().Error(ex);
             }
         }
 
