@@ -16,6 +16,7 @@ namespace SyreRa.Core.Entities.Responses.Comments
             AssignablePartnerList = response.AssignablePartnerList ?? new List<AssignableUser>();
             ClientConversationVisibilityType = response.ClientConversationVisibilityType;
             ConversationClientList = response.ConversationClientList ?? new List<AssignableUser>();
+            ConversationMentionsList = response.ConversationMentionsList ?? new List<AssignableUser>();
             PartnerConversationVisibilityType = response.PartnerConversationVisibilityType;
             ConversationPartnerList = response.ConversationPartnerList ?? new List<ConversationPartner>();
 
