@@ -184,14 +184,15 @@ namespace SyreRa.UI.Entities.PageModels.MainTabs.Projects.Hours
 
         private async Task UpdateBudgetHourAsync()
         {
+            // Blocks a second save while one is still running, before the finally below could
+            // clear the first save's busy state.
+            if (IsBusy)
+            {
+                return;
+            }
+
             try
             {
-                // Blocks a second save while one is still running.
-                if (IsBusy)
-                {
-                    return;
-                }
-
                 BlockExecutingAppearingCommand = true;
                 IsBusy = true;
                 LoadCompleted = false;
