@@ -80,15 +80,12 @@ namespace SyreRa.Core.Proxies.GeoLocationService
             try
             {
                 //https://docs.microsoft.com/en-us/xamarin/essentials/geolocation?tabs=android
-                var location = await Geolocation.GetLastKnownLocationAsync();
-                // A null last known location leaves every flag at its default, so a device with no
-                // cached fix reports nothing as supported.
-                if (location != null)
-                {
-                    _geoLocationStatus.IsGeoLocationSupported = true;
-                    _geoLocationStatus.IsGeoLocationFeatureEnabled = true;
-                    _geoLocationStatus.IsPermissionGranted = true;
-                }
+                // The call throws when location is unsupported, off or not permitted. A null
+                // result only means that no fix is cached yet, which says nothing of the three.
+                await Geolocation.GetLastKnownLocationAsync();
+                _geoLocationStatus.IsGeoLocationSupported = true;
+                _geoLocationStatus.IsGeoLocationFeatureEnabled = true;
+                _geoLocationStatus.IsPermissionGranted = true;
             }
             catch (FeatureNotSupportedException fnsEx)
             {
