@@ -137,9 +137,10 @@ namespace SyreRa.Core.Proxies.LiteDB
 
         public void DeleteFilesFromLocalStorageDirectory(string localStorageFileDirectoryPath, ILiteDatabase db)
         {
-            // Contains matches the path anywhere in the file id, so a short path can also select
-            // files in other directories.
-            var allFilesWithinDirectory =  db.FileStorage.Find(i => i.Id.Contains(localStorageFileDirectoryPath)).ToList();
+            // Only ids under the directory itself match, not a directory whose name merely
+            // contains this path.
+            var directoryPrefix = LocalFileStoragePathPrefix + localStorageFileDirectoryPath.TrimEnd('/') + "/";
+            var allFilesWithinDirectory =  db.FileStorage.Find(i => i.Id.StartsWith(directoryPrefix)).ToList();
 
             foreach (var file in allFilesWithinDirectory)
             {
@@ -331,8 +332,9 @@ namespace SyreRa.Core.Proxies.LiteDB
         {
             using (var db = GetDataBase())
             {
-                // Matching uses Contains, so the given path may appear anywhere in a file id.
-                var filesFound = db.FileStorage.Find(i => i.Id.Contains(directoryPathToGetFiles)).ToList();
+                // Only ids under the directory itself match, as in DeleteFilesFromLocalStorageDirectory.
+                var directoryPrefix = LocalFileStoragePathPrefix + directoryPathToGetFiles.TrimEnd('/') + "/";
+                var filesFound = db.FileStorage.Find(i => i.Id.StartsWith(directoryPrefix)).ToList();
                 
                 var idByteArrayMapping = new Dictionary<string, byte[]>();
 
