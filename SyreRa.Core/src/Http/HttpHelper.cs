@@ -221,9 +221,8 @@ namespace SyreRa.Core.Http
 
         void InitOrUpdateClient()
         {
-            // Disposing the old client drops its default headers, so callers must set the auth
-            // token again after this.
-            _client?.Dispose();
+            // The old client is left to finish the requests still running on it and is not
+            // disposed. The new one has no auth header, so callers must set the token again.
 
             // Throws InvalidOperationException when the base url is blank.
             if (_baseUrl.IsBlank()) throw new InvalidOperationException("No Environment Set!");
@@ -253,12 +252,12 @@ namespace SyreRa.Core.Http
 
             UserData? userData = _userDataHelper.GetUserData();
             // The client is rebuilt only when the requested timeout differs from the current one,
-            // because HttpClient.Timeout cannot be changed after the first request. For -1 the
-            // comparison is against -1 seconds and never matches the 150-second timeout, so every
-            // max-timeout call rebuilds the client.
-            if (_client.Timeout != TimeSpan.FromSeconds(httpTimeOutSeconds))
+            // because HttpClient.Timeout cannot be changed after the first request. -1 stands for
+            // the 150-second timeout.
+            var httpTimeOutTimeSpan = httpTimeOutSeconds == -1 ? _httpInfiniteTimeOutSpan : TimeSpan.FromSeconds(httpTimeOutSeconds);
+            if (_client.Timeout != httpTimeOutTimeSpan)
             {
-                _httpTimeOutTimeSpan = httpTimeOutSeconds == -1 ? _httpInfiniteTimeOutSpan : TimeSpan.FromSeconds(httpTimeOutSeconds);
+                _httpTimeOutTimeSpan = httpTimeOutTimeSpan;
                 InitOrUpdateClient();
                 // Puts back the auth header that the rebuild dropped.
                 if (!userData.IsNull()) UpdateHeaders(userData.ValidationToken);
