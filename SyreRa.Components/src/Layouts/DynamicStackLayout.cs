@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using SyreRa.Core.Entities.Extensions;
 using Xamarin.Forms;
@@ -18,6 +19,7 @@ public class DynamicStackLayout : StackLayout
     private const string LineSeperatorAutomationId = "lineSeperator";
     private Task? _itemsBuilderTask;
     private bool _isSetItem;
+    private readonly SemaphoreSlim _setItemsLock = new SemaphoreSlim(1, 1);
 
     public DynamicStackLayout()
     {
@@ -118,10 +120,11 @@ public class DynamicStackLayout : StackLayout
 
     /// <summary>
     /// This runs on a background task, so every change to Children goes through the main thread.
-    /// _isSetItem skips calls that arrive while a build is running.
+    /// A call that arrives while a build is running waits for it, then builds the current source.
     /// </summary>
     private async Task SetItems()
     {
+        await _setItemsLock.WaitAsync();
         try
         {
             var viewCellsToAdd = new List<View>();
@@ -207,6 +210,7 @@ public class DynamicStackLayout : StackLayout
             // Also runs on the early return for an empty source, so the next change can start a
             // build.
             _isSetItem = false;
+            _setItemsLock.Release();
         }
     }
 
