@@ -34,8 +34,6 @@ namespace SyreRa.UI.Pages.Shared
         public static readonly BindableProperty RetryCommandProperty = BindableProperty.Create(nameof(RetryCommand),
             returnType: typeof(ICommand), declaringType: typeof(TabbedContentPage), defaultValue: default(ICommand));
 
-        private static TabbedContentPage s_BoundPage;
-
         private CustomTabViewModel _currentTab;
 
         private bool _loadDataCalled;
@@ -149,20 +147,18 @@ namespace SyreRa.UI.Pages.Shared
         }
 
         /// <summary>
-        /// Only NewItems are passed on, so after an incremental add the header list holds just the
-        /// added tabs, not the whole collection.
+        /// Rebuilds this page's header list from its whole collection, whichever tabs were added,
+        /// removed or reset.
         /// </summary>
-        private static void OnTabsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void OnTabsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            var newItems = e.NewItems;
-
-            UpdateBoundPage(newItems);
+            UpdateBoundPage(Tabs);
         }
 
         /// <summary>
         /// Ignores non-page targets and null values; in either case it returns before any handler
-        /// is detached or attached. Moves the CollectionChanged handler from the old collection to
-        /// the new one and makes this page the static target for later updates.
+        /// is detached or attached. Moves the page's CollectionChanged handler from the old
+        /// collection to the new one.
         /// </summary>
         private static void OnTabsSourceChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
@@ -171,26 +167,22 @@ namespace SyreRa.UI.Pages.Shared
                 return;
 
             if (oldvalue is ObservableRangeCollection<CustomTabViewModel> oldItem)
-                oldItem.CollectionChanged -= OnTabsChanged;
-            newItem.CollectionChanged += OnTabsChanged;
-
-            s_BoundPage = page;
+                oldItem.CollectionChanged -= page.OnTabsChanged;
+            newItem.CollectionChanged += page.OnTabsChanged;
 
             if (newItem.Any())
-                UpdateBoundPage(newItem);
+                page.UpdateBoundPage(newItem);
         }
 
         /// <summary>
-        /// Rebuilds the header list on the page that most recently had Tabs set, which is not
-        /// always the instance whose collection raised the event. Exits early on null or empty
-        /// input, so a Reset or Remove event (no NewItems) leaves the existing headers in place.
+        /// Rebuilds this page's header list from the given tabs. An empty list leaves no headers.
         /// </summary>
-        private static void UpdateBoundPage(IList items)
+        private void UpdateBoundPage(IList items)
         {
-            if (items == null || items.Count == 0 || s_BoundPage?.TabItems == null)
+            if (items == null || TabItems == null)
                 return;
 
-            s_BoundPage.TabItems.Clear();
+            TabItems.Clear();
 
             foreach (var item in items)
             {
@@ -204,13 +196,13 @@ namespace SyreRa.UI.Pages.Shared
                 // A position beyond the current count appends, so tab positions 2, 0, 1 end up in
                 // order 0, 1, 2 only when each insert index is already in range; gaps collapse to
                 // the end of the list.
-                if (tabViewModel.TabPosition < s_BoundPage.TabItems.Count)
-                    s_BoundPage.TabItems.Insert(tabViewModel.TabPosition, tabItem);
+                if (tabViewModel.TabPosition < TabItems.Count)
+                    TabItems.Insert(tabViewModel.TabPosition, tabItem);
                 else
-                    s_BoundPage.TabItems.Add(tabItem);
+                    TabItems.Add(tabItem);
             }
 
-            s_BoundPage.UpdateViews();
+            UpdateViews();
         }
 
         private void OnHeaderTapped(object sender, EventArgs e)
@@ -312,10 +304,10 @@ namespace SyreRa.UI.Pages.Shared
         /// </summary>
         private void UpdateViews()
         {
-            foreach (var tabHeader in s_BoundPage.ButtonGrid.Children.Where(c => c is TabHeader))
+            foreach (var tabHeader in ButtonGrid.Children.Where(c => c is TabHeader))
                 ((TabHeader) tabHeader).HeaderTapped -= OnHeaderTapped;
 
-            s_BoundPage.ButtonGrid.Children.Clear();
+            ButtonGrid.Children.Clear();
 
             Presenter.Content = new StackLayout();
 
