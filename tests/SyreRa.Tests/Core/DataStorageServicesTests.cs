@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using SyreRa.Core.Entities.Repository;
 using SyreRa.Core.Entities.Requests;
+using SyreRa.Core.Entities.Responses.Comments;
 using Xunit;
 
 namespace SyreRa.Tests.Core
@@ -58,6 +60,24 @@ namespace SyreRa.Tests.Core
             Assert.True(refused.DidRetrievalTaskFailed);
             Assert.Equal(string.Empty, refused.RawContent);
             Assert.False(readBack.IsLocalDataAvailable);
+        }
+
+        [Fact]
+        public async Task StoringADirectorysFilesAgainKeepsThoseOfADirectoryWhosePathStartsTheSame()
+        {
+            using var core = new CoreParts();
+            core.SignIn();
+            Assert.True(core.OpenLocalStore());
+            static List<FileAttachment> Files(string task) => new List<FileAttachment>
+            {
+                new FileAttachment { FileAttachmentName = "plan.jpg", DataArray = new byte[] { 1 }, ThumbnailDataArray = new byte[] { 2 }, LocalMainFileStoragePath = $"main/{task}/plan.jpg", LocalThumbnailStoragePath = $"thumbs/{task}/plan.jpg" }
+            };
+
+            await core.DataStorage.UploadFilesToStorage(Files("12"), "main/12", "thumbs/12");
+            await core.DataStorage.UploadFilesToStorage(Files("1"), "main/1", "thumbs/1");
+
+            Assert.Equal(new[] { "main/12/plan.jpg" }, core.DataStorage.GetFiles("main/12").Keys);
+            Assert.Equal(new[] { "main/1/plan.jpg" }, core.DataStorage.GetFiles("main/1").Keys);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using SyreRa.Core.Entities.Exceptions;
 using SyreRa.Core.Entities.Requests;
@@ -65,6 +66,27 @@ namespace SyreRa.Tests.Core
 
             Assert.Equal("token-2", core.UserDataHelper.GetUserData().ValidationToken);
             Assert.Equal(new[] { "token-1", "token-2" }, core.Api.Requests.Select(r => r.Token));
+        }
+
+        [Fact]
+        public async Task ACallWithTheLongTimeoutLeavesARunningCallToFinish()
+        {
+            using var core = new CoreParts();
+            core.SignIn();
+            using var slowAnswer = new ManualResetEventSlim();
+            core.Api.Answer = path =>
+            {
+                if (path == "Projects/GetProjectInfo") slowAnswer.Wait(10000);
+                return (200, "{}", null);
+            };
+
+            var running = core.Http.SendRequest<BaseRequest>(core.Http.GetBaseRequest<BaseRequest>(), "Projects/GetProjectInfo");
+            while (!core.Api.Requests.Any()) await Task.Delay(10);
+            var longCall = core.Http.SendRequestWithMaxTimeOut<object, BaseRequest>(core.Http.GetBaseRequest<BaseRequest>(), "TimeClock/ClockIn");
+            slowAnswer.Set();
+
+            Assert.Equal("{}", await running);
+            await longCall;
         }
     }
 }
