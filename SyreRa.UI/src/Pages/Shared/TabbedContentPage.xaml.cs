@@ -147,8 +147,8 @@ namespace SyreRa.UI.Pages.Shared
         }
 
         /// <summary>
-        /// Rebuilds this page's header list from its whole collection, whichever tabs were added,
-        /// removed or reset.
+        /// Rebuilds this page's header list from its whole collection, whichever tabs were added
+        /// or removed.
         /// </summary>
         private void OnTabsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -175,11 +175,13 @@ namespace SyreRa.UI.Pages.Shared
         }
 
         /// <summary>
-        /// Rebuilds this page's header list from the given tabs. An empty list leaves no headers.
+        /// Rebuilds this page's header list from the given tabs. Exits early on null or empty
+        /// input, so a collection cleared for a reload keeps its headers and shown tab (with its
+        /// retry, should the reload fail) until the new tabs come.
         /// </summary>
         private void UpdateBoundPage(IList items)
         {
-            if (items == null || TabItems == null)
+            if (items == null || items.Count == 0 || TabItems == null)
                 return;
 
             TabItems.Clear();
