@@ -18,7 +18,6 @@ public class DynamicStackLayout : StackLayout
     private readonly View _activityIndicator;
     private const string LineSeperatorAutomationId = "lineSeperator";
     private Task? _itemsBuilderTask;
-    private bool _isSetItem;
     private readonly SemaphoreSlim _setItemsLock = new SemaphoreSlim(1, 1);
 
     public DynamicStackLayout()
@@ -129,7 +128,7 @@ public class DynamicStackLayout : StackLayout
         {
             var viewCellsToAdd = new List<View>();
 
-            if (ItemTemplate != null && ItemsSource != null && Children != null && !_isSetItem)
+            if (ItemTemplate != null && ItemsSource != null && Children != null)
             {
                 if (ItemsSource.Cast<object>().Count() == 0)
                 {
@@ -140,7 +139,6 @@ public class DynamicStackLayout : StackLayout
                     return;
                 }
 
-                _isSetItem = true;
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     Children.Clear();
@@ -209,7 +207,6 @@ public class DynamicStackLayout : StackLayout
         {
             // Also runs on the early return for an empty source, so the next change can start a
             // build.
-            _isSetItem = false;
             _setItemsLock.Release();
         }
     }
