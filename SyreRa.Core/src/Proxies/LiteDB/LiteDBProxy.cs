@@ -137,9 +137,7 @@ namespace SyreRa.Core.Proxies.LiteDB
 
         public void DeleteFilesFromLocalStorageDirectory(string localStorageFileDirectoryPath, ILiteDatabase db)
         {
-            // Only ids under the directory itself match, not a directory whose name merely
-            // contains this path.
-            var directoryPrefix = LocalFileStoragePathPrefix + localStorageFileDirectoryPath.TrimEnd('/') + "/";
+            var directoryPrefix = DirectoryPrefix(localStorageFileDirectoryPath);
             var allFilesWithinDirectory =  db.FileStorage.Find(i => i.Id.StartsWith(directoryPrefix)).ToList();
 
             foreach (var file in allFilesWithinDirectory)
@@ -332,8 +330,7 @@ namespace SyreRa.Core.Proxies.LiteDB
         {
             using (var db = GetDataBase())
             {
-                // Only ids under the directory itself match, as in DeleteFilesFromLocalStorageDirectory.
-                var directoryPrefix = LocalFileStoragePathPrefix + directoryPathToGetFiles.TrimEnd('/') + "/";
+                var directoryPrefix = DirectoryPrefix(directoryPathToGetFiles);
                 var filesFound = db.FileStorage.Find(i => i.Id.StartsWith(directoryPrefix)).ToList();
                 
                 var idByteArrayMapping = new Dictionary<string, byte[]>();
@@ -397,6 +394,15 @@ namespace SyreRa.Core.Proxies.LiteDB
                 // uploaded.
                 return db.FileStorage.Delete(LocalFileStoragePathPrefix + filePath);
             }
+        }
+
+        /// <summary>
+        /// The start of every file id under the directory, so that a directory whose name merely
+        /// contains this path does not match.
+        /// </summary>
+        private static string DirectoryPrefix(string directoryPath)
+        {
+            return LocalFileStoragePathPrefix + directoryPath.TrimEnd('/') + "/";
         }
         
         /// <summary>
